@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Dorvimex.Core.Journaling;
+using Dorvimex.Core.Patterns;
+using Dorvimex.Core.Serialization;
+using Dorvimex.Core.Utilities;
+using Dorvimex.Game;
+using Dorvimex.Game.Utilities;
+
+namespace FenleLin
+{
+	public class AllayGodCard : AbstractRichCardBase
+	{
+		public AllayGodCard()
+		{
+		}
+
+		public override List<DisplayActionBase> useThisCard(BattleController controller, UsingCardInput input)
+		{
+			List<DisplayActionBase> list = base.useThisCard(controller, input);
+			PlayerBase player = controller.dataModel.getPlayer(input.targetPlayerIndex);
+			List<DisplayActionBase> collection = player.buffCarrier.AddBuff(new AllayGodBuff(), controller.dataModel, int.MinValue, true);
+			list.AddRange(collection);
+			return list;
+		}
+
+		public override List<UsingCardInput> GetAllPossibleInput(BattleModel battleModel, UsingCardInput usecardInput)
+		{
+			PlayerBase currentPlayer = battleModel.getCurrentPlayer();
+			if (!currentPlayer.buffCarrier.CheckHasThisBuff(EBuffType.AllayGod))
+			{
+				return base.GetAllPossibleInput(battleModel, usecardInput);
+			}
+			return new List<UsingCardInput>();
+		}
+
+		public override GameOPResultCode checkUsing(BattleController controller, UsingCardInput useCardInput)
+		{
+			PlayerBase currentPlayer = controller.dataModel.getCurrentPlayer();
+			if (currentPlayer.buffCarrier.CheckHasThisBuff(EBuffType.AllayGod))
+			{
+				return GameOPResultCode.BattleCard_AlreadyHaveSecret;
+			}
+			return base.checkUsing(controller, useCardInput);
+		}
+
+		public override void PreExecuteAtModel(BattleModel battleModel, UsingCardInput usecardInput)
+		{
+			base.PreExecuteAtModel(battleModel, usecardInput);
+			PlayerBase currentPlayer = battleModel.getCurrentPlayer();
+			AbilityBuffBase abilityBuffBase = new AllayGodBuff();
+			int nextCounter = currentPlayer.buffCarrier.GetNextCounter();
+			AddBuffDA addBuffDA = new AddBuffDA(currentPlayer.playerIndex, nextCounter, abilityBuffBase);
+			addBuffDA.ExcuteOutside(battleModel);
+		}
+	}
+}

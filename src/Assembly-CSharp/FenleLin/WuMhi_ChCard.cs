@@ -1,0 +1,138 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Dorvimex.Core.Journaling;
+using Dorvimex.Core.Patterns;
+using Dorvimex.Core.Serialization;
+using Dorvimex.Core.Utilities;
+using Dorvimex.Game;
+using Dorvimex.Game.Utilities;
+
+namespace FenleLin
+{
+	public class WuMhi_ChCard : CharacterActiveSkillCardBase
+	{
+		public WuMhi_ChCard()
+		{
+		}
+
+		public override List<DisplayActionBase> UseActiveSkill(BattleController controller, UsingCardInput input)
+		{
+			List<DisplayActionBase> list = base.UseActiveSkill(controller, input);
+			if (!IsSkillUsable)
+			{
+				return null;
+			}
+			DamageData damageData = new DamageData();
+			damageData.damageSource = EDamageSourceType.CharacterSkill;
+			damageData.damageType = EDamageType.NormalDamage;
+			damageData.originValue = (int)cardLevelExcel.param1;
+			damageData.casterIndex = input.casterIndex;
+
+			DistanceStruct area = GetArea();
+			MapGridSlot mapGridSlot = controller.dataModel.mapData.getSlot(input.targetSlot.x, input.targetSlot.y);
+			PlayerBase player = controller.dataModel.getPlayer(input.casterIndex);
+			List<MapGridSlot> allowPosition = MapDistanceComputer.GetAllowPosition_Front(controller.dataModel.mapData, mapGridSlot.GetCoordinate, player.currentDirection, area);
+			List<DisplayActionBase> list2 = new List<DisplayActionBase>();
+			PerformanceDA item = new PerformanceDA("KingOfAnimel", allowPosition.GetRange(0, 1));
+			list2.Add(item);
+			foreach (PlayerBase current in controller.dataModel.players)
+			{
+				if (current.playerIndex != input.casterIndex && current.currentSlot != null && current.currentSlot.x == allowPosition[0].x && current.currentSlot.y == allowPosition[0].y)
+				{
+					PerformanceDA item2 = new PerformanceDA("Explosion", allowPosition.GetRange(0, 1));
+					list2.Add(item2);
+					ReceiveDamageDA item3 = new ReceiveDamageDA(current.playerIndex, damageData, string.Empty);
+					list2.Add(item3);
+				}
+			}
+			for (int i = 0; i < allowPosition.Count - 1; i++)
+			{
+				list2.Add(new AnimationMoveOneStepDA(GameDefinitions.Instance.WuMhiLion, allowPosition[i].x, allowPosition[i].y, allowPosition[i + 1].x, allowPosition[i + 1].y));
+				foreach (PlayerBase current2 in controller.dataModel.players)
+				{
+					if (current2.playerIndex != input.casterIndex && current2.currentSlot != null)
+					{
+						if (!GameDefinitions.Instance.IS_TEAMKILL && current2.info.belongRace == controller.dataModel.getPlayer(input.casterIndex).info.belongRace)
+						{
+							continue;
+						}
+						if (current2.currentSlot.x == allowPosition[i + 1].x && current2.currentSlot.y == allowPosition[i + 1].y)
+						{
+							PerformanceDA item4 = new PerformanceDA("Explosion", allowPosition.GetRange(i + 1, 1));
+							list2.Add(item4);
+							ReceiveDamageDA item5 = new ReceiveDamageDA(current2.playerIndex, damageData, string.Empty);
+							list2.Add(item5);
+						}
+					}
+				}
+			}
+			WuMhiActiveSkillDA item6 = new WuMhiActiveSkillDA(input.casterIndex, GameDefinitions.Instance.WuMhiLion, list2);
+			list.Add(item6);
+			PerformanceDA item7 = new PerformanceDA("Teleport", allowPosition.GetRange(allowPosition.Count - 1, 1));
+			list2.Add(item7);
+			return list;
+		}
+
+		public override List<UsingCardInput> GetAllPossibleInput(BattleModel battleModel, UsingCardInput usecardInput)
+		{
+			PlayerBase currentPlayer = battleModel.getCurrentPlayer();
+			PlayerBase opponentPlayer = battleModel.GetOpponentPlayer(currentPlayer.playerIndex);
+			MapGridSlot currentSlot = opponentPlayer.currentSlot;
+			List<MapGridSlot> allowPosition = MapDistanceComputer.GetAllowPosition_Front(battleModel.mapData, usecardInput.targetSlot, currentPlayer.currentDirection, GetArea());
+			for (int i = 0; i < allowPosition.Count; i++)
+			{
+				if (allowPosition[i].GetCoordinate == currentSlot.GetCoordinate)
+				{
+					return base.GetAllPossibleInput(battleModel, usecardInput);
+				}
+			}
+			return new List<UsingCardInput>();
+		}
+
+		public override void PreExecuteAtModel(BattleModel battleModel, UsingCardInput usecardInput)
+		{
+			base.PreExecuteAtModel(battleModel, usecardInput);
+			List<DisplayActionBase> list = new List<DisplayActionBase>();
+			DamageData damageData = new DamageData();
+			damageData.damageSource = EDamageSourceType.CharacterSkill;
+			damageData.damageType = EDamageType.NormalDamage;
+			damageData.originValue = (int)cardLevelExcel.param1;
+			damageData.casterIndex = usecardInput.casterIndex;
+
+			DistanceStruct area = GetArea();
+			MapGridSlot mapGridSlot = battleModel.mapData.getSlot(usecardInput.targetSlot.x, usecardInput.targetSlot.y);
+			PlayerBase player = battleModel.getPlayer(usecardInput.casterIndex);
+			List<MapGridSlot> allowPosition = MapDistanceComputer.GetAllowPosition_Front(battleModel.mapData, mapGridSlot.GetCoordinate, player.currentDirection, area);
+			foreach (PlayerBase current in battleModel.players)
+			{
+				if (current.playerIndex != usecardInput.casterIndex && current.currentSlot != null && current.currentSlot.x == allowPosition[0].x && current.currentSlot.y == allowPosition[0].y)
+				{
+					ReceiveDamageDA item = new ReceiveDamageDA(current.playerIndex, damageData, string.Empty);
+					list.Add(item);
+				}
+			}
+			for (int i = 0; i < allowPosition.Count - 1; i++)
+			{
+				foreach (PlayerBase current2 in battleModel.players)
+				{
+					if (current2.playerIndex != usecardInput.casterIndex && current2.currentSlot != null)
+					{
+						if (!GameDefinitions.Instance.IS_TEAMKILL && current2.info.belongRace == battleModel.getPlayer(usecardInput.casterIndex).info.belongRace)
+						{
+							continue;
+						}
+						if (current2.currentSlot.x == allowPosition[i + 1].x && current2.currentSlot.y == allowPosition[i + 1].y)
+						{
+							ReceiveDamageDA item2 = new ReceiveDamageDA(current2.playerIndex, damageData, string.Empty);
+							list.Add(item2);
+						}
+					}
+				}
+			}
+			for (int j = 0; j < list.Count; j++)
+			{
+				list[j].ExcuteOutside(battleModel);
+			}
+		}
+	}
+}

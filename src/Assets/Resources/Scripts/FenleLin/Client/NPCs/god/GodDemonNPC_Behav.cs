@@ -1,0 +1,10 @@
+using FenleLin;
+using UnityEngine;
+
+public class GodDemonNPC_Behav : NPCBehaviourBaseByType<GodDemonNPC>
+{
+    public override void SetData(NPCBase npc)
+    {
+        base.SetData(npc);
+    }
+}

@@ -1,0 +1,12 @@
+namespace FenleLin
+{
+    public class BuffCounter
+    {
+        private int count;
+        public int Count => count++;
+
+        public BuffCounter()
+        {
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class TestTutorial : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+    }
+
+    public void OnClick_GetNextLeaf()
+    {
+    }
+}

@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+using ProtoBuf;
+
+namespace Dorvimex.Game.Data
+{
+    [ProtoContract]
+    public class DeckData
+    {
+        [ProtoMember(10)]
+        public List<int> singleDeck;
+
+        public DeckData(List<int> singleDeck)
+        {
+            this.singleDeck = singleDeck;
+        }
+    }
+}

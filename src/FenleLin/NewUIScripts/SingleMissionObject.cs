@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SingleMissionObject : MonoBehaviour {
+
+    public virtual void refreshData()
+    {
+
+    }
+}

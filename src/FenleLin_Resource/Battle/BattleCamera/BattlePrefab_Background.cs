@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class BattlePrefab_Background : MonoBehaviour
+{
+    public Camera camera;
+    public SpriteRenderer sprite;
+}

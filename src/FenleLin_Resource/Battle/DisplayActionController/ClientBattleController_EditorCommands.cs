@@ -1,0 +1,8 @@
+#if UNITY_EDITOR
+
+
+public partial class ClientBattleControllerBase
+{
+	
+}
+#endif

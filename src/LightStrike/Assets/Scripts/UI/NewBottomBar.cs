@@ -1,0 +1,56 @@
+using Dorvimex.Core;
+using Dorvimex.Core.SceneTransition;
+using Dorvimex.Game;
+using Dorvimex.Game.Enums;
+using Dorvimex.Game.Save;
+using Dorvimex.SevenSouls.Localization;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class NewBottomBar : MonoBehaviour {
+    public enum NewMainPanels {
+        ShopPanel,
+        NewCardDeckPanel,
+        MainPanel,
+        SocialPanel
+    }
+
+    public RectTransform buttons;
+
+    public void ChangeMainPanel(int panelNum) {
+        switch (panelNum) {
+            case 1:
+                OverlapUIManager.Instance.ShowPanel<NewCardDeckPanel>();
+                break;
+            case 2:
+                OverlapUIManager.Instance.ShowPanel<NewCardDeckPanel>();
+
+                NewCardDeckPanel.Instance.ShowCharPage(0, true);
+                break;
+            case 3:
+                OverlapUIManager.Instance.ShowPanel<MainPanel>();
+                break;
+            default:
+                OverlapUIManager.Instance.ShowNotFinishPanel();
+                Debug.Log("change page error!");
+                break;
+        }
+    }
+
+    public void OnClick_Setting() {
+        OverlapUIManager.Instance.Popup<OptionsPanel>();
+    }
+
+    public void OnClick_LogOut()
+    {
+        ConnectionController.Instance.SendLogoutRequest();
+    }
+
+    // Use this for initialization
+    private void Start() {
+    }
+
+    // Update is called once per frame
+    private void Update() {
+    }
+}

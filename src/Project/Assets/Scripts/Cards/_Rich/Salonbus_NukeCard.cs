@@ -1,0 +1,52 @@
+using System;
+using System.Collections.Generic;
+
+namespace FenleLin
+{
+    
+    public class Salonbus_NukeCard : AbstractRichCardBase
+    {
+        public Salonbus_NukeCard()
+        {
+        }
+
+        public override List<DisplayActionBase> useThisCard(BattleController controller, UsingCardInput input)
+        {
+            List<DisplayActionBase> list = base.useThisCard(controller, input);
+            MapGridSlot slot = controller.dataModel.mapData.getSlot((int)input.targetSlot.x, (int)input.targetSlot.y);
+            DistanceStruct area = this.GetArea();
+            DamageData damageData = new DamageData
+            {
+                damageType = EDamageType.NormalDamage,
+                damageSource = EDamageSourceType.Missile,
+                originValue = (int)this.cardLevelExcel.param1,
+                attackIncValue = (int)Math.Round((double)((controller.dataModel.getPlayer(input.casterIndex).currentLife * this.cardLevelExcel.param2) / 100f)),
+                casterIndex = input.casterIndex
+            };
+            List<DisplayActionBase> explosionDAList = ExplosionComputer.getExplosionDAList(controller.dataModel, slot, EDirection.Middle, area, damageData, Dorvimex.Game.Utilities.TriggerEvent.BigBoom, input.casterIndex, true, false);
+            Missile_GroupDA value = new Missile_GroupDA(input.targetSlot.x, input.targetSlot.y, "Nuke", explosionDAList);
+            list.Add(value);
+            return list;
+        }
+
+        public override void PreExecuteAtModel(BattleModel battleModel, UsingCardInput usecardInput)
+        {
+            base.PreExecuteAtModel(battleModel, usecardInput);
+            MapGridSlot slot = battleModel.mapData.getSlot((int)usecardInput.targetSlot.x, (int)usecardInput.targetSlot.y);
+            DistanceStruct area = this.GetArea();
+            DamageData damageData = new DamageData
+            {
+                damageType = EDamageType.NormalDamage,
+                damageSource = EDamageSourceType.Missile,
+                originValue = (int)this.cardLevelExcel.param1,
+                attackIncValue = (int)Math.Round((double)((battleModel.getPlayer(usecardInput.casterIndex).currentLife * this.cardLevelExcel.param2) / 100f)),
+                casterIndex = usecardInput.casterIndex
+            };
+            List<DisplayActionBase> explosionDAList = ExplosionComputer.getExplosionDAList(battleModel, slot, EDirection.Middle, area, damageData, Dorvimex.Game.Utilities.TriggerEvent.BigBoom, usecardInput.casterIndex, true, false);
+            for (int i = 0; i < explosionDAList.Count; i++)
+            {
+                explosionDAList[i].ExcuteOutside(battleModel);
+            }
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using FenleLin;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class MapEditorTab_System : MapEditorTabBase
+{
+
+
+    // Start is called before the first frame update
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+
+}

@@ -1,0 +1,28 @@
+using Dorvimex.Game.Utilities;
+using ProtoBuf;
+using System.Collections.Generic;
+
+namespace FenleLin
+{
+    public abstract class MapSlotEffect_GainCardBase : MapSlotEffectBase
+    {
+        public int gainCardId;
+
+        public MapSlotEffect_GainCardBase(int gainCardId)
+        {
+            this.gainCardId = gainCardId;
+        }
+
+        #region  mapSlotEffectBase interface
+        public override List<DisplayActionBase> OnPlayerStayTriggerGrid(PlayerBase player, BattleModel model)
+        {
+            List<DisplayActionBase> displayLink = new List<DisplayActionBase>();
+
+            AbstractRichCardBase cardBase = model.GetArenaSlotCard(gainCardId);
+
+            displayLink.Add(new GainOneCardDA(player.playerIndex, gainCardId, cardBase.cardLevelExcel.cardLevel, ECardGetType.Block));
+            return displayLink;
+        }
+        #endregion
+    }
+}

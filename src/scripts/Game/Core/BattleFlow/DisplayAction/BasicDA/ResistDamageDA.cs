@@ -1,0 +1,32 @@
+using Dorvimex.Core.Libraries;
+using Dorvimex.Game.Utilities;
+using Dorvimex.Game.ConfigData;
+using Dorvimex.Game.ConfigData.EntityConfig;
+using Dorvimex.Core.ScreenTask;
+using Dorvimex.Game.Battle.Interface;
+
+namespace FenleLin
+{
+    public class ResistDamageDA : DisplayActionBase
+    {
+        public int playerIndex;
+        public DamageData damage;
+
+        public ResistDamageDA(int playerIndex)
+        {
+            this.playerIndex = playerIndex;
+        }
+
+        public override bool ShouldCheckDeath
+        {
+            get
+            {
+                return true;
+            }
+        }
+
+        protected override void Execute(BattleModel dataModel)
+        {
+        }
+    }
+}
