@@ -10,12 +10,15 @@ using Dorvimex.Game.EntityData;
 using Dorvimex.Game.Entity;
 using Dorvimex.SevenSouls.Utilities;
 using FenleLin;
+using Localization = Dorvimex.SevenSouls.Utilities.Localization;
 
 public class NewCardDeckPanel : UIPanelBase
 {
     public enum CardDeckPanelState
     {
         Normal,//預設 可以拖曳已經擁有的卡片
+        View = Normal,
+        show = Normal,
         EditDeck,//進入編輯牌組 始可拖曳
         ChooseChar
     }
@@ -25,6 +28,7 @@ public class NewCardDeckPanel : UIPanelBase
     public enum CantDragCardReason
     {
         OK,
+        NoReason = OK,
         NotEditDeckMode,
         ExceedDeckCapacity,
         ExceedSingleCardCapacity,

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Dorvimex.Core.Libraries;
-using Game.Shared;
 using FenleLin;
 
 namespace FenleLin

@@ -12,7 +12,7 @@ public class NotFilledImgProgressBarPanel : MonoBehaviour
     private bool  isFull;
     private float flashTime;
 
-    public void UpdateBar(int numerator, int denominator, bool canLevelUp)
+    public void UpdateBar(int numerator, int denominator, bool canLevelUp = false)
     {
         pieceText.text = string.Format("{0}/{1}", numerator, denominator);
         float diffX = selfRectTransfrom.rect.width * (1 - (float)numerator / (float)denominator);

@@ -5,7 +5,6 @@ using UnityEngine;
 using SA.Android.App;
 using System;
 using SA.Android.Manifest;
-using Dorvimex.Core.Audios;
 using System.Linq;
 using Dorvimex.Core;
 using Dorvimex.Core.Libraries;

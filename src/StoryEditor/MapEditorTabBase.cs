@@ -1,5 +1,3 @@
-using FenleLin.DataModels;
-using FenleLin.NetSocket.Messages;
 using UnityEngine;
 
 public class MapEditorTabBase : MonoBehaviour

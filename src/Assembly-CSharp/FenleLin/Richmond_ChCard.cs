@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Dorvimex.Core.Journaling;
-using Dorvimex.Core.Patterns;
-using Dorvimex.Core.Serialization;
 using Dorvimex.Core.Utilities;
 using Dorvimex.Game;
 using Dorvimex.Game.Utilities;

@@ -11,7 +11,6 @@ using Dorvimex.Game.GameOP;
 using Dorvimex.Game.Utilities;
 using Random = UnityEngine.Random;  //conflict with System.Random
 using Dorvimex.PhotonClient;
-using Dorvimex.PhotonClient.Data;
 using ExitGames.Client.Photon;
 
 public class FenleLinManager : MonoBehaviour {

@@ -17,6 +17,11 @@ namespace FenleLin
             }
         }
 
+        public DiceBuff Copy()
+        {
+            return (DiceBuff)this.MemberwiseClone();
+        }
+
         public string GetRealIconName(string name)
         {
             return string.Format(name, diceValue.ToString("00"));

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
-using Dorvimex.Game.NPCStop;
-using Dorvimex.Game.Formula;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.BLL;
 namespace FenleLin
 {
     public class FatigueBombBuff : AbilityBuffBase

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.BLL;
 namespace FenleLin
 {
     public class GodDemonBuff : GodBuffBase

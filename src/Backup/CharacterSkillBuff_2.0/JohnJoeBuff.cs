@@ -1,6 +1,5 @@
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.BLL;
 namespace FenleLin
 {
     public class JohnJoeBuff : AbilityBuffBase

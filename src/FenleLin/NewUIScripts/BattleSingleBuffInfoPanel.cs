@@ -3,8 +3,6 @@ using UnityEngine.UI;
 using Dorvimex.Game;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Core.Entity;
-using DG.Tweening;
 using System.Linq;
 
 namespace FenleLin

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using System.Linq;
-using Photon;
 using FenleLin;
 using System;
 using ExitGames.Client.Photon;
@@ -12,7 +11,6 @@ using Dorvimex.Game.Entity;
 using Dorvimex.Game.Data;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Core;
-using Dorvimex.Core.UI;
 
 public class BattleResultPopup : UIPopupBase {
 
@@ -246,7 +244,7 @@ public class BattleResultPopup : UIPopupBase {
                         continue;
                     }
 
-                    if (reward.rewardType == EFinalRewardType.Money) {
+                    if (reward.rewardType == FinalRewardType.Money) {
                         GameObject obj = Instantiate(battleRewardPre_Money, rewardRoot);
                         obj.GetComponent<BattleRewardPre_Money>().SetData(reward.quantity);
                     }

@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using Dorvimex.Core.Data;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.EntityData;
-using Dorvimex.Game.Libraries;
 using Dorvimex.Game.Utilities;
 using Dorvimex.SevenSouls.Utilities;
 using Dorvimex.SevenSouls.Utilities.Localization;

@@ -6,6 +6,7 @@ using Dorvimex.Game.GameOP;
 using Dorvimex.Game.Utilities;
 using UnityEngine;
 using UnityEngine.UI;
+using FenleLin;
 
 public class CardInDonatePanelPre : MonoBehaviour {
     public PieceProgressBarPanel myBar;

@@ -8,5 +8,10 @@ namespace FenleLin
         public BuffCounter()
         {
         }
+
+        public BuffCounter Copy()
+        {
+            return new BuffCounter() { count = this.count };
+        }
     }
 }

@@ -1,28 +1,15 @@
 #define DORVIMEX_DEBUG_LOG
 
 using ProtoBuf;
-using Dorvimex.Game.Prefab;
-using Dorvimex.Timer;
 using Dorvimex.Core.Libraries.CSV;
-using Dorvimex.SevenSouls.Character;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Dorvimex.Core.Data;
 
-using Dorvimex.SevenSouls.GameController;
 using Dorvimex.SevenSouls.Utilities.Localization;
 using Dorvimex.Core.Libraries;
-using Dorvimex.SevenSouls.SceneController;
-using Dorvimex.SevenSouls.Utilities.Tutorial;
-using Dorvimex.Core.Utility;
-using Dorvimex.SevenSouls.GameController.Battle.Module.MapMechanism;
-using Dorvimex.SevenSouls.GameController.Battle;
-using Dorvimex.SevenSouls.Network.API;
-using Dorvimex.Core.FunUnitTest;
-using Dorvimex.Core.Libraries.Configuration;
 
-using Dorvimex.Core.Libraries.AssetBundler;
 
 namespace Dorvimex.Game.Entity
 {

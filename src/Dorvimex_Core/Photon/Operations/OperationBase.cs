@@ -16,6 +16,15 @@ namespace Dorvimex.Core.Photon.Operations
         public int operationId = -2147483648;
         public static readonly int OperationMaxLength = 32000;
 
+        /// <summary>
+        /// Photon parameter keys of an operation: its id (int), its Base64 data part (string),
+        /// the part number (int) and whether it is the last part (bool)
+        /// </summary>
+        public const byte OperationIdKey = 1;
+        public const byte DataKey = 2;
+        public const byte PartKey = 3;
+        public const byte IsLastPartKey = 4;
+
         protected OperationBase()
         {
         }

@@ -7,7 +7,6 @@ using System.Linq;
 using Dorvimex.Core;
 using Dorvimex.Core.Libraries;
 using Dorvimex.Game.GameOP;
-using Dorvimex.Game.Models;
 using Dorvimex.Game.Utilities;
 using FenleLin;
 using FenleLin.DisplayActionHandler;

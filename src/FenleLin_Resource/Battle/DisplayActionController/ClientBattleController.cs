@@ -1,14 +1,11 @@
-using Photon.Pun;
-using Photon.Realtime;
 using ExitGames.Client.Photon;
+using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Dorvimex.Core;
 using Dorvimex.Core.Libraries;
-using Dorvimex.Core.Managers;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.GameOP;
-using Dorvimex.Game.Models;
 using Dorvimex.Game.Utilities;
 using FenleLin;
 

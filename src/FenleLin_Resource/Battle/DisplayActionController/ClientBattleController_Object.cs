@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Dorvimex.Core;
 using Dorvimex.Game;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Models;
 using Dorvimex.Game.Utilities;
 using FenleLin;
 using UnityEngine;

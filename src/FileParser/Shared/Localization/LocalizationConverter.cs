@@ -226,6 +226,15 @@ namespace Dorvimex.SevenSouls.Utilities.Localization
         }
 
         /// <summary>
+        /// To convert CSV files to data (objects) only, without building binary files
+        /// </summary>
+        public static void CSVFilesToData(List<string> csvFiles, List<string> buildLanguages)
+        {
+            CSVFiles = csvFiles;
+            CSVToData(buildLanguages);
+        }
+
+        /// <summary>
         /// To initialize this converter
         /// </summary>
         public static void Initialize()

@@ -5,9 +5,7 @@ using System.Collections.Generic;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.PhotonClient;
 using Dorvimex.Core.Libraries;
-using Dorvimex.DLC.SceneLoader;
 using Dorvimex.Game.Data;
-using Dorvimex.PhotonClient.PhotonPerformanceWatch;
 using Dorvimex.Core.Photon.Operations;
 using FenleLin;
 

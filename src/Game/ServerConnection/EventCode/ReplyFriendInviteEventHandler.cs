@@ -4,9 +4,7 @@ using UnityEngine.SceneManagement;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.PhotonClient;
 using Dorvimex.Core.Libraries;
-using Dorvimex.DLC.SceneLoader;
 using Dorvimex.Game.Data;
-using Dorvimex.PhotonClient.PhotonPerformanceWatch;
 using Dorvimex.Core.Photon.Operations;
 using FenleLin;
 

@@ -4,14 +4,10 @@ using UnityEngine.SceneManagement;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.PhotonClient;
 using Dorvimex.Core.Libraries;
-using Dorvimex.DLC.SceneLoader;
 using Dorvimex.Game.Data;
-using Dorvimex.PhotonClient.PhotonPerformanceWatch;
 using Dorvimex.Core.Photon.Operations;
 using FenleLin;
 using UnityEngine.UI;
-using Dorvimex.Config;
-using Dorvimex.Game.Effect;
 using Dorvimex.Game.Utilities;
 
 

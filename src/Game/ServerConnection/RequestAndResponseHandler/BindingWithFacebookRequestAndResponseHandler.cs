@@ -5,7 +5,6 @@ using Dorvimex.PhotonClient;
 using FenleLin;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.GameOP;
-using Dorvimex.PhotonClient.PhotonPerformanceWatch;
 using Dorvimex.SevenSouls.Utilities.Localization;
 using Dorvimex.Game.Data;
 

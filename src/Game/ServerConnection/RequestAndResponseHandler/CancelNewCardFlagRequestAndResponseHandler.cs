@@ -4,7 +4,6 @@ using Dorvimex.Core.Libraries;
 using Dorvimex.PhotonClient;
 using Dorvimex.Game.GameOP;
 using Dorvimex.Game.Utilities;
-using Dorvimex.PhotonClient.PhotonPerformanceWatch;
 using System.Collections.Generic;
 using FenleLin;
 

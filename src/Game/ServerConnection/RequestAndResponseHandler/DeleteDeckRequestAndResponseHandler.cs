@@ -5,7 +5,6 @@ using Dorvimex.PhotonClient;
 using Dorvimex.Game.GameOP;
 using Dorvimex.Game.Utilities;
 using System.Diagnostics;
-using Dorvimex.PhotonClient.PhotonPerformanceWatch;
 using System.Collections.Generic;
 using FenleLin;
 

@@ -5,7 +5,6 @@ using Dorvimex.PhotonClient;
 using FenleLin;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.GameOP;
-using Dorvimex.PhotonClient.PhotonPerformanceWatch;
 
 public class GetPreviusBindingAccountDataRequestAndResponseHandler : TemplateRequestAndResponseHandler<GetPreviusBindingAccountDataResponse>
 {

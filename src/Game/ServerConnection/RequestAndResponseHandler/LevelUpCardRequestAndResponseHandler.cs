@@ -5,9 +5,7 @@ using Dorvimex.PhotonClient;
 using Dorvimex.Game.GameOP;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Data;
-using Dorvimex.PhotonClient.PhotonPerformanceWatch;
 using FenleLin;
-using FenleLin.Analytics;
 using Dorvimex.Game.Entity;
 
 public class LevelUpCardRequestAndResponseHandler : TemplateRequestAndResponseHandler<LevelUpCardResponse>

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using NewLibrary;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.EntityData;
 using Dorvimex.Game.Entity;

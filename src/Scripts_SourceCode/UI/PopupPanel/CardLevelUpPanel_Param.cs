@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using NewLibrary;
 using UnityEngine.UI;
 using Dorvimex.Core.Data;
 using Dorvimex.Game.Entity;

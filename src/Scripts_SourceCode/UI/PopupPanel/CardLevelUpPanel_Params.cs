@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using NewLibrary;
 using System.Linq;
 
 public class CardLevelUP_Params : MonoBehaviour

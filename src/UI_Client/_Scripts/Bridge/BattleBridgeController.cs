@@ -5,15 +5,12 @@ using System.Linq;
 using UnityEngine;
 using Dorvimex.Core.Libraries;
 using Dorvimex.Core.Photon.Operations;
-using Dorvimex.Core.Photon.Core;
-using Dorvimex.Core.Utility;
 using FenleLin;
 using Dorvimex.Game;
 using Dorvimex.Game.EntityData;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Data;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.Excel;
 
 public class BattleBridgeController : MonoBehaviour
 {
@@ -66,7 +63,7 @@ public class BattleBridgeController : MonoBehaviour
                     }
                     StartCoroutine(PrepareAIvAIBattle((StartAIvsAIMatchmakingEvent)eb));
                 }
-                else if (battleController != null && battleController.runtimeModel.modelState != EBattleState.None)
+                else if (battleController != null && battleController.runtimeModel.modelState != EBattleModelState.None)
                 {
                     lock (lockEvents)
                     {

@@ -1,5 +1,4 @@
 using System;
-using Dorvimex.Core.CommandPattern;
 using Dorvimex.Core.Libraries;
 using Dorvimex.Core.Photon.Operations;
 using Dorvimex.Game.Photon.Operations;

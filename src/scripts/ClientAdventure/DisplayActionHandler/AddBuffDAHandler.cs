@@ -1,6 +1,7 @@
 using System.Collections;
 using Dorvimex.Core.Libraries;
 using FenleLin;
+using Dorvimex.Game.Utilities;
 
 namespace FenleLin.DisplayActionHandler
 {

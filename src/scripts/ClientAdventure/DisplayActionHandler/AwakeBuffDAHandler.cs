@@ -10,7 +10,7 @@ namespace FenleLin.DisplayActionHandler
         {
             BattleCharacter battleCharacter = controller.GetCharacter(cmd.playerIndex);
             DisplayerHandler.Instance.PerformanceAll(controller.dataModel.getPlayer(cmd.playerIndex).characterCard.cardBaseExcel.ID,
-                battleCharacter, Dorvimex.Datas.CharacterEvent.SecretCounter);
+                battleCharacter, CharacterEvent.SecretCounter);
             FinishHandler(cmd);
             yield return null;
         }

@@ -1,6 +1,5 @@
 using System.Collections;
 using FenleLin;
-using FenleLin.Model.Runtime;
 using UnityEngine;
 
 namespace FenleLin.DisplayActionHandler

@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using Dorvimex.Game.Utilities;
 
 namespace FenleLin.DisplayActionHandler
 {

@@ -1,7 +1,5 @@
 using System.Collections;
 using Dorvimex.Core.Libraries;
-using Dorvimex.Game.ItemDataParsing;
-using Dorvimex.HE;
 using FenleLin;
 
 namespace FenleLin.DisplayActionHandler

@@ -1,10 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
-using Dorvimex.Datas;
 using Dorvimex.Game.Data;
 using Dorvimex.Game.Utilities;
 using UnityEngine;
-using DG.Tweening;
 using Dorvimex.Core.Libraries;
 
 namespace FenleLin.DisplayActionHandler

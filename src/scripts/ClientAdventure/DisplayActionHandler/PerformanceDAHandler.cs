@@ -1,5 +1,4 @@
 using System.Collections;
-using Dorvimex.Datas;
 using Dorvimex.Game.Data;
 using Dorvimex.Game.Utilities;
 using FenleLin;

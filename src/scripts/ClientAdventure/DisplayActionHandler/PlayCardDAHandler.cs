@@ -1,7 +1,6 @@
 using System.Collections;
 using Dorvimex.Game.Data;
 using Dorvimex.Game.Utilities;
-using FenleLin.Core.Definition;
 using FenleLin.DisplayActionHandler;
 using UnityEngine;
 

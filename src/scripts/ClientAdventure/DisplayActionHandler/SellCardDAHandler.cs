@@ -1,5 +1,4 @@
 using System.Collections;
-using Dorvimex.Game.ItemDataParsing;
 using Dorvimex.Game.Utilities;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System.Collections;
 using Dorvimex.Game.Utilities;
-using FenleLin.Adventure.Controller;
 using UnityEngine;
 
 namespace FenleLin.DisplayActionHandler

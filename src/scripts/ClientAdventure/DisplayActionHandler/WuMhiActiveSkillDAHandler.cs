@@ -1,5 +1,4 @@
 using System.Collections;
-using Dorvimex.Datas;
 using Dorvimex.Game.Utilities;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 namespace Dorvimex.Game.EntityData
 {
     using Dorvimex.Core.Data;
-    using Dorvimex.SevenSouls.Game;
     using ProtoBuf;
     using System.ComponentModel.DataAnnotations.Schema;
     using System.ComponentModel.DataAnnotations;

@@ -2,7 +2,6 @@ namespace Dorvimex.Game.EntityData
 {
     using Dorvimex.Core.Data;
     using System;
-    using Dorvimex.SevenSouls.Game;
     using ProtoBuf;
     using System.ComponentModel.DataAnnotations.Schema;
     using System.ComponentModel.DataAnnotations;

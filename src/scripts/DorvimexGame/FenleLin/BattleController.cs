@@ -1,16 +1,12 @@
 #define DORVIMEX_DEBUG_LOG
 using System;
 using System.Collections.Generic;
-using Dorvimex.Core.Utilities.NodeTree;
 using Dorvimex.Core;
 using System.Linq;
 using Dorvimex.Core.Libraries;
-using Dorvimex.Model;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Apiful;
 using Dorvimex.Game.GameOP;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.Storage.LocalCache;
 
 namespace FenleLin
 {

@@ -7,7 +7,6 @@ using ProtoBuf;
 using Dorvimex.Game.EntityData;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Core.Libraries;
-using Dorvimex.Game.Entity.TextEventCommands;
 using Random = UnityEngine.Random;
 
 #if UNITY_EDITOR

@@ -21,6 +21,21 @@ namespace FenleLin
             mSubActions = subActions;
         }
 
+        // copy of this action and of its sub actions
+        public DisplayActionBase Copy()
+        {
+            DisplayActionBase copy = (DisplayActionBase)this.MemberwiseClone();
+            if (mSubActions != null)
+            {
+                copy.mSubActions = new List<DisplayActionBase>();
+                foreach (var d in mSubActions)
+                {
+                    copy.mSubActions.Add(d.Copy());
+                }
+            }
+            return copy;
+        }
+
         public virtual bool ShouldCheckDeath
         {
             get
@@ -113,7 +128,7 @@ namespace FenleLin
             }
 
             // Record the DA after execution, game logic manager accept from client will not record the DA result data
-            if (shouldRecordDA && dataModel.modelType == BattleModelType.GameLogicManager)
+            if (shouldRecordDA && dataModel.modelType == EBattleModelType.Server)
             {
                 turn = dataModel.turnCount;
                 dataModel.pastDAQueue.Enqueue(this);

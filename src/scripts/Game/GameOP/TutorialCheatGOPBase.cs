@@ -1,13 +1,9 @@
-using Dorvimex.Core.Front.DataHandlers;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
 using System.Collections.Generic;
 using UnityEngine;
 using Dorvimex.Game.EntityData;
-using Dorvimex.Game.MasterDataStructure;
-using Dorvimex.Game.DataHandler;
 using Dorvimex.Game.Data;
-using Dorvimex.Game.DataStructures;
 
 namespace Dorvimex.Game.GameOP
 {

@@ -1,12 +1,10 @@
 using UnityEngine;
 using System.Collections;
 using Dorvimex;
-using Dorvimex.Game.Misc;
 using UnityEngine.UI;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
 using System.Collections.Generic;
-using FUIFX;
 
 public class ArenaInfoPanel : UIPanelBase{
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using Dorvimex;
-using Dorvimex.Game.Misc;
 using Dorvimex.Game.Entity;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;

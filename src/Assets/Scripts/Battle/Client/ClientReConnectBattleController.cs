@@ -1,45 +1,22 @@
 using System.Collections.Generic;
 using Dorvimex.Core;
-using Dorvimex.FirebaseClient;
 using Dorvimex.Game.Photon.Operations;
-using Dorvimex.Game.Reference;
 using Dorvimex.Game.Data;
 using Dorvimex.PhotonClient;
-using Dorvimex.SevenSouls.Core;
-using Dorvimex.SevenSouls.UI;
 using UnityEngine;
 using UnityEngine.Rendering;
-using Dorvimex.SevenSouls.Menu;
 using Dorvimex.Game;
-using Dorvimex.OperationTier;
 using System;
-using Dorvimex.SevenSouls.World;
-using Dorvimex.SevenSouls.Animation.Anime;
-using Dorvimex.SevenSouls.EntitySetting;
 using Dorvimex.Game.Utilities;
-using Dorvimex.SevenSouls.Menu.UI;
-using Dorvimex.SevenSouls.UI.DescardSkill;
-using Dorvimex.SevenSouls.AudioRelated;
-using DG.Tweening;
+using FenleLin;
 using Dorvimex.Core.Libraries;
-using Dorvimex.Core.Statuses;
-using FenleLin.Operations;
-using Dorvimex.SevenSouls.Handlers;
 using System.Linq;
 using Dorvimex.Core.Photon;
-using Dorvimex.Core.EntityDataBase;
-using Dorvimex.Game.AppsFlyerSDK;
-using Dorvimex.SevenSouls.UI.BattleFunction;
 using FenleLin.DisplayActionHandler;
-using Dorvimex.Game.Utilities.Enum;
-using Dorvimex.CsDataBase;
-using Dorvimex.DorvimexCommon;
 using Dorvimex.SevenSouls;
 using Dorvimex.SevenSouls.Utilities;
 using Dorvimex.SevenSouls.Utilities.Localization;
 using Dorvimex.Game.Photon;
-using Dorvimex.SevenSouls.UI.Panel;
-using Dorvimex.SevenSouls.UI.Panel.BattleAO;
 
 
 public class ClientReConnectBattleController : ClientConnectBattleController

@@ -4,7 +4,6 @@ using System.Collections;
 using Dorvimex.Core.Libraries;
 using Dorvimex.Core;
 using System;
-using FenleLin.DisplayAction;
 using FenleLin;
 using System.Collections.Generic;
 using Dorvimex.Game.Utilities;
@@ -61,7 +60,7 @@ namespace FenleLin.DisplayActionHandler
             }
         }
 
-        protected void ExecuteAllSubDA(Action OnFinishSubs)
+        protected void ExecuteAllSubDA(Action OnFinishSubs = null)
         {
             if (currentAction.subActions == null || currentAction.subActions.Count == 0)
             {

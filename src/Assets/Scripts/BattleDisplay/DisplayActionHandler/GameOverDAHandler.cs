@@ -4,14 +4,12 @@ using System.Collections;
 using Dorvimex.Core.Libraries;
 using Dorvimex.Core;
 using System;
-using FenleLin.DisplayAction;
 using FenleLin;
 using System.Collections.Generic;
 using Dorvimex.Game.Data;
 using Dorvimex.Game.EntityData;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Photon.Operations;
-using Dorvimex.Game.Network;
 
 
 namespace FenleLin.DisplayActionHandler

@@ -1,7 +1,5 @@
 using Dorvimex.Core.Data;
 using Dorvimex.Core.Libraries;
-using Dorvimex.Core.Logic;
-using Dorvimex.Core.Control;
 
 
 using System.Collections.Generic;
@@ -9,7 +7,6 @@ using FenleLin;
 using Dorvimex.Game.Utilities;
 using ProtoBuf;
 using Dorvimex.Core.Libraries.CSV;
-using Dorvimex.SevenSouls.Utilities.Sound;
 using Dorvimex.SevenSouls.Utilities.Localization;
 
 namespace Dorvimex.Game.Entity {

@@ -20,7 +20,6 @@ using Dorvimex.PhotonClient.Exceptions;
 
 
 using Dorvimex.Game.GameOP;
-using Dorvimex.Core.NetWork;
 
 namespace Dorvimex.PhotonClient
 {
@@ -700,7 +699,7 @@ namespace Dorvimex.PhotonClient
             if (theResponse.GetType() == typeof(VersionCheckResponse))
             {
                 VersionCheckResponse VCResponse = (VersionCheckResponse)theResponse;
-                if (VCResponse.Result == GOPResultCode.Success)
+                if (VCResponse.Result == VersionCheckResultCode.Success)
                 {
                     DorvimexLogger.Log("FPC: Version Check Success");
                     m_state = PhotonClientState.VersionChecked;

@@ -50,6 +50,36 @@ namespace FenleLin
             return copy;
         }
 
+        // full copy: every card is cloned once, so the copy shares no card object with this one
+        public CardControll<TCard> Copy()
+        {
+            Dictionary<TCard, TCard> clones = new Dictionary<TCard, TCard>();
+            Func<TCard, TCard> cloneOf = card =>
+            {
+                if (card == null)
+                {
+                    return null;
+                }
+                TCard clone;
+                if (!clones.TryGetValue(card, out clone))
+                {
+                    clone = (TCard)card.Clone();
+                    clones.Add(card, clone);
+                }
+                return clone;
+            };
+
+            CardControll<TCard> copy = new CardControll<TCard>();
+            copy.nextCardControllIndex = nextCardControllIndex;
+            copy.originCardList = originCardList.Select(cloneOf).ToList();
+            copy.allCards = allCards.ToDictionary(kv => kv.Key, kv => cloneOf(kv.Value));
+            copy.deck = new Queue<TCard>(deck.Select(cloneOf));
+            copy.hands = hands.ToDictionary(kv => kv.Key, kv => cloneOf(kv.Value));
+            copy.discard = discard.Select(cloneOf).ToList();
+            copy.trash = trash.Select(cloneOf).ToList();
+            return copy;
+        }
+
         public void init(List<TCard> inputCardList)
         {
             if (inputCardList == null)

@@ -1,6 +1,4 @@
 using Dorvimex.Core.Data;
-using Dorvimex.Support.Libraries;
-using LitJson;
 using System.Collections.Generic;
 using Dorvimex.Game.Entity;
 

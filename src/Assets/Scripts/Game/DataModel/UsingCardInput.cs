@@ -1,5 +1,4 @@
 using Dorvimex.Game.Utilities;
-using LitJson;
 using ProtoBuf;
 using System.Collections.Generic;
 using System.Linq;
@@ -27,6 +26,17 @@ namespace FenleLin
         public List<double> randomValues = new List<double>();
 
         public UsingCardInput() { }
+
+        public UsingCardInput Copy()
+        {
+            UsingCardInput copy = (UsingCardInput)this.MemberwiseClone();
+            if (targetSlot != null)
+            {
+                copy.targetSlot = new MapSlotCoordinate() { x = targetSlot.x, y = targetSlot.y };
+            }
+            copy.randomValues = randomValues == null ? new List<double>() : new List<double>(randomValues);
+            return copy;
+        }
 
         public override string ToString()
         {

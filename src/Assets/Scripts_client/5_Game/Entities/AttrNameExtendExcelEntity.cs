@@ -47,7 +47,7 @@ namespace Dorvimex.Game.Entity
         {
             get
             {
-                return Localizer.GetLocalization(s_AttrNameCategory, attrId, autoEscape: false);
+                return Localizer.GetLocalization(s_AttrNameCategory, attrId, isShowErrorLog: false);
             }
         }
 

@@ -140,7 +140,7 @@ namespace Dorvimex.Game.Entity
                     mParamNameList = new List<string> { };
                     foreach (var paramName in oldParamName)
                     {
-                        var newName= Localizer.GetLocalization(s_CardAttrNameCategory, paramName, autoEscape: false);
+                        var newName= Localizer.GetLocalization(s_CardAttrNameCategory, paramName, isShowErrorLog: false);
                         if(newName == string.Empty)
                         {
                             mParamNameList.Add(paramName);

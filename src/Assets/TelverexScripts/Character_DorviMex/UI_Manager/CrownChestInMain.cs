@@ -2,7 +2,6 @@ using Dorvimex.Core.Utilities;
 using System.Collections.Generic;
 using System.Linq;
 using Dorvimex.Game.EntityData;
-using Dorvimex.Game.DataUtility;
 using Dorvimex.Game.Utilities;
 using UnityEngine;
 using UnityEngine.UI;

@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using Dorvimex.Game.EntityData;
 using UnityEngine.UI;
-using Dorvimex.Game.DataUtility;
 using UnityEngine.SceneManagement;
 
 using Dorvimex.Game;

@@ -8,10 +8,8 @@ using Dorvimex.Core.Utilities;
 using Dorvimex.Game.Data;
 using UnityEngine.SceneManagement;
 using Dorvimex.Game.EntityData;
-using Dorvimex.Game.DataUtility;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Entity;
-using Alleto_Tool;
 using Dorvimex.Core;
 using System;
 
@@ -138,7 +136,7 @@ public class MainPanel : UIPanelBase
         each2.rewardData.NumberOfData = 500;
         essentialData.chestRewardDBTable.Add(4, each2);
         GetRewardPanel panel = OverlapUIManager.Instance.PopupDirectly<GetRewardPanel>();
-        panel.InitData(essentialData, null, isShowEffect:true);
+        panel.InitData(essentialData, null, isChestReward:true);
     }
 
     public void Onclick_QuestButton()

@@ -1,9 +1,5 @@
 using Dorvimex.Core;
-using Dorvimex.Core.SceneTransition;
 using Dorvimex.Game;
-using Dorvimex.Game.Enums;
-using Dorvimex.Game.Save;
-using Dorvimex.SevenSouls.Localization;
 using UnityEngine;
 using UnityEngine.UI;
 

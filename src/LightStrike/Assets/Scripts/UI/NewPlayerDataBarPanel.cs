@@ -1,16 +1,11 @@
-using Dorvimex.Core.SceneTransition;
 using Dorvimex.Game;
 using Dorvimex.Game.EntityData;
 using Dorvimex.Game.Utilities;
-using Dorvimex.SevenSouls.Localization;
-using Dorvimex.SevenSouls.Protocol.Entity;
 using Dorvimex.SevenSouls.Utilities.Localization;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using chapter;
 using Dorvimex.Game.Data;
-using Dorvimex.SevenSouls.Protocol.Enum;
 using UnityEngine.Serialization;
 
 public class NewPlayerDataBarPanel : UIBarBase {

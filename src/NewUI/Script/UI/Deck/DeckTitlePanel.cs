@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Dorvimex.Game.EntityData;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.AssetsSystem;
 using Dorvimex.Core.Libraries;
 
 public class DeckTitlePanel : MonoBehaviour

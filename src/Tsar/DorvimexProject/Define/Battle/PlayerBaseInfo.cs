@@ -351,7 +351,7 @@ namespace FenleLin
             }
         }
 
-        public static BattlePlayerInfoAndAI GetAIPlayerInfo(string personalityKey, bool ignoreExcelLv)
+        public static BattlePlayerInfoAndAI GetAIPlayerInfo(string personalityKey, bool ignoreExcelLv = false)
         {
             BattlePlayerInfoAndAI infoAI = new BattlePlayerInfoAndAI();
             BattlePlayerInfo player = new BattlePlayerInfo()

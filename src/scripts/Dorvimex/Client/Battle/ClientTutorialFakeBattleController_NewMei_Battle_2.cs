@@ -1,12 +1,7 @@
 using System.Collections.Generic;
 using Dorvimex.Core.Libraries;
-using Dorvimex.Datas.Parse;
 using Dorvimex.Game.Data;
-using Dorvimex.Game.ItemDataParsing;
 using Dorvimex.Game.Utilities;
-using Dorvimex.JsonRPC.Request;
-using Dorvimex.Multiplayer.Services;
-using Photon.Pun;
 using FenleLin;
 using UnityEngine;
 using UnityEngine.SceneManagement;

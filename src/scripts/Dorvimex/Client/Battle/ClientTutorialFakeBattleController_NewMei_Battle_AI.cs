@@ -1,9 +1,6 @@
 using Dorvimex.Core.Libraries;
-using Dorvimex.Datas;
-using Dorvimex.Datas.Parse;
 using Dorvimex.Game.Data;
 using Dorvimex.Game.Utilities;
-using Dorvimex.JsonRPC.Request;
 using FenleLin;
 using UnityEngine;
 

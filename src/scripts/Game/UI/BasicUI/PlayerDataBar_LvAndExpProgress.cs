@@ -24,7 +24,7 @@ public class PlayerDataBar_LvAndExpProgress : MonoBehaviour
 
     public void UpdateContent()
     {
-        WebServerLoginData.PlayerAccount p = ClientDataController.Instance.fromServerData.playerData;
+        var p = ClientDataController.Instance.fromServerData.playerData;
         PlayerDBEntity playerDBEntity = p.playerDBEntity;
         nowLv = playerDBEntity.AccountLevel;
         levelText.text = playerDBEntity.AccountLevel.ToString();

@@ -1,4 +1,3 @@
-using Assets.Scripts.BT;
 using Dorvimex.SevenSouls.Utilities.Localization;
 using FenleLin;
 using System.Collections;

@@ -1,11 +1,5 @@
-using Dorvimex.Core.Interfaces.View;
 using Dorvimex.Core.Libraries;
-using Dorvimex.Game.Libraries;
-using Dorvimex.Game.Libraries.GameProcessResources;
-using Dorvimex.Game.Model;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.Utilities.CSVParser;
-using UI.Menu;
 using UnityEngine;
 
 public static class StaticDataGetter

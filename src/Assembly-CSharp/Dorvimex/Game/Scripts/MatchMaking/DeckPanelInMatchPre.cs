@@ -1,7 +1,6 @@
 using Dorvimex.Core.Libraries;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.EntityData;
-using Dorvimex.Game.UI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,8 +1,6 @@
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.EntityData;
-using Dorvimex.Game.StaticExcel;
 using Dorvimex.Game.Utilities;
-using Dorvimex.SevenSouls.Utilities.Common;
 using Dorvimex.SevenSouls.Utilities.Localization;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Modules.GameData;
 using System.Collections.Generic;
 
 namespace FenleLin

@@ -1,4 +1,3 @@
-using Dorvimex.FenleLin.Excel;
 using UnityEngine;
 
 public class CharacterAnimEventReciever : MonoBehaviour

@@ -1,6 +1,5 @@
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
-using Dorvimex.SevenSouls.UI;
 using Dorvimex.SevenSouls.Utilities.Localization;
 using UnityEngine;
 using UnityEngine.UI;

@@ -29,7 +29,7 @@ namespace FenleLin
         private WonderSundry wonder;
 
         public BuildWonderDA(int controllerPlayerIndex, int targetWonderIndex, EWonderType buildWonderType,
-            int targetLevel, bool isNotBuild, bool isServerForceAction, bool manaNotEnoughToBuild = false)
+            int targetLevel, bool isNotBuild = false, bool isServerForceAction = false, bool manaNotEnoughToBuild = false)
         {
             this.controllerPlayerIndex = controllerPlayerIndex;
             this.targetWonderIndex = targetWonderIndex;

@@ -19,7 +19,7 @@ namespace FenleLin {
         public bool canCancel = true;
 
         public SelectBuildWonderDA(int controllerPlayerIndex, int targetWonderIndex, List<EWonderType> allowWonderType, 
-            int originLevel, bool canCancel) {
+            int originLevel = 0, bool canCancel = true) {
             this.controllerPlayerIndex = controllerPlayerIndex;
             this.targetWonderIndex = targetWonderIndex;
             this.allowWonderType = allowWonderType;

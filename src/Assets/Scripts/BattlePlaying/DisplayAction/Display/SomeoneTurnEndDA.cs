@@ -28,7 +28,7 @@ namespace FenleLin
                 throw new DAExecuteExcetion(this, string.Format("Player not exist"));
             }
 
-            if (dataModel.modelType == BattleModel.EBattleModelType.Server)
+            if (dataModel.modelType == EBattleModelType.Server)
             {
                 dataModel.modelState = EBattleModelState.WaitingSystemAction;
             }

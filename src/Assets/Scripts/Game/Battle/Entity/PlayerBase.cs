@@ -79,6 +79,28 @@ namespace FenleLin
             return playerCloned;
         }
 
+        // full copy: cards, buffs and dice buffs are copied; currentSlot and GetOpponentPlayerBase
+        // still point where this player's do, the owner of the copy rebinds them to its own model
+        public PlayerBase Copy()
+        {
+            PlayerBase playerCloned = (PlayerBase)this.MemberwiseClone();
+            playerCloned.characterCard = this.characterCard?.Clone();
+            playerCloned.activeSkillCard = this.activeSkillCard?.Clone();
+            playerCloned.cardControl = this.cardControl.Copy();
+            playerCloned.slotDeck = this.slotDeck.Copy();
+
+            playerCloned.diceBuffQueue = new Queue<DiceBuff>();
+            foreach (DiceBuff diceBuff in this.diceBuffQueue)
+            {
+                playerCloned.diceBuffQueue.Enqueue(diceBuff.Copy());
+            }
+
+            playerCloned.buffCarrier = this.buffCarrier.CopyForAI(this.GetOpponentPlayerBase ?? (index => null));
+            playerCloned.buffCarrier.ownerPlayer = playerCloned;
+
+            return playerCloned;
+        }
+
         public void init(int seed)
         {
             //player stat init

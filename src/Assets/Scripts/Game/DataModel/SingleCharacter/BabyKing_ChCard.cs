@@ -1,7 +1,5 @@
 using UnityEngine;
-using LitJson;
 using System.Collections.Generic;
-using Dorvimex.Support.Libraries;
 using Dorvimex.Game.Utilities;
 using System.Linq;
 

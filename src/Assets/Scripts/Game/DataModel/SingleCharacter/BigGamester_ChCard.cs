@@ -1,8 +1,6 @@
 using UnityEngine;
-using LitJson;
 using System.Collections.Generic;
 using Dorvimex.Core.Libraries;
-using Dorvimex.Support.Libraries;
 using System;
 using Dorvimex.Game.Utilities;
 

@@ -1,6 +1,5 @@
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Support.UserInfo;
 using System.Collections.Generic;
 using UnityEngine;
 

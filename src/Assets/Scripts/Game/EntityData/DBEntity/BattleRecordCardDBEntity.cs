@@ -2,11 +2,7 @@ using System.ComponentModel.DataAnnotations.Schema;
 using ProtoBuf;
 using System.ComponentModel.DataAnnotations;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Main;
-using Dorvimex.Game.Session;
-using Dorvimex.Game.DataProcess;
 using Dorvimex.Game.Data;
-using Dorvimex.Game.LogManager;
 using Dorvimex.Game.Utilities;
 
 namespace Dorvimex.Game.EntityData

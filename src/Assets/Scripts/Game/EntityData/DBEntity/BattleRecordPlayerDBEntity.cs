@@ -2,10 +2,6 @@ using System.ComponentModel.DataAnnotations.Schema;
 using ProtoBuf;
 using System.ComponentModel.DataAnnotations;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Main;
-using Dorvimex.Game.Session;
-using Dorvimex.Game.DataProcess;
-using Dorvimex.Game.LogManager;
 using Dorvimex.Game.Data;
 
 namespace Dorvimex.Game.EntityData

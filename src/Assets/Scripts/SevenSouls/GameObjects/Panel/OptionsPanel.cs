@@ -5,12 +5,9 @@ using System;
 using Dorvimex.Core.Libraries;
 using Facebook.Unity;
 using Dorvimex.SevenSouls.Utilities.Localization;
-using Dorvimex.SevenSouls.GameObjects;
 using FenleLin;
 using Dorvimex.Core.Data;
 using Dorvimex.Game.Utilities;
-using Dorvimex.SevenSouls.GameObjects.PopUp;
-using Dorvimex.SevenSouls.GameObjects.Panel;
 
 public class OptionsPanel : UIPopupBase {
 

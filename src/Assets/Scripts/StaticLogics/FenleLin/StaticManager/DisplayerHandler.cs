@@ -171,7 +171,7 @@ namespace FenleLin
             }
         }
 
-        public void SetEffect(TriggerEvent trigger, Vector2 targetPosition, Action<int> OnTriggerCallback, Action OnFinishCallback = null)
+        public void SetEffect(TriggerEvent trigger, Vector2 targetPosition, Action<int> OnTriggerCallback = null, Action OnFinishCallback = null)
         {
             if (ClientBattleControllerBase.Instance.GetConnectionType() != EBattleConnectionType.Demo)
                 AudioManager.Instance.PlaySound(trigger);
@@ -186,7 +186,7 @@ namespace FenleLin
             }
         }
 
-        public void SetEffect(string animName, Vector3 realPosition, Action<int> OnTriggerCallback, Action OnFinishCallback = null)
+        public void SetEffect(string animName, Vector3 realPosition, Action<int> OnTriggerCallback = null, Action OnFinishCallback = null)
         {
             var effectObj = GetAnimationObject(animName, OnTriggerCallback, OnFinishCallback);
             if (effectObj == null)
@@ -205,7 +205,7 @@ namespace FenleLin
             }
         }
 
-        public void SetEffect(TriggerEvent trigger, Vector3 realPosition, Action<int> OnTriggerCallback, Action OnfinishCallback = null)
+        public void SetEffect(TriggerEvent trigger, Vector3 realPosition, Action<int> OnTriggerCallback = null, Action OnfinishCallback = null)
         {
             if (!ClientDataController.Instance.clientLocalData.SFX_on)
             {
@@ -288,7 +288,7 @@ namespace FenleLin
             return newObj;
         }
 
-        public void ShowAnimOnCharacterHead(string animName, Vector3 position, Action<int> OnTriggerCallback, Action OnFinishCallback = null)
+        public void ShowAnimOnCharacterHead(string animName, Vector3 position, Action<int> OnTriggerCallback = null, Action OnFinishCallback = null)
         {
             var animObject = GetAnimationObject(animName, OnTriggerCallback, OnFinishCallback);
             animObject.transform.position = position;
@@ -645,7 +645,7 @@ namespace FenleLin
             }
         }
 
-        public GameObject CreateWalkingAnimation(string animationName, Action<int> OnTriggerCallback, Action OnFinishCallback)
+        public GameObject CreateWalkingAnimation(string animationName, Action<int> OnTriggerCallback = null, Action OnFinishCallback = null)
         {
             if (animationCollection.Contains(animationName))
             {
@@ -686,7 +686,7 @@ namespace FenleLin
             }
         }
 
-        public void SetCutIn(CutInDA cmd, BattleCharacter caster, BattleCharacter reciever, Action OnCutInOver)
+        public void SetCutIn(CutInDA cmd, BattleCharacter caster, BattleCharacter reciever, Action OnCutInOver = null)
         {
             if (!GameDefinitions.Instance.SHOW_CUTIN || ClientBattleControllerBase.Instance.GetConnectionType() == EBattleConnectionType.Demo) // demo不會顯示cutin
             {

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Dorvimex.Core.Libraries;
-using Dorvimex.Core.Extensions;
-using Dorvimex.Core.Structs;
 
 namespace FenleLin
 {

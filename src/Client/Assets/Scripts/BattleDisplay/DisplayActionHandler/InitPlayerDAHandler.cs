@@ -1,7 +1,6 @@
 using Dorvimex.Core.Libraries;
 using Dorvimex.Core;
 using System;
-using FenleLin.DisplayAction;
 using UnityEngine;
 using FenleLin;
 using System.Collections;

@@ -2,7 +2,6 @@ using Dorvimex.Core.Libraries;
 using Dorvimex.Core;
 using System.Collections;
 using UnityEngine;
-using FenleLin.DisplayAction;
 using FenleLin;
 using System.Collections.Generic;
 using Dorvimex.Game.EntityData;

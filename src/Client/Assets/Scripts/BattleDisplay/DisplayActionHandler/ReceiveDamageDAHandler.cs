@@ -1,6 +1,5 @@
 using Dorvimex.Core.Libraries;
 using Dorvimex.Core;
-using FenleLin.DisplayAction;
 using UnityEngine;
 using FenleLin;
 using System.Collections;

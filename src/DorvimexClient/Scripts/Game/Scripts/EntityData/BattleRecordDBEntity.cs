@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using ProtoBuf;
-using Dorvimex.Core.Interfaces;
 using Dorvimex.Core.Libraries;
 using Dorvimex.Game.Utilities;
 using FenleLin;

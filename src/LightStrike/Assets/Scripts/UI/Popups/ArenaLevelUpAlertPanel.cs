@@ -1,11 +1,4 @@
 using Dorvimex.Game.Entity;
-using Dorvimex.SevenSouls.Localization;
-using Dorvimex.SevenSouls.Protocol;
-using Dorvimex.SevenSouls.Protocol.Entity;
-using Dorvimex.SevenSouls.Protocol.Enum;
-using Dorvimex.SevenSouls.Protocol.Parameters;
-using Dorvimex.SevenSouls.Protocol.Payload;
-using Dorvimex.SevenSouls.Utilities.Text;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Dorvimex.Core.Libraries;
 using Dorvimex.Game.GameOP;
 using Dorvimex.Game.Utilities;
-using Newtonsoft.Json.Linq;
 using ProtoBuf;
 using UnityEngine;
 

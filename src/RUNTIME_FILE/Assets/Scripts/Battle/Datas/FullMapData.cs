@@ -116,6 +116,21 @@ namespace FenleLin
             return map;
         }
 
+        // full copy: like CopyForAI, and the slot effects (which keep state) are cloned too
+        public FullMapData Copy()
+        {
+            FullMapData map = CopyForAI();
+            map.startPoints.AddRange(this.startPoints);
+            foreach (MapGridSlot slot in map)
+            {
+                if (slot.slotEffect != null)
+                {
+                    slot.slotEffect = slot.slotEffect.Clone();
+                }
+            }
+            return map;
+        }
+
         public void init()
         {
             initSundries();

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using CommonMessage;
 using ProtoBuf;
 
 namespace FenleLin

@@ -15,13 +15,10 @@ using Dorvimex.Game.EntityData;
 using Dorvimex.Game.Data;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.GameOP;
-using Document = Dorvimex.Game.Data.Document;
-using Dorvimex.Core.Extensions;
 using Dorvimex.Core.Libraries;
 
 using FenleLin;
 using Dorvimex.SevenSouls.Utilities.Localization;
-using DG.Tweening;
 
 public class ConnectionController : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using System;
-using Dorvimex.Core.CommandPattern;
 using Dorvimex.Core.Libraries;
 using Dorvimex.Game.Data;
 using Dorvimex.Game.EntityData;

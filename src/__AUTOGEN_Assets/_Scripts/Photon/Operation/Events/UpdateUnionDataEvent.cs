@@ -1,4 +1,3 @@
-using Dorvimex.Core.Photon.Common;
 using Dorvimex.Core.Photon.Operations;
 using Dorvimex.Game.Data;
 using Dorvimex.Game.Utilities;

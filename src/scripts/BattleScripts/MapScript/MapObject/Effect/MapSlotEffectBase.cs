@@ -6,23 +6,13 @@ namespace FenleLin
 {
     [ProtoInclude(1, typeof(MapSlotEffect_None))]
 
-    [ProtoInclude(2, typeof(MapSlotEffect_Add30Mana))]
-
-    [ProtoInclude(3, typeof(MapSlotEffect_Add50Mana))]
-
-    [ProtoInclude(4, typeof(MapSlotEffect_Add80Mana))]
+    [ProtoInclude(2, typeof(MapSlotEffect_AddMana))]
 
     [ProtoInclude(5, typeof(MapSlotEffect_Wonder))]
 
     [ProtoInclude(6, typeof(MapSlotEffect_RandomCard))]
 
-    [ProtoInclude(7, typeof(MapSlotEffect_GainBombCard))]
-
-    [ProtoInclude(8, typeof(MapSlotEffect_GainFireTrapCard))]
-
-    [ProtoInclude(9, typeof(MapSlotEffect_GainMissileCard))]
-
-    [ProtoInclude(10, typeof(MapSlotEffect_GainPoisonCard))]
+    [ProtoInclude(7, typeof(MapSlotEffect_GainCardBase))]
 
     [ProtoInclude(11, typeof(MapSlotEffect_RandomTeleport))]
 
@@ -32,9 +22,7 @@ namespace FenleLin
 
     [ProtoInclude(14, typeof(MapSlotEffect_RandomBadEvent))]
 
-    [ProtoInclude(16, typeof(MapSlotEffect_RandomGods))]
-
-    [ProtoInclude(17, typeof(MapSlotEffect_GainTakeMoneyCard))]
+    [ProtoInclude(16, typeof(MapSlotEffect_RandomNPCBase))]
 
     [ProtoContract]
     public abstract class MapSlotEffectBase : IPlayerInteract

@@ -4,6 +4,9 @@ using System.Collections.Generic;
 
 namespace FenleLin
 {
+    [ProtoInclude(2, typeof(MapSlotEffect_Add30Mana))]
+    [ProtoInclude(3, typeof(MapSlotEffect_Add50Mana))]
+    [ProtoInclude(4, typeof(MapSlotEffect_Add80Mana))]
     [ProtoContract]
     public abstract class MapSlotEffect_AddMana : MapSlotEffectBase
     {

@@ -4,6 +4,12 @@ using System.Collections.Generic;
 
 namespace FenleLin
 {
+    [ProtoInclude(7, typeof(MapSlotEffect_GainBombCard))]
+    [ProtoInclude(8, typeof(MapSlotEffect_GainFireTrapCard))]
+    [ProtoInclude(9, typeof(MapSlotEffect_GainMissileCard))]
+    [ProtoInclude(10, typeof(MapSlotEffect_GainPoisonCard))]
+    [ProtoInclude(17, typeof(MapSlotEffect_GainTakeMoneyCard))]
+    [ProtoContract]
     public abstract class MapSlotEffect_GainCardBase : MapSlotEffectBase
     {
         public int gainCardId;

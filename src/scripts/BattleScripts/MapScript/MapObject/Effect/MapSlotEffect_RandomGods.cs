@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Dorvimex.Game.Utilities;
 using ProtoBuf;
-using Cards;
 
 namespace FenleLin
 {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 namespace FenleLin
 {
+    [ProtoInclude(16, typeof(MapSlotEffect_RandomGods))]
     [ProtoContract]
     public abstract class MapSlotEffect_RandomNPCBase : MapSlotEffectBase
     {

@@ -5,7 +5,6 @@ using Dorvimex.Game.EntityData;
 using Dorvimex.Game.Utilities;
 using Facebook.Unity;
 using Dorvimex.Core.Libraries;
-using Dorvimex.Core.Recorder;
 using FenleLin;
 using System.Collections.Generic;
 using Dorvimex.Game.Photon.Operations;

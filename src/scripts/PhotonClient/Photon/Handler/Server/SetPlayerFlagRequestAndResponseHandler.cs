@@ -6,7 +6,6 @@ using Dorvimex.Core.Libraries;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.EntityData;
-using SevenSouls;
 
 /// <summary>
 /// Set player flag request resolve
@@ -19,7 +18,7 @@ public class SetPlayerFlagRequestAndResponseHandler : TemplateRequestAndResponse
     private bool isClearFlag = false;
 
     // Send data
-    public SetPlayerFlagRequestAndResponseHandler(string flagName, string flagValue, bool isClearFlag, 
+    public SetPlayerFlagRequestAndResponseHandler(string flagName, string flagValue, bool isClearFlag = false, 
         System.Action<SetPlayerFlagResponse> callback = null) : base(callback)
     {
         this.flagName = flagName;

@@ -6,7 +6,6 @@ using Dorvimex.Core.Libraries;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.EntityData;
-using SevenSouls;
 
 /// <summary>
 /// Set player multi flag request resolve

@@ -87,7 +87,7 @@ public class DailyGiftItem : MonoBehaviour
         timeLeftText.gameObject.SetActive(isEnable);
         if (isEnable)
         {
-            System.TimeSpan difTime = MainQuestPanel.Instance.GetDailyFreeLeftTime(complete: false);
+            System.TimeSpan difTime = MainQuestPanel.Instance.GetDailyFreeLeftTime(allComplete: false);
             if (difTime > System.TimeSpan.Zero)
             {
                 this.timeLeftText.text = Dorvimex.Core.TimeControl.GetTimeFormatShort(difTime, enableFinishTimeCornerText: true);

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Dorvimex.Game.Elements;
 using Dorvimex.Game.Utilities;
 
 public class ConvergenceEffect : MonoBehaviour

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Dorvimex.Core.Data;
 using Dorvimex.Core.Libraries.CSV;
 using Dorvimex.Core.Libraries;
-using Dorvimex.SevenSouls.Architecture.Version;
 using Dorvimex.Game.Utilities;
 using ProtoBuf;
 

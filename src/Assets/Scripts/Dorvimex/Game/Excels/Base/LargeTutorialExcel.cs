@@ -4,13 +4,6 @@ using System.Collections.Generic;
 using Dorvimex.Core.Data;
 using Dorvimex.Core.Libraries.CSV;
 using Dorvimex.Core.Libraries;
-using Dorvimex.SevenSouls.Loader;
-using Dorvimex.SevenSouls.Loader.Params;
-using Dorvimex.SevenSouls.Architecture;
-using Dorvimex.SevenSouls.Analytics;
-using Dorvimex.SevenSouls.Setting;
-using Dorvimex.SevenSouls.UI;
-using Dorvimex.SevenSouls.Audio;
 using Dorvimex.SevenSouls.Utilities.Localization;
 using ProtoBuf;
 

@@ -1,7 +1,5 @@
 using System;
 
-using Dorvimex.Core.MemoryPool;
-using Dorvimex.Core.Class;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Core.Libraries;

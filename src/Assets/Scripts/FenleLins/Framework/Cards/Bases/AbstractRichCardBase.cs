@@ -1,13 +1,9 @@
-using Dorvimex.Core.MemoryPool;
 using Dorvimex.Core.Libraries;
-using Dorvimex.Core.Class;
 using System.Collections.Generic;
 using UnityEngine;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Effects;
 using Dorvimex.Core.Utilities;
-using Dorvimex.Core.Managements;
 
 namespace FenleLin
 {

@@ -4,8 +4,6 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Enums;
-using Dorvimex.Skill;
 using FenleLin;
 
 namespace FenleLin

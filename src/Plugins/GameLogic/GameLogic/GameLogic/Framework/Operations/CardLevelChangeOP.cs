@@ -1,5 +1,4 @@
 using Dorvimex.Core.Photon.Operations;
-using Dorvimex.Core.Photon.Utilities;
 using Dorvimex.Core.Utilities;
 using Dorvimex.Game.EntityData;
 using Dorvimex.Game.Utilities;

@@ -1,4 +1,3 @@
-using Dorvimex.Entosphere.Utilities;
 
 namespace FenleLin
 {

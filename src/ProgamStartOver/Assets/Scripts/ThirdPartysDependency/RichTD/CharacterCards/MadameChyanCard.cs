@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Dorvimex.Entosphere.Utilities;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Dorvimex.Game.Utilities;
+using Dorvimex.Game.EntityData;
 
 namespace FenleLin
 {

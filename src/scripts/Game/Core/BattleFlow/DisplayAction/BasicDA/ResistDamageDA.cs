@@ -1,9 +1,5 @@
 using Dorvimex.Core.Libraries;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.ConfigData;
-using Dorvimex.Game.ConfigData.EntityConfig;
-using Dorvimex.Core.ScreenTask;
-using Dorvimex.Game.Battle.Interface;
 
 namespace FenleLin
 {

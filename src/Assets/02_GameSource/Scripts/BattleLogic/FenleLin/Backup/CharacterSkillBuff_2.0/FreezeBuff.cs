@@ -1,4 +1,3 @@
-using Dorvimex.Game.BLL;
 using Dorvimex.Game.Utilities;
 
 namespace FenleLin

@@ -1,11 +1,7 @@
-using DG.Tweening;
-using Dorvimex.Utilities;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
 using UnityEngine;
-using Spine.Unity;
 using UnityEngine.UI;
-using Dorvimex.Game.BLL;
 using System.Collections.Generic;
 
 namespace FenleLin

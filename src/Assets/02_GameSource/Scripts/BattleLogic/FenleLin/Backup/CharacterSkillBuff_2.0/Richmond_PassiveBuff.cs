@@ -1,7 +1,4 @@
-using DG.Tweening;
-using Dorvimex.Utilities;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.BLL;
 using System.Collections.Generic;
 using Dorvimex.Game.Utilities;
 

@@ -29,7 +29,7 @@ namespace FenleLin
                         if (mgs.slotNPC.hasRemoved == false)
                         {
                             ((BasicBombNPC)mgs.slotNPC).damageData.damageSource = EDamageSourceType.BlowUp;
-                            List<DisplayActionBase> dabs = ((BasicBombNPC)mgs.slotNPC).BombExplore(mgs, controller.dataModel, input.casterIndex);
+                            List<DisplayActionBase> dabs = ((BasicBombNPC)mgs.slotNPC).BombExplore(mgs, controller.dataModel, input.casterIndex, true);
                             if (dabs != null)
                             {
                                 dabsToReturn.AddRange(dabs);
@@ -60,7 +60,7 @@ namespace FenleLin
                     {
                         if (mgs.slotNPC.hasRemoved == false)
                         {
-                            List<DisplayActionBase> temp = ((BasicBombNPC)mgs.slotNPC).BombExplore(mgs, battleModel, usecardInput.casterIndex);
+                            List<DisplayActionBase> temp = ((BasicBombNPC)mgs.slotNPC).BombExplore(mgs, battleModel, usecardInput.casterIndex, true);
                             if (temp != null)
                             {
                                 dabs.AddRange(temp);

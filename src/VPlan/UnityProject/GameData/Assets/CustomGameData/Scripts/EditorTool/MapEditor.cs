@@ -7,7 +7,6 @@ using Dorvimex.Game.Utilities;
 using System;
 using FenleLin;
 using ProtoBuf;
-using Dorvimex.Traffics.OperationActions;
 using System.Linq;
 
 public class MapEditor : MonoBehaviour

@@ -1,4 +1,3 @@
-using DorvimexAssetBundle;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using Dorvimex.Core.Managements;
 using Dorvimex.Core.Utilities;
 using Dorvimex.Game.Utilities;
 

@@ -1,4 +1,3 @@
-using Dorvimex.Game.Controller;
 using Dorvimex.Game.GameOP;
 using Dorvimex.Game.Utilities;
 using System.Collections.Generic;

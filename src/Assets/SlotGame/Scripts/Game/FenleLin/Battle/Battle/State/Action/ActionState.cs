@@ -4,14 +4,8 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Dorvimex.Game;
 using Dorvimex.Game.GameOP;
-using Dorvimex.Game.Controller;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Core.Scripts.Utilities;
-using Dorvimex.Core.Social.Client;
-using Dorvimex.Core.Scripts.Managers.Ad;
-using Dorvimex.Game.Definitions;
 using Dorvimex.Core.Libraries;
-using Dorvimex.Game.Controller.Data;
 
 
 /// <summary>

@@ -1,5 +1,4 @@
 using Dorvimex.Core.Libraries;
-using Dorvimex.Game.Controller;
 using Dorvimex.Game.GameOP;
 using Dorvimex.Game.Utilities;
 using UnityEngine;

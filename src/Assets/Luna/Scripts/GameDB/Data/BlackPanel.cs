@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class MaskPanel : UIPopupBase
+public class BlackPanel : UIPopupBase
 {
     public Action OnClick_Callback;
     private int numberOfBlurs;

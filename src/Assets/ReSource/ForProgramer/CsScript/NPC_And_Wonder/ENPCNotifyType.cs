@@ -1,0 +1,10 @@
+namespace FenleLin
+{
+    /// <summary>
+    /// What an NPC is notified of.
+    /// </summary>
+    public enum ENPCNotifyType
+    {
+        TurnStart,
+    }
+}

@@ -1,0 +1,13 @@
+namespace FenleLin
+{
+    /// <summary>
+    /// Why a card left the hand.
+    /// </summary>
+    public enum ECardEnterDiscardReason
+    {
+        None,
+        Play,
+        Sell,
+        Others,
+    }
+}

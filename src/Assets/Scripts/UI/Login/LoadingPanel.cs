@@ -1,0 +1,6 @@
+/// <summary>
+/// Covers the screen while connecting and loading the player's data.
+/// </summary>
+public class LoadingPanel : UIPanelBase
+{
+}

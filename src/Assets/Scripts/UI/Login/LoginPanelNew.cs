@@ -1,0 +1,78 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.UI;
+using Dorvimex.Game.Utilities;
+
+/// <summary>
+/// The login page: the player types an account name and a password and logs in
+/// (ConnectionController.SendLoginRequest). The last account is filled in; if its login is still
+/// stored (it is cleared by logout and by a refused login), the first showing logs in with it.
+/// </summary>
+public class LoginPanelNew : UIPanelBase
+{
+    public InputField inpAccountName;
+    public InputField inpPassword;
+
+    private const float MESSAGE_TIME = 1.5f;
+
+    private bool autoLoginChecked = false;
+
+    protected override void OnShow()
+    {
+        base.OnShow();
+
+        var localData = ClientDataController.Instance.clientLocalData;
+        inpAccountName.text = localData.storePlayerID ?? string.Empty;
+        inpPassword.text = localData.storePlayerPassword ?? string.Empty;
+    }
+
+    public override void OnShowOver()
+    {
+        base.OnShowOver();
+
+        if (!autoLoginChecked)
+        {
+            autoLoginChecked = true;
+
+            var localData = ClientDataController.Instance.clientLocalData;
+            if (localData.storeLoginType == LoginType.Normal
+                && !string.IsNullOrEmpty(localData.storePlayerID)
+                && !string.IsNullOrEmpty(localData.storePlayerPassword))
+            {
+                StartCoroutine(AutoLogin());
+            }
+        }
+    }
+
+    // Waits a frame, so that the login starts after the page has become the current panel.
+    private IEnumerator AutoLogin()
+    {
+        yield return null;
+        OnClick_Login();
+    }
+
+    public void OnClick_Login()
+    {
+        string account = inpAccountName.text.Trim();
+        string password = inpPassword.text;
+
+        if (account == string.Empty)
+        {
+            OverlapUIManager.Instance.ShowLifeTimeMessage("Account name is required", MESSAGE_TIME);
+            return;
+        }
+        if (password == string.Empty)
+        {
+            OverlapUIManager.Instance.ShowLifeTimeMessage("Password is required", MESSAGE_TIME);
+            return;
+        }
+
+        var localData = ClientDataController.Instance.clientLocalData;
+        localData.storeLoginType = LoginType.Normal;
+        localData.storePlayerID = account;
+        localData.storePlayerPassword = password;
+        localData.SetToPlayerPref();
+
+        ConnectionController.Instance.SendLoginRequest(account, password, LoginType.Normal);
+    }
+}

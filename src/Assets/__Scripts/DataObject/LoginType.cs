@@ -1,0 +1,12 @@
+namespace Dorvimex.Game.Utilities
+{
+    /// <summary>
+    /// How an account logs in.
+    /// </summary>
+    public enum LoginType
+    {
+        None,
+        Normal,
+        Facebook,
+    }
+}

@@ -1,0 +1,11 @@
+namespace FenleLin
+{
+	/// <summary>
+	/// Which part of BattlePopupInfoPanel is shown.
+	/// </summary>
+	public enum EBattlePopupType
+	{
+		Card,
+		Slot,
+	}
+}

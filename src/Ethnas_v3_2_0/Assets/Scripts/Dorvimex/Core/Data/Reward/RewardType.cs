@@ -1,0 +1,16 @@
+namespace Dorvimex.Game.Utilities
+{
+    /// <summary>
+    /// The kind of a reward in the tables (column rewardType): a random card, a given card, a chest or an amount.
+    /// </summary>
+    public enum RewardType
+    {
+        card,
+        specificCard,
+        chest,
+        diamond,
+        money,
+        coin,
+        missionPoint,
+    }
+}

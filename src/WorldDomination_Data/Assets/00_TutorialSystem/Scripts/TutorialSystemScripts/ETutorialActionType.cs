@@ -1,0 +1,14 @@
+/// <summary>
+/// What a tutorial action does (TutorialActionData.ExecuteAction).
+/// </summary>
+public enum ETutorialActionType
+{
+    SetServerFlag,
+    SetServerMultiFlag,
+    SetClientFlag,
+    SetTempFlag,
+    RunSubFunction,
+    TutorialCheat,
+    InitPlayerPref,
+    Battle_ForceAction,
+}

@@ -1,0 +1,32 @@
+// Stand-in for UnityEngine.Debug: every log is one line on standard output.
+using System;
+
+namespace UnityEngine
+{
+    public static class Debug
+    {
+        static void Write(string prefix, object message)
+        {
+            string text = message == null ? "Null" : message.ToString();
+            Console.Out.WriteLine(prefix + text.Replace("\r\n", "\\n").Replace("\n", "\\n"));
+        }
+
+        public static void Log(object message) { Write("", message); }
+        public static void LogWarning(object message) { Write("Warning: ", message); }
+        public static void LogWarningFormat(string format, params object[] args) { Write("Warning: ", string.Format(format, args)); }
+        public static void LogError(object message) { Write("Error: ", message); }
+
+        // As Unity prints an exception: its type and message, then where it was thrown (first frame only, to keep one line).
+        public static void LogException(Exception exception) { LogException(exception, null); }
+        public static void LogException(Exception exception, Object context)
+        {
+            string at = "";
+            if (exception.StackTrace != null)
+            {
+                string first = exception.StackTrace.Split('\n')[0].Trim();
+                at = " (" + first + ")";
+            }
+            Write("Exception: ", exception.GetType().Name + ": " + exception.Message + at);
+        }
+    }
+}

@@ -1,0 +1,110 @@
+// Placeholders stand for prefabs and scene objects the stand-in has not got (art and scenes are not written).
+// A placeholder object gets the components it is asked for (GetComponent / GetComponent(Type) / GetComponentInChildren),
+// and a behaviour added that way has its unset serialized references wired as its prefab would have had them:
+//  - a GameObject field gets a blank child object named after the field;
+//  - a Transform/RectTransform field gets such a child's transform;
+//  - any other Component field gets such a child with that component added (and wired the same way);
+//    where the field's type is already being wired higher up the chain, it gets that instance (no endless recursion);
+//  - an asset field (Sprite, Material, Texture...) gets a blank asset;
+//  - as Unity deserializes, null strings become "", null arrays/lists empty ones, serializable classes new instances.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    internal static class PlaceholderWiring
+    {
+        static readonly List<Component> s_Chain = new List<Component>();
+
+        static bool CanAdd(Type t)
+        {
+            return typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface && !t.ContainsGenericParameters
+                && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour);
+        }
+
+        internal static Component AddAsked(GameObject go, Type type)
+        {
+            if (go.m_Destroyed || !CanAdd(type)) return null;
+            using (PlayerLoop.Batch())
+            {
+                var c = go.AddComponentInternal(type);
+                if (c != null) Wire(c);
+                return c;
+            }
+        }
+
+        internal static Component AddWired(GameObject go, Type type)
+        {
+            using (PlayerLoop.Batch())
+            {
+                var c = go.AddComponentInternal(type);
+                if (c != null) Wire(c);
+                return c;
+            }
+        }
+
+        internal static GameObject NewChild(GameObject parent, string name)
+        {
+            var child = new GameObject(name, parent.m_IsAsset, true);
+            child.m_Placeholder = true;
+            child.m_Transform.SetParent(parent.m_Transform, false);
+            return child;
+        }
+
+        internal static void Wire(Component c)
+        {
+            var type = c.GetType();
+            if (type.Assembly == typeof(Object).Assembly) return; // the engine's own components need nothing
+            foreach (var up in s_Chain) if (up.GetType() == type) return;
+            s_Chain.Add(c);
+            try
+            {
+                foreach (var f in ObjectCloner.SerializedFields(type))
+                {
+                    var ft = f.FieldType;
+                    var cur = f.GetValue(c);
+                    if (typeof(Object).IsAssignableFrom(ft))
+                    {
+                        if (!Object.IsNull((Object)cur)) continue;
+                        var v = MakeFor(c.m_GameObject, f.Name, ft);
+                        if (v != null) f.SetValue(c, v);
+                    }
+                    else if (cur == null)
+                    {
+                        var v = Blank(ft);
+                        if (v != null) f.SetValue(c, v);
+                    }
+                }
+            }
+            finally
+            {
+                s_Chain.RemoveAt(s_Chain.Count - 1);
+            }
+        }
+
+        static object MakeFor(GameObject owner, string name, Type ft)
+        {
+            if (ft == typeof(GameObject)) return NewChild(owner, name);
+            if (ft == typeof(Transform) || ft == typeof(RectTransform)) return NewChild(owner, name).m_Transform;
+            if (typeof(Component).IsAssignableFrom(ft))
+            {
+                for (int i = s_Chain.Count - 1; i >= 0; i--)
+                    if (s_Chain[i].GetType() == ft) return s_Chain[i];
+                if (!CanAdd(ft)) return null;
+                var child = NewChild(owner, name);
+                var comp = child.AddComponentInternal(ft);
+                if (comp != null) Wire(comp);
+                return comp;
+            }
+            return Resources.BlankAsset(ft, name);
+        }
+
+        static object Blank(Type ft)
+        {
+            if (ft == typeof(string)) return "";
+            if (ft.IsArray) return Array.CreateInstance(ft.GetElementType(), 0);
+            if (ft.IsValueType) return null;
+            return ObjectCloner.NewInstance(ft);
+        }
+    }
+}
