@@ -16,15 +16,21 @@ namespace UnityEngine
         public static void LogWarningFormat(string format, params object[] args) { Write("Warning: ", string.Format(format, args)); }
         public static void LogError(object message) { Write("Error: ", message); }
 
-        // As Unity prints an exception: its type and message, then where it was thrown (first frame only, to keep one line).
+        // As Unity prints an exception: its type and message, then where it was thrown, on one line: the frames down to the
+        // first one outside the .NET library.
         public static void LogException(Exception exception) { LogException(exception, null); }
         public static void LogException(Exception exception, Object context)
         {
             string at = "";
             if (exception.StackTrace != null)
             {
-                string first = exception.StackTrace.Split('\n')[0].Trim();
-                at = " (" + first + ")";
+                var frames = new System.Collections.Generic.List<string>();
+                foreach (string line in exception.StackTrace.Split('\n'))
+                {
+                    frames.Add(line.Trim());
+                    if (!line.Trim().StartsWith("at System.")) break;
+                }
+                at = " (" + string.Join(" <- ", frames) + ")";
             }
             Write("Exception: ", exception.GetType().Name + ": " + exception.Message + at);
         }

@@ -6,7 +6,9 @@
 //  - any other Component field gets such a child with that component added (and wired the same way);
 //    where the field's type is already being wired higher up the chain, it gets that instance (no endless recursion);
 //  - an asset field (Sprite, Material, Texture...) gets a blank asset;
-//  - as Unity deserializes, null strings become "", null arrays/lists empty ones, serializable classes new instances.
+//  - as Unity deserializes, null strings become "", null arrays/lists empty ones, serializable classes new instances;
+//  - where the behaviour has a GameObject field named "container" (the game's UI keeps what is seen under it), that
+//    child is wired first and the other blank children go under it, as its prefab holds them.
 using System;
 using System.Collections.Generic;
 
@@ -15,6 +17,14 @@ namespace UnityEngine
     internal static class PlaceholderWiring
     {
         static readonly List<Component> s_Chain = new List<Component>();
+
+        // Serialized lists whose prefab holds a fixed number of children that the code indexes by number:
+        // CharCardInfoPanel's three pages, BattleCharInfoPanel's two attribute rows. Other lists stay empty.
+        static readonly Dictionary<string, int> s_ListCounts = new Dictionary<string, int>
+        {
+            { "CharCardInfoPanel.panelList", 3 },
+            { "BattleCharInfoPanel.attributePanels", 2 },
+        };
 
         static bool CanAdd(Type t)
         {
@@ -59,19 +69,32 @@ namespace UnityEngine
             s_Chain.Add(c);
             try
             {
-                foreach (var f in ObjectCloner.SerializedFields(type))
+                var owner = c.m_GameObject;
+                var fields = new List<System.Reflection.FieldInfo>(ObjectCloner.SerializedFields(type));
+                var container = fields.Find(x => x.Name == "container" && x.FieldType == typeof(GameObject));
+                if (container != null)
+                {
+                    fields.Remove(container);
+                    fields.Insert(0, container);
+                }
+                foreach (var f in fields)
                 {
                     var ft = f.FieldType;
                     var cur = f.GetValue(c);
                     if (typeof(Object).IsAssignableFrom(ft))
                     {
                         if (!Object.IsNull((Object)cur)) continue;
-                        var v = MakeFor(c.m_GameObject, f.Name, ft);
+                        var v = MakeFor(owner, f.Name, ft);
+                        if (f == container && v != null) owner = (GameObject)v;
                         if (v != null) f.SetValue(c, v);
                     }
                     else if (cur == null)
                     {
                         var v = Blank(ft);
+                        int count;
+                        if (v is System.Collections.IList && s_ListCounts.TryGetValue(type.Name + "." + f.Name, out count))
+                            for (int i = 0; i < count; i++)
+                                ((System.Collections.IList)v).Add(MakeFor(owner, f.Name + i, ft.GetGenericArguments()[0]));
                         if (v != null) f.SetValue(c, v);
                     }
                 }

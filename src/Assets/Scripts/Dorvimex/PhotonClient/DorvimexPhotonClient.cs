@@ -810,7 +810,7 @@ namespace Dorvimex.PhotonClient
             public virtual void abort()
             {
                 DorvimexLogger.LogWarning("Thread: abort");
-                this.m_thread.Abort();
+                this.isDone = true;
             }
 
             protected virtual void threadFunction(DorvimexPhotonClient client)
