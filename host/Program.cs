@@ -12,7 +12,7 @@ static class Program
     // The root objects of each scene, in the order the scene holds them (components on root objects).
     static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
     {
-        { "main", new[] { "ClientDataController", "ClientWebDataLoader", "FenleLin.AudioManager", "OverlapUIManager",
+        { "main", new[] { "ClientDataController", "ClientWebDataLoader", "FenleLin.AudioManager", "FenleLin.DisplayerHandler", "OverlapUIManager",
                           "ConnectionController", "NotificationManager", "BattleBridgeController",
                           "TutorialRuntimeManager", "FenleLinManager" } },
         { "sample", new[] { "SampleManager" } },
@@ -32,6 +32,7 @@ static class Program
             Console.Error.WriteLine("unknown scene " + scene + "; scenes: " + string.Join(", ", Scenes.Keys));
             return 2;
         }
+        Dorvimex.GameServer.StandInGameServer.PlugIn(Config.ServerAddress);
         foreach (var name in roots)
         {
             var type = FindType(name);

@@ -1,0 +1,327 @@
+// Stands in for the game's Photon server: matchmaking (the player meets the AI, which the client plays:
+// ConnectAIType.PretentPvAI), the battle's inputs, its end with the project's chest, emoji and resuming.
+using System;
+using System.Collections.Generic;
+using Dorvimex.Core.Libraries;
+using Dorvimex.Core.Photon.Operations;
+using Dorvimex.Game.Data;
+using Dorvimex.Game.Entity;
+using Dorvimex.Game.EntityData;
+using Dorvimex.Game.Photon.Operations;
+using Dorvimex.Game.Utilities;
+using FenleLin;
+
+namespace Dorvimex.GameServer
+{
+    public partial class StandInGameServer
+    {
+        readonly Dictionary<int, StandInBattle> m_battles = new Dictionary<int, StandInBattle>();
+
+        void RegisterBattleHandlers()
+        {
+            On<StartMatchmakingRequest>(StartMatchmaking);
+            On<CancelMatchmakingRequest>(CancelMatchmaking);
+            On<SCAckRequest>(SCAck);
+            On<BattlePlayerInputRequest>(BattlePlayerInput);
+            On<PlayerPassEmojiRequest>(PlayerPassEmoji);
+            On<ResumeGameRequest>(ResumeGame);
+            On<GetListReplayRequest>(GetListReplay);
+            On<GetReplayDetailRequest>(GetReplayDetail);
+        }
+
+        // The player meets the AI of the first personality met at the player's ELO; the battle starts at once.
+        ResponseBase StartMatchmaking(Account account, StartMatchmakingRequest request)
+        {
+            PlayerData document = account.document;
+            GameOPResultCode result = document.CheckDeckIsViable(request.usingDeckKey);
+            if (!result.IsGeneralSuccsess())
+            {
+                return new StartMatchmakingResponse(result);
+            }
+            int elo = document.playerDBEntity.ELO;
+            AI_PersonalityExcelEntity personality = AI_PersonalityExcelManager.Instance.GetList.Find(x => x.MinMeetELO <= elo && elo <= x.MaxMeetELO);
+            if (personality == null)
+            {
+                DorvimexLogger.LogError("GameServer: no AI personality meets ELO " + elo);
+                return new StartMatchmakingResponse(GameOPResultCode.NotExcute);
+            }
+
+            BattleSetting setting = MakeBattleSetting(account, request.usingDeckKey, personality);
+            setting.roomId = NextKey();
+            StandInBattle battle = new StandInBattle(setting.roomId, setting);
+            battle.deckKeys[account.key] = request.usingDeckKey;
+            battle.Start();
+            m_battles[battle.roomId] = battle;
+            account.battle = battle;
+
+            // As the client's StartMatchmakingEvent handler changes its copy.
+            document.playerDBEntity.RoomID = battle.roomId;
+            document.playerLastBattleDeck = new LastBattleDeckDBEntity(battle.setting.playerInfoList[0].playerDeck);
+
+            SendEvent(account, new StartMatchmakingEvent(GameOPResultCode.Success, battle.setting));
+            SendBattleInputs(battle);
+            return new StartMatchmakingResponse(GameOPResultCode.Success);
+        }
+
+        // The player (index 0) with the chosen deck against the AI, as BattleSetting.GetFakeAIData pairs them.
+        static BattleSetting MakeBattleSetting(Account account, int deckKey, AI_PersonalityExcelEntity personality)
+        {
+            PlayerDBEntity player = account.document.playerDBEntity;
+            BattleSetting setting = new BattleSetting();
+            setting.arenaLevel = player.ArenaLV;
+            ArenaSettingExcelEntity arenaSetting = ArenaSettingExcelManager.Instance.GetMapFileNameByArenaLv(setting.arenaLevel, EBattleConnectionType.Online);
+            if (arenaSetting != null)
+            {
+                setting.MapName = arenaSetting.mapFileName;
+            }
+            setting.playerInfoList = new List<BattlePlayerInfo>();
+
+            BattlePlayerInfo self = new BattlePlayerInfo()
+            {
+                playerAccountId = account.key,
+                playerAccountName = player.AccountName,
+                startingMana = GameDefinitions.Instance.BATTLE_STARTING_MANA,
+                gainingManaPerTurn = GameDefinitions.Instance.BATTLE_GAIN_MANA_AT_TURN_START,
+                playerDeck = new DeckDBEntity(account.document.playerDeck[deckKey]),
+                elo = player.ELO,
+                highestELO = player.HighestELO,
+                playerAccountLevel = player.AccountLevel,
+                belongRace = (int)EGodType.Clan_BEAST,
+            };
+            foreach (CardDBEntity card in account.document.playerCard.Values)
+            {
+                self.playerCardsLevelTable[card.CardID] = card.CardLevel;
+            }
+            setting.playerInfoList.Add(self);
+
+            BattlePlayerInfo ai = BattlePlayerInfo.GetAIPlayerInfo(personality.personalityID).battlePlayerInfo;
+            ai.playerAccountName = personality.personalityName;
+            ai.elo = personality.AI_ELO;
+            ai.highestELO = personality.AI_ELO;
+            ai.belongRace = (int)EGodType.Clan_UNDEAD;
+            ai.isAI = true;
+            ai.connectAIType = ConnectAIType.PretentPvAI;
+            ai.AIBehaviorID = personality.personalityID;
+            setting.playerInfoList.Add(ai);
+            return setting;
+        }
+
+        ResponseBase CancelMatchmaking(Account account, CancelMatchmakingRequest request)
+        {
+            return new CancelMatchmakingResponse(GameOPResultCode.Success);
+        }
+
+        // The account's battle with this room id.
+        StandInBattle BattleOf(Account account, int roomId)
+        {
+            StandInBattle battle;
+            if (m_battles.TryGetValue(roomId, out battle) && battle.deckKeys.ContainsKey(account.key))
+            {
+                return battle;
+            }
+            return null;
+        }
+
+        // The players show the start of the battle and acknowledge it; then the battle logic starts the turns
+        // (what BattleController.Async_StartGame does at once where nobody waits). Later acknowledgements need nothing.
+        ResponseBase SCAck(Account account, SCAckRequest request)
+        {
+            StandInBattle battle = BattleOf(account, request.roomId);
+            if (battle != null)
+            {
+                Acknowledge(battle, account);
+            }
+            return new SCAckResponse(GameOPResultCode.Success);
+        }
+
+        void Acknowledge(StandInBattle battle, Account account)
+        {
+            if (battle.turnsStarted || battle.isOver)
+            {
+                return;
+            }
+            battle.acked.Add(account.key);
+            if (battle.acked.Count == battle.deckKeys.Count)
+            {
+                battle.turnsStarted = true;
+                Play(battle, new StartTurnPIAction());
+            }
+        }
+
+        // A player's input (the AI's too: the client plays it) goes to the battle logic; what it executes goes to the players.
+        ResponseBase BattlePlayerInput(Account account, BattlePlayerInputRequest request)
+        {
+            StandInBattle battle = BattleOf(account, request.roomId);
+            if (battle == null || battle.isOver || request.action == null)
+            {
+                return new BattlePlayerInputResponse(GameOPResultCode.Battle_PlayerNotExist);
+            }
+            if (request.action.IsServerSendOnly)
+            {
+                return new BattlePlayerInputResponse(GameOPResultCode.Battle_InputHasNotHandler);
+            }
+            Play(battle, request.action);
+            return new BattlePlayerInputResponse(GameOPResultCode.Success);
+        }
+
+        void Play(StandInBattle battle, PlayerInputActionBase input)
+        {
+            try
+            {
+                battle.controller.EnqueuePlayerInputAction(input);
+            }
+            catch (Exception e)
+            {
+                DorvimexLogger.LogError("GameServer: battle " + battle.roomId + " failed on " + input + ": " + e);
+            }
+            SendBattleInputs(battle);
+        }
+
+        // Every input the battle logic executed goes to the battle's players as BattlePlayerInputEvent; at its end,
+        // the FinishBattleEvent follows.
+        void SendBattleInputs(StandInBattle battle)
+        {
+            foreach (PlayerInputActionBase input in battle.TakeNewInputs())
+            {
+                foreach (string key in battle.deckKeys.Keys)
+                {
+                    SendEvent(FindAccount(key), new BattlePlayerInputEvent(input));
+                }
+            }
+            if (battle.isOver && !battle.rewarded)
+            {
+                FinishBattle(battle);
+            }
+        }
+
+        // The winner gets the chest of the chest cycle (ChestRewardFunction) when there is room for it. The first
+        // commit holds no rule for ELO nor for a reward after a battle: the ELO stays, no final reward is given.
+        void FinishBattle(StandInBattle battle)
+        {
+            battle.rewarded = true;
+            int winnerRace = battle.controller.winnerRace;
+            Dictionary<string, PlayerELOChange> eloTable = new Dictionary<string, PlayerELOChange>();
+            foreach (BattlePlayerInfo info in battle.setting.playerInfoList)
+            {
+                eloTable[info.playerAccountId] = new PlayerELOChange()
+                {
+                    playerId = info.playerAccountId,
+                    originElo = info.elo,
+                    afterElo = info.elo,
+                    eloChange = 0,
+                    battleResult = winnerRace == -1 ? EBattleResult.Draw : (info.belongRace == winnerRace ? EBattleResult.Win : EBattleResult.Lose)
+                };
+            }
+
+            foreach (KeyValuePair<string, int> player in battle.deckKeys)
+            {
+                Account account = FindAccount(player.Key);
+                if (account == null)
+                {
+                    continue;
+                }
+                PlayerData document = account.document;
+                PlayerELOChange change = eloTable[account.key];
+                EAfterBattleChestStatus chestStatus = EAfterBattleChestStatus.None;
+                ChestDBEntity chest = null;
+                if (document.playerDeck.ContainsKey(player.Value))
+                {
+                    if (change.battleResult == EBattleResult.Win)
+                    {
+                        chestStatus = EAfterBattleChestStatus.WinnerChest_Full;
+                        if (ChestRewardFunction.CanGetNewChest_FromCycle(document))
+                        {
+                            try
+                            {
+                                chest = AddChest(account, ChestRewardFunction.CreateNewChest_FromCycle(document, true));
+                                chestStatus = EAfterBattleChestStatus.WinnerChest_Normal;
+                            }
+                            catch (Exception e)
+                            {
+                                DorvimexLogger.LogError("GameServer: no chest from the chest cycle: " + e);
+                                chestStatus = EAfterBattleChestStatus.None;
+                            }
+                        }
+                    }
+                    RecordBattle(document, player.Value, change);
+                }
+                SendEvent(account, new FinishBattleEvent(GameOPResultCode.Success, eloTable, chestStatus, player.Value, null, chest));
+            }
+        }
+
+        // As the client's FinishBattleEvent handler changes its copy.
+        static void RecordBattle(PlayerData document, int deckKey, PlayerELOChange change)
+        {
+            PlayerDBEntity player = document.playerDBEntity;
+            player.TotalPlayCount++;
+            if (change.battleResult == EBattleResult.Win)
+            {
+                player.WinCount++;
+            }
+            if (player.TotalPlayCount > GameDefinitions.Instance.RECENT_USE_CARD_COUNT_TIME)
+            {
+                foreach (CardDBEntity card in document.playerCard.Values)
+                {
+                    if (card.RecentUseTimes > 0)
+                    {
+                        card.RecentUseTimes--;
+                    }
+                }
+            }
+            foreach (DeckCardDBEntity deckCard in document.playerDeck[deckKey].CardsInDeck.Values)
+            {
+                CardDBEntity card;
+                if (deckCard != null && document.playerCard.TryGetValue(deckCard.CardId, out card))
+                {
+                    card.RecentUseTimes++;
+                }
+            }
+            player.ELO = change.afterElo;
+            if (player.ELO > player.HighestELO)
+            {
+                player.HighestELO = player.ELO;
+            }
+            player.LastUsedDeckID = deckKey;
+        }
+
+        // The emoji goes to the battle's players (the sender's shows from it too).
+        ResponseBase PlayerPassEmoji(Account account, PlayerPassEmojiRequest request)
+        {
+            StandInBattle battle = account.battle;
+            if (battle != null && !battle.isOver)
+            {
+                int index = battle.setting.playerInfoList.FindIndex(info => info.playerAccountId == account.key);
+                foreach (string key in battle.deckKeys.Keys)
+                {
+                    SendEvent(FindAccount(key), new PlayerPassEmojiEvent(GameOPResultCode.Success, index.ToString(), request.emoji_index));
+                }
+            }
+            return new PlayerPassEmojiResponse(GameOPResultCode.Success, request.emoji_index);
+        }
+
+        // The battle's setting and every input executed so far.
+        ResponseBase ResumeGame(Account account, ResumeGameRequest request)
+        {
+            StandInBattle battle = BattleOf(account, request.RoomID);
+            if (battle == null)
+            {
+                return Refuse(CodeOf<ResumeGameRequest>(), GameOPResultCode.NotExcute);
+            }
+            ResumeGameResponse response = new ResumeGameResponse(GameOPResultCode.Success, battle.setting, battle.controller.pastPIAQueue, battle.setting.turnTime);
+            // A player resuming before acknowledging the start shows the battle now (the resumed client sends no ack).
+            Acknowledge(battle, account);
+            return response;
+        }
+
+        // No battle is recorded as a replay.
+        ResponseBase GetListReplay(Account account, GetListReplayRequest request)
+        {
+            return new GetListReplayResponse(GameOPResultCode.Success, new List<SimpleBattleReplay>(), request.setting);
+        }
+
+        ResponseBase GetReplayDetail(Account account, GetReplayDetailRequest request)
+        {
+            return new GetReplayDetailResponse(GameOPResultCode.Success, null);
+        }
+    }
+}
