@@ -13,8 +13,6 @@ public class LoginPanelNew : UIPanelBase
     public InputField inpAccountName;
     public InputField inpPassword;
 
-    private const float MESSAGE_TIME = 1.5f;
-
     private bool autoLoginChecked = false;
 
     protected override void OnShow()
@@ -55,17 +53,6 @@ public class LoginPanelNew : UIPanelBase
     {
         string account = inpAccountName.text.Trim();
         string password = inpPassword.text;
-
-        if (account == string.Empty)
-        {
-            OverlapUIManager.Instance.ShowLifeTimeMessage("Account name is required", MESSAGE_TIME);
-            return;
-        }
-        if (password == string.Empty)
-        {
-            OverlapUIManager.Instance.ShowLifeTimeMessage("Password is required", MESSAGE_TIME);
-            return;
-        }
 
         var localData = ClientDataController.Instance.clientLocalData;
         localData.storeLoginType = LoginType.Normal;
