@@ -76,13 +76,36 @@ public static class Host
         }
     }
 
-    // Frames of simulated time; the game's network thread runs on the wall clock, so each frame lets it have a turn.
+    // Frames of simulated time. The game's network thread runs on the wall clock: after each frame the host lets it
+    // catch up (what is in flight arrives, as it would within a frame on a fast network), for two seconds at the most.
     static void Frames(int count)
     {
         for (int i = 0; i < count && !StandIn.HasQuit; i++)
         {
             StandIn.RunFrame();
-            System.Threading.Thread.Sleep(2);
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            do System.Threading.Thread.Sleep(1);
+            while (NetworkBusy() && watch.ElapsedMilliseconds < 2000);
+        }
+    }
+
+    static bool NetworkBusy()
+    {
+        if (ExitGames.Client.Photon.PhotonPeer.HasPendingTraffic) return true;
+        var client = DorvimexPhotonClient.Instance;
+        if (client == null) return false;
+        switch (client.State)
+        {
+            case PhotonClientState.TryToConnect:
+            case PhotonClientState.Connecting:
+            case PhotonClientState.Connected:
+            case PhotonClientState.VersionChecking:
+            case PhotonClientState.VersionChecked:
+                return true;
+            case PhotonClientState.LoggedIn:
+                lock (client.m_requestLock) return client.m_requests.Count > 0;
+            default:
+                return false;
         }
     }
 

@@ -86,7 +86,7 @@ public class ClientWebDataLoader : MonoBehaviour
 
 	/// <summary>
 	/// Waits until the Photon client has passed the server's version check (state VersionChecked,
-	/// or LoggedIn). Stops waiting when there is no client or it failed to connect.
+	/// Logging after a refused login, or LoggedIn). Stops waiting when there is no client or it failed to connect.
 	/// </summary>
 	public IEnumerator CheckVersion()
 	{
@@ -98,7 +98,7 @@ public class ClientWebDataLoader : MonoBehaviour
 				DorvimexLogger.LogWarning("ClientWebDataLoader: no connection to the server, version not checked");
 				yield break;
 			}
-			if (client.State == PhotonClientState.VersionChecked || client.State == PhotonClientState.LoggedIn)
+			if (client.State == PhotonClientState.VersionChecked || client.State == PhotonClientState.Logging || client.State == PhotonClientState.LoggedIn)
 			{
 				yield break;
 			}

@@ -73,6 +73,29 @@ namespace ExitGames.Client.Photon
         public static void RegisterServer(string address, IPhotonServer server) { lock (s_Servers) s_Servers[address] = server; }
         public static void UnregisterServer(string address) { lock (s_Servers) s_Servers.Remove(address); }
 
+        static readonly List<WeakReference<PhotonPeer>> s_Peers = new List<WeakReference<PhotonPeer>>();
+        static int s_InService;
+
+        // Stand-in only: whether some connected peer still has requests to hand to its server or callbacks to raise, or
+        // a peer is busy with them (the host lets the network catch up before it runs the next frame).
+        public static bool HasPendingTraffic
+        {
+            get
+            {
+                if (System.Threading.Volatile.Read(ref s_InService) > 0) return true;
+                lock (s_Peers)
+                {
+                    s_Peers.RemoveAll(w => { PhotonPeer p; return !w.TryGetTarget(out p); });
+                    foreach (var w in s_Peers)
+                    {
+                        PhotonPeer p;
+                        if (w.TryGetTarget(out p)) lock (p.m_Lock) if (p.m_State != PeerStateValue.Disconnected && (p.m_Requests.Count > 0 || p.m_Incoming.Count > 0)) return true;
+                    }
+                }
+                return false;
+            }
+        }
+
         readonly object m_Lock = new object();
         readonly IPhotonPeerListener m_Listener;
         readonly Queue<KeyValuePair<byte, Dictionary<byte, object>>> m_Requests = new Queue<KeyValuePair<byte, Dictionary<byte, object>>>();
@@ -84,6 +107,7 @@ namespace ExitGames.Client.Photon
         public PhotonPeer(IPhotonPeerListener listener, ConnectionProtocol protocolType)
         {
             m_Listener = listener;
+            lock (s_Peers) s_Peers.Add(new WeakReference<PhotonPeer>(this));
         }
 
         public int DisconnectTimeout { get; set; }
@@ -105,8 +129,12 @@ namespace ExitGames.Client.Photon
                 }
                 m_Server = server;
                 m_ServerSide = side = new ServerSide(this);
-                m_State = PeerStateValue.Connected;
-                m_Incoming.Enqueue(() => m_Listener.OnStatusChanged(StatusCode.Connect));
+                m_State = PeerStateValue.Connecting;
+                m_Incoming.Enqueue(() =>
+                {
+                    lock (m_Lock) if (m_State == PeerStateValue.Connecting) m_State = PeerStateValue.Connected;
+                    m_Listener.OnStatusChanged(StatusCode.Connect);
+                });
             }
             server.OnConnect(side);
             return true;
@@ -158,6 +186,13 @@ namespace ExitGames.Client.Photon
 
         // Hands the queued requests to the server, then raises what came back on the listener, in order.
         public void Service()
+        {
+            System.Threading.Interlocked.Increment(ref s_InService);
+            try { ServiceQueues(); }
+            finally { System.Threading.Interlocked.Decrement(ref s_InService); }
+        }
+
+        void ServiceQueues()
         {
             while (true)
             {
