@@ -222,7 +222,7 @@ namespace Dorvimex.Core.Data
             Type baseType = typeof(DataWithIDManager<TEntity, TKey>);
             Type found = null;
 
-            foreach (Type type in GetLoadableTypes(typeof(TEntity).Assembly))
+            foreach (Type type in typeof(TEntity).Assembly.GetTypes())
             {
                 if (type == baseType || type.IsAbstract || type.ContainsGenericParameters || !baseType.IsAssignableFrom(type))
                 {
@@ -239,26 +239,6 @@ namespace Dorvimex.Core.Data
                 }
             }
             return found;
-        }
-
-        private static Type[] GetLoadableTypes(Assembly assembly)
-        {
-            try
-            {
-                return assembly.GetTypes();
-            }
-            catch (ReflectionTypeLoadException e)
-            {
-                List<Type> types = new List<Type>();
-                foreach (Type type in e.Types)
-                {
-                    if (type != null)
-                    {
-                        types.Add(type);
-                    }
-                }
-                return types.ToArray();
-            }
         }
     }
 }

@@ -34,7 +34,7 @@ namespace Dorvimex.PhotonClient.Operations
                     return;
                 }
 
-                List<Type> types = new List<Type>(GetLoadableTypes(typeof(OperationClient).Assembly));
+                List<Type> types = new List<Type>(typeof(OperationClient).Assembly.GetTypes());
                 types.Sort((a, b) => string.CompareOrdinal(a.FullName, b.FullName));
 
                 foreach (Type type in types)
@@ -115,26 +115,6 @@ namespace Dorvimex.PhotonClient.Operations
                 return false;
             }
             return true;
-        }
-
-        private static Type[] GetLoadableTypes(Assembly assembly)
-        {
-            try
-            {
-                return assembly.GetTypes();
-            }
-            catch (ReflectionTypeLoadException e)
-            {
-                List<Type> types = new List<Type>();
-                foreach (Type type in e.Types)
-                {
-                    if (type != null)
-                    {
-                        types.Add(type);
-                    }
-                }
-                return types.ToArray();
-            }
         }
     }
 }

@@ -33,7 +33,7 @@ namespace Dorvimex.Game.Utilities
             CSVManager.Instance.FolderPrefix = string.IsNullOrEmpty(folder) ? DEFAULT_DATA_FOLDER : folder;
 
             List<Type> managerTypes = new List<Type>();
-            foreach (Type type in GetLoadableTypes(typeof(GameExcelManagerLoader).Assembly))
+            foreach (Type type in typeof(GameExcelManagerLoader).Assembly.GetTypes())
             {
                 if (type.IsAbstract || type.ContainsGenericParameters)
                 {
@@ -146,26 +146,6 @@ namespace Dorvimex.Game.Utilities
                 }
             }
             return null;
-        }
-
-        private static Type[] GetLoadableTypes(Assembly assembly)
-        {
-            try
-            {
-                return assembly.GetTypes();
-            }
-            catch (ReflectionTypeLoadException e)
-            {
-                List<Type> types = new List<Type>();
-                foreach (Type type in e.Types)
-                {
-                    if (type != null)
-                    {
-                        types.Add(type);
-                    }
-                }
-                return types.ToArray();
-            }
         }
     }
 }
