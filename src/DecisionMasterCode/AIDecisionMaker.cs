@@ -75,6 +75,7 @@ namespace FenleLin
         {
             AIPlayer = aiPlayerData ?? new AIPlayerData();
             turnKey = int.MinValue;
+            simulationRandom = new System.Random(7);
             ResetCopyTime();
         }
 
