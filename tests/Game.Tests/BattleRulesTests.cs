@@ -1,0 +1,181 @@
+// The battle's rules, played by the game's own logic with no display: a plain BattleController under the stand-in
+// engine, with the game's own input executors (the AI's, or the base executor a player's panel drives). The client's
+// display handlers of the five display actions that carry logic are stood in by that logic: binding the inputs (as the
+// online client's InitPlayerDAHandler does, it does not finish: the turns start at once), asking for a direction, a
+// wonder or a discard, and the game over.
+#pragma warning disable PBN0013, PBN0014 // Dice, a roll of the test's own value, is never serialized
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Dorvimex.Core.Libraries;
+using Dorvimex.Game.Utilities;
+using FenleLin;
+using UnityEngine;
+using Xunit;
+
+public class BattleRulesTests
+{
+    class Logic<T> : IDAHandlerBase where T : DisplayActionBase
+    {
+        readonly Action<T, BattleController> act;
+        readonly bool finishes;
+        public Logic(Action<T, BattleController> act, bool finishes = true) { this.act = act; this.finishes = finishes; }
+        public void ExecuteDA(DisplayActionBase cmd, BattleController controller, Action<DisplayActionBase> onFinish)
+        {
+            act((T)cmd, controller);
+            if (finishes) onFinish(cmd);
+        }
+        public IDAHandlerBase Clone() { return this; }
+    }
+
+    class Battle : BattleController
+    {
+        public GameOverDA over;
+        public override bool IS_SYNCING { get { return false; } }
+        public override EBattleConnectionType GetConnectionType() { return EBattleConnectionType.Local; }
+        public override void InitHandler()
+        {
+            base.InitHandler();
+            handlerTable[typeof(InitPlayerDA)] = new Logic<InitPlayerDA>((da, c) =>
+            {
+                foreach (var input in c.playerInputs) input.Value.SetData(c.runtimeModel.players[input.Key], c);
+            }, false);
+            handlerTable[typeof(SelectDirectionDA)] = new Logic<SelectDirectionDA>((da, c) =>
+                c.SetToAcceptDirectionMode(c.runtimeModel.players[da.controllerPlayerIndex], c.runtimeModel.players[da.targetPlayerIndex], da.direction));
+            handlerTable[typeof(SelectBuildWonderDA)] = new Logic<SelectBuildWonderDA>((da, c) => c.SetToAcceptWonderBuildingMode(da));
+            handlerTable[typeof(SelectDiscardDA)] = new Logic<SelectDiscardDA>((da, c) =>
+                c.SetToAcceptDiscardMode(c.runtimeModel.getPlayer(da.casterIndex), c.runtimeModel.getPlayer(da.casterIndex), da));
+            handlerTable[typeof(GameOverDA)] = new Logic<GameOverDA>((da, c) => c.GameOver(da));
+        }
+
+        public PlayerBase P(int index) { return dataModel.players[index]; }
+        public BattleInputExecutorBase In(int index) { return playerInputs[index]; }
+        public void Play(PlayerInputActionBase pia) { EnqueuePlayerInputAction(pia); }
+    }
+
+    // A roll of the test's own value (where the game determines a random one); random is what slots such as
+    // RandomCard read.
+    class Dice : RollDicePIAction
+    {
+        readonly int value;
+        readonly double random;
+        public Dice(int player, int value, double random = 0.5) : base(player) { this.value = value; this.random = random; }
+        public override void DetermineRandomValue(BattleController controller)
+        {
+            base.DetermineRandomValue(controller);
+            diceValue = value;
+            modelRandomValue = random;
+        }
+    }
+
+    static bool s_loaded;
+
+    // The tables (once a run), a clean scene and seeded randomness.
+    static void Begin(int seed)
+    {
+        StandIn.Reset();
+        if (!s_loaded)
+        {
+            GameExcelManagerLoader.initialExcelManagers<int>("Assets/Resources/CSVData/");
+            GameExcelManagerLoader.initialExcelManagers<string>("Assets/Resources/CSVData/");
+            GameExcelManagerLoader.initialLocalization("en");
+            s_loaded = true;
+        }
+        typeof(RandomGenerator).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new System.Random(seed));
+        typeof(RandomGenerator).GetField("counter", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
+        UnityEngine.Random.InitState(seed);
+    }
+
+    static Battle NewBattle(BattleSetting setting, params Type[] inputs)
+    {
+        // the game log names the client's battle controller of the run
+        new GameObject("client").AddComponent<ClientLocalAIBattleController>();
+        var battle = new GameObject("battle").AddComponent<Battle>();
+        setting.initAsServer();
+        battle.SetData(setting);
+        var dict = new Dictionary<int, BattleInputExecutorBase>();
+        for (int i = 0; i < inputs.Length; i++)
+            dict[i] = (BattleInputExecutorBase)new GameObject("input" + i).AddComponent(inputs[i]);
+        battle.SetInputs(dict);
+        battle.Init(da => battle.over = da);
+        return battle;
+    }
+
+    // A battle the test plays through the players' executors on the shipped map MetaV3_1, player 0 (MadameChyan, or the
+    // given character) at (0,6) facing down, player 1 (SunHsiaoMei) at (5,4) facing left, both with the given deck.
+    static Battle Scripted(int[] deck, int character0 = 1101, Type input1 = null, int life0 = -1)
+    {
+        Begin(0);
+        BattleSetting setting = BattleSetting.GetFakeData();
+        BattlePlayerInfo first = BattlePlayerInfo.GetFakeData(character0);
+        first.belongRace = setting.playerInfoList[0].belongRace;
+        first.forceMaxLife = life0;
+        setting.playerInfoList[0] = first;
+        foreach (var info in setting.playerInfoList) info.SetFakeDeckData(deck.ToList());
+        var battle = NewBattle(setting, typeof(BattleInputExecutorBase), input1 ?? typeof(BattleInputExecutorBase));
+        battle.StartGame();
+        return battle;
+    }
+
+    static UsingCardInput Card(Battle b, int caster, int cardId, int targetPlayer, int x = -1, int y = -1)
+    {
+        var card = b.P(caster).cardControl.hands.Values.First(c => c.cardBaseExcel.ID == cardId);
+        var at = b.P(targetPlayer).currentSlot;
+        return new UsingCardInput
+        {
+            casterIndex = caster, isFromDeck = true, cardIndex = card.controlIndex, targetPlayerIndex = targetPlayer,
+            targetSlot = new MapSlotCoordinate { x = x < 0 ? at.x : x, y = y < 0 ? at.y : y }
+        };
+    }
+
+    static string At(PlayerBase p) { return p.currentSlot.x + "," + p.currentSlot.y; }
+
+    // Player 0 rolls 3: down the road, round the corner to the fork (1,4), where it is asked for a direction.
+    static void ToTheFork(Battle b, EDirection way)
+    {
+        b.Play(new Dice(0, 3));
+        Assert.Equal(EBattleModelState.AcceptDirectionAction, b.In(0).controllerState);
+        b.In(0).ChooseDirection(way);
+    }
+
+    [Fact]
+    public void TwoAiBotsPlayABattleOnTheShippedMapToGameOverWithAWinner()
+    {
+        Begin(1);
+        var bs = BattleSetting.GetFakeAIData(3, "Pe00003", 0, false);
+        Assert.Equal("MetaV3_1", bs.battleSetting.MapName);
+        var battle = NewBattle(bs.battleSetting, typeof(LocalAIBattleInput), typeof(LocalAIBattleInput));
+        AIDecisionMaker.Instance.Init(bs.aIPlayerData);
+        battle.StartGame();
+        for (int i = 0; i < 200 * 60 && battle.over == null; i++) StandIn.RunFrame();
+
+        var m = battle.dataModel;
+        string lives = string.Join(", ", m.players.Select(p => "player " + p.playerIndex + " race " + p.info.belongRace + " life " + p.currentLife));
+        Assert.True(battle.over != null, "no game over: turn " + m.turnCount + ", " + m.modelState + ", " + lives);
+        Console.WriteLine("Bot battle on MetaV3_1: winner race " + battle.over.winnerRace + (battle.over.isTimeUp ? " (time up)" : "") + " at turn " + m.turnCount + "; " + lives);
+        PlayerBase winner = m.players.OrderByDescending(p => p.currentLife).First();
+        Assert.Equal(winner.info.belongRace, battle.over.winnerRace);
+        Assert.True(battle.pastPIAQueue.Any(p => p is UseCardPIAction), "the bots played no card");
+    }
+
+    [Theory]
+    [InlineData(EDirection.Down, "1,3")]
+    [InlineData(EDirection.Right, "2,4")]
+    public void MovingTurnsAtCornersAndGoesTheChosenWayAtAFork(EDirection way, string end)
+    {
+        var b = Scripted(new[] { 1, 2, 3, 4, 6 });
+        b.Play(new Dice(0, 4));
+        Assert.Equal("1,4", At(b.P(0)));
+        Assert.Equal(EBattleModelState.AcceptDirectionAction, b.In(0).controllerState);
+        Assert.Equal(new[] { EDirection.Down, EDirection.Right }, b.In(0).storeDirections.OrderBy(d => d));
+
+        b.In(0).ChooseDirection(way);
+        Assert.Equal(end, At(b.P(0)));
+        Assert.Equal(way, b.P(0).currentDirection);
+        // the next player's turn: it rolls and moves
+        Assert.Equal(1, b.dataModel.currentPlayerIndex);
+        b.Play(new Dice(1, 1));
+        Assert.Equal("4,4", At(b.P(1)));
+    }
+}
