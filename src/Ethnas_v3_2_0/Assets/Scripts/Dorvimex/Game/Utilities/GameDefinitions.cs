@@ -62,10 +62,10 @@ namespace Dorvimex.Game.Utilities
 
         #region Battle: card ids (must be in the card table)
         public readonly int CARD_ID_BasicBomb = 101;
-        public readonly int CARD_ID_Missile = 102;
+        public readonly int CARD_ID_Missile = 2;
         public readonly int CARD_ID_FireTrap = 103;
         public readonly int CARD_ID_Poison = 104;
-        public readonly int CARD_ID_TakeMoneyCard = 105;
+        public readonly int CARD_ID_TakeMoneyCard = 24;
         public readonly int CARD_ID_TimeBomb = 106;
         public readonly int CARD_ID_CallUpGod = 107;
         public readonly int CARD_ID_Helmet = 111;
