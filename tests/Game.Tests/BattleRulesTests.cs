@@ -178,4 +178,27 @@ public class BattleRulesTests
         b.Play(new Dice(1, 1));
         Assert.Equal("4,4", At(b.P(1)));
     }
+
+    // The RandomCard slot puts one of bomb, missile, fire trap, poison (by the roll's random value) on top of the slot
+    // deck of the player who stays, as the player's character passive changes it; the player then plays it.
+    [Theory]
+    [InlineData(1101, 0.1, 101)]
+    [InlineData(1101, 0.3, 2)]
+    [InlineData(1011, 0.3, 2002)]   // Salonbus's passive: his own missile
+    public void ASlotGivesACardOnTheSlotDeckThatThePlayerPlays(int character, double random, int cardId)
+    {
+        var b = Scripted(new[] { 1, 3, 4, 6 }, character);
+        b.Play(new Dice(0, 4, random));
+        b.In(0).ChooseDirection(EDirection.Down);
+        Assert.Equal("1,3", At(b.P(0)));
+        AbstractRichCardBase card = b.P(0).GetSlotDeckFirstCard();
+        Assert.Equal(cardId, card.cardBaseExcel.ID);
+
+        b.Play(new Dice(1, 1));
+        b.In(1).buildWonder(b.In(1).storeWonderBuild.targetWonderIndex, EWonderType.Empty, 0);
+        var input = new UsingCardInput { casterIndex = 0, isFromDeck = false, cardIndex = card.controlIndex, targetPlayerIndex = 0,
+            targetSlot = new MapSlotCoordinate { x = 1, y = 2 } };
+        Assert.Equal(GameOPResultCode.Success, b.In(0).UseCard(input));
+        Assert.True(b.P(0).IsSlotDeckEmpty());
+    }
 }
