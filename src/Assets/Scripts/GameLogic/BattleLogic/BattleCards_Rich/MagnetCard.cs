@@ -12,7 +12,7 @@ namespace FenleLin
 
         public override int getRandomRequireCount()
         {
-            return 0;
+            return 1;
         }
 
         public override System.Collections.Generic.List<DisplayActionBase> useThisCard(BattleController controller, UsingCardInput input)
