@@ -201,4 +201,43 @@ public class BattleRulesTests
         Assert.Equal(GameOPResultCode.Success, b.In(0).UseCard(input));
         Assert.True(b.P(0).IsSlotDeckEmpty());
     }
+
+    [Fact]
+    public void SellingAHandCardGivesHalfItsCostBackAndMakesRoomToBuyTheNextCardOfTheDeck()
+    {
+        var b = Scripted(new[] { 2, 2, 2, 2, 2, 2 });
+        PlayerBase p = b.P(0);
+        Assert.Equal(4, p.cardControl.hands.Count);
+        Assert.Equal(GameOPResultCode.Battle_CannotDrawCard_HandsFull, b.In(0).BuyCardFromDeck());
+
+        int mana = p.currentMana;
+        int sold = p.cardControl.hands.Keys.First();
+        Assert.Equal(GameOPResultCode.Success, b.In(0).SellCardFromHands(sold));
+        Assert.Equal(mana + 2, p.currentMana);   // a missile costs 3
+        Assert.Equal(3, p.cardControl.hands.Count);
+        Assert.False(p.cardControl.hands.ContainsKey(sold));
+
+        int next = p.cardControl.deck.Peek().controlIndex;
+        Assert.Equal(GameOPResultCode.Success, b.In(0).BuyCardFromDeck());
+        Assert.True(p.cardControl.hands.ContainsKey(next));
+        Assert.Equal(mana + 2, p.currentMana);
+    }
+
+    // Player 0 at the fork (1,4) facing down, player 1 beside it at (2,4): a card on a player, or on a space.
+    [Theory]
+    [InlineData(15, 1, 2, 4, "player 1 at 2,4 life 92; no npc")]      // Laser: the enemy loses 8
+    [InlineData(17, 1, 2, 4, "player 1 at 1,4 life 100; no npc")]     // Magnet: the enemy is pulled to the caster
+    [InlineData(2, 1, 2, 4, "player 1 at 2,4 life 88; no npc")]       // Missile on the enemy's space: 12
+    [InlineData(1, 0, 1, 3, "player 1 at 2,4 life 100; Banana")]      // Banana on the empty space in front
+    public void ACardActsOnItsKindOfTarget(int cardId, int target, int x, int y, string result)
+    {
+        var b = Scripted(new[] { cardId, cardId, cardId, cardId, cardId });
+        ToTheFork(b, EDirection.Down);
+        b.Play(new Dice(1, 3));
+        Assert.Equal("2,4", At(b.P(1)));
+
+        Assert.Equal(GameOPResultCode.Success, b.In(0).UseCard(Card(b, 0, cardId, target, x, y)));
+        NPCBase npc = b.dataModel.mapData.getSlot(x, y).slotNPC;
+        Assert.Equal(result, "player 1 at " + At(b.P(1)) + " life " + b.P(1).currentLife + "; " + (npc == null ? "no npc" : npc.GetNPCType().ToString()));
+    }
 }
