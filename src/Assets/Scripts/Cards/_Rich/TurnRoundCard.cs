@@ -30,7 +30,7 @@ namespace FenleLin
             {
                 List<EDirection> allowDirection = player2.currentSlot.neighborSlot.Keys.ToList<EDirection>();
                 SelectDirectionDA value2 = new SelectDirectionDA(input.casterIndex, input.targetPlayerIndex, allowDirection);
-                controller.EnqueueDisplayAction(value2);
+                list.Add(value2);
                 return list;
             }
             return list;
