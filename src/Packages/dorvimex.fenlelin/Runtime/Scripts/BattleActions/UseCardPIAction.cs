@@ -115,7 +115,7 @@ namespace FenleLin
 
             if (GameDefinitions.Instance.DRAW_ONE_CARD_AFTER_PLAY_ONE && targetCard.isFromDeck)
             {
-                displayActions.Add(new BuyCardDA(caster.playerIndex, true));
+                displayActions.Insert(displayActions.FindLastIndex(da => !da.isInterruptAction) + 1, new BuyCardDA(caster.playerIndex, true));
             }
 
             bool anyDisplayActionExecuted = controller.EnqueueDisplayActionList(displayActions);
