@@ -75,6 +75,8 @@ namespace FenleLin
 
 			if (controller.dataModel.players[targetIndex].isMoving)
 				controller.MainSequence_StartMoveSteps(controller.dataModel.players[targetIndex]);
+			else
+				controller.dataModel.modelState = EBattleModelState.WaitingSystemAction;
 			
 			return GameOPResultCode.Success;
 		}
