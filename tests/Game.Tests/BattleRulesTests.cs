@@ -240,4 +240,22 @@ public class BattleRulesTests
         NPCBase npc = b.dataModel.mapData.getSlot(x, y).slotNPC;
         Assert.Equal(result, "player 1 at " + At(b.P(1)) + " life " + b.P(1).currentLife + "; " + (npc == null ? "no npc" : npc.GetNPCType().ToString()));
     }
+
+    // A U-turn at a fork (three ways) asks the player for the way, after the card's own actions; the player goes on that
+    // way at the roll.
+    [Fact]
+    public void AUTurnAtAForkAsksTheWayAndThePlayerRollsThatWay()
+    {
+        var b = Scripted(new[] { 9, 9, 9, 9, 9 });
+        ToTheFork(b, EDirection.Down);
+        b.Play(new Dice(1, 3));
+
+        Assert.Equal(GameOPResultCode.Success, b.In(0).UseCard(Card(b, 0, 9, 0)));
+        Assert.Equal(EBattleModelState.AcceptDirectionAction, b.In(0).controllerState);
+        Assert.Equal(4, b.P(0).cardControl.hands.Count);
+        b.In(0).ChooseDirection(EDirection.Left);
+        Assert.Equal(EDirection.Left, b.P(0).currentDirection);
+        b.Play(new Dice(0, 1));
+        Assert.Equal("0,4", At(b.P(0)));
+    }
 }
