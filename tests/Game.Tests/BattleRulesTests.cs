@@ -14,7 +14,7 @@ using FenleLin;
 using UnityEngine;
 using Xunit;
 
-public class BattleRulesTests
+public partial class BattleRulesTests
 {
     class Logic<T> : IDAHandlerBase where T : DisplayActionBase
     {
@@ -52,6 +52,13 @@ public class BattleRulesTests
         public PlayerBase P(int index) { return dataModel.players[index]; }
         public BattleInputExecutorBase In(int index) { return playerInputs[index]; }
         public void Play(PlayerInputActionBase pia) { EnqueuePlayerInputAction(pia); }
+
+        // A display action the battle's logic makes at a turn start (an NPC), shown at once.
+        public void Show(DisplayActionBase da)
+        {
+            EnqueueDisplayAction(da);
+            FetchNextAction();
+        }
     }
 
     // A roll of the test's own value (where the game determines a random one); random is what slots such as
@@ -257,5 +264,76 @@ public class BattleRulesTests
         Assert.Equal(EDirection.Left, b.P(0).currentDirection);
         b.Play(new Dice(0, 1));
         Assert.Equal("0,4", At(b.P(0)));
+    }
+
+    [Fact]
+    public void AWonderIsBuiltOnItsSlotHurtsAnEnemyWhoStaysAndIsLevelledByACard()
+    {
+        var b = Scripted(new[] { 23, 23, 23, 23, 23 });
+        ToTheFork(b, EDirection.Right);
+        b.Play(new Dice(1, 1));
+        Assert.Equal("4,4", At(b.P(1)));
+        Assert.Equal(EBattleModelState.AcceptBuildingWonder, b.In(1).controllerState);
+        SelectBuildWonderDA offer = b.In(1).storeWonderBuild;
+        Assert.Equal(new[] { EWonderType.MissileBase, EWonderType.TacticCenter, EWonderType.FinancialCenter, EWonderType.ResearchCenter },
+            offer.allowWonderType);
+        int mana = b.P(1).currentMana;
+        Assert.Equal(GameOPResultCode.Success, b.In(1).buildWonder(offer.targetWonderIndex, EWonderType.MissileBase, 1));
+        Func<WonderSundry> wonder = () => b.dataModel.mapData.GetWonderObject(offer.targetWonderIndex);
+        Assert.Equal("MissileBase 1 of player 1", wonder().wonderType + " " + wonder().level + " of player " + wonder().ownerPlayer);
+        Assert.Equal(mana - 4, b.P(1).currentMana);
+
+        // the enemy who stays on it takes the missile base's 8
+        b.Play(new Dice(0, 3));
+        Assert.Equal("4,4", At(b.P(0)));
+        Assert.Equal(92, b.P(0).currentLife);
+
+        // the owner standing on it raises it a level with a card
+        UsingCardInput input = Card(b, 1, 23, 1);
+        input.otherParam1 = offer.targetWonderIndex;
+        Assert.Equal(GameOPResultCode.Success, b.In(1).UseCard(input));
+        Assert.Equal("MissileBase 2 of player 1", wonder().wonderType + " " + wonder().level + " of player " + wonder().ownerPlayer);
+    }
+
+    // Every few turns the NPC creator brings a god, by a random value; the player who stays on its slot is possessed and
+    // carries the god's buff.
+    [Theory]
+    [InlineData(0.1, "GodAngelNPC", "GodAngelBuff")]
+    [InlineData(0.3, "GodDemonNPC", "GodDemonBuff")]
+    [InlineData(0.6, "GodWealthNPC", "GodWealthBuff")]
+    [InlineData(0.9, "GodFortuneNPC", "GodFortuneBuff")]
+    public void AGodPossessesThePlayerWhoStaysOnItsSlot(double random, string god, string buff)
+    {
+        var b = Scripted(new[] { 1, 2, 3, 4, 6 });
+        ToTheFork(b, EDirection.Down);
+        NPCBase npc = b.npcCreator.CreateNPC(b.dataModel, new List<double> { 0, random, 0 }).originNPC;
+        Assert.Equal(god, npc.GetType().Name);
+        b.Show(new CreateNPCAtPosDA(new MapSlotCoordinate { x = 2, y = 4 }, npc, -1, 1));
+        Assert.NotNull(b.dataModel.mapData.getSlot(2, 4).slotNPC);
+
+        b.Play(new Dice(1, 3));
+        Assert.Equal("2,4", At(b.P(1)));
+        Assert.Contains(buff, b.P(1).buffCarrier.buffDictionary.Values.Select(x => x.GetType().Name));
+        Assert.Null(b.dataModel.mapData.getSlot(2, 4).slotNPC);
+    }
+
+    // A frozen player can neither play a card nor move, for the freeze's one turn; then it plays again.
+    [Fact]
+    public void AFreezeLastsTheFrozenPlayersNextTurn()
+    {
+        var b = Scripted(new[] { 8, 8, 8, 8, 8, 8 });
+        Assert.Equal(GameOPResultCode.Success, b.In(0).UseCard(Card(b, 0, 8, 1)));
+        b.Play(new Dice(0, 1));
+        Assert.Contains("FreezeBuff", b.P(1).buffCarrier.buffDictionary.Values.Select(x => x.GetType().Name));
+
+        Assert.Equal(GameOPResultCode.BattlePIA_CannotControlCharacter, b.In(1).UseCard(Card(b, 1, 8, 0)));
+        b.Play(new Dice(1, 3));
+        Assert.Equal("5,4", At(b.P(1)));
+        Assert.DoesNotContain("FreezeBuff", b.P(1).buffCarrier.buffDictionary.Values.Select(x => x.GetType().Name));
+
+        b.Play(new Dice(0, 1));
+        Assert.Equal(GameOPResultCode.Success, b.In(1).UseCard(Card(b, 1, 8, 0)));
+        b.Play(new Dice(1, 3));
+        Assert.Equal("2,4", At(b.P(1)));
     }
 }
