@@ -76,7 +76,7 @@ namespace FenleLin
                 if (player.currentSlot != null && player != buffCarrier.ownerPlayer)
                 {
                     // 同地點且非自己本體
-                    if (player.currentSlot == buffCarrier.ownerPlayer.currentSlot)
+                    if (player.currentSlot == buffCarrier.ownerPlayer.currentSlot && !player.buffCarrier.CheckHasThisBuff(EBuffType.TimeBomb))
                     {
                         //trans buff itemValue
                         var transBuff = (TimeBombBuff)this.Clone();
