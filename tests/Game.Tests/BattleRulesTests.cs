@@ -111,14 +111,14 @@ public partial class BattleRulesTests
 
     // A battle the test plays through the players' executors on the shipped map MetaV3_1, player 0 (MadameChyan, or the
     // given character) at (0,6) facing down, player 1 (SunHsiaoMei) at (5,4) facing left, both with the given deck.
-    static Battle Scripted(int[] deck, int character0 = 1101, Type input1 = null, int life0 = -1)
+    static Battle Scripted(int[] deck, int character0 = 1101, Type input1 = null, int life1 = -1)
     {
         Begin(0);
         BattleSetting setting = BattleSetting.GetFakeData();
         BattlePlayerInfo first = BattlePlayerInfo.GetFakeData(character0);
         first.belongRace = setting.playerInfoList[0].belongRace;
-        first.forceMaxLife = life0;
         setting.playerInfoList[0] = first;
+        setting.playerInfoList[1].forceMaxLife = life1;
         foreach (var info in setting.playerInfoList) info.SetFakeDeckData(deck.ToList());
         var battle = NewBattle(setting, typeof(BattleInputExecutorBase), input1 ?? typeof(BattleInputExecutorBase));
         battle.StartGame();
@@ -335,5 +335,46 @@ public partial class BattleRulesTests
         Assert.Equal(GameOPResultCode.Success, b.In(1).UseCard(Card(b, 1, 8, 0)));
         b.Play(new Dice(1, 3));
         Assert.Equal("2,4", At(b.P(1)));
+    }
+
+    [Fact]
+    public void DamageTakesLifeAndADeathEndsTheBattleWonByTheOtherSide()
+    {
+        var b = Scripted(new[] { 2, 2, 2, 2, 2 }, life1: 20);
+        ToTheFork(b, EDirection.Down);
+        b.Play(new Dice(1, 3));
+        Assert.Equal(20, b.P(1).currentLife);
+
+        Assert.Equal(GameOPResultCode.Success, b.In(0).UseCard(Card(b, 0, 2, 1)));
+        Assert.Equal(8, b.P(1).currentLife);
+        Assert.Null(b.over);
+        Assert.Equal(GameOPResultCode.Success, b.In(0).UseCard(Card(b, 0, 2, 1)));
+        Assert.Equal(EPlayerStatus.Death, b.P(1).status);
+        Assert.NotNull(b.over);
+        Assert.Equal(b.P(0).info.belongRace, b.over.winnerRace);
+        Assert.False(b.over.isTimeUp);
+        Assert.Equal(EBattleModelState.Finish, b.dataModel.modelState);
+    }
+
+    // A time bomb goes to the player its carrier passes; a player who carries one already does not take a second.
+    [Theory]
+    [InlineData(false, "player 1")]
+    [InlineData(true, "player 0, player 1")]
+    public void ATimeBombPassesToThePlayerItsCarrierMeets(bool bothCarry, string carriers)
+    {
+        var b = Scripted(new[] { 106, 106, 106, 106, 106 });
+        b.Play(new Dice(0, 4));
+        b.In(0).ChooseDirection(EDirection.Right);
+        Assert.Equal(GameOPResultCode.Success, b.In(1).UseCard(Card(b, 1, 106, 0)));
+        b.Play(new Dice(1, 1));
+        b.In(1).buildWonder(b.In(1).storeWonderBuild.targetWonderIndex, EWonderType.Empty, 0);
+        if (bothCarry)
+            Assert.Equal(GameOPResultCode.Success, b.In(0).UseCard(Card(b, 0, 106, 1)));
+
+        b.Play(new Dice(0, 4));
+        Assert.Equal("6,4", At(b.P(0)));
+        Assert.Equal(carriers, string.Join(", ", b.dataModel.players
+            .Where(p => p.buffCarrier.CheckHasThisBuff(EBuffType.TimeBomb)).Select(p => "player " + p.playerIndex)));
+        Assert.Equal(1, b.dataModel.currentPlayerIndex);
     }
 }
