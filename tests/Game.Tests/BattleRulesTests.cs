@@ -111,12 +111,13 @@ public partial class BattleRulesTests
 
     // A battle the test plays through the players' executors on the shipped map MetaV3_1, player 0 (MadameChyan, or the
     // given character) at (0,6) facing down, player 1 (SunHsiaoMei) at (5,4) facing left, both with the given deck.
-    static Battle Scripted(int[] deck, int character0 = 1101, Type input1 = null, int life1 = -1)
+    static Battle Scripted(int[] deck, int character0 = 1101, Type input1 = null, int life0 = -1, int life1 = -1)
     {
         Begin(0);
         BattleSetting setting = BattleSetting.GetFakeData();
         BattlePlayerInfo first = BattlePlayerInfo.GetFakeData(character0);
         first.belongRace = setting.playerInfoList[0].belongRace;
+        first.forceMaxLife = life0;
         setting.playerInfoList[0] = first;
         setting.playerInfoList[1].forceMaxLife = life1;
         foreach (var info in setting.playerInfoList) info.SetFakeDeckData(deck.ToList());
@@ -164,6 +165,16 @@ public partial class BattleRulesTests
         PlayerBase winner = m.players.OrderByDescending(p => p.currentLife).First();
         Assert.Equal(winner.info.belongRace, battle.over.winnerRace);
         Assert.True(battle.pastPIAQueue.Any(p => p is UseCardPIAction), "the bots played no card");
+
+        // its inputs, as the server sends them, replayed with no display by the AI's look-ahead controller: the same end
+        var replay = new GameObject("replay").AddComponent<AIUseBattleController>();
+        replay.SetData(battle.battleSetting);
+        replay.Init();
+        replay.StartGame();
+        replay.ResumeGameOperation(new Queue<PlayerInputActionBase>(battle.pastPIAQueue.Select(p => ProtoBuf.Serializer.DeepClone(p))));
+        Func<BattleModel, string> state = model => model.turnCount + " " + model.modelState + ": " + string.Join("; ", model.players.Select(p =>
+            At(p) + " life " + p.currentLife + " mana " + p.currentMana + " hand " + string.Join(",", p.cardControl.hands.Values.Select(c => c.cardBaseExcel.ID))));
+        Assert.Equal(state(m), state(replay.dataModel));
     }
 
     [Theory]
@@ -376,5 +387,25 @@ public partial class BattleRulesTests
         Assert.Equal(carriers, string.Join(", ", b.dataModel.players
             .Where(p => p.buffCarrier.CheckHasThisBuff(EBuffType.TimeBomb)).Select(p => "player " + p.playerIndex)));
         Assert.Equal(1, b.dataModel.currentPlayerIndex);
+    }
+
+    // The AI (player 1) thinks over copies of the battle and plays the move worth most: a missile on the enemy three
+    // spaces away, who has 10 life left, wins the battle.
+    [Fact]
+    public void TheAiPlaysTheLegalMoveThatWins()
+    {
+        var b = Scripted(new[] { 2, 2, 2, 2, 2 }, input1: typeof(LocalAIBattleInput), life0: 10);
+        AIDecisionMaker.Instance.Init(BattlePlayerInfo.GetAIPlayerInfo("Pe00003").aIPlayerData);
+        b.Play(new Dice(0, 4));
+        b.In(0).ChooseDirection(EDirection.Right);
+        Assert.Equal("2,4", At(b.P(0)));
+
+        for (int i = 0; i < 10 * 60 && b.over == null; i++) StandIn.RunFrame();
+        Assert.NotNull(b.over);
+        Assert.Equal(b.P(1).info.belongRace, b.over.winnerRace);
+        var shot = b.pastPIAQueue.OfType<UseCardPIAction>().Single();
+        Assert.Equal(1, shot.playerIndex);
+        Assert.Equal("0 at 2,4", shot.useCardInput.targetPlayerIndex + " at " + shot.useCardInput.targetSlot.x + "," + shot.useCardInput.targetSlot.y);
+        Assert.Equal("5,4", At(b.P(1)));
     }
 }
