@@ -14,7 +14,7 @@ using FenleLin;
 using UnityEngine;
 using Xunit;
 
-public partial class BattleRulesTests
+public class BattleRulesTests
 {
     class Logic<T> : IDAHandlerBase where T : DisplayActionBase
     {
