@@ -55,7 +55,7 @@ namespace Dorvimex.GameServer
             LoginData loginData = request.loginData;
             if (loginData == null || string.IsNullOrEmpty(loginData.LoginToken))
             {
-                return new LogInResponse(GameOPResultCode.NoAccountOrPasswordError, null, DateTime.Now);
+                return new LogInResponse(GameOPResultCode.NoAccountOrPasswordError, null, TimeControl.GetNowTime());
             }
 
             Account account = FindAccount(loginData.LoginToken.ToLowerInvariant());
@@ -65,7 +65,7 @@ namespace Dorvimex.GameServer
             }
             else if (account.password != loginData.Pwd)
             {
-                return new LogInResponse(GameOPResultCode.NoAccountOrPasswordError, null, DateTime.Now);
+                return new LogInResponse(GameOPResultCode.NoAccountOrPasswordError, null, TimeControl.GetNowTime());
             }
 
             // The account logged in elsewhere is logged out there.
@@ -78,7 +78,7 @@ namespace Dorvimex.GameServer
 
             LoginData answer = loginData.Clone();
             answer.PlayerKey = account.key;
-            return new LogInResponse(GameOPResultCode.Success, answer, DateTime.Now);
+            return new LogInResponse(GameOPResultCode.Success, answer, TimeControl.GetNowTime());
         }
 
         // A new account: what revert type 0 does (no cards, chests nor decks, then NewPlayerDataGOP_Starting).

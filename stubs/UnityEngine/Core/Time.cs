@@ -7,12 +7,15 @@ namespace UnityEngine
         static float s_DeltaTime;
         static float s_TimeScale = 1f;
         static int s_FrameCount;
+        static double s_Realtime;
 
         public static float time { get { return (float)s_Time; } }
         public static float deltaTime { get { return s_DeltaTime; } }
         // One fixed step runs at the start of every frame.
         public static float fixedTime { get { return (float)s_Time; } }
         internal static int frameCount { get { return s_FrameCount; } }
+        // Unscaled simulated seconds; a Reset leaves them (the machine's clock runs on when the player starts again).
+        public static float realtimeSinceStartup { get { return (float)s_Realtime; } }
 
         public static float timeScale
         {
@@ -27,6 +30,7 @@ namespace UnityEngine
         internal static void BeginFrame(float dt)
         {
             s_FrameCount++;
+            s_Realtime += dt;
             s_DeltaTime = dt * s_TimeScale;
             s_Time += s_DeltaTime;
         }

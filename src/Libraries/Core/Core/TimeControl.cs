@@ -6,18 +6,20 @@ namespace Dorvimex.Core
     /// <summary>
     /// The game's clock. After login it follows the server's clock: the difference between the
     /// server time given at login and the local clock is kept and added to the local time.
-    /// Before login it is the local time.
+    /// Before login it is the local time. The local clock is the system time at the first use plus the
+    /// time the player has run since (Time.realtimeSinceStartup).
     /// </summary>
     public static class TimeControl
     {
         private static long s_serverOffsetTicks = 0;
+        private static readonly DateTime s_localStart = DateTime.Now.AddSeconds(-UnityEngine.Time.realtimeSinceStartup);
 
         /// <summary>
         /// Now, on the server's clock (the local clock before login).
         /// </summary>
         public static DateTime GetNowTime()
         {
-            return DateTime.Now.AddTicks(System.Threading.Interlocked.Read(ref s_serverOffsetTicks));
+            return LocalNow().AddTicks(System.Threading.Interlocked.Read(ref s_serverOffsetTicks));
         }
 
         /// <summary>
@@ -25,8 +27,13 @@ namespace Dorvimex.Core
         /// </summary>
         public static void SetServerDatetime(DateTime serverNow)
         {
-            long offset = (serverNow - DateTime.Now).Ticks;
+            long offset = (serverNow - LocalNow()).Ticks;
             System.Threading.Interlocked.Exchange(ref s_serverOffsetTicks, offset);
+        }
+
+        private static DateTime LocalNow()
+        {
+            return s_localStart.AddSeconds(UnityEngine.Time.realtimeSinceStartup);
         }
 
         /// <summary>
