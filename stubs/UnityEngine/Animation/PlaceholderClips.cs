@@ -4,7 +4,7 @@
 // of the rules below that match, in order:
 //  - Event(method, arg): an animation event, delivered as Unity's SendMessage to the behaviours on the Animator's
 //    object that have the method (any access); where none has it and the object is a placeholder child, to its
-//    parent's and siblings' behaviours (the prefab's receiver sits beside the Animator the placeholder wiring made);
+//    parent's and active siblings' behaviours (the prefab's receiver sits beside the Animator the placeholder wiring made);
 //  - Enter/Exit(type name): OnStateEnter/OnStateExit of that StateMachineBehaviour (found by name in the loaded
 //    assemblies, one instance per Animator, as the controller asset gives each Animator its own).
 // Nothing else is raised, and no game result is decided here. Legacy Animation clips raise nothing: a played
@@ -17,7 +17,8 @@ namespace UnityEngine
 {
     internal static class PlaceholderClips
     {
-        // on: a component type name the Animator's object must carry (null: any); when: null = default state,
+        // on: a component type name the Animator's object must carry, or its name (a placeholder is named after the
+        // field it was wired for) (null: any); when: null = default state,
         // "trigger:Name" or "state:Name".
         static readonly Rule[] Rules =
         {
@@ -35,6 +36,14 @@ namespace UnityEngine
             new Rule(null, "trigger:ShowResultStep2", Event("Animation2Over")),
             // BattleCard1's fade-out state.
             new Rule("BattleCard1", "trigger:FadeOut", Enter("BattleCard1_FadeOutBehavior"), Exit("BattleCard1_FadeOutBehavior")),
+            // GetRewardPanel's chest: its jump in (GetReward_MapAndChest), the shake that opens it (GetReward_Chest_Anim),
+            // a reward's card fading in (GetReward_SingleFinalPanel), its texts and its piece bar.
+            new Rule(null, "trigger:StartJump", Event("FinishMoving")),
+            new Rule(null, "trigger:StartShake", Event("AnimCallBack_ShakeFinish")),
+            new Rule(null, "trigger:FadeIn", Event("FadeInFinish")),
+            new Rule("AmountText", "trigger:Start", Event("AnimFinishCallBack")),
+            new Rule("fadeInText", "trigger:Start", Event("AnimFinishCallBack")),
+            new Rule("GetReward_SingleFinal_Progress", "trigger:Start", Event("FadeInFinish")),
         };
 
         // A placeholder object that gets one of these components gets an Animator too: its prefab animates it.
@@ -83,7 +92,7 @@ namespace UnityEngine
         {
             foreach (var rule in Rules)
             {
-                if (rule.When != when || (rule.On != null && !Carries(animator.m_GameObject, rule.On))) continue;
+                if (rule.When != when || (rule.On != null && !Carries(animator.m_GameObject, rule.On) && animator.m_GameObject.name != rule.On)) continue;
                 foreach (var step in rule.Steps)
                 {
                     if (animator.m_Destroyed || !animator.isActiveAndEnabled) return;
@@ -142,7 +151,7 @@ namespace UnityEngine
             if (!go.m_Placeholder || parent == null) return;
             bool any = Deliver(parent.m_GameObject, method, args);
             foreach (var sibling in parent.m_Children.ToArray())
-                if (sibling != go.m_Transform) any |= Deliver(sibling.m_GameObject, method, args);
+                if (sibling != go.m_Transform && sibling.m_GameObject.activeInHierarchy) any |= Deliver(sibling.m_GameObject, method, args);
         }
 
         // SendMessage: calls the method on every behaviour of the object that has it; true if one had.
