@@ -44,6 +44,12 @@ namespace UnityEngine
             new Rule("AmountText", "trigger:Start", Event("AnimFinishCallBack")),
             new Rule("fadeInText", "trigger:Start", Event("AnimFinishCallBack")),
             new Rule("GetReward_SingleFinal_Progress", "trigger:Start", Event("FadeInFinish")),
+            // CardLevelUpPanel: the card shows up (CardLevelUpPanel_CardImage: its piece bar slides in, then is used),
+            // shines (its level goes up) and pops; each attribute row ticks up (SingleAttributeInLevelUpPanel).
+            new Rule(null, "trigger:ShowUp", Event("StartMove"), Event("ShowUpFinishCallBack")),
+            new Rule(null, "trigger:StartShine", Event("AddLevel"), Event("ShineFinish")),
+            new Rule(null, "trigger:FirstShow", Event("StartTick")),
+            new Rule(null, "trigger:SecondShow", Event("FinishAnim")),
         };
 
         // A placeholder object that gets one of these components gets an Animator too: its prefab animates it.

@@ -19,13 +19,14 @@ namespace UnityEngine
         static readonly List<Component> s_Chain = new List<Component>();
 
         // Serialized lists whose prefab holds a fixed number of children that the code indexes by number:
-        // CharCardInfoPanel's three pages, BattleCharInfoPanel's two attribute rows, CrownChestInMain's four chest icons.
-        // Other lists stay empty.
+        // CharCardInfoPanel's three pages, BattleCharInfoPanel's two attribute rows, CrownChestInMain's four chest icons,
+        // CardInfoPanel's attribute rows (the mana cost and BaseCard's six parameters). Other lists stay empty.
         static readonly Dictionary<string, int> s_ListCounts = new Dictionary<string, int>
         {
             { "CharCardInfoPanel.panelList", 3 },
             { "BattleCharInfoPanel.attributePanels", 2 },
             { "CrownChestInMain.icons", 4 },
+            { "CardInfoPanel.singleAttrList", 7 },
         };
 
         static bool CanAdd(Type t)
