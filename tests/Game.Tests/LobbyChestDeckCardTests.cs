@@ -1,0 +1,279 @@
+// The lobby's chest, deck, card and arena screens, run through the host as a user does (issue 6).
+using System;
+using System.Linq;
+using Dorvimex.Game.Data;
+using Dorvimex.Game.EntityData;
+using Dorvimex.Game.Utilities;
+using Xunit;
+
+public class LobbyChestDeckCardTests
+{
+    // Logs a new account in, changes its server document (as an edit of its database rows), then starts the
+    // game again so the client loads the changed document.
+    static GameRun LoggedIn(string account, Action<PlayerData> edit = null)
+    {
+        GameRun game = new GameRun();
+        game.Login(account, "pw");
+        game.UntilShown("MainPanel");
+        if (edit != null)
+        {
+            Assert.True(Host.Server.EditDocument(account, edit));
+            game.Restart();
+            game.UntilShown("MainPanel");
+        }
+        return game;
+    }
+
+    static void AddChest(PlayerData document, int key, string type, EChestActiveStatus status)
+    {
+        document.playerChest[key] = new ChestDBEntity()
+        {
+            Key = key,
+            PlayerKey = document.loginData.PlayerKey,
+            ChestTypeID = type,
+            ArenaLv = 0,
+            ActiveStatus = status,
+        };
+    }
+
+    static PlayerData Client
+    {
+        get { return ClientDataController.Instance.fromServerData.playerData; }
+    }
+
+    [Fact]
+    public void ChestCountsDownThenOpensWithItsRewards()
+    {
+        using (GameRun game = LoggedIn("chester", d => AddChest(d, 901, "first", EChestActiveStatus.Cycle_Idle)))
+        {
+            game.Run("click MainPanel.Onclick_ChestButton");
+            game.UntilShown("MainChestPanel");
+            game.Run("click ChestScript.Onclick_Me");
+            game.UntilShown("ChestInfoPanel");
+            game.Run("click ChestInfoPanel.OperateButton");
+            game.Until(() => Host.Server.GetDocument("chester").playerChest[901].ActiveStatus == EChestActiveStatus.Cycle_Countdown);
+
+            game.Run("wait 6");
+            game.Run("click ChestScript.Onclick_Me");
+            game.UntilShown("GetRewardPanel");
+            // Tapping the chest opens it and takes its rewards out one by one, then shows them all.
+            for (int i = 0; i < 6 && !game.Show().Contains("fadeInText: YOU Got"); i++)
+            {
+                game.Run("click GetRewardPanel.Onclick_Chest");
+                game.Run("wait 1");
+                Console.WriteLine(game.Show());
+            }
+            Assert.Contains("fadeInText: YOU Got", game.Show());
+            game.Run("click GetRewardPanel.Onclick_FinishOpen");
+            game.Until(() => !Client.playerChest.ContainsKey(901));
+
+            PlayerData server = Host.Server.GetDocument("chester");
+            Assert.Empty(server.playerChest);
+            Assert.Equal(50, server.playerDBEntity.AccountMoney);
+            Assert.Equal(50, Client.playerDBEntity.AccountMoney);
+            Assert.Equal(server.playerCard.Values.Sum(c => c.CardPiece), Client.playerCard.Values.Sum(c => c.CardPiece));
+        }
+    }
+
+    // A chest counts down, so the other one's button is the diamond price: ceil(15 min / ONE_DIAMOND_FOR_MINUTE) = 2.
+    [Fact]
+    public void ChestOpensWithDiamondsWhileAnotherCountsDown()
+    {
+        using (GameRun game = LoggedIn("gem", d =>
+        {
+            AddChest(d, 901, "wooden", EChestActiveStatus.Cycle_Idle);
+            AddChest(d, 902, "wooden", EChestActiveStatus.Cycle_Countdown);
+            d.playerChest[902].ChestStartTime = Dorvimex.Core.TimeControl.GetNowTime();
+            d.playerDBEntity.AccountDiamond = 3;
+        }))
+        {
+            game.Run("click MainPanel.Onclick_ChestButton");
+            game.UntilShown("MainChestPanel");
+            game.Run("click ChestScript.Onclick_Me");
+            game.UntilShown("ChestInfoPanel");
+            Assert.Contains("requireResText: 2", game.Show());
+            game.Run("click ChestInfoPanel.OperateButton");
+            game.UntilShown("GetRewardPanel");
+            game.Run("click GetRewardPanel.OnClick_Skip");
+            game.Run("click GetRewardPanel.Onclick_FinishOpen");
+            game.Until(() => !Client.playerChest.ContainsKey(901));
+
+            PlayerData server = Host.Server.GetDocument("gem");
+            Assert.Equal(new[] { 902 }, server.playerChest.Keys.ToArray());
+            Assert.True(server.playerDBEntity.AccountDiamond >= 1);
+            Assert.Equal(server.playerDBEntity.AccountDiamond, Client.playerDBEntity.AccountDiamond);
+            Assert.InRange(server.playerDBEntity.AccountMoney, 20, 40);
+        }
+    }
+
+    static void AddCard(PlayerData document, int id, bool isNew = false, int level = 1, int pieces = 0)
+    {
+        document.playerCard[id] = new CardDBEntity()
+        {
+            CardID = id,
+            CardLevel = level,
+            CardPiece = pieces,
+            IsNew = isNew,
+            PlayerKey = document.loginData.PlayerKey,
+        };
+    }
+
+    // The active components of that class that pass the test (the host's click finds only the first).
+    static T Shown<T>(Func<T, bool> which) where T : UnityEngine.Component
+    {
+        return UnityEngine.StandIn.SceneObjects().Where(go => go.activeInHierarchy)
+            .SelectMany(go => go.GetComponents<T>()).First(which);
+    }
+
+    static UnityEngine.EventSystems.PointerEventData Pointer()
+    {
+        return new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current);
+    }
+
+    static CreatePrefabWhilePressAndMove CardSlot(int cardId)
+    {
+        return Shown<CreatePrefabWhilePressAndMove>(c => c.myController != null && c.myController.cardExcel.id == cardId);
+    }
+
+    // A card of the card page dragged with the mouse into the deck being edited (the stand-in's panels share one place).
+    static void DragIntoDeck(GameRun game, int cardId)
+    {
+        UnityEngine.StandIn.SetMousePosition(new UnityEngine.Vector3(300, 300, 0));
+        CardSlot(cardId).OnPointerDown(Pointer());
+        game.Run("frames 2");
+        UnityEngine.StandIn.SetMousePosition(UnityEngine.Vector3.zero);
+        game.Run("frames 2");
+        UnityEngine.StandIn.SetMouseButton(0, true);
+        game.Run("frames 2");
+        UnityEngine.StandIn.SetMouseButton(0, false);
+        game.Run("frames 2");
+    }
+
+    static int[] Cards(DeckDBEntity deck)
+    {
+        return deck.GetCardsList().Select(c => c.CardId).ToArray();
+    }
+
+    [Fact]
+    public void DeckIsEditedSavedCopiedAndDeleted()
+    {
+        using (GameRun game = LoggedIn("decker", d => { AddCard(d, 9); AddCard(d, 1041); }))
+        {
+            game.Run("click NewBottomBar.ChangeMainPanel 1");
+            game.UntilShown("NewCardDeckPanel");
+            game.Run("click DeckPanelPre.OnClick_Deck");
+            DragIntoDeck(game, 9);
+            // A double click takes a card out of the deck.
+            DraggableObjectDeleteCard laser = Shown<DraggableObjectDeleteCard>(c => c.myController.cardExcel.id == 15);
+            laser.OnPointerDown(Pointer());
+            laser.OnPointerDown(Pointer());
+            game.Run("click NewCardDeckPanel.ChangeCharButton");
+            CreatePrefabWhilePressAndMove richmond = CardSlot(1041);
+            richmond.OnPointerDown(Pointer());
+            richmond.OnPointerUp(Pointer());
+            game.Run("click NewCardDeckPanel.ConfirmEdit");
+            game.Until(() => Host.Server.GetDocument("decker").playerDeck[0].CharacterCardId == 1041);
+            Assert.Equal(new[] { 9, 10, 2, 4, 6, 1, 12 }, Cards(Host.Server.GetDocument("decker").playerDeck[0]));
+
+            // Duplicate saves the deck and goes on with an unsaved copy, which a save keeps.
+            game.Run("wait 1");
+            game.Run("click DeckPanelPre.OnClick_Deck");
+            game.Run("click NewCardDeckPanel.OnClick_DuplicateDeck");
+            game.Run("click TwoButtonPopUpPanel.OnClick_ButtonOne");
+            game.Run("wait 1");
+            game.Run("click NewCardDeckPanel.ConfirmEdit");
+            game.Until(() => Host.Server.GetDocument("decker").playerDeck.Count == 2);
+            DeckDBEntity copy = Host.Server.GetDocument("decker").playerDeck.Values.Last();
+            Assert.Equal("First-Copy", copy.DeckName);
+            Assert.Equal(new[] { 9, 10, 2, 4, 6, 1, 12 }, Cards(copy));
+            game.Until(() => Client.playerDeck.ContainsKey(copy.Key));
+
+            game.Run("wait 1");
+            game.Run("click DeckPanelPre.OnClick_Deck");
+            game.Run("click NewCardDeckPanel.OnClick_DeleteDeck");
+            game.Run("click TwoButtonPopUpPanel.OnClick_ButtonOne");
+            game.Until(() => Host.Server.GetDocument("decker").playerDeck.Count == 1);
+            Assert.Equal(new[] { copy.Key }, Host.Server.GetDocument("decker").playerDeck.Keys.ToArray());
+            Assert.Equal(new[] { copy.Key }, Client.playerDeck.Keys.ToArray());
+        }
+    }
+
+    static void Tap(CreatePrefabWhilePressAndMove card)
+    {
+        card.OnPointerDown(Pointer());
+        card.OnPointerUp(Pointer());
+    }
+
+    [Fact]
+    public void NewCardFlagClearsWhenTheCardIsSeen()
+    {
+        using (GameRun game = LoggedIn("flagger", d => AddCard(d, 9, isNew: true)))
+        {
+            game.Run("click NewBottomBar.ChangeMainPanel 1");
+            game.UntilShown("NewCardDeckPanel");
+            Assert.True(CardSlot(9).newCardPanel.gameObject.activeSelf);
+            Tap(CardSlot(9));
+            game.UntilShown("CardInfoPanel");
+            game.Until(() => !Host.Server.GetDocument("flagger").playerCard[9].IsNew);
+            game.Until(() => !Client.playerCard[9].IsNew);
+            Assert.False(CardSlot(9).newCardPanel.gameObject.activeSelf);
+        }
+    }
+
+    // Banana Peel (normal, level 1) goes to level 2 for 2 pieces and 5 money.
+    [Fact]
+    public void CardAndCharacterInfoOpenAndACardLevelsUp()
+    {
+        using (GameRun game = LoggedIn("leveler", d => { d.playerCard[1].CardPiece = 3; d.playerDBEntity.AccountMoney = 100; }))
+        {
+            game.Run("click NewBottomBar.ChangeMainPanel 1");
+            game.UntilShown("NewCardDeckPanel");
+            game.Run("click NewCardDeckPanel.ShowCharPage 0");
+            Tap(CardSlot(1051));
+            game.UntilShown("CharCardInfoPanel");
+            Assert.Contains("charName: Little Lemon", game.Show());
+            game.Run("click CharCardInfoPanel.ClosePanel");
+
+            game.Run("click NewCardDeckPanel.ShowCardPage 0");
+            Tap(CardSlot(1));
+            game.UntilShown("CardInfoPanel");
+            Assert.Contains("pieceText: 3/2", game.Show());
+            game.Run("click CardInfoPanel.LevelUp");
+            game.UntilShown("CardLevelUpPanel");
+            CardDBEntity card = Host.Server.GetDocument("leveler").playerCard[1];
+            Assert.Equal(2, card.CardLevel);
+            Assert.Equal(1, card.CardPiece);
+            Assert.Equal(95, Host.Server.GetDocument("leveler").playerDBEntity.AccountMoney);
+            Assert.Equal(2, Client.playerCard[1].CardLevel);
+            game.Run("click CardLevelUpPanel.Onclick_Finish");
+            game.Run("wait 1");
+            string shown = game.Show();
+            Assert.DoesNotContain("[CardLevelUpPanel]", shown);
+            Assert.Contains("pieceText: 1/4", shown);
+            Assert.Contains("moneyScroll: 95", shown);
+        }
+    }
+
+    // Without the pieces or the money of the next level the code refuses: nothing is sent, nothing changes.
+    [Theory]
+    [InlineData(1, 100)]
+    [InlineData(3, 4)]
+    public void CardLevelUpIsRefusedWithoutPiecesOrMoney(int pieces, int money)
+    {
+        using (GameRun game = LoggedIn("poor", d => { d.playerCard[1].CardPiece = pieces; d.playerDBEntity.AccountMoney = money; }))
+        {
+            game.Run("click NewBottomBar.ChangeMainPanel 1");
+            game.UntilShown("NewCardDeckPanel");
+            Tap(CardSlot(1));
+            game.UntilShown("CardInfoPanel");
+            Assert.False(Shown<CardInfoPanel>(p => true).cardLevelUpBtn.interactable);
+            game.Run("click CardInfoPanel.LevelUp");
+            game.Run("wait 1");
+            Assert.DoesNotContain("[CardLevelUpPanel]", game.Show());
+            CardDBEntity card = Host.Server.GetDocument("poor").playerCard[1];
+            Assert.Equal(1, card.CardLevel);
+            Assert.Equal(pieces, card.CardPiece);
+            Assert.Equal(money, Host.Server.GetDocument("poor").playerDBEntity.AccountMoney);
+        }
+    }
+}
