@@ -107,6 +107,14 @@ namespace Dorvimex.GameServer
             document.playerChest.Clear();
             document.playerDeck.Clear();
             new NewPlayerDataGOP_Starting().execute(document);
+            // The database gives the starting decks their keys (the GOP leaves them at 0, which no saved deck has).
+            List<DeckDBEntity> startingDecks = new List<DeckDBEntity>(document.playerDeck.Values);
+            document.playerDeck.Clear();
+            foreach (DeckDBEntity deck in startingDecks)
+            {
+                deck.Key = NextKey();
+                document.playerDeck[deck.Key] = deck;
+            }
             // The GOP sets no portrait; the client shows the portrait's character (CharCardExtend): the starting one.
             foreach (DeckDBEntity deck in document.playerDeck.Values)
             {
