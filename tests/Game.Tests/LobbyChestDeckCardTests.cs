@@ -172,8 +172,8 @@ public class LobbyChestDeckCardTests
             richmond.OnPointerDown(Pointer());
             richmond.OnPointerUp(Pointer());
             game.Run("click NewCardDeckPanel.ConfirmEdit");
-            game.Until(() => Host.Server.GetDocument("decker").playerDeck[0].CharacterCardId == 1041);
-            Assert.Equal(new[] { 9, 10, 2, 4, 6, 1, 12 }, Cards(Host.Server.GetDocument("decker").playerDeck[0]));
+            game.Until(() => Host.Server.GetDocument("decker").playerDeck.Values.First().CharacterCardId == 1041);
+            Assert.Equal(new[] { 9, 10, 2, 4, 6, 1, 12 }, Cards(Host.Server.GetDocument("decker").playerDeck.Values.First()));
 
             // Duplicate saves the deck and goes on with an unsaved copy, which a save keeps.
             game.Run("wait 1");
@@ -274,6 +274,69 @@ public class LobbyChestDeckCardTests
             Assert.Equal(1, card.CardLevel);
             Assert.Equal(pieces, card.CardPiece);
             Assert.Equal(money, Host.Server.GetDocument("poor").playerDBEntity.AccountMoney);
+        }
+    }
+
+    // What the game logs while the command runs (the code's refusals are logged).
+    static string Logged(GameRun game, string command)
+    {
+        System.IO.TextWriter console = Console.Out;
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            game.Run(command);
+            game.Run("wait 1");
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return log.ToString();
+    }
+
+    // A shared deck's text opens as a new deck in the editor; saving it makes the copy.
+    [Fact]
+    public void SharedDeckTextMakesACopy()
+    {
+        using (GameRun game = LoggedIn("sharer"))
+        {
+            game.Run("click NewBottomBar.ChangeMainPanel 1");
+            game.UntilShown("NewCardDeckPanel");
+            game.Run("click DeckPanelPre.OnClick_Deck");
+            int shared = NativeShare.Shared.Count;
+            game.Run("click NewCardDeckPanel.OnClick_ShareDeck");
+            game.Run("click TwoButtonPopUpPanel.OnClick_ButtonOne");
+            string text = NativeShare.Shared[shared].Text;
+            Assert.Equal("dorvimex://deck?c=1051&d=10.2.4.6.1.12.15", text);
+
+            game.Run("click NewCardDeckPanel.CancelEdit");
+            game.Run("click NewCardDeckPanel.CreateDeckFromCopy " + text);
+            game.Run("click NewCardDeckPanel.ConfirmEdit");
+            game.Until(() => Host.Server.GetDocument("sharer").playerDeck.Count == 2);
+            DeckDBEntity copy = Host.Server.GetDocument("sharer").playerDeck.Values.Last();
+            Assert.Equal(1051, copy.CharacterCardId);
+            Assert.Equal(new[] { 10, 2, 4, 6, 1, 12, 15 }, Cards(copy));
+        }
+    }
+
+    // CardRarity allows one of each card and four epic cards in a deck; ModifyDeckGOP refuses more, before sending.
+    [Theory]
+    [InlineData("1.1.2.4.6.10.12", "ExceedSingleCardInDeckError")]
+    [InlineData("16.17.18.19.31.1.2", "ExceedRarityCardInDeckError")]
+    public void DeckBreakingARuleIsRefused(string cards, string refusal)
+    {
+        using (GameRun game = LoggedIn("breaker", d => { foreach (int id in new[] { 16, 17, 18, 19, 31 }) AddCard(d, id); }))
+        {
+            game.Run("click NewBottomBar.ChangeMainPanel 1");
+            game.UntilShown("NewCardDeckPanel");
+            game.Run("click NewCardDeckPanel.CreateDeckFromCopy dorvimex://deck?c=1051&d=" + cards);
+            string log = Logged(game, "click NewCardDeckPanel.ConfirmEdit");
+            Assert.Contains(refusal, log);
+            Assert.DoesNotContain("ModifyDeckRequest", log);
+            Assert.Single(Host.Server.GetDocument("breaker").playerDeck);
+            Assert.Single(Client.playerDeck);
+            Assert.Empty(ClientDataController.Instance.fromServerData.notVerifyDeck);
         }
     }
 }
