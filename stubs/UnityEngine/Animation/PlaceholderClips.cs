@@ -50,6 +50,8 @@ namespace UnityEngine
             new Rule(null, "trigger:StartShine", Event("AddLevel"), Event("ShineFinish")),
             new Rule(null, "trigger:FirstShow", Event("StartTick")),
             new Rule(null, "trigger:SecondShow", Event("FinishAnim")),
+            // ArenaLevelUpInfoPanel's map slides to the next arena, then its unlocks show.
+            new Rule(null, "trigger:MoveToNextArena", Event("PlayBloomSound"), Event("ShowArenaInfoPartAfterMoving")),
         };
 
         // A placeholder object that gets one of these components gets an Animator too: its prefab animates it.
