@@ -195,7 +195,8 @@ namespace Dorvimex.GameServer
         }
 
         // The winner gets the chest of the chest cycle (ChestRewardFunction) when there is room for it. The first
-        // commit holds no rule for ELO nor for a reward after a battle: the ELO stays, no final reward is given.
+        // commit holds no rule for ELO nor for a reward after a battle: no final reward is given, and a player's ELO
+        // after the battle is what the account's document holds (the ELO at the start unless the document was edited).
         void FinishBattle(StandInBattle battle)
         {
             battle.rewarded = true;
@@ -203,12 +204,14 @@ namespace Dorvimex.GameServer
             Dictionary<string, PlayerELOChange> eloTable = new Dictionary<string, PlayerELOChange>();
             foreach (BattlePlayerInfo info in battle.setting.playerInfoList)
             {
+                Account player = battle.deckKeys.ContainsKey(info.playerAccountId) ? FindAccount(info.playerAccountId) : null;
+                int afterElo = player == null ? info.elo : player.document.playerDBEntity.ELO;
                 eloTable[info.playerAccountId] = new PlayerELOChange()
                 {
                     playerId = info.playerAccountId,
                     originElo = info.elo,
-                    afterElo = info.elo,
-                    eloChange = 0,
+                    afterElo = afterElo,
+                    eloChange = afterElo - info.elo,
                     battleResult = winnerRace == -1 ? EBattleResult.Draw : (info.belongRace == winnerRace ? EBattleResult.Win : EBattleResult.Lose)
                 };
             }
