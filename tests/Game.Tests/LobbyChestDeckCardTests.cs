@@ -1,8 +1,10 @@
 // The lobby's chest, deck, card and arena screens, run through the host as a user does (issue 6).
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Dorvimex.Game.Data;
 using Dorvimex.Game.EntityData;
+using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
 using Xunit;
 
@@ -337,6 +339,76 @@ public class LobbyChestDeckCardTests
             Assert.Single(Host.Server.GetDocument("breaker").playerDeck);
             Assert.Single(Client.playerDeck);
             Assert.Empty(ClientDataController.Instance.fromServerData.notVerifyDeck);
+        }
+    }
+
+    static bool Locked(string name)
+    {
+        return Shown<CardInUnlockCardPanelPrefab>(c => c.nameText.text == name).lockObject.activeSelf;
+    }
+
+    // A new player is in arena 1 (ELO 0): its cards, characters and wonders are open, arena 2's are locked.
+    [Fact]
+    public void ArenaInfoShowsEachArenaWithWhatItUnlocks()
+    {
+        using (GameRun game = LoggedIn("visitor"))
+        {
+            game.Run("click MainPanel.OnClick_ArenaInfo");
+            game.UntilShown("ArenaInfoPanel");
+            string shown = game.Show();
+            Assert.Contains("arenaLV_text: Training Grounds", shown);
+            Assert.Contains("nameText: Stop Sign", shown);
+            Assert.Contains("nameText: Richmond", shown);
+            Assert.Contains("nameText: Missile Base", shown);
+            Assert.False(Locked("Richmond"));
+
+            game.Run("click ArenaInfoPanel.OnClick_RightButton");
+            game.Run("wait 1");
+            shown = game.Show();
+            Assert.Contains("arenaLV_text: Harbor Town", shown);
+            Assert.Contains("ELO_Text: 400+", shown);
+            Assert.DoesNotContain("nameText: Richmond", shown);
+            Assert.True(Locked("Aya"));
+            game.Run("click ArenaInfoPanel.OnClick_BackButton");
+            game.UntilShown("MainPanel");
+        }
+    }
+
+    // No code of the first commit computes an ELO, so the stand-in server's battles leave it; here the battle's
+    // FinishBattleEvent (with the ELO the server's document was raised to) reaches the client as the network client
+    // hands events over, and the result popup's buttons then ask for the alert.
+    [Theory]
+    [InlineData(350, 420, true)]
+    [InlineData(100, 390, false)]
+    public void ArenaLevelUpAlertShowsWhenABattleRaisesTheEloIntoANewArena(int before, int after, bool alert)
+    {
+        using (GameRun game = LoggedIn("climber"))
+        {
+            Dictionary<string, PlayerELOChange> elo = new Dictionary<string, PlayerELOChange>
+            {
+                { "climber", new PlayerELOChange() { playerId = "climber", originElo = before, afterElo = after, eloChange = after - before, battleResult = EBattleResult.Win } },
+            };
+            ConnectionController.Instance.EventCallBack(new FinishBattleEvent(GameOPResultCode.Success, elo, EAfterBattleChestStatus.None, Client.playerDeck.Keys.First()));
+            game.Until(() => Client.playerDBEntity.ELO == after);
+
+            bool afterAlert = false;
+            Shown<BattleResultPopup>(p => true).ShowArenaLevelUpAlert(() => afterAlert = true);
+            game.Run("wait 1");
+            Assert.Equal(alert, game.Show().Contains("[ArenaLevelUpAlertPanel]"));
+            Assert.Equal(!alert, afterAlert);
+            if (alert)
+            {
+                game.Run("click ArenaLevelUpAlertPanel.OnClick_ShowArenaLevelUpInfoPanel");
+                game.UntilShown("ArenaLevelUpInfoPanel");
+                // The map moves on to arena 2, whose unlocks then play (they may be skipped).
+                game.Until(() => Shown<ArenaLevelUpInfoPanel>(p => true).skipButton.activeSelf);
+                Assert.Contains("arenaLV_text: Harbor Town", game.Show());
+                game.Run("click ArenaLevelUpInfoPanel.OnClick_SkipButton");
+                Assert.False(Locked("Aya"));
+                game.Run("click ArenaLevelUpInfoPanel.OnClick_BackButton");
+                Assert.True(afterAlert);
+                Assert.DoesNotContain("[ArenaLevelUpInfoPanel]", game.Show());
+            }
         }
     }
 }
