@@ -3,7 +3,8 @@
 // and a behaviour added that way has its unset serialized references wired as its prefab would have had them:
 //  - a GameObject field gets a blank child object named after the field;
 //  - a Transform/RectTransform field gets such a child's transform;
-//  - any other Component field gets such a child with that component added (and wired the same way);
+//  - any other Component field gets such a child with that component added (and wired the same way), or, where
+//    s_OnObjectOf declares it, that component on the object of another field;
 //    where the field's type is already being wired higher up the chain, it gets that instance (no endless recursion);
 //  - an asset field (Sprite, Material, Texture...) gets a blank asset;
 //  - as Unity deserializes, null strings become "", null arrays/lists empty ones, serializable classes new instances;
@@ -27,6 +28,14 @@ namespace UnityEngine
             { "BattleCharInfoPanel.attributePanels", 2 },
             { "CrownChestInMain.icons", 4 },
             { "CardInfoPanel.singleAttrList", 7 },
+        };
+
+        // Component fields that sit on the object of another field of the same behaviour in its prefab (the code reads
+        // one and sets the other): NewPlayerDataBarPanel's scrolling numbers are on the texts it reads them back from.
+        static readonly Dictionary<string, string> s_OnObjectOf = new Dictionary<string, string>
+        {
+            { "NewPlayerDataBarPanel.moneyScroll", "moneyText" },
+            { "NewPlayerDataBarPanel.diamondScroll", "diamondText" },
         };
 
         static bool CanAdd(Type t)
@@ -87,7 +96,10 @@ namespace UnityEngine
                     if (typeof(Object).IsAssignableFrom(ft))
                     {
                         if (!Object.IsNull((Object)cur)) continue;
-                        var v = MakeFor(owner, f.Name, ft);
+                        string other;
+                        var v = s_OnObjectOf.TryGetValue(type.Name + "." + f.Name, out other)
+                            ? AddTo(((Component)type.GetField(other).GetValue(c)).m_GameObject, ft)
+                            : MakeFor(owner, f.Name, ft);
                         if (f == container && v != null) owner = (GameObject)v;
                         if (v != null) f.SetValue(c, v);
                     }
@@ -123,6 +135,13 @@ namespace UnityEngine
                 return comp;
             }
             return Resources.BlankAsset(ft, name);
+        }
+
+        static Component AddTo(GameObject go, Type ft)
+        {
+            var comp = go.AddComponentInternal(ft);
+            if (comp != null) Wire(comp);
+            return comp;
         }
 
         static object Blank(Type ft)
