@@ -69,11 +69,24 @@ public class LobbyChestDeckCardTests
             game.Run("click GetRewardPanel.Onclick_FinishOpen");
             game.Until(() => !Client.playerChest.ContainsKey(901));
 
+            // The Welcome chest of arena 1: 50 money and 10 card pieces.
             PlayerData server = Host.Server.GetDocument("chester");
             Assert.Empty(server.playerChest);
             Assert.Equal(50, server.playerDBEntity.AccountMoney);
-            Assert.Equal(50, Client.playerDBEntity.AccountMoney);
-            Assert.Equal(server.playerCard.Values.Sum(c => c.CardPiece), Client.playerCard.Values.Sum(c => c.CardPiece));
+            Assert.Equal(10, server.playerCard.Values.Sum(c => c.CardPiece));
+            game.Run("wait 1");
+            Assert.Contains("moneyText: 50", game.Show());
+
+            CardDBEntity most = server.playerCard.Values.OrderByDescending(c => c.CardPiece).First();
+            game.Run("click NewBottomBar.ChangeMainPanel 1");
+            game.UntilShown("NewCardDeckPanel");
+            for (int page = 0; page < 3 && !AnyCardSlot(most.CardID); page++)
+            {
+                game.Run("click NewCardDeckPanel.ShowNextPageData");
+            }
+            Tap(CardSlot(most.CardID));
+            game.UntilShown("CardInfoPanel");
+            Assert.Contains("pieceText: " + most.CardPiece + "/2", game.Show());
         }
     }
 
@@ -130,6 +143,12 @@ public class LobbyChestDeckCardTests
     static UnityEngine.EventSystems.PointerEventData Pointer()
     {
         return new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current);
+    }
+
+    static bool AnyCardSlot(int cardId)
+    {
+        return UnityEngine.StandIn.SceneObjects().Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<CreatePrefabWhilePressAndMove>())
+            .Any(c => c.myController != null && c.myController.cardExcel.id == cardId);
     }
 
     static CreatePrefabWhilePressAndMove CardSlot(int cardId)
@@ -252,7 +271,7 @@ public class LobbyChestDeckCardTests
             string shown = game.Show();
             Assert.DoesNotContain("[CardLevelUpPanel]", shown);
             Assert.Contains("pieceText: 1/4", shown);
-            Assert.Contains("moneyScroll: 95", shown);
+            Assert.Contains("moneyText: 95", shown);
         }
     }
 
