@@ -430,4 +430,156 @@ public class LobbyChestDeckCardTests
             }
         }
     }
+
+    // A wooden chest counting down for 10 minutes more, another one waiting, one diamond (the waiting one costs 2).
+    // Opening the counting one or paying the waiting one is refused by the code's checks, before anything is sent.
+    [Theory]
+    [InlineData("SendOpenChestRequest 902", "ChestCountDownNotFinishError")]
+    [InlineData("SendOpenChestByDiamondRequest 901", "NotEnoughDiamondError")]
+    public void ChestOpenedTooEarlyOrWithTooFewDiamondsIsRefused(string request, string refusal)
+    {
+        using (GameRun game = LoggedIn("early", d =>
+        {
+            AddChest(d, 901, "wooden", EChestActiveStatus.Cycle_Idle);
+            AddChest(d, 902, "wooden", EChestActiveStatus.Cycle_Countdown);
+            d.playerChest[902].ChestStartTime = Dorvimex.Core.TimeControl.GetNowTime().AddMinutes(-5);
+            d.playerDBEntity.AccountDiamond = 1;
+        }))
+        {
+            game.Run("click MainPanel.Onclick_ChestButton");
+            game.UntilShown("MainChestPanel");
+            game.Run("click ChestScript.Onclick_Me");
+            game.UntilShown("ChestInfoPanel");
+            Assert.Contains("requireResText: 2", game.Show());
+            Assert.False(Shown<ChestInfoPanel>(p => true).OperateButton.interactable);
+            game.Run("click ChestInfoPanel.OperateButton");
+
+            string log = Logged(game, "click ConnectionController." + request);
+            Assert.Contains(refusal, log);
+            Assert.DoesNotContain("[GetRewardPanel]", game.Show());
+            PlayerData server = Host.Server.GetDocument("early");
+            Assert.Equal(EChestActiveStatus.Cycle_Idle, server.playerChest[901].ActiveStatus);
+            Assert.Equal(EChestActiveStatus.Cycle_Countdown, server.playerChest[902].ActiveStatus);
+            Assert.Equal(1, server.playerDBEntity.AccountDiamond);
+        }
+    }
+
+    static PlayerData Document(int money = 0, int diamonds = 0)
+    {
+        PlayerData document = new PlayerData();
+        document.loginData.PlayerKey = "rules";
+        document.playerDBEntity.PlayerKey = "rules";
+        document.playerDBEntity.AccountLevel = 1;
+        document.playerDBEntity.AccountMoney = money;
+        document.playerDBEntity.AccountDiamond = diamonds;
+        return document;
+    }
+
+    static void AddChest(PlayerData document, int key, string type, int countingForMinutes)
+    {
+        AddChest(document, key, type, countingForMinutes < 0 ? EChestActiveStatus.Cycle_Idle : EChestActiveStatus.Cycle_Countdown);
+        document.playerChest[key].ChestStartTime = Dorvimex.Core.TimeControl.GetNowTime().AddMinutes(-Math.Max(0, countingForMinutes));
+    }
+
+    // ChestMain times (wooden 15 min, silver 1 h); a diamond buys ONE_DIAMOND_FOR_MINUTE (10) minutes, rounded up.
+    // countingFor: minutes the chest has counted down, -1 = waiting; other: minutes another chest has counted (-1: none).
+    [Theory]
+    [InlineData("open", "wooden", 14, -1, 0, "ChestCountDownNotFinishError", 0)]
+    [InlineData("open", "wooden", 15, -1, 0, "Success", 0)]
+    [InlineData("open", "wooden", -1, -1, 0, "ChestNotOpenningError", 0)]
+    [InlineData("count", "wooden", -1, 5, 0, "OtherChestIsCountingDown", 0)]
+    [InlineData("count", "wooden", -1, 15, 0, "Success", 0)]
+    [InlineData("count", "wooden", 1, -1, 0, "ChestAlreadyActiveError", 0)]
+    [InlineData("diamonds", "wooden", -1, -1, 2, "Success", 2)]
+    [InlineData("diamonds", "wooden", -1, -1, 1, "NotEnoughDiamondError", 2)]
+    [InlineData("diamonds", "wooden", 5, -1, 1, "Success", 1)]
+    [InlineData("diamonds", "silver", 1, -1, 9, "Success", 6)]
+    [InlineData("diamonds", "wooden", 15, -1, 9, "ChestCountDownFinishError", 0)]
+    public void ChestTimingAndDiamondPrice(string action, string type, int countingFor, int other, int diamonds, string expected, int price)
+    {
+        using (GameRun game = new GameRun())
+        {
+            game.UntilShown("LoginPanelNew");
+            PlayerData document = Document(diamonds: diamonds);
+            AddChest(document, 1, type, countingFor);
+            if (other >= 0)
+            {
+                AddChest(document, 2, "wooden", other);
+            }
+            Dorvimex.Game.GameOP.GameOPBase gop = action == "open" ? new Dorvimex.Game.GameOP.OpenChestGOP(1)
+                : action == "count" ? (Dorvimex.Game.GameOP.GameOPBase)new Dorvimex.Game.GameOP.StartCountDownGOP(1)
+                : new Dorvimex.Game.GameOP.OpenChestByDiamondGOP(1);
+            Assert.Equal(expected, gop.execute(document).ToString());
+            if (expected == "Success")
+            {
+                EChestActiveStatus status = action == "count" ? EChestActiveStatus.Cycle_Countdown : EChestActiveStatus.IsOpening;
+                Assert.Equal(status, document.playerChest[1].ActiveStatus);
+            }
+            Assert.Equal(diamonds - (expected == "Success" ? price : 0), document.playerDBEntity.AccountDiamond);
+            if (action == "diamonds" && expected != "ChestCountDownFinishError")
+            {
+                Assert.Equal(price, ((Dorvimex.Game.GameOP.OpenChestByDiamondGOP)gop).requireDiamond);
+            }
+        }
+    }
+
+    // CardLevelUp: pieces and money of the next level by rarity (normal 2 / 5, rare 2 / 50, character 2 / 1000),
+    // and the experience it gives (4); level 10 is the last.
+    [Theory]
+    [InlineData(1, 1, 2, 5, "Success")]
+    [InlineData(1, 1, 1, 5, "NotEnoughCardPieceError")]
+    [InlineData(1, 1, 2, 4, "NotEnoughMoneyError")]
+    [InlineData(5, 1, 2, 49, "NotEnoughMoneyError")]
+    [InlineData(5, 1, 2, 50, "Success")]
+    [InlineData(1051, 1, 2, 1000, "Success")]
+    [InlineData(1, 10, 900, 99999, "CardLevelMaxError")]
+    public void CardLevelUpCost(int cardId, int level, int pieces, int money, string expected)
+    {
+        using (GameRun game = new GameRun())
+        {
+            game.UntilShown("LoginPanelNew");
+            PlayerData document = Document(money: money);
+            AddCard(document, cardId, level: level, pieces: pieces);
+            Dorvimex.Game.GameOP.LevelUpCardGOP gop = new Dorvimex.Game.GameOP.LevelUpCardGOP(cardId);
+            Assert.Equal(expected, gop.execute(document).ToString());
+            bool done = expected == "Success";
+            Assert.Equal(done ? level + 1 : level, document.playerCard[cardId].CardLevel);
+            Assert.Equal(done ? 0 : pieces, document.playerCard[cardId].CardPiece);
+            Assert.Equal(done ? 0 : money, document.playerDBEntity.AccountMoney);
+            if (done)
+            {
+                Assert.Equal(4, gop.levelUpExcel.acquireExp);
+            }
+        }
+    }
+
+    // ModifyDeckGOP on a document owning cards 1-19, 21, 2003 (legendary) and characters 1041, 1051: the card and
+    // rarity limits of CardRarity, owned cards only, a character as the character, at most MAX_DECK (5) decks.
+    [Theory]
+    [InlineData(1051, "1.2.3.4.5.21.2003", 1, "Success")]
+    [InlineData(1051, "16.17.18.19.1.2.3", 1, "Success")]
+    [InlineData(1051, "1.2.3.4.5.6.7.20", 1, "IDontHaveThatCardError")]
+    [InlineData(1041, "1.2.3.4.5.6.7.7", 1, "ExceedSingleCardInDeckError")]
+    [InlineData(1, "1.2.3.4.5.6.7", 1, "CharacterCardNotRightError")]
+    [InlineData(1051, "1.2.3.4.5.6.7", 5, "TooManyDeckError")]
+    [InlineData(1051, "1.2.3.4.5.6.7", 4, "Success")]
+    public void DeckRules(int character, string cards, int decksHeld, string expected)
+    {
+        using (GameRun game = new GameRun())
+        {
+            game.UntilShown("LoginPanelNew");
+            PlayerData document = Document();
+            foreach (int id in Enumerable.Range(1, 19).Concat(new[] { 21, 2003, 1041, 1051 }))
+            {
+                AddCard(document, id);
+            }
+            for (int key = 1; key <= decksHeld; key++)
+            {
+                document.playerDeck[key] = new DeckDBEntity() { Key = key, CharacterCardId = 1051 };
+            }
+            DeckDBEntity deck = new DeckDBEntity() { Key = -1, CharacterCardId = character };
+            deck.StoreCardList(cards.Split('.').Select(int.Parse).ToList());
+            Assert.Equal(expected, new Dorvimex.Game.GameOP.ModifyDeckGOP(deck).check(document).ToString());
+        }
+    }
 }
