@@ -30,12 +30,15 @@ namespace UnityEngine
             { "CardInfoPanel.singleAttrList", 7 },
         };
 
-        // Component fields that sit on the object of another field of the same behaviour in its prefab (the code reads
-        // one and sets the other): NewPlayerDataBarPanel's scrolling numbers are on the texts it reads them back from.
+        // Component fields that sit on the object of another field (a path of fields) of the same behaviour in its
+        // prefab, where the code sets one and reads the other; a component of that type already there is the one:
+        // NewPlayerDataBarPanel's scrolling numbers are on the texts it reads them back from; NewCardDeckPanel's deck
+        // title is the one its name editor renames.
         static readonly Dictionary<string, string> s_OnObjectOf = new Dictionary<string, string>
         {
             { "NewPlayerDataBarPanel.moneyScroll", "moneyText" },
             { "NewPlayerDataBarPanel.diamondScroll", "diamondText" },
+            { "NewCardDeckPanel.DeckNameText", "nameEditor.deckTitle" },
         };
 
         static bool CanAdd(Type t)
@@ -98,7 +101,7 @@ namespace UnityEngine
                         if (!Object.IsNull((Object)cur)) continue;
                         string other;
                         var v = s_OnObjectOf.TryGetValue(type.Name + "." + f.Name, out other)
-                            ? AddTo(((Component)type.GetField(other).GetValue(c)).m_GameObject, ft)
+                            ? AddTo(FieldPath(c, other).m_GameObject, ft)
                             : MakeFor(owner, f.Name, ft);
                         if (f == container && v != null) owner = (GameObject)v;
                         if (v != null) f.SetValue(c, v);
@@ -137,9 +140,18 @@ namespace UnityEngine
             return Resources.BlankAsset(ft, name);
         }
 
+        static Component FieldPath(object o, string path)
+        {
+            foreach (var name in path.Split('.'))
+                o = o.GetType().GetField(name).GetValue(o);
+            return (Component)o;
+        }
+
         static Component AddTo(GameObject go, Type ft)
         {
-            var comp = go.AddComponentInternal(ft);
+            var comp = go.GetComponentNoAdd(ft);
+            if (comp != null) return comp;
+            comp = go.AddComponentInternal(ft);
             if (comp != null) Wire(comp);
             return comp;
         }
