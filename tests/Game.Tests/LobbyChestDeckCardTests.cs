@@ -188,6 +188,9 @@ public class LobbyChestDeckCardTests
             DraggableObjectDeleteCard laser = Shown<DraggableObjectDeleteCard>(c => c.myController.cardExcel.id == 15);
             laser.OnPointerDown(Pointer());
             laser.OnPointerDown(Pointer());
+            game.Run("click NewCardDeckPanel.OnClick_Rename");
+            game.Run("type OnclickShowInputField.inputField Racers");
+            game.Run("click OnclickShowInputField.FinishEdit");
             game.Run("click NewCardDeckPanel.ChangeCharButton");
             CreatePrefabWhilePressAndMove richmond = CardSlot(1041);
             richmond.OnPointerDown(Pointer());
@@ -195,6 +198,7 @@ public class LobbyChestDeckCardTests
             game.Run("click NewCardDeckPanel.ConfirmEdit");
             game.Until(() => Host.Server.GetDocument("decker").playerDeck.Values.First().CharacterCardId == 1041);
             Assert.Equal(new[] { 9, 10, 2, 4, 6, 1, 12 }, Cards(Host.Server.GetDocument("decker").playerDeck.Values.First()));
+            Assert.Equal("Racers", Host.Server.GetDocument("decker").playerDeck.Values.First().DeckName);
 
             // Duplicate saves the deck and goes on with an unsaved copy, which a save keeps.
             game.Run("wait 1");
@@ -205,7 +209,7 @@ public class LobbyChestDeckCardTests
             game.Run("click NewCardDeckPanel.ConfirmEdit");
             game.Until(() => Host.Server.GetDocument("decker").playerDeck.Count == 2);
             DeckDBEntity copy = Host.Server.GetDocument("decker").playerDeck.Values.Last();
-            Assert.Equal("First-Copy", copy.DeckName);
+            Assert.Equal("Racers-Copy", copy.DeckName);
             Assert.Equal(new[] { 9, 10, 2, 4, 6, 1, 12 }, Cards(copy));
             game.Until(() => Client.playerDeck.ContainsKey(copy.Key));
 
