@@ -249,14 +249,19 @@ public class LobbyChestDeckCardTests
     [Fact]
     public void CardAndCharacterInfoOpenAndACardLevelsUp()
     {
-        using (GameRun game = LoggedIn("leveler", d => { d.playerCard[1].CardPiece = 3; d.playerDBEntity.AccountMoney = 100; }))
+        using (GameRun game = LoggedIn("leveler", d => { d.playerCard[1].CardPiece = 3; d.playerCard[1051].CardPiece = 2; d.playerDBEntity.AccountMoney = 100; }))
         {
             game.Run("click NewBottomBar.ChangeMainPanel 1");
             game.UntilShown("NewCardDeckPanel");
             game.Run("click NewCardDeckPanel.ShowCharPage 0");
             Tap(CardSlot(1051));
             game.UntilShown("CharCardInfoPanel");
-            Assert.Contains("charName: Little Lemon", game.Show());
+            // The character's rows, with what its next level adds.
+            game.Run("wait 1");
+            string character = game.Show();
+            Assert.Contains("charName: Little Lemon", character);
+            Assert.Contains("pieceText: 2/2", character);
+            Assert.True(character.Contains("LevelUpAttributeValueText: +"), character);
             game.Run("click CharCardInfoPanel.ClosePanel");
 
             game.Run("click NewCardDeckPanel.ShowCardPage 0");
