@@ -22,8 +22,8 @@ namespace UnityEngine
         // Serialized lists whose prefab holds a fixed number of children that the code indexes by number:
         // CharCardInfoPanel's three pages, BattleCharInfoPanel's two attribute rows, CrownChestInMain's four chest icons,
         // the attribute rows of CardInfoPanel (the mana cost and BaseCard's six parameters) and of CharCardInfoPanel
-        // (the character's six parameters, its active skill's cool down and six, its passive skill's six).
-        // Other lists stay empty.
+        // (the character's six parameters, its active skill's cool down and six, its passive skill's six), the level
+        // buttons of WonderInAllPanel and WonderInfoPanel (BATTLE_MAX_WONDER_LEVEL). Other lists stay empty.
         static readonly Dictionary<string, int> s_ListCounts = new Dictionary<string, int>
         {
             { "CharCardInfoPanel.panelList", 3 },
@@ -33,6 +33,8 @@ namespace UnityEngine
             { "CharCardInfoPanel.listCharacterSinglePanel", 6 },
             { "CharCardInfoPanel.listActiveSinglePanel", 7 },
             { "CharCardInfoPanel.listPassiveSinglePanel", 6 },
+            { "WonderInAllPanel.levelBtnImageList", 3 },
+            { "WonderInfoPanel.levelBtnImageList", 3 },
         };
 
         // Component fields that sit on the object of another field (a path of fields) of the same behaviour in its
