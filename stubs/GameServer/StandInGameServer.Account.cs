@@ -55,7 +55,7 @@ namespace Dorvimex.GameServer
             LoginData loginData = request.loginData;
             if (loginData == null || string.IsNullOrEmpty(loginData.LoginToken))
             {
-                return new LogInResponse(GameOPResultCode.NoAccountOrPasswordError, null, DateTime.Now);
+                return new LogInResponse(GameOPResultCode.NoAccountOrPasswordError, null, TimeControl.GetNowTime());
             }
 
             Account account = FindAccount(loginData.LoginToken.ToLowerInvariant());
@@ -65,7 +65,7 @@ namespace Dorvimex.GameServer
             }
             else if (account.password != loginData.Pwd)
             {
-                return new LogInResponse(GameOPResultCode.NoAccountOrPasswordError, null, DateTime.Now);
+                return new LogInResponse(GameOPResultCode.NoAccountOrPasswordError, null, TimeControl.GetNowTime());
             }
 
             // The account logged in elsewhere is logged out there.
@@ -78,7 +78,7 @@ namespace Dorvimex.GameServer
 
             LoginData answer = loginData.Clone();
             answer.PlayerKey = account.key;
-            return new LogInResponse(GameOPResultCode.Success, answer, DateTime.Now);
+            return new LogInResponse(GameOPResultCode.Success, answer, TimeControl.GetNowTime());
         }
 
         // A new account: what revert type 0 does (no cards, chests nor decks, then NewPlayerDataGOP_Starting).
@@ -107,6 +107,14 @@ namespace Dorvimex.GameServer
             document.playerChest.Clear();
             document.playerDeck.Clear();
             new NewPlayerDataGOP_Starting().execute(document);
+            // The database gives the starting decks their keys (the GOP leaves them at 0, which no saved deck has).
+            List<DeckDBEntity> startingDecks = new List<DeckDBEntity>(document.playerDeck.Values);
+            document.playerDeck.Clear();
+            foreach (DeckDBEntity deck in startingDecks)
+            {
+                deck.Key = NextKey();
+                document.playerDeck[deck.Key] = deck;
+            }
             // The GOP sets no portrait; the client shows the portrait's character (CharCardExtend): the starting one.
             foreach (DeckDBEntity deck in document.playerDeck.Values)
             {

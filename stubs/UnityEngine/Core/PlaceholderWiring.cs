@@ -3,7 +3,8 @@
 // and a behaviour added that way has its unset serialized references wired as its prefab would have had them:
 //  - a GameObject field gets a blank child object named after the field;
 //  - a Transform/RectTransform field gets such a child's transform;
-//  - any other Component field gets such a child with that component added (and wired the same way);
+//  - any other Component field gets such a child with that component added (and wired the same way), or, where
+//    s_OnObjectOf declares it, that component on the object of another field;
 //    where the field's type is already being wired higher up the chain, it gets that instance (no endless recursion);
 //  - an asset field (Sprite, Material, Texture...) gets a blank asset;
 //  - as Unity deserializes, null strings become "", null arrays/lists empty ones, serializable classes new instances;
@@ -19,13 +20,32 @@ namespace UnityEngine
         static readonly List<Component> s_Chain = new List<Component>();
 
         // Serialized lists whose prefab holds a fixed number of children that the code indexes by number:
-        // CharCardInfoPanel's three pages, BattleCharInfoPanel's two attribute rows, CrownChestInMain's four chest icons.
-        // Other lists stay empty.
+        // CharCardInfoPanel's three pages, BattleCharInfoPanel's two attribute rows, CrownChestInMain's four chest icons,
+        // the attribute rows of CardInfoPanel (the mana cost and BaseCard's six parameters) and of CharCardInfoPanel
+        // (the character's six parameters, its active skill's cool down and six, its passive skill's six), the level
+        // buttons of WonderInAllPanel and WonderInfoPanel (BATTLE_MAX_WONDER_LEVEL). Other lists stay empty.
         static readonly Dictionary<string, int> s_ListCounts = new Dictionary<string, int>
         {
             { "CharCardInfoPanel.panelList", 3 },
             { "BattleCharInfoPanel.attributePanels", 2 },
             { "CrownChestInMain.icons", 4 },
+            { "CardInfoPanel.singleAttrList", 7 },
+            { "CharCardInfoPanel.listCharacterSinglePanel", 6 },
+            { "CharCardInfoPanel.listActiveSinglePanel", 7 },
+            { "CharCardInfoPanel.listPassiveSinglePanel", 6 },
+            { "WonderInAllPanel.levelBtnImageList", 3 },
+            { "WonderInfoPanel.levelBtnImageList", 3 },
+        };
+
+        // Component fields that sit on the object of another field (a path of fields) of the same behaviour in its
+        // prefab, where the code sets one and reads the other; a component of that type already there is the one:
+        // NewPlayerDataBarPanel's scrolling numbers are on the texts it reads them back from; NewCardDeckPanel's deck
+        // title is the one its name editor renames.
+        static readonly Dictionary<string, string> s_OnObjectOf = new Dictionary<string, string>
+        {
+            { "NewPlayerDataBarPanel.moneyScroll", "moneyText" },
+            { "NewPlayerDataBarPanel.diamondScroll", "diamondText" },
+            { "NewCardDeckPanel.DeckNameText", "nameEditor.deckTitle" },
         };
 
         static bool CanAdd(Type t)
@@ -86,7 +106,10 @@ namespace UnityEngine
                     if (typeof(Object).IsAssignableFrom(ft))
                     {
                         if (!Object.IsNull((Object)cur)) continue;
-                        var v = MakeFor(owner, f.Name, ft);
+                        string other;
+                        var v = s_OnObjectOf.TryGetValue(type.Name + "." + f.Name, out other)
+                            ? AddTo(FieldPath(c, other).m_GameObject, ft)
+                            : MakeFor(owner, f.Name, ft);
                         if (f == container && v != null) owner = (GameObject)v;
                         if (v != null) f.SetValue(c, v);
                     }
@@ -122,6 +145,22 @@ namespace UnityEngine
                 return comp;
             }
             return Resources.BlankAsset(ft, name);
+        }
+
+        static Component FieldPath(object o, string path)
+        {
+            foreach (var name in path.Split('.'))
+                o = o.GetType().GetField(name).GetValue(o);
+            return (Component)o;
+        }
+
+        static Component AddTo(GameObject go, Type ft)
+        {
+            var comp = go.GetComponentNoAdd(ft);
+            if (comp != null) return comp;
+            comp = go.AddComponentInternal(ft);
+            if (comp != null) Wire(comp);
+            return comp;
         }
 
         static object Blank(Type ft)
