@@ -6,7 +6,8 @@
 //  - any other Component field gets such a child with that component added (and wired the same way);
 //    where the field's type is already being wired higher up the chain, it gets that instance (no endless recursion);
 //  - an asset field (Sprite, Material, Texture...) gets a blank asset;
-//  - as Unity deserializes, null strings become "", null arrays/lists empty ones, serializable classes new instances;
+//  - as Unity deserializes, null strings become "", null arrays/lists empty ones (or the children declared below),
+//    serializable classes new instances;
 //  - where the behaviour has a GameObject field named "container" (the game's UI keeps what is seen under it), that
 //    child is wired first and the other blank children go under it, as its prefab holds them.
 using System;
@@ -18,7 +19,7 @@ namespace UnityEngine
     {
         static readonly List<Component> s_Chain = new List<Component>();
 
-        // Serialized lists whose prefab holds a fixed number of children that the code indexes by number:
+        // Serialized lists and arrays whose prefab holds a fixed number of children that the code indexes by number:
         // CharCardInfoPanel's three pages, BattleCharInfoPanel's two attribute rows, CrownChestInMain's four chest icons.
         // Other lists stay empty.
         static readonly Dictionary<string, int> s_ListCounts = new Dictionary<string, int>
@@ -26,12 +27,31 @@ namespace UnityEngine
             { "CharCardInfoPanel.panelList", 3 },
             { "BattleCharInfoPanel.attributePanels", 2 },
             { "CrownChestInMain.icons", 4 },
+            // The quest panel's daily free gifts (GameDefinitions.MAX_DAILY_REWARD): DailyFreePanel's slots, DailyFreeButton's images.
+            { "DailyFreePanel.giftSlots", 3 },
+            { "DailyFreeButton.slotImage", 3 },
+            { "DailyFreeButton.itemImage", 3 },
+        };
+
+        // Serialized references whose prefab has them on the object of another field (wired before): the resource bar's
+        // scrolling numbers show in its money and diamond texts.
+        static readonly Dictionary<string, string> s_SameObject = new Dictionary<string, string>
+        {
+            { "NewPlayerDataBarPanel.moneyScroll", "moneyText" },
+            { "NewPlayerDataBarPanel.diamondScroll", "diamondText" },
+        };
+
+        // Serialized lists whose prefab holds children of given classes that the code finds by the child's name
+        // ("name:Class"): MainQuestPanel's right-hand panels, named after the mission types.
+        static readonly Dictionary<string, string[]> s_ListItems = new Dictionary<string, string[]>
+        {
+            { "MainQuestPanel.questRightList", new[] { "MissionChest:MissionChestPanel", "DailyFree:DailyFreePanel", "DailyNormal:DailyNormalPanel" } },
         };
 
         // What prefabs loaded from Resources carry besides the components asked for, by path (a path ending in '/' is a
         // folder: every prefab under it): the battle camera prefab is the main camera; every character prefab's
         // behaviour is a SpineBattleCharacter (the battle display casts its characters to it); the wonder prefab's
-        // sundry behaviour is a WonderBehavior.
+        // sundry behaviour is a WonderBehavior; the quest buttons (the quest panel asks them for QuestButtonBase) hold theirs.
         static readonly Dictionary<string, string> s_PrefabTags = new Dictionary<string, string>
         {
             { "Prefab/Battle/BattleCamera", "MainCamera" },
@@ -40,6 +60,10 @@ namespace UnityEngine
         {
             { "Prefab/Character/", "SpineBattleCharacter" },
             { "Prefab/Sundry/WonderObject", "WonderBehavior" },
+            { "Prefab/Quest/MissionChest", "MissionChestButton" },
+            { "Prefab/Quest/DailyFree", "DailyFreeButton" },
+            { "Prefab/Quest/DailyNormal", "DailyNormalButton" },
+            { "Prefab/Quest/DailyNormalWait", "DailyNormalWaitButton" },
         };
 
         internal static void DressPrefab(GameObject go, string path)
@@ -134,17 +158,32 @@ namespace UnityEngine
                     if (typeof(Object).IsAssignableFrom(ft))
                     {
                         if (!Object.IsNull((Object)cur)) continue;
-                        var v = MakeFor(owner, f.Name, ft);
+                        string sibling;
+                        var beside = s_SameObject.TryGetValue(type.Name + "." + f.Name, out sibling) ? type.GetField(sibling).GetValue(c) as Component : null;
+                        var v = beside != null ? beside.gameObject.GetComponent(ft) : MakeFor(owner, f.Name, ft);
                         if (f == container && v != null) owner = (GameObject)v;
                         if (v != null) f.SetValue(c, v);
                     }
-                    else if (cur == null)
+                    else if (cur == null || (cur is System.Collections.ICollection && ((System.Collections.ICollection)cur).Count == 0
+                                             && s_ListItems.ContainsKey(type.Name + "." + f.Name)))
                     {
-                        var v = Blank(ft);
+                        var v = cur ?? Blank(ft);
                         int count;
+                        string[] items;
+                        var elem = ft.IsArray ? ft.GetElementType() : ft.IsGenericType ? ft.GetGenericArguments()[0] : null;
+                        var made = new List<object>();
                         if (v is System.Collections.IList && s_ListCounts.TryGetValue(type.Name + "." + f.Name, out count))
                             for (int i = 0; i < count; i++)
-                                ((System.Collections.IList)v).Add(MakeFor(owner, f.Name + i, ft.GetGenericArguments()[0]));
+                                made.Add(MakeFor(owner, f.Name + i, elem));
+                        if (v is System.Collections.IList && s_ListItems.TryGetValue(type.Name + "." + f.Name, out items))
+                            foreach (var item in items)
+                            {
+                                string[] nameAndClass = item.Split(':');
+                                made.Add(MakeFor(owner, nameAndClass[0], Array.Find(elem.Assembly.GetTypes(), t => t.Name == nameAndClass[1])));
+                            }
+                        if (ft.IsArray && made.Count > 0) v = Array.CreateInstance(elem, made.Count);
+                        for (int i = 0; i < made.Count; i++)
+                            if (ft.IsArray) ((Array)v).SetValue(made[i], i); else ((System.Collections.IList)v).Add(made[i]);
                         if (v != null) f.SetValue(c, v);
                     }
                 }
