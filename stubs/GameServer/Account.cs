@@ -19,6 +19,8 @@ namespace Dorvimex.GameServer
             public readonly List<PlayerMultiFlagDBEntity> multiFlags = new List<PlayerMultiFlagDBEntity>();
             // The content of each chest of the document, by chest key, made when the chest is made or first opened.
             public readonly Dictionary<int, ChestEssentialRewardData> chestRewards = new Dictionary<int, ChestEssentialRewardData>();
+            // When each daily job (DailyRoutine jobClassName) last ran for the account.
+            public readonly Dictionary<string, System.DateTime> routinesRun = new Dictionary<string, System.DateTime>();
             // The battle the player is in (kept when it is over, for ResumeGame).
             public StandInBattle battle;
         }

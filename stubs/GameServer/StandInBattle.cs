@@ -33,13 +33,13 @@ namespace Dorvimex.GameServer
 
         public bool isOver { get { return controller.isOver; } }
 
-        // The battle logic starts: it makes the InitGamePIAction.
-        public void Start()
+        // The battle logic starts: it makes the InitGamePIAction. It tells the players' mission progress to onMissionProgress.
+        public void Start(System.Action<string, Dorvimex.Game.Utilities.EMissionRuleType, int, string> onMissionProgress = null)
         {
             BattleSetting serverSetting = ProtoBuf.Serializer.DeepClone(setting);
             serverSetting.initAsServer();
             controller.SetData(serverSetting);
-            controller.Init();
+            controller.Init(null, onMissionProgress);
             controller.StartGame();
         }
 

@@ -50,7 +50,8 @@ namespace Dorvimex.GameServer
             setting.roomId = NextKey();
             StandInBattle battle = new StandInBattle(setting.roomId, setting);
             battle.deckKeys[account.key] = request.usingDeckKey;
-            battle.Start();
+            // The battle logic counts the players' mission progress into their documents (absorbed at its end).
+            battle.Start((key, rule, amount, param) => { Account player = FindAccount(key); if (player != null) player.document.missionController.AddMissionProgress(rule, amount, param); });
             m_battles[battle.roomId] = battle;
             account.battle = battle;
 
@@ -221,6 +222,7 @@ namespace Dorvimex.GameServer
                     continue;
                 }
                 PlayerData document = account.document;
+                document.missionController.AbsorbAllMissionProgress();
                 PlayerELOChange change = eloTable[account.key];
                 EAfterBattleChestStatus chestStatus = EAfterBattleChestStatus.None;
                 ChestDBEntity chest = null;

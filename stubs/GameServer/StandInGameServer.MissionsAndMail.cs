@@ -1,6 +1,10 @@
 // Stands in for the game's Photon server: missions and mail. The GOP of each client handler runs on the server's
-// document; rewards come from MissionRewardFunction and ChestRewardFunction.
+// document; rewards come from MissionRewardFunction and ChestRewardFunction. The server's daily jobs (the DailyRoutine
+// table's AddNewMissionRoutine and RefreshDailyRewardRoutine, whose classes the first commit does not hold) give the
+// missions, in the plainest way: the next rows of the mission table.
+using System;
 using System.Collections.Generic;
+using Dorvimex.Core;
 using Dorvimex.Core.Photon.Operations;
 using Dorvimex.Game.Data;
 using Dorvimex.Game.Entity;
@@ -26,6 +30,139 @@ namespace Dorvimex.GameServer
             On<UserSendMailToAdminRequest>(UserSendMailToAdmin);
             On<SendMailAdminRequest>(SendMailAdmin);
         }
+
+        #region Daily jobs
+        // Each daily job runs for an account when one of its times of day has passed since it last ran for it (for a new
+        // account: at once). The missions it gives go to the account as UpdateNewMissionEvent unless tell is false (the
+        // account is fetching its whole document).
+        void RunDailyRoutines(Account account, bool tell)
+        {
+            DateTime now = TimeControl.GetNowTime();
+            foreach (DailyRoutineExcelEntity routine in DailyRoutineExcelManager.Instance.GetList)
+            {
+                DateTime due = now.Date + routine.updateTimeSpan;
+                if (due > now)
+                {
+                    due = due.AddDays(-1);
+                }
+                DateTime lastRun;
+                if (account.routinesRun.TryGetValue(routine.jobClassName, out lastRun) && lastRun >= due)
+                {
+                    continue;
+                }
+                account.routinesRun[routine.jobClassName] = now;
+
+                List<PlayerMissionDBEntity> missions = null;
+                bool newDay = false;
+                if (routine.jobClassName == "AddNewMissionRoutine")
+                {
+                    missions = AddNewMissionRoutine(account);
+                    newDay = true;
+                }
+                else if (routine.jobClassName == "RefreshDailyRewardRoutine")
+                {
+                    missions = RefreshDailyRewardRoutine(account);
+                }
+                if (tell && missions != null && missions.Count > 0)
+                {
+                    SendEvent(account, new UpdateNewMissionEvent(missions, newDay));
+                }
+            }
+        }
+
+        // A new day of daily normal missions: its renewals start again from the free one, and the missions are made up to
+        // the number the player's level allows (PlayerLevelUp maxNormalMissionCount); a player without a mission chest
+        // gets one.
+        List<PlayerMissionDBEntity> AddNewMissionRoutine(Account account)
+        {
+            PlayerData document = account.document;
+            document.playerDBEntity.RemainRefreshDailyMissionTime = 0;
+            List<PlayerMissionDBEntity> given = new List<PlayerMissionDBEntity>();
+            PlayerLevelUpExcelEntity level = PlayerLevelUpExcelManager.Instance.GetDataByLv(document.playerDBEntity.AccountLevel);
+            int count = document.missionController.GetMissionsByType(EMissionType.DailyNormal).Count;
+            for (; level != null && count < level.maxNormalMissionCount; count++)
+            {
+                PlayerMissionDBEntity mission = GiveNextMission(account, EMissionType.DailyNormal, LastMissionId(document, EMissionType.DailyNormal));
+                if (mission == null)
+                {
+                    break;
+                }
+                given.Add(mission);
+            }
+            if (document.missionController.GetMissionsByType(EMissionType.MissionChest).Count == 0)
+            {
+                GiveNextMission(account, EMissionType.MissionChest, 0);
+            }
+            return given;
+        }
+
+        // New daily free gifts (GameDefinitions.MAX_DAILY_REWARD of them) replace the old ones.
+        List<PlayerMissionDBEntity> RefreshDailyRewardRoutine(Account account)
+        {
+            PlayerMissionController missions = account.document.missionController;
+            int last = LastMissionId(account.document, EMissionType.DailyFree);
+            foreach (int key in new List<int>(missions.GetMissionsByType(EMissionType.DailyFree).Keys))
+            {
+                missions.RemoveMission(key);
+            }
+            List<PlayerMissionDBEntity> given = new List<PlayerMissionDBEntity>();
+            for (int i = 0; i < GameDefinitions.Instance.MAX_DAILY_REWARD; i++)
+            {
+                PlayerMissionDBEntity mission = GiveNextMission(account, EMissionType.DailyFree, last);
+                if (mission == null)
+                {
+                    break;
+                }
+                given.Add(mission);
+                last = mission.mission_id;
+            }
+            return given;
+        }
+
+        // The mission of that kind the player got last (the newest), 0 when none.
+        static int LastMissionId(PlayerData document, EMissionType type)
+        {
+            int last = 0;
+            foreach (PlayerMissionDBEntity mission in document.missionController.GetMissionsByType(type).Values)
+            {
+                last = mission.mission_id;
+            }
+            return last;
+        }
+
+        // The next row of that kind in the mission table after afterId (going round), that the player does not hold,
+        // given to the player; null when there is none.
+        PlayerMissionDBEntity GiveNextMission(Account account, EMissionType type, int afterId)
+        {
+            PlayerData document = account.document;
+            List<MissionExcelEntity> rows = MissionExcelManager.Instance.GetList.FindAll(row => row.missionType == type);
+            int start = rows.FindIndex(row => row.id == afterId) + 1;
+            for (int i = 0; i < rows.Count; i++)
+            {
+                MissionExcelEntity row = rows[(start + i) % rows.Count];
+                bool held = false;
+                foreach (PlayerMissionDBEntity each in document.missionController.GetMissionsByType(type).Values)
+                {
+                    held |= each.mission_id == row.id;
+                }
+                if (held)
+                {
+                    continue;
+                }
+                PlayerMissionDBEntity mission = new PlayerMissionDBEntity()
+                {
+                    Key = NextKey(),
+                    PlayerKey = account.key,
+                    mission_id = row.id,
+                    mission_type = type,
+                    rewardArenaLv = document.playerDBEntity.ArenaLV,
+                };
+                document.missionController.AddNewMission(mission);
+                return mission;
+            }
+            return null;
+        }
+        #endregion
 
         // The reward of a finished mission: made before the mission's GOP runs, given after it, as the client applies it.
         class MissionReward
@@ -62,8 +199,8 @@ namespace Dorvimex.GameServer
             MissionReward reward = MakeMissionReward(account, gop.mission);
             gop.execute(account.document);
             List<ChestDBEntity> chests = GiveMissionReward(account, reward);
-            // The first commit holds no rule for the next chest mission: none is given.
-            return new CompletePointMissionResponse(request.missionKey, GameOPResultCode.Success, reward.direct, chests, null);
+            PlayerMissionDBEntity next = GiveNextMission(account, EMissionType.MissionChest, gop.mission.mission_id);
+            return new CompletePointMissionResponse(request.missionKey, GameOPResultCode.Success, reward.direct, chests, next);
         }
 
         ResponseBase CompleteNormalMission(Account account, CompleteNormalMissionRequest request)
@@ -92,11 +229,13 @@ namespace Dorvimex.GameServer
             return new CompleteDailyFreeMissionResponse(request.missionKey, GameOPResultCode.Success, reward.direct, GiveMissionReward(account, reward));
         }
 
-        // The first commit holds no rule for the new mission: none is given.
+        // The next daily normal mission replaces the renewed one.
         ResponseBase RenewNormalMission(Account account, RenewNormalMissionRequest request)
         {
-            GameOPResultCode result = new RenewNormalMissionGOP(request.missionKey, request.isUsingDiamond).execute(account.document);
-            return new RenewNormalMissionResponse(result, request.missionKey, null, account.document.playerDBEntity.RemainRefreshDailyMissionTime, null);
+            RenewNormalMissionGOP gop = new RenewNormalMissionGOP(request.missionKey, request.isUsingDiamond);
+            GameOPResultCode result = gop.execute(account.document);
+            PlayerMissionDBEntity next = result.IsGeneralSuccsess() ? GiveNextMission(account, EMissionType.DailyNormal, gop.mission.mission_id) : null;
+            return new RenewNormalMissionResponse(result, request.missionKey, next, account.document.playerDBEntity.RemainRefreshDailyMissionTime, null);
         }
 
         ResponseBase CancelNewMissionFlag(Account account, CancelNewMissionFlagRequest request)

@@ -204,6 +204,8 @@ namespace Dorvimex.GameServer
                 {
                     return Refuse(code, GameOPResultCode.NoAccountOrPasswordError);
                 }
+                // The server's daily jobs catch up first (no event while the account fetches its whole document).
+                RunDailyRoutines(session.account, !(typeof(TRequest) == typeof(GetAllPlayerDataRequest)));
                 return handler(session.account, OperationBase.Deserialize<TRequest>(data));
             };
         }

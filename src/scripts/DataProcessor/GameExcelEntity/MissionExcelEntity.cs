@@ -20,6 +20,13 @@ namespace Dorvimex.Game.Entity
         [CSVData("id", Translator = "StringToInt")]
         public int id { get; set; }
 
+        /// <summary>
+        /// The kind of mission this row is given as
+        /// </summary>
+        [ProtoMember(10)]
+        [CSVData("missionType", Translator = "StringToEnumObject", EnumType = typeof(EMissionType))]
+        public EMissionType missionType { get; set; }
+
         [ProtoMember(20)]
         [CSVData("ruleType", Translator = "StringToEnumObject", EnumType = typeof(EMissionRuleType))]
         public EMissionRuleType ruleType { get; set; }
