@@ -84,6 +84,24 @@ namespace Dorvimex.GameServer
                 return account == null ? null : ProtoBuf.Serializer.DeepClone(account.document);
             }
         }
+
+        /// <summary>
+        /// Changes the document of the account with this name as an edit of its database rows would (the client
+        /// sees it at its next GetAllPlayerData); false when there is no such account.
+        /// </summary>
+        public bool EditDocument(string accountName, Action<PlayerData> edit)
+        {
+            lock (m_lock)
+            {
+                Account account = FindAccount(accountName == null ? null : accountName.ToLowerInvariant());
+                if (account == null)
+                {
+                    return false;
+                }
+                edit(account.document);
+                return true;
+            }
+        }
         #endregion
 
         #region IPhotonServer
