@@ -91,6 +91,8 @@ namespace Dorvimex.GameServer
             {
                 isOver = true;
                 winnerRace = gameOver.winnerRace;
+                // What the client's GameOverDAHandler does at the end: the players' mission progress for the battle.
+                GameOver(gameOver);
             }
             return base.EnqueueDisplayAction(da);
         }
