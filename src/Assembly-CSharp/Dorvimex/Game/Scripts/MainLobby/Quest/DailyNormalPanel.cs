@@ -71,6 +71,7 @@ public class DailyNormalPanel : QuestPanelBase
     public void SetCollectRewardBtn(bool enable)
     {
         collectRewardButton.SetInteractable(enable);
+        collectRewardButton.CallBackFunction.RemoveAllListeners();
         collectRewardButton.CallBackFunction.AddListener(() =>
         {
             ConnectionController.Instance.SendCompleteNormalMissionRequest(mission.Key);

@@ -74,6 +74,7 @@ public class MissionChestPanel : QuestPanelBase
     public void SetCollectRewardBtn(bool enable)
     {
         collectRewardButton.SetInteractable(enable);
+        collectRewardButton.CallBackFunction.RemoveAllListeners();
         collectRewardButton.CallBackFunction.AddListener(() =>
         {
             bool hasOtherSlotOpened = false;
