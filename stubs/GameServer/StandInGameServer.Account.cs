@@ -116,6 +116,7 @@ namespace Dorvimex.GameServer
 
             Account account = new Account() { key = key, password = loginData.Pwd, document = document };
             m_accounts[key] = account;
+            GiveWaitingMails(account);
             return account;
         }
 

@@ -301,12 +301,54 @@ namespace Dorvimex.GameServer
             return new ObtainMailAllRewardResponse(GameOPResultCode.Success, direct, chests.Count > 0 ? chests : null);
         }
 
+        // The account that is the game's admin: mails written to the admin go to its box.
+        const string AdminKey = "admin";
+
+        // What the player writes goes to the admin's box as a mail from the player (titled with the player's name), and
+        // to the admin as the mail event when logged in; written before the admin's account is made, it waits for it.
         ResponseBase UserSendMailToAdmin(Account account, UserSendMailToAdminRequest request)
         {
+            MailDBEntity mail = new MailDBEntity()
+            {
+                Key = NextKey(),
+                SendPlayer = account.key,
+                ReceivePlayer = AdminKey,
+                SendTime = DateTime.Now,
+                Title = account.document.playerDBEntity.AccountName,
+                Content = request.content ?? string.Empty,
+                RewardListInMail = new List<MailRewardDBEntity>(),
+            };
+            Account admin = FindAccount(AdminKey);
+            if (admin == null)
+            {
+                m_mailsToAdmin.Add(mail);
+            }
+            else
+            {
+                admin.document.playerMail[mail.Key] = mail;
+                SendEvent(admin, new SendMailAdminEvent(GameOPResultCode.Success, mail));
+            }
             return new UserSendMailToAdminResponse(GameOPResultCode.Success);
         }
 
-        // The mail goes into each receiver's document, and to the receiver as the mail event when logged in.
+        readonly List<MailDBEntity> m_mailsToAdmin = new List<MailDBEntity>();
+
+        // A new account: the admin's gets the mails written to the admin before it was made.
+        void GiveWaitingMails(Account account)
+        {
+            if (account.key != AdminKey)
+            {
+                return;
+            }
+            foreach (MailDBEntity mail in m_mailsToAdmin)
+            {
+                account.document.playerMail[mail.Key] = mail;
+            }
+            m_mailsToAdmin.Clear();
+        }
+
+        // The admin's tool (no client sends it): the mail goes into each receiver's document, and to the receiver as the
+        // mail event when logged in.
         ResponseBase SendMailAdmin(Account account, SendMailAdminRequest request)
         {
             SendMailData mailData = request.MailData;
