@@ -26,6 +26,9 @@ public class NewBottomBar : MonoBehaviour {
             case 3:
                 OverlapUIManager.Instance.ShowPanel<MainPanel>();
                 break;
+            case 4:
+                OverlapUIManager.Instance.ShowPanel<SocialPanel>();
+                break;
             default:
                 OverlapUIManager.Instance.ShowNotFinishPanel();
                 Debug.Log("change page error!");
