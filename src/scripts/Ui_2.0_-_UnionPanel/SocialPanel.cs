@@ -5,31 +5,79 @@ using Dorvimex.Game.Data;
 using Dorvimex.Game.EntityData;
 
 /// <summary>
-/// The friends and union page: lists the friends, the friend invitations, and the player's
-/// union with its members and the players asking to join, from the player's data.
+/// The friends and union page (the bottom bar's social tab): lists the friends, the friend invitations, and the
+/// player's union with its members, the players asking to join and the cards the members ask for, from the
+/// player's data. A friend is invited by name; a union is created or asked to join by name; a member asks
+/// the union for pieces of a card and gives pieces to the others' requests.
 /// </summary>
 public class SocialPanel : UIPanelBase {
     public GameObject friendPage;
     public GameObject unionPage;
 
+    public InputField friendNameInputField;
     public Transform friendListRoot;
-    public SingleFriendPanel singleFriendPrefab;
+    public GameObject singleFriendPre;
     public Transform pendingFriendListRoot;
-    public PendingFriendPanel pendingFriendPrefab;
+    public GameObject pendingFriendPre;
 
     public GameObject noUnionPanel;
+    public InputField unionNameInputField;
     public GameObject inUnionPanel;
     public Text unionNameText;
     public Transform unionMemberListRoot;
-    public SingleUnionMemberPanel unionMemberPrefab;
+    public GameObject unionMemberPre;
     public Transform pendingUnionMemberListRoot;
-    public PendingUnionMemberPanel pendingUnionMemberPrefab;
+    public GameObject pendingUnionMemberPre;
+    public Transform askingCardListRoot;
+    public GameObject askingCardPre;
 
     protected override void OnShow() {
         base.OnShow();
+        OnClick_ShowFriendPage();
+    }
+
+    public void OnClick_ShowFriendPage() {
+        unionPage.SetActive(false);
+        friendPage.SetActive(true);
         UpdateFriendList();
         UpdatePendingFriendList();
-        UpdateMainUnionPanel();
+    }
+
+    public void OnClick_ShowUnionPage() {
+        ShowUnionPanel();
+    }
+
+    public void OnClick_AddFriend() {
+        string friendName = friendNameInputField.text == null ? string.Empty : friendNameInputField.text.Trim();
+        if (friendName.Length == 0)
+            return;
+
+        ConnectionController.Instance.SendAddFriendRequest(friendName);
+        friendNameInputField.text = string.Empty;
+    }
+
+    public void OnClick_CreateUnion() {
+        string unionName = unionNameInputField.text == null ? string.Empty : unionNameInputField.text.Trim();
+        if (unionName.Length == 0)
+            return;
+
+        ConnectionController.Instance.SendCreateUnionRequest(unionName);
+    }
+
+    public void OnClick_JoinUnion() {
+        string unionName = unionNameInputField.text == null ? string.Empty : unionNameInputField.text.Trim();
+        if (unionName.Length == 0)
+            return;
+
+        ConnectionController.Instance.SendJoinUnionRequest(unionName);
+        unionNameInputField.text = string.Empty;
+    }
+
+    /// <summary>
+    /// Asks the union for pieces of a card (a card button of the union page).
+    /// </summary>
+    public void OnClick_AskForCard(int cardID) {
+        ConnectionController.Instance.SendAskCardRequest(cardID);
     }
 
     public void UpdateFriendList() {
@@ -40,7 +88,7 @@ public class SocialPanel : UIPanelBase {
             return;
 
         foreach (FriendStatus friend in playerData.friendStatus.Values) {
-            SingleFriendPanel item = Instantiate(singleFriendPrefab.gameObject, friendListRoot)
+            SingleFriendPanel item = Instantiate(singleFriendPre, friendListRoot)
                                         .GetComponent<SingleFriendPanel>();
             item.UpdateFriendData(friend);
         }
@@ -54,7 +102,7 @@ public class SocialPanel : UIPanelBase {
             return;
 
         foreach (PendingFriendDBEntity pending in playerData.pendingFriend.Values) {
-            PendingFriendPanel item = Instantiate(pendingFriendPrefab.gameObject, pendingFriendListRoot)
+            PendingFriendPanel item = Instantiate(pendingFriendPre, pendingFriendListRoot)
                                         .GetComponent<PendingFriendPanel>();
             item.Init(pending.SendPlayer);
         }
@@ -77,19 +125,38 @@ public class SocialPanel : UIPanelBase {
         if (union == null) {
             unionNameText.text = string.Empty;
             ClearList(pendingUnionMemberListRoot);
+            ClearList(askingCardListRoot);
             return;
         }
 
         unionNameText.text = union.UnionName;
         if (union.unionMembers != null) {
             foreach (UnionMemberDBEntity member in union.unionMembers) {
-                SingleUnionMemberPanel item = Instantiate(unionMemberPrefab.gameObject, unionMemberListRoot)
+                SingleUnionMemberPanel item = Instantiate(unionMemberPre, unionMemberListRoot)
                                                 .GetComponent<SingleUnionMemberPanel>();
                 item.UpdateMemberData(member);
             }
         }
 
         UpdatePendingUnionMemberList();
+        UpdateAskingCardList();
+    }
+
+    /// <summary>
+    /// The cards the members ask for (the player's own requests show why they cannot be given to).
+    /// </summary>
+    public void UpdateAskingCardList() {
+        ClearList(askingCardListRoot);
+
+        UnionDBEntity union = GetUnion();
+        if (union == null || union.nowUnionAskingCards == null)
+            return;
+
+        foreach (UnionAskingCardDBEntity asking in union.nowUnionAskingCards.Values) {
+            CardInDonatePanelPre item = Instantiate(askingCardPre, askingCardListRoot)
+                                            .GetComponent<CardInDonatePanelPre>();
+            item.InitData(asking);
+        }
     }
 
     public void UpdatePendingUnionMemberList() {
@@ -100,7 +167,7 @@ public class SocialPanel : UIPanelBase {
             return;
 
         foreach (string pendingName in union.pendingMember) {
-            PendingUnionMemberPanel item = Instantiate(pendingUnionMemberPrefab.gameObject, pendingUnionMemberListRoot)
+            PendingUnionMemberPanel item = Instantiate(pendingUnionMemberPre, pendingUnionMemberListRoot)
                                             .GetComponent<PendingUnionMemberPanel>();
             item.Init(pendingName);
         }
