@@ -40,7 +40,8 @@ namespace Dorvimex.GameServer
         // The invitation waits in the other player's document.
         ResponseBase SendAddFriend(Account account, SendAddFriendRequest request)
         {
-            Account other = FindAccount(request.player2ID);
+            // The player is named as typed (any case).
+            Account other = FindAccount(request.player2ID == null ? null : request.player2ID.ToLowerInvariant());
             if (other == null)
             {
                 return new SendAddFriendResponse(GameOPResultCode.CantFindFriendError);
@@ -108,13 +109,13 @@ namespace Dorvimex.GameServer
             return account.document.playerUnion == null ? null : account.document.playerUnion.union;
         }
 
-        // The union's members other than this account hear its new state.
-        void TellUnion(UnionDBEntity union, Account except)
+        // The union's members (the one who changed it too) hear its new state.
+        void TellUnion(UnionDBEntity union)
         {
             foreach (UnionMemberDBEntity member in union.unionMembers)
             {
                 Account other = member == null ? null : FindAccount(member.MemberKey);
-                if (other != null && other != except && UnionOf(other) == union)
+                if (other != null && UnionOf(other) == union)
                 {
                     SendEvent(other, new UpdateUnionDataEvent(GameOPResultCode.Success, other.document.playerUnion));
                 }
@@ -157,7 +158,7 @@ namespace Dorvimex.GameServer
             }
             if (union.pendingMember.Add(account.key))
             {
-                TellUnion(union, account);
+                TellUnion(union);
             }
             return new SendJoinUnionResponse(GameOPResultCode.Success);
         }
@@ -175,7 +176,7 @@ namespace Dorvimex.GameServer
                 {
                     joiner.document.playerUnion = new UnionData() { union = union };
                 }
-                TellUnion(union, account);
+                TellUnion(union);
             }
             return new DeterminePendingUnionMemberResponse(result);
         }
@@ -185,7 +186,7 @@ namespace Dorvimex.GameServer
             GameOPResultCode result = new AskForCardGOP(request.cardID, request.numberOfCard).execute(account.document);
             if (result.IsGeneralSuccsess())
             {
-                TellUnion(UnionOf(account), account);
+                TellUnion(UnionOf(account));
             }
             return new AskForCardResponse(result);
         }
@@ -209,7 +210,7 @@ namespace Dorvimex.GameServer
                     new ApplyFinalRewardGOP(piece).execute(asker.document);
                     SendEvent(asker, new ReceiveDonationEvent(GameOPResultCode.Success, gop.askingCard.CardID));
                 }
-                TellUnion(UnionOf(account), account);
+                TellUnion(UnionOf(account));
             }
             return new DonateCardResponse(result);
         }
