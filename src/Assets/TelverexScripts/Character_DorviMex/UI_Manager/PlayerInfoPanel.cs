@@ -17,6 +17,7 @@ public class PlayerInfoPanel : UIPopupBase
     private const int MAX_TEXT_LENGTH = 100;
 
     public Image portraitImage;
+    public Text portraitNameText;
     public Text nameText;
     public Text selfIntroductionText;
     public Text levelText;
@@ -62,6 +63,7 @@ public class PlayerInfoPanel : UIPopupBase
         {
             portraitImage.sprite = StaticDataGetter.LoadUIPortraitForPlayerProfile(portrait.modelName, "01");
         }
+        portraitNameText.text = portrait != null ? portrait.modelName : string.Empty;
 
         levelText.text = player.AccountLevel.ToString();
         ArenaExcelEntity arena = ArenaExcelManager.Instance.GetDataByELO(player.ELO);
@@ -139,7 +141,7 @@ public class PlayerInfoPanel : UIPopupBase
     }
 
     /// <summary>
-    /// A portrait can be any character the player owns (and the one in use).
+    /// A portrait can be any character of the game (CharCardExtend).
     /// </summary>
     void CreatePortraitItems()
     {
@@ -149,12 +151,8 @@ public class PlayerInfoPanel : UIPopupBase
             Destroy(child.gameObject);
         }
 
-        PlayerData playerData = ClientDataController.Instance.fromServerData.playerData;
         foreach (CharCardExtendExcelEntity character in DataWithIDManager<CharCardExtendExcelEntity, int>.Instance.GetList)
         {
-            if (!playerData.playerCard.ContainsKey(character.charCardId) && character.charCardId != playerData.playerDBEntity.PortraitID)
-                continue;
-
             ChangePortraitPrefab item = Instantiate(changePortraitPre, populatePortraitPlace).GetComponent<ChangePortraitPrefab>();
             int charCardId = character.charCardId;
             item.SetData(character, () => OnClick_SelectPortrait(charCardId));
