@@ -182,7 +182,6 @@ public class NotificationManager : MonoBehaviour
     public void SetOff()
     {
         AN_NotificationManager.CancelAll();
-        this.requestCounter = 0;
     }
 
     public void ScheduleMissionRefreshNotification()
