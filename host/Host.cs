@@ -120,7 +120,9 @@ public static class Host
         {
             var ps = method.GetParameters();
             var values = new object[ps.Length];
-            for (int i = 0; i < ps.Length; i++) values[i] = Convert(callArgs[i], ps[i].ParameterType);
+            // An argument of an engine object type names a field of the component (as a scene's button passes one).
+            for (int i = 0; i < ps.Length; i++)
+                values[i] = typeof(UnityEngine.Object).IsAssignableFrom(ps[i].ParameterType) ? MemberValue(target, callArgs[i]) : Convert(callArgs[i], ps[i].ParameterType);
             object result;
             try { result = method.Invoke(target, values); }
             catch (TargetInvocationException e) { throw e.InnerException; }
