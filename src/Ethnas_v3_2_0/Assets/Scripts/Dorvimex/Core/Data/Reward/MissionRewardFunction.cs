@@ -26,10 +26,6 @@ namespace Dorvimex.Game.Data
             //init output data
             finalReward = new FinalRewardData() {rewards = new List<SingleFinalRewardData>()};
             chestRewards = new List<IntermediateChestDBGroup>();
-            DorvimexLogger.LogError("mission.PlayerKey" + mission.PlayerKey);
-            DorvimexLogger.LogError("mission.mission_id" + mission.mission_id);
-
-            DorvimexLogger.LogError("ejjekjekjekdjdjdj");
             if (mission.rewardExcelEntity.contentList == null)
             {
                 DorvimexLogger.LogError("Cannot GenerateMissionRewards");
