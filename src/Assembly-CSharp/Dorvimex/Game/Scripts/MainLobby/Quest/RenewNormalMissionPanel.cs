@@ -35,7 +35,7 @@ public class RenewNormalMissionPanel : UIPopupBase
 
         freeObject.SetActive(isFree);
         diamondObject.SetActive(!isFree);
-        diamondCostText.text = RenewNormalMissionGOP.RENEW_MISSION_DIAMOND_COST.ToString();
+        diamondCostText.text = isFree ? string.Empty : RenewNormalMissionGOP.RENEW_MISSION_DIAMOND_COST.ToString();
 
         bool canPay = isFree
             || ClientDataController.Instance.fromServerData.playerData.playerDBEntity.AccountDiamond >= RenewNormalMissionGOP.RENEW_MISSION_DIAMOND_COST;
