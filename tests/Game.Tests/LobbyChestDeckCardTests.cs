@@ -156,13 +156,15 @@ public class LobbyChestDeckCardTests
         return Shown<CreatePrefabWhilePressAndMove>(c => c.myController != null && c.myController.cardExcel.id == cardId);
     }
 
-    // A card of the card page dragged with the mouse into the deck being edited (the stand-in's panels share one place).
+    // A card of the card page dragged with the mouse into the deck being edited (the stand-in's panels share one place,
+    // the middle of the screen).
     static void DragIntoDeck(GameRun game, int cardId)
     {
-        UnityEngine.StandIn.SetMousePosition(new UnityEngine.Vector3(300, 300, 0));
+        var middle = new UnityEngine.Vector3(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f, 0);
+        UnityEngine.StandIn.SetMousePosition(middle + new UnityEngine.Vector3(300, 300, 0));
         CardSlot(cardId).OnPointerDown(Pointer());
         game.Run("frames 2");
-        UnityEngine.StandIn.SetMousePosition(UnityEngine.Vector3.zero);
+        UnityEngine.StandIn.SetMousePosition(middle);
         game.Run("frames 2");
         UnityEngine.StandIn.SetMouseButton(0, true);
         game.Run("frames 2");

@@ -7,7 +7,8 @@
 //    s_OnObjectOf declares it, that component on the object of another field;
 //    where the field's type is already being wired higher up the chain, it gets that instance (no endless recursion);
 //  - an asset field (Sprite, Material, Texture...) gets a blank asset;
-//  - as Unity deserializes, null strings become "", null arrays/lists empty ones, serializable classes new instances;
+//  - as Unity deserializes, null strings become "", null arrays/lists empty ones (or the children declared below),
+//    serializable classes new instances;
 //  - where the behaviour has a GameObject field named "container" (the game's UI keeps what is seen under it), that
 //    child is wired first and the other blank children go under it, as its prefab holds them.
 using System;
@@ -19,7 +20,7 @@ namespace UnityEngine
     {
         static readonly List<Component> s_Chain = new List<Component>();
 
-        // Serialized lists whose prefab holds a fixed number of children that the code indexes by number:
+        // Serialized lists and arrays whose prefab holds a fixed number of children that the code indexes by number:
         // CharCardInfoPanel's three pages, BattleCharInfoPanel's two attribute rows, CrownChestInMain's four chest icons,
         // the attribute rows of CardInfoPanel (the mana cost and BaseCard's six parameters) and of CharCardInfoPanel
         // (the character's six parameters, its active skill's cool down and six, its passive skill's six), the level
@@ -35,6 +36,10 @@ namespace UnityEngine
             { "CharCardInfoPanel.listPassiveSinglePanel", 6 },
             { "WonderInAllPanel.levelBtnImageList", 3 },
             { "WonderInfoPanel.levelBtnImageList", 3 },
+            // The quest panel's daily free gifts (GameDefinitions.MAX_DAILY_REWARD): DailyFreePanel's slots, DailyFreeButton's images.
+            { "DailyFreePanel.giftSlots", 3 },
+            { "DailyFreeButton.slotImage", 3 },
+            { "DailyFreeButton.itemImage", 3 },
         };
 
         // Component fields that sit on the object of another field (a path of fields) of the same behaviour in its
@@ -47,6 +52,51 @@ namespace UnityEngine
             { "NewPlayerDataBarPanel.diamondScroll", "diamondText" },
             { "NewCardDeckPanel.DeckNameText", "nameEditor.deckTitle" },
         };
+
+        // Serialized lists whose prefab holds children of given classes that the code finds by the child's name
+        // ("name:Class"): MainQuestPanel's right-hand panels, named after the mission types.
+        static readonly Dictionary<string, string[]> s_ListItems = new Dictionary<string, string[]>
+        {
+            { "MainQuestPanel.questRightList", new[] { "MissionChest:MissionChestPanel", "DailyFree:DailyFreePanel", "DailyNormal:DailyNormalPanel" } },
+        };
+
+        // What prefabs loaded from Resources carry besides the components asked for, by path (a path ending in '/' is a
+        // folder: every prefab under it): the battle camera prefab is the main camera; every character prefab's
+        // behaviour is a SpineBattleCharacter (the battle display casts its characters to it); the wonder prefab's
+        // sundry behaviour is a WonderBehavior; the quest buttons (the quest panel asks them for QuestButtonBase) hold theirs.
+        static readonly Dictionary<string, string> s_PrefabTags = new Dictionary<string, string>
+        {
+            { "Prefab/Battle/BattleCamera", "MainCamera" },
+        };
+        static readonly Dictionary<string, string> s_PrefabComponents = new Dictionary<string, string>
+        {
+            { "Prefab/Character/", "SpineBattleCharacter" },
+            { "Prefab/Sundry/WonderObject", "WonderBehavior" },
+            { "Prefab/Quest/MissionChest", "MissionChestButton" },
+            { "Prefab/Quest/DailyFree", "DailyFreeButton" },
+            { "Prefab/Quest/DailyNormal", "DailyNormalButton" },
+            { "Prefab/Quest/DailyNormalWait", "DailyNormalWaitButton" },
+        };
+
+        internal static void DressPrefab(GameObject go, string path)
+        {
+            foreach (var kv in s_PrefabTags)
+                if (Covers(kv.Key, path)) go.tag = kv.Value;
+            foreach (var kv in s_PrefabComponents)
+            {
+                if (!Covers(kv.Key, path)) continue;
+                foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+                {
+                    var t = asm.GetType(kv.Value, false);
+                    if (t != null && CanAdd(t)) { AddWired(go, t); break; }
+                }
+            }
+        }
+
+        static bool Covers(string key, string path)
+        {
+            return key.EndsWith("/") ? path.StartsWith(key, StringComparison.Ordinal) : key == path;
+        }
 
         static bool CanAdd(Type t)
         {
@@ -86,7 +136,21 @@ namespace UnityEngine
         internal static void Wire(Component c)
         {
             var type = c.GetType();
-            if (type.Assembly == typeof(Object).Assembly) return; // the engine's own components need nothing
+            if (type.Assembly == typeof(Object).Assembly) // the engine's own components need nothing, but a canvas:
+            {
+                // the game's canvases are "Screen Space - Camera": a blank UI camera, 100 units before the canvas,
+                // showing the screen's pixels at the canvas's scale.
+                var canvas = c as Canvas;
+                if (canvas != null && canvas.worldCamera == null)
+                {
+                    var cam = (Camera)NewChild(c.m_GameObject, "UICamera").AddComponentInternal(typeof(Camera));
+                    cam.orthographic = true;
+                    cam.orthographicSize = Screen.height / 2f;
+                    cam.transform.localPosition = new Vector3(0f, 0f, -100f);
+                    canvas.worldCamera = cam;
+                }
+                return;
+            }
             foreach (var up in s_Chain) if (up.GetType() == type) return;
             s_Chain.Add(c);
             try
@@ -113,13 +177,26 @@ namespace UnityEngine
                         if (f == container && v != null) owner = (GameObject)v;
                         if (v != null) f.SetValue(c, v);
                     }
-                    else if (cur == null)
+                    else if (cur == null || (cur is System.Collections.ICollection && ((System.Collections.ICollection)cur).Count == 0
+                                             && s_ListItems.ContainsKey(type.Name + "." + f.Name)))
                     {
-                        var v = Blank(ft);
+                        var v = cur ?? Blank(ft);
                         int count;
+                        string[] items;
+                        var elem = ft.IsArray ? ft.GetElementType() : ft.IsGenericType ? ft.GetGenericArguments()[0] : null;
+                        var made = new List<object>();
                         if (v is System.Collections.IList && s_ListCounts.TryGetValue(type.Name + "." + f.Name, out count))
                             for (int i = 0; i < count; i++)
-                                ((System.Collections.IList)v).Add(MakeFor(owner, f.Name + i, ft.GetGenericArguments()[0]));
+                                made.Add(MakeFor(owner, f.Name + i, elem));
+                        if (v is System.Collections.IList && s_ListItems.TryGetValue(type.Name + "." + f.Name, out items))
+                            foreach (var item in items)
+                            {
+                                string[] nameAndClass = item.Split(':');
+                                made.Add(MakeFor(owner, nameAndClass[0], Array.Find(elem.Assembly.GetTypes(), t => t.Name == nameAndClass[1])));
+                            }
+                        if (ft.IsArray && made.Count > 0) v = Array.CreateInstance(elem, made.Count);
+                        for (int i = 0; i < made.Count; i++)
+                            if (ft.IsArray) ((Array)v).SetValue(made[i], i); else ((System.Collections.IList)v).Add(made[i]);
                         if (v != null) f.SetValue(c, v);
                     }
                 }
