@@ -1,8 +1,12 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Dorvimex.Core.Libraries;
+using Dorvimex.Core.Libraries.CSV;
+using Dorvimex.Game.Utilities;
+using Dorvimex.SevenSouls.Utilities.Localization;
 using Dorvimex.PhotonClient;
 
 /// <summary>
@@ -35,22 +39,29 @@ public class ClientWebDataLoader : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Asset bundles of data the game reads (the localization binaries of the SampleManager and
-	/// MapEditor scenes), loaded when they ship with the program in Config.StreamAddressForABLoad.
+	/// The data bundle the SampleManager and MapEditor scenes read their localization from: it holds
+	/// localization_<lang>.bytes for each language of Localization.csv, as LocalizationConverter.CSVToBinary
+	/// writes them. The data build makes it from Localization.csv; this program ships that CSV, so the loader
+	/// makes the bundle from it (the stand-in engine opens a folder of files as a bundle of those assets),
+	/// in the program's persistent data folder, where a downloaded bundle would be kept.
 	/// </summary>
-	private static readonly string[] s_dataBundles = new string[] { "CSVData.unity3d" };
+	public const string DATA_BUNDLE = "CSVData.unity3d";
 
 	/// <summary>
 	/// Loads the data the game needs, then calls onLoaded, which reads the tables.
 	/// Tables, localization and maps ship inside the program (Resources/CSVData), so nothing is
-	/// downloaded: the shipped data bundles are opened and onLoaded is called at once (within the
+	/// downloaded: the data bundle is made from them and onLoaded is called at once (within the
 	/// caller's StartCoroutine, so the scene can use the tables right after starting the load).
 	/// </summary>
 	public IEnumerator LoadFile(Action onLoaded)
 	{
-		foreach (string bundleName in s_dataBundles)
+		if (!DorvimexAssetBundleReader.AssetBundles.ContainsKey(DATA_BUNDLE))
 		{
-			LoadShippedBundle(bundleName);
+			AssetBundle bundle = AssetBundle.LoadFromFile(MakeDataBundle());
+			if (bundle != null)
+			{
+				DorvimexAssetBundleReader.AssetBundles[DATA_BUNDLE] = bundle;
+			}
 		}
 
 		if (onLoaded != null)
@@ -60,28 +71,19 @@ public class ClientWebDataLoader : MonoBehaviour
 		yield break;
 	}
 
-	private static void LoadShippedBundle(string bundleName)
+	private static string MakeDataBundle()
 	{
-		if (DorvimexAssetBundleReader.AssetBundles.ContainsKey(bundleName))
+		string path = Path.Combine(Application.persistentDataPath, DATA_BUNDLE);
+		Directory.CreateDirectory(path);
+		if (string.IsNullOrEmpty(CSVManager.Instance.FolderPrefix))
 		{
-			return;
+			CSVManager.Instance.FolderPrefix = GameExcelManagerLoader.DEFAULT_DATA_FOLDER;
 		}
-
-		string path = Path.Combine(Config.StreamAddressForABLoad, bundleName);
-		if (!File.Exists(path) && !Directory.Exists(path))
-		{
-			return;
-		}
-
-		AssetBundle bundle = AssetBundle.LoadFromFile(path);
-		if (bundle != null)
-		{
-			DorvimexAssetBundleReader.AssetBundles[bundleName] = bundle;
-		}
-		else
-		{
-			DorvimexLogger.LogError("ClientWebDataLoader: cannot open data bundle " + path);
-		}
+		LocalizationConverter.CSVFiles = new List<string> { GameExcelManagerLoader.LOCALIZATION_FILE };
+		LocalizationConverter.CSVToBinary(Path.Combine(path, "localization_{0}.bytes"), null);
+		LocalizationConverter.Clear();
+		CSVManager.Instance.CloseFile(GameExcelManagerLoader.LOCALIZATION_FILE);
+		return path;
 	}
 
 	/// <summary>
