@@ -68,10 +68,11 @@ public class SampleManager : MonoBehaviour
 
             //localization
             LocalizationConverter.Clear();
-            string lang = "zh";
+            StartCoroutine(ClientWebDataLoader.Instance.LoadFile(null));
+            string lang = "en";
             var localizationTextAsset = DorvimexAssetBundleReader.LoadAsset<TextAsset>("localization_" + lang, "Assets/Resources/CSVData/{0}.bytes", "CSVData.unity3d");
             LocalizationConverter.abosrbOneLang(lang, new System.IO.MemoryStream(localizationTextAsset.bytes));
-            Localizer.LanguageName = "zh";
+            Localizer.LanguageName = "en";
             Localizer.Clear();
             Localizer.Initialize();
 
