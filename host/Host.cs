@@ -202,6 +202,15 @@ public static class Host
                 foreach (var text in ui.GetComponentsInChildren<Text>())
                     if (!string.IsNullOrEmpty(text.text)) sb.AppendLine("  " + text.gameObject.name + ": " + text.text);
             }
+            // A root behaviour that is no panel (SampleManager, MapEditor: tool scenes) shows the texts of its Text fields.
+            if (go.transform.parent != null) continue;
+            foreach (var mb in go.GetComponents<MonoBehaviour>().Where(x => !(x is UIBase)))
+            {
+                var texts = mb.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Select(f => f.GetValue(mb) as Text).Where(t => t != null && !string.IsNullOrEmpty(t.text)).ToList();
+                if (texts.Count > 0) sb.AppendLine("[" + mb.GetType().Name + "]");
+                foreach (var text in texts) sb.AppendLine("  " + text.gameObject.name + ": " + text.text);
+            }
         }
         return sb.ToString();
     }
