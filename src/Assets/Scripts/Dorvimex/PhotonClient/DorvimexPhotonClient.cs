@@ -873,7 +873,7 @@ namespace Dorvimex.PhotonClient
                             DorvimexLogger.LogError(client.m_state);
                             DorvimexLogger.LogError("SSPC Update Thread: Peer disappear, disconnet client.");
 
-                            if(client.m_state != PhotonClientState.TryToConnect)
+                            if(client.m_state != PhotonClientState.TryToConnect && client.Peer == null)
                             {
                                 client.FailToConnect();
                             }
