@@ -60,7 +60,8 @@ public class MapEditor : MonoBehaviour
     {
         get
         {
-            return Path.Combine(Application.dataPath, "..", "..", "Server", "deploy", "Dorvimex.PhotonServer", "MapData");
+            // the game server runs in this program and keeps no map folder of its own: the maps are the program's
+            return SAVE_PATH_CLIENT;
         }
     }
 
