@@ -3,7 +3,8 @@
 // and a behaviour added that way has its unset serialized references wired as its prefab would have had them:
 //  - a GameObject field gets a blank child object named after the field;
 //  - a Transform/RectTransform field gets such a child's transform;
-//  - any other Component field gets such a child with that component added (and wired the same way);
+//  - any other Component field gets such a child with that component added (and wired the same way), of the plain
+//    kind declared in s_PlainKinds where the field's type is abstract;
 //    where the field's type is already being wired higher up the chain, it gets that instance (no endless recursion);
 //  - an asset field (Sprite, Material, Texture...) gets a blank asset;
 //  - as Unity deserializes, null strings become "", null arrays/lists empty ones, serializable classes new instances;
@@ -107,10 +108,17 @@ namespace UnityEngine
             }
         }
 
+        // A field of an abstract engine type gets the plain kind its prefab would hold: a Renderer a MeshRenderer.
+        static readonly Dictionary<Type, Type> s_PlainKinds = new Dictionary<Type, Type>
+        {
+            { typeof(Renderer), typeof(MeshRenderer) },
+        };
+
         static object MakeFor(GameObject owner, string name, Type ft)
         {
             if (ft == typeof(GameObject)) return NewChild(owner, name);
             if (ft == typeof(Transform) || ft == typeof(RectTransform)) return NewChild(owner, name).m_Transform;
+            if (s_PlainKinds.ContainsKey(ft)) ft = s_PlainKinds[ft];
             if (typeof(Component).IsAssignableFrom(ft))
             {
                 for (int i = s_Chain.Count - 1; i >= 0; i--)
