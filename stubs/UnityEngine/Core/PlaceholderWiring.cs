@@ -132,6 +132,26 @@ namespace UnityEngine
             return Resources.BlankAsset(ft, name);
         }
 
+        // What prefabs loaded from Resources carry besides the components asked for, by path (a path ending in '/' is a
+        // folder: every prefab under it): a map slot's art holds a box collider (the map editor picks slots by a ray).
+        static readonly Dictionary<string, string> s_PrefabComponents = new Dictionary<string, string>
+        {
+            { "Prefab/MapSlot/", "UnityEngine.BoxCollider" },
+        };
+
+        internal static void DressPrefab(GameObject go, string path)
+        {
+            foreach (var kv in s_PrefabComponents)
+            {
+                if (kv.Key.EndsWith("/") ? !path.StartsWith(kv.Key, StringComparison.Ordinal) : kv.Key != path) continue;
+                foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+                {
+                    var t = asm.GetType(kv.Value, false);
+                    if (t != null && CanAdd(t)) { AddWired(go, t); break; }
+                }
+            }
+        }
+
         static object Blank(Type ft)
         {
             if (ft == typeof(string)) return "";

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Physics and its types: there is nothing to hit.
+// Stand-in for UnityEngine.Physics and its types: a ray hits the box colliders of active objects on the layers asked
+// for (no physics step runs). Art is blank: only colliders that PlaceholderWiring declares for a prefab are there.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -14,21 +15,68 @@ namespace UnityEngine
 
     public struct RaycastHit
     {
-        public Collider collider { get { return null; } }
-        public Transform transform { get { return null; } }
-        public Vector3 point { get { return Vector3.zero; } }
+        internal Collider m_Collider;
+        internal float m_Distance;
+        internal Vector3 m_Point;
+        public Collider collider { get { return m_Collider; } }
+        public Transform transform { get { return m_Collider == null ? null : m_Collider.transform; } }
+        public Vector3 point { get { return m_Point; } }
+        public float distance { get { return m_Distance; } }
     }
 
     public static class Physics
     {
+        // The nearest hit along the ray within maxDistance.
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = default(RaycastHit);
-            return false;
+            foreach (var go in PlayerLoop.SceneObjects())
+            {
+                if (!go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0) continue;
+                foreach (var box in go.GetComponents<BoxCollider>())
+                {
+                    float d = box.Distance(ray);
+                    if (d <= maxDistance && (hitInfo.m_Collider == null || d < hitInfo.m_Distance))
+                        hitInfo = new RaycastHit { m_Collider = box, m_Distance = d, m_Point = ray.GetPoint(d) };
+                }
+            }
+            return hitInfo.m_Collider != null;
         }
     }
 
     public abstract class Collider : Component { }
+
+    public class BoxCollider : Collider
+    {
+        [SerializeField] Vector3 m_Center;
+        [SerializeField] Vector3 m_Size = Vector3.one;
+
+        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
+        public Vector3 size { get { return m_Size; } set { m_Size = value; } }
+
+        // How far along the ray it enters the box (the box's own axes, in its object's scale), or infinity.
+        internal float Distance(Ray ray)
+        {
+            var lo = transform.InverseTransformPoint(ray.origin);
+            var ld = transform.InverseTransformPoint(ray.origin + ray.direction) - lo;
+            float[] o = { lo.x, lo.y, lo.z }, d = { ld.x, ld.y, ld.z };
+            float[] c = { m_Center.x, m_Center.y, m_Center.z }, s = { m_Size.x, m_Size.y, m_Size.z };
+            float near = 0f, far = float.PositiveInfinity;
+            for (int i = 0; i < 3; i++)
+            {
+                float min = c[i] - s[i] / 2f, max = c[i] + s[i] / 2f;
+                if (d[i] == 0f)
+                {
+                    if (o[i] < min || o[i] > max) return float.PositiveInfinity;
+                    continue;
+                }
+                float t1 = (min - o[i]) / d[i], t2 = (max - o[i]) / d[i];
+                near = Mathf.Max(near, Mathf.Min(t1, t2));
+                far = Mathf.Min(far, Mathf.Max(t1, t2));
+            }
+            return near <= far ? near : float.PositiveInfinity;
+        }
+    }
 
     public class Rigidbody : Component
     {
