@@ -13,7 +13,10 @@ using UnityEngine.UI;
 
 public static class Host
 {
-    // The root objects of each scene, in the order the scene holds them (components on root objects).
+    // The root objects of each scene, in the order the scene holds them (components on root objects). An entry is a
+    // class (the game's, or the engine's by full name), then what the scene file sets on it, name=value: a list field
+    // of the component holding one child object per named class (with that component, wired), in order; or a field or
+    // property of the component, its object or its transform (a number, True/False, x,y,z). The object wakes with them.
     public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
     {
         { "main", new[] { "ClientDataController", "ClientWebDataLoader", "FenleLin.AudioManager", "FenleLin.DisplayerHandler",
@@ -22,7 +25,10 @@ public static class Host
         { "sample", new[] { "SampleManager" } },
         { "horatest", new[] { "ClientDataController", "OverlapUIManager", "ConnectionController", "HoraTestGameController" } },
         { "horatest-local", new[] { "ClientDataController", "OverlapUIManager", "HoraTestGameController_LOCAL" } },
-        { "mapeditor", new[] { "MapEditor" } },
+        // The map editor's main camera looks straight down on the map (slots are picked by a ray cast down from the
+        // mouse's point); its tab buttons open the five tabs by index, tab 0 (painting) at start.
+        { "mapeditor", new[] { "UnityEngine.Camera tag=MainCamera orthographic=True eulerAngles=90,0,0",
+                               "MapEditor tabs=MapEditorTab_PaintSlot,MapEditorTab_ClearSlot,MapEditorTab_System,MapEditorTab_SlotSelect,MapEditorTab_SundrySetting" } },
     };
 
     // The game server of this run, in process, at the address the game is set to reach.
@@ -44,13 +50,43 @@ public static class Host
             if (Server != null) Server.Unplug();
             Server = StandInGameServer.PlugIn(Config.ServerAddress);
         }
-        foreach (var name in roots)
+        foreach (var entry in roots)
         {
-            var type = FindType(name);
-            if (type == null) throw new ArgumentException("no class " + name);
-            StandIn.AddWired(StandIn.CreatePlaceholder(type.Name), type);
+            string[] words = entry.Split(' ');
+            var type = FindType(words[0]);
+            if (type == null) throw new ArgumentException("no class " + words[0]);
+            var go = StandIn.CreatePlaceholder(type.Name);
+            go.SetActive(words.Length == 1); // with values set by the scene, it wakes once they are set
+            var root = StandIn.AddWired(go, type);
+            foreach (var word in words.Skip(1)) SetSceneValue(root, word.Substring(0, word.IndexOf('=')), word.Substring(word.IndexOf('=') + 1));
+            go.SetActive(true);
         }
         StandIn.RunFrame();
+    }
+
+    static void SetSceneValue(Component root, string name, string value)
+    {
+        var list = MemberValue(root, name) as System.Collections.IList;
+        if (list != null)
+        {
+            foreach (var className in value.Split(','))
+            {
+                var child = StandIn.CreatePlaceholder(className);
+                child.transform.SetParent(root.transform, false);
+                list.Add(StandIn.AddWired(child, FindType(className)));
+            }
+            return;
+        }
+        foreach (object target in new object[] { root, root.gameObject, root.transform })
+        {
+            var f = target.GetType().GetField(name);
+            var p = target.GetType().GetProperty(name);
+            Type t = f != null ? f.FieldType : p != null ? p.PropertyType : null;
+            if (t == null) continue;
+            if (f != null) f.SetValue(target, Convert(value, t)); else p.SetValue(target, Convert(value, t));
+            return;
+        }
+        throw new ArgumentException(root.GetType().Name + " has no " + name);
     }
 
     // Ends the player as quitting does (OnApplicationQuit, which lets the network client go).
@@ -111,7 +147,7 @@ public static class Host
 
     static Type FindType(string name)
     {
-        return Game.GetType(name) ?? Game.GetTypes().FirstOrDefault(t => t.Name == name || t.FullName == name);
+        return Game.GetType(name) ?? Game.GetTypes().FirstOrDefault(t => t.Name == name || t.FullName == name) ?? typeof(Camera).Assembly.GetType(name);
     }
 
     // The active component of that class (the first one the scene holds).
@@ -185,6 +221,11 @@ public static class Host
     {
         if (type == typeof(string)) return text;
         if (type.IsEnum) return Enum.Parse(type, text);
+        if (type == typeof(Vector3))
+        {
+            var n = text.Split(',').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+            return new Vector3(n[0], n[1], n[2]);
+        }
         return System.Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
     }
 
