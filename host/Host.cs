@@ -106,9 +106,10 @@ public static class Host
             case "wait": Frames((int)Math.Ceiling(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture) * 60 - 1e-6)); return "";
             case "click": Click(rest); return "";
             case "type": TypeText(rest); return "";
+            case "mouse": Mouse(rest); return "";
             case "show": return Show();
             case "quit": Quit(); return "";
-            default: throw new ArgumentException("commands: frames N, wait S, click Type.Member [args], type Type.field text, show, quit");
+            default: throw new ArgumentException("commands: frames N, wait S, click Type.Member [args], type Type.field text, mouse X Y, show, quit");
         }
     }
 
@@ -193,15 +194,31 @@ public static class Host
         onClick.Invoke(field, null);
     }
 
-    // type Type.field text: types text into that input field.
+    // mouse X Y: a left click at that point of the screen (pixels from its bottom left; the screen is 1920 x 1080):
+    // the button is down for a frame, then up for a frame.
+    static void Mouse(string rest)
+    {
+        string[] xy = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        StandIn.SetMousePosition(new Vector3((float)Convert(xy[0], typeof(float)), (float)Convert(xy[1], typeof(float)), 0));
+        StandIn.SetMouseButton(0, true);
+        Frames(1);
+        StandIn.SetMouseButton(0, false);
+        Frames(1);
+    }
+
+    // type Type.field text: types text into that input field, or picks the option of that text in that dropdown.
     static void TypeText(string rest)
     {
         string[] words = rest.Split(new[] { ' ' }, 2);
         int dot = words[0].LastIndexOf('.');
         var target = Find(words[0].Substring(0, dot));
-        var input = MemberValue(target, words[0].Substring(dot + 1)) as InputField;
-        if (input == null) throw new ArgumentException(words[0] + " is not an input field");
-        input.text = words.Length > 1 ? words[1] : "";
+        object field = MemberValue(target, words[0].Substring(dot + 1));
+        string text = words.Length > 1 ? words[1] : "";
+        var dropdown = field as Dropdown;
+        if (dropdown != null && dropdown.options.Any(o => o.text == text)) { dropdown.value = dropdown.options.FindIndex(o => o.text == text); return; }
+        var input = field as InputField;
+        if (input == null) throw new ArgumentException(words[0] + " is not an input field or a dropdown with the option " + text);
+        input.text = text;
     }
 
     static object MemberValue(object target, string name)
