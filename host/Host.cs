@@ -13,7 +13,10 @@ using UnityEngine.UI;
 
 public static class Host
 {
-    // The root objects of each scene, in the order the scene holds them (components on root objects).
+    // The root objects of each scene, in the order the scene holds them (components on root objects). An entry is a
+    // class (the game's, or the engine's by full name), then what the scene file sets on it, name=value: a list field
+    // of the component holding one child object per named class (with that component, wired), in order; or a field or
+    // property of the component, its object or its transform (a number, True/False, x,y,z). The object wakes with them.
     public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
     {
         { "main", new[] { "ClientDataController", "ClientWebDataLoader", "FenleLin.AudioManager", "FenleLin.DisplayerHandler",
@@ -22,7 +25,10 @@ public static class Host
         { "sample", new[] { "SampleManager" } },
         { "horatest", new[] { "ClientDataController", "OverlapUIManager", "ConnectionController", "HoraTestGameController" } },
         { "horatest-local", new[] { "ClientDataController", "OverlapUIManager", "HoraTestGameController_LOCAL" } },
-        { "mapeditor", new[] { "MapEditor" } },
+        // The map editor's main camera looks straight down on the map (slots are picked by a ray cast down from the
+        // mouse's point); its tab buttons open the five tabs by index, tab 0 (painting) at start.
+        { "mapeditor", new[] { "UnityEngine.Camera tag=MainCamera orthographic=True eulerAngles=90,0,0",
+                               "MapEditor tabs=MapEditorTab_PaintSlot,MapEditorTab_ClearSlot,MapEditorTab_System,MapEditorTab_SlotSelect,MapEditorTab_SundrySetting" } },
     };
 
     // The game server of this run, in process, at the address the game is set to reach.
@@ -44,13 +50,43 @@ public static class Host
             if (Server != null) Server.Unplug();
             Server = StandInGameServer.PlugIn(Config.ServerAddress);
         }
-        foreach (var name in roots)
+        foreach (var entry in roots)
         {
-            var type = FindType(name);
-            if (type == null) throw new ArgumentException("no class " + name);
-            StandIn.AddWired(StandIn.CreatePlaceholder(type.Name), type);
+            string[] words = entry.Split(' ');
+            var type = FindType(words[0]);
+            if (type == null) throw new ArgumentException("no class " + words[0]);
+            var go = StandIn.CreatePlaceholder(type.Name);
+            go.SetActive(words.Length == 1); // with values set by the scene, it wakes once they are set
+            var root = StandIn.AddWired(go, type);
+            foreach (var word in words.Skip(1)) SetSceneValue(root, word.Substring(0, word.IndexOf('=')), word.Substring(word.IndexOf('=') + 1));
+            go.SetActive(true);
         }
         StandIn.RunFrame();
+    }
+
+    static void SetSceneValue(Component root, string name, string value)
+    {
+        var list = MemberValue(root, name) as System.Collections.IList;
+        if (list != null)
+        {
+            foreach (var className in value.Split(','))
+            {
+                var child = StandIn.CreatePlaceholder(className);
+                child.transform.SetParent(root.transform, false);
+                list.Add(StandIn.AddWired(child, FindType(className)));
+            }
+            return;
+        }
+        foreach (object target in new object[] { root, root.gameObject, root.transform })
+        {
+            var f = target.GetType().GetField(name);
+            var p = target.GetType().GetProperty(name);
+            Type t = f != null ? f.FieldType : p != null ? p.PropertyType : null;
+            if (t == null) continue;
+            if (f != null) f.SetValue(target, Convert(value, t)); else p.SetValue(target, Convert(value, t));
+            return;
+        }
+        throw new ArgumentException(root.GetType().Name + " has no " + name);
     }
 
     // Ends the player as quitting does (OnApplicationQuit, which lets the network client go).
@@ -70,9 +106,10 @@ public static class Host
             case "wait": Frames((int)Math.Ceiling(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture) * 60 - 1e-6)); return "";
             case "click": Click(rest); return "";
             case "type": TypeText(rest); return "";
+            case "mouse": Mouse(rest); return "";
             case "show": return Show();
             case "quit": Quit(); return "";
-            default: throw new ArgumentException("commands: frames N, wait S, click Type.Member [args], type Type.field text, show, quit");
+            default: throw new ArgumentException("commands: frames N, wait S, click Type.Member [args], type Type.field text, mouse X Y, show, quit");
         }
     }
 
@@ -111,7 +148,7 @@ public static class Host
 
     static Type FindType(string name)
     {
-        return Game.GetType(name) ?? Game.GetTypes().FirstOrDefault(t => t.Name == name || t.FullName == name);
+        return Game.GetType(name) ?? Game.GetTypes().FirstOrDefault(t => t.Name == name || t.FullName == name) ?? typeof(Camera).Assembly.GetType(name);
     }
 
     // The active component of that class (the first one the scene holds).
@@ -159,15 +196,31 @@ public static class Host
         onClick.Invoke(field, null);
     }
 
-    // type Type.field text: types text into that input field.
+    // mouse X Y: a left click at that point of the screen (pixels from its bottom left; the screen is 1920 x 1080):
+    // the button is down for a frame, then up for a frame.
+    static void Mouse(string rest)
+    {
+        string[] xy = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        StandIn.SetMousePosition(new Vector3((float)Convert(xy[0], typeof(float)), (float)Convert(xy[1], typeof(float)), 0));
+        StandIn.SetMouseButton(0, true);
+        Frames(1);
+        StandIn.SetMouseButton(0, false);
+        Frames(1);
+    }
+
+    // type Type.field text: types text into that input field, or picks the option of that text in that dropdown.
     static void TypeText(string rest)
     {
         string[] words = rest.Split(new[] { ' ' }, 2);
         int dot = words[0].LastIndexOf('.');
         var target = Find(words[0].Substring(0, dot));
-        var input = MemberValue(target, words[0].Substring(dot + 1)) as InputField;
-        if (input == null) throw new ArgumentException(words[0] + " is not an input field");
-        input.text = words.Length > 1 ? words[1] : "";
+        object field = MemberValue(target, words[0].Substring(dot + 1));
+        string text = words.Length > 1 ? words[1] : "";
+        var dropdown = field as Dropdown;
+        if (dropdown != null && dropdown.options.Any(o => o.text == text)) { dropdown.value = dropdown.options.FindIndex(o => o.text == text); return; }
+        var input = field as InputField;
+        if (input == null) throw new ArgumentException(words[0] + " is not an input field or a dropdown with the option " + text);
+        input.text = text;
     }
 
     static object MemberValue(object target, string name)
@@ -187,6 +240,11 @@ public static class Host
     {
         if (type == typeof(string)) return text;
         if (type.IsEnum) return Enum.Parse(type, text);
+        if (type == typeof(Vector3))
+        {
+            var n = text.Split(',').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+            return new Vector3(n[0], n[1], n[2]);
+        }
         return System.Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
     }
 
@@ -203,6 +261,15 @@ public static class Host
                 sb.AppendLine("[" + ui.GetType().Name + "]");
                 foreach (var text in ui.GetComponentsInChildren<Text>())
                     if (!string.IsNullOrEmpty(text.text)) sb.AppendLine("  " + text.gameObject.name + ": " + text.text);
+            }
+            // A root behaviour that is no panel (SampleManager, MapEditor: tool scenes) shows the texts of its Text fields.
+            if (go.transform.parent != null) continue;
+            foreach (var mb in go.GetComponents<MonoBehaviour>().Where(x => !(x is UIBase)))
+            {
+                var texts = mb.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Select(f => f.GetValue(mb) as Text).Where(t => t != null && !string.IsNullOrEmpty(t.text)).ToList();
+                if (texts.Count > 0) sb.AppendLine("[" + mb.GetType().Name + "]");
+                foreach (var text in texts) sb.AppendLine("  " + text.gameObject.name + ": " + text.text);
             }
         }
         return sb.ToString();

@@ -3,8 +3,9 @@
 // and a behaviour added that way has its unset serialized references wired as its prefab would have had them:
 //  - a GameObject field gets a blank child object named after the field;
 //  - a Transform/RectTransform field gets such a child's transform;
-//  - any other Component field gets such a child with that component added (and wired the same way), or, where
-//    s_OnObjectOf declares it, that component on the object of another field;
+//  - any other Component field gets such a child with that component added (and wired the same way), of the plain
+//    kind declared in s_PlainKinds where the field's type is abstract, or, where s_OnObjectOf declares it, that
+//    component on the object of another field;
 //    where the field's type is already being wired higher up the chain, it gets that instance (no endless recursion);
 //  - an asset field (Sprite, Material, Texture...) gets a blank asset;
 //  - as Unity deserializes, null strings become "", null arrays/lists empty ones (or the children declared below),
@@ -63,7 +64,8 @@ namespace UnityEngine
         // What prefabs loaded from Resources carry besides the components asked for, by path (a path ending in '/' is a
         // folder: every prefab under it): the battle camera prefab is the main camera; every character prefab's
         // behaviour is a SpineBattleCharacter (the battle display casts its characters to it); the wonder prefab's
-        // sundry behaviour is a WonderBehavior; the quest buttons (the quest panel asks them for QuestButtonBase) hold theirs.
+        // sundry behaviour is a WonderBehavior; the quest buttons (the quest panel asks them for QuestButtonBase) hold theirs;
+        // a map slot's art holds a box collider (the map editor picks slots by a ray).
         static readonly Dictionary<string, string> s_PrefabTags = new Dictionary<string, string>
         {
             { "Prefab/Battle/BattleCamera", "MainCamera" },
@@ -76,6 +78,7 @@ namespace UnityEngine
             { "Prefab/Quest/DailyFree", "DailyFreeButton" },
             { "Prefab/Quest/DailyNormal", "DailyNormalButton" },
             { "Prefab/Quest/DailyNormalWait", "DailyNormalWaitButton" },
+            { "Prefab/MapSlot/", "UnityEngine.BoxCollider" },
         };
 
         internal static void DressPrefab(GameObject go, string path)
@@ -207,10 +210,17 @@ namespace UnityEngine
             }
         }
 
+        // A field of an abstract engine type gets the plain kind its prefab would hold: a Renderer a MeshRenderer.
+        static readonly Dictionary<Type, Type> s_PlainKinds = new Dictionary<Type, Type>
+        {
+            { typeof(Renderer), typeof(MeshRenderer) },
+        };
+
         static object MakeFor(GameObject owner, string name, Type ft)
         {
             if (ft == typeof(GameObject)) return NewChild(owner, name);
             if (ft == typeof(Transform) || ft == typeof(RectTransform)) return NewChild(owner, name).m_Transform;
+            if (s_PlainKinds.ContainsKey(ft)) ft = s_PlainKinds[ft];
             if (typeof(Component).IsAssignableFrom(ft))
             {
                 for (int i = s_Chain.Count - 1; i >= 0; i--)
