@@ -101,7 +101,7 @@ namespace UnityEngine
         {
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) || (type == typeof(Object) && file == null))
             {
-                var prefab = Cached("prefab|" + path, () => PrefabPlaceholder(name)) as GameObject;
+                var prefab = Cached("prefab|" + path, () => PrefabPlaceholder(name, path)) as GameObject;
                 if (type == typeof(GameObject) || type == typeof(Object)) return prefab;
                 return prefab.GetComponent(type);
             }
@@ -120,10 +120,11 @@ namespace UnityEngine
             return o;
         }
 
-        static GameObject PrefabPlaceholder(string name)
+        static GameObject PrefabPlaceholder(string name, string path)
         {
             var go = new GameObject(name, true, true);
             go.m_Placeholder = true;
+            PlaceholderWiring.DressPrefab(go, path);
             return go;
         }
 

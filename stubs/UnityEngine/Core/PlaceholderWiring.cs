@@ -28,6 +28,40 @@ namespace UnityEngine
             { "CrownChestInMain.icons", 4 },
         };
 
+        // What prefabs loaded from Resources carry besides the components asked for, by path (a path ending in '/' is a
+        // folder: every prefab under it): the battle camera prefab is the main camera; every character prefab's
+        // behaviour is a SpineBattleCharacter (the battle display casts its characters to it); the wonder prefab's
+        // sundry behaviour is a WonderBehavior.
+        static readonly Dictionary<string, string> s_PrefabTags = new Dictionary<string, string>
+        {
+            { "Prefab/Battle/BattleCamera", "MainCamera" },
+        };
+        static readonly Dictionary<string, string> s_PrefabComponents = new Dictionary<string, string>
+        {
+            { "Prefab/Character/", "SpineBattleCharacter" },
+            { "Prefab/Sundry/WonderObject", "WonderBehavior" },
+        };
+
+        internal static void DressPrefab(GameObject go, string path)
+        {
+            foreach (var kv in s_PrefabTags)
+                if (Covers(kv.Key, path)) go.tag = kv.Value;
+            foreach (var kv in s_PrefabComponents)
+            {
+                if (!Covers(kv.Key, path)) continue;
+                foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+                {
+                    var t = asm.GetType(kv.Value, false);
+                    if (t != null && CanAdd(t)) { AddWired(go, t); break; }
+                }
+            }
+        }
+
+        static bool Covers(string key, string path)
+        {
+            return key.EndsWith("/") ? path.StartsWith(key, StringComparison.Ordinal) : key == path;
+        }
+
         static bool CanAdd(Type t)
         {
             return typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface && !t.ContainsGenericParameters
@@ -66,7 +100,21 @@ namespace UnityEngine
         internal static void Wire(Component c)
         {
             var type = c.GetType();
-            if (type.Assembly == typeof(Object).Assembly) return; // the engine's own components need nothing
+            if (type.Assembly == typeof(Object).Assembly) // the engine's own components need nothing, but a canvas:
+            {
+                // the game's canvases are "Screen Space - Camera": a blank UI camera, 100 units before the canvas,
+                // showing the screen's pixels at the canvas's scale.
+                var canvas = c as Canvas;
+                if (canvas != null && canvas.worldCamera == null)
+                {
+                    var cam = (Camera)NewChild(c.m_GameObject, "UICamera").AddComponentInternal(typeof(Camera));
+                    cam.orthographic = true;
+                    cam.orthographicSize = Screen.height / 2f;
+                    cam.transform.localPosition = new Vector3(0f, 0f, -100f);
+                    canvas.worldCamera = cam;
+                }
+                return;
+            }
             foreach (var up in s_Chain) if (up.GetType() == type) return;
             s_Chain.Add(c);
             try
