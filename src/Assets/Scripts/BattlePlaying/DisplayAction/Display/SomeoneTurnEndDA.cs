@@ -28,7 +28,7 @@ namespace FenleLin
                 throw new DAExecuteExcetion(this, string.Format("Player not exist"));
             }
 
-            if (dataModel.modelType == EBattleModelType.Server)
+            if (dataModel.modelType == EBattleModelType.Server || dataModel.modelType == EBattleModelType.Data)
             {
                 dataModel.modelState = EBattleModelState.WaitingSystemAction;
             }
