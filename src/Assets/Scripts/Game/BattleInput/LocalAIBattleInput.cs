@@ -30,7 +30,7 @@ public class LocalAIBattleInput : UnityBattleInputExecutorBase
     }
     public override void WaitingDirectionInput(PlayerBase targetPlayer, List<EDirection> directions)
     {
-
+        base.WaitingDirectionInput(targetPlayer, directions);
         StartCoroutine(ChooseDirectionRoutine(targetPlayer, directions));
     }
 
