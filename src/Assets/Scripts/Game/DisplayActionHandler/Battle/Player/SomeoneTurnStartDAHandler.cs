@@ -40,7 +40,7 @@ namespace FenleLin.DisplayActionHandler
 
             controller.RefreshTurnTime(controller.GetActionTime());
             controller.ResumeCountDown();
-            controller.RefreshInputs(EUIType.Hands);
+            controller.RefreshInputs(EUIType.StartTurn | EUIType.Hands);
 
             TutorialRuntimeManager.StaticRecheckTutorial();
         }
