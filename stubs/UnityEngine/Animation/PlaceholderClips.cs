@@ -29,7 +29,7 @@ namespace UnityEngine
             // BattleCharacter.Attack: the attack clip's events, received by CharacterAnimEventReciever.
             new Rule(null, "trigger:AtkGen", Event("AttackTrigger"), Event("AttackFinish")),
             // BattleResultPopup's result animation.
-            new Rule(null, "trigger:BeforeScrollTextAnimation", Event("ScrollTextAnimation")),
+            new Rule(null, "trigger:BeforeScrollTextAnimation", Event("ShowAllPlayerInfo"), Event("ScrollTextAnimation")),
             new Rule(null, "trigger:ShowResultStep1", Event("Animation1Over")),
             new Rule(null, "trigger:Draw", Event("Animation1Over")),
             new Rule(null, "trigger:ShowResultStep2", Event("Animation2Over")),

@@ -38,6 +38,8 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer { }
 
+    public class ParticleSystemRenderer : Renderer { }
+
     public class SpriteRenderer : Renderer
     {
         [SerializeField] Sprite m_Sprite;
@@ -138,6 +140,8 @@ namespace UnityEngine
         public Texture2D texture { get; internal set; }
     }
 
+    // As in Unity, a particle system comes with its renderer.
+    [RequireComponent(typeof(ParticleSystemRenderer))]
     public class ParticleSystem : Component
     {
         [SerializeField] MinMaxCurve m_StartSpeed = new MinMaxCurve(5f);
