@@ -10,7 +10,8 @@ using Dorvimex.Game.Utilities;
 /// The deck chosen on NewMatchMakingPanel, shown before a battle: its character and its cards.
 /// Start battle: online matchmaking with this deck (or the scripted tutorial battle while the
 /// player is still in the guide). Pretend PvAI: a local battle against the AI whose range of
-/// ELO holds the player's, as if it were an online match (a local bot when no AI fits).
+/// ELO holds the player's, as if it were an online match (a local bot when no AI fits); its
+/// button is always offered.
 /// </summary>
 public class DeckPreviewPopup : UIPopupBase
 {
@@ -55,7 +56,7 @@ public class DeckPreviewPopup : UIPopupBase
         }
         cardCountText.text = cards.Count.ToString();
 
-        pretendPvAIButtonObject.SetActive(GameDefinitions.Instance.AI_TEST_IS_ON);
+        pretendPvAIButtonObject.SetActive(true);
     }
 
     public void OnClick_StartBattle()

@@ -1,0 +1,104 @@
+using System;
+using System.Linq;
+using FenleLin;
+using UnityEngine;
+using Xunit;
+
+public class ClientBattleTests
+{
+    static ClientBattleControllerBase Battle { get { return ClientBattleControllerBase.Instance; } }
+
+    static int MyIndex
+    {
+        get { return Battle.playerInputs.First(kv => kv.Value.isSelf).Key; }
+    }
+
+    static BattleInputPanel1 Panel { get { return (BattleInputPanel1)Host.Find("BattleInputPanel1"); } }
+
+    // The player's turn, waiting for the player: the dice are offered.
+    static bool MyTurnAwaitingInput
+    {
+        get
+        {
+            return Battle != null && Battle.runtimeModel != null && Battle.runtimeModel.currentPlayerIndex == MyIndex
+                && Battle.runtimeModel.modelState == EBattleModelState.AcceptInputAction && Panel.diceButton.interactable;
+        }
+    }
+
+    // Logs in, chooses the first deck on the match panel and starts the battle against the AI, as a user does.
+    static void StartBattleAgainstAI(GameRun game, string account)
+    {
+        game.Login(account, "pw");
+        game.UntilShown("MainPanel");
+        game.Run("click MainPanel.Onclick_Battle");
+        game.UntilShown("NewMatchMakingPanel");
+        game.Run("click NewDeckPanelInMatchPre.OnClick_Select");
+        game.UntilShown("DeckPreviewPopup");
+        game.Run("click DeckPreviewPopup.Onclick_MatchPrentendPvAI");
+        Assert.IsType<ClientLocalAIBattleController>(Battle);
+    }
+
+    // Runs frames until the condition holds, answering the choices of the own move as a user would:
+    // the first way offered at a fork, the first wonder offered on a wonder slot.
+    static void PlayUntil(GameRun game, Func<bool> condition, int maxFrames = 6000)
+    {
+        for (int i = 0; i < maxFrames && !condition(); i++)
+        {
+            game.Run("frames 1");
+            if (i % 10 != 0) continue;
+            string[] shown = game.Show().Split('\n').Select(l => l.Trim()).ToArray();
+            int at = Array.IndexOf(shown, "[BattleDestinationPanel]");
+            if (at >= 0)
+                game.Run("click BattleDestinationPanel.OnClick_Direction " + shown[at + 1].Replace("descText: ", "").Split(' ')[0]);
+            at = Array.IndexOf(shown, "[BattleWonderBuildPanel]");
+            if (at >= 0)
+                game.Run("click BattleWonderBuildPanel.OnClick_Build " + shown[at + 2].Split(':')[0]);
+        }
+        Assert.True(condition(), "condition not met; showing:\n" + game.Show());
+    }
+
+    [Fact]
+    public void BattleAgainstAIFromTheLobbyTakesTurnsAndEndsWithTheResultAndTheLobby()
+    {
+        using (var game = new GameRun())
+        {
+            StartBattleAgainstAI(game, "dave");
+
+            // two turns of the player's own: the panel takes the roll each time
+            for (int turn = 0; turn < 2; turn++)
+            {
+                PlayUntil(game, () => MyTurnAwaitingInput);
+                int turnCount = Battle.runtimeModel.turnCount;
+                game.Run("click BattleInputPanel1.OnClick_RollDice");
+                Assert.NotEqual(EBattleModelState.AcceptInputAction, Battle.runtimeModel.modelState);
+                PlayUntil(game, () => Battle.runtimeModel.currentPlayerIndex != MyIndex || Battle.runtimeModel.turnCount != turnCount);
+            }
+
+            PlayUntil(game, () => MyTurnAwaitingInput);
+            game.Run("click BattleInputPanel1.OnClick_Concede");
+            game.UntilShown("BattleResultPopup");
+            game.Run("wait 1");
+            string result = game.Show();
+            Assert.Contains("playerNameText: dave", result);
+            Assert.Contains("playerNameText: WalkingBot", result);
+
+            game.Run("click BattleResultPopup.OnClick_BackToMenu");
+            game.UntilShown("NewMatchMakingPanel");
+            Assert.Null(BattleBridgeController.Instance.battleController);
+            Assert.DoesNotContain("[BattleInputPanel1]", game.Show());
+        }
+    }
+
+    [Fact]
+    public void DemoBattleBehindTheLobbyPlaysByItself()
+    {
+        using (var game = new GameRun())
+        {
+            game.Login("erin", "pw");
+            game.UntilShown("MainPanel");
+            game.Until(() => Battle is ClientDemoBattleController && Battle.runtimeModel != null && Battle.runtimeModel.turnCount >= 3, 6000);
+            Assert.All(Battle.runtimeModel.players, p => Assert.NotNull(p.currentSlot));
+            Assert.Contains("[MainPanel]", game.Show());
+        }
+    }
+}
