@@ -3,7 +3,8 @@
 // and a behaviour added that way has its unset serialized references wired as its prefab would have had them:
 //  - a GameObject field gets a blank child object named after the field;
 //  - a Transform/RectTransform field gets such a child's transform;
-//  - any other Component field gets such a child with that component added (and wired the same way);
+//  - any other Component field gets such a child with that component added (and wired the same way; an abstract
+//    Renderer field gets a MeshRenderer);
 //    where the field's type is already being wired higher up the chain, it gets that instance (no endless recursion);
 //  - an asset field (Sprite, Material, Texture...) gets a blank asset;
 //  - as Unity deserializes, null strings become "", null arrays/lists empty ones, serializable classes new instances;
@@ -157,6 +158,8 @@ namespace UnityEngine
 
         static object MakeFor(GameObject owner, string name, Type ft)
         {
+            // a field of the abstract Renderer type: the prefab's object is a mesh, with its MeshRenderer
+            if (ft == typeof(Renderer)) ft = typeof(MeshRenderer);
             if (ft == typeof(GameObject)) return NewChild(owner, name);
             if (ft == typeof(Transform) || ft == typeof(RectTransform)) return NewChild(owner, name).m_Transform;
             if (typeof(Component).IsAssignableFrom(ft))
