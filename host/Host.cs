@@ -18,7 +18,7 @@ public static class Host
     {
         { "main", new[] { "ClientDataController", "ClientWebDataLoader", "FenleLin.AudioManager", "FenleLin.DisplayerHandler",
                           "OverlapUIManager", "ConnectionController", "NotificationManager", "BattleBridgeController",
-                          "TutorialRuntimeManager", "NewBottomBar", "FenleLinManager" } },
+                          "TutorialRuntimeManager", "NewBottomBar", "FenleLinManager", "UnityEngine.EventSystems.EventSystem" } },
         { "sample", new[] { "SampleManager" } },
         { "horatest", new[] { "ClientDataController", "OverlapUIManager", "ConnectionController", "HoraTestGameController" } },
         { "horatest-local", new[] { "ClientDataController", "OverlapUIManager", "HoraTestGameController_LOCAL" } },
@@ -88,7 +88,7 @@ public static class Host
 
     static Type FindType(string name)
     {
-        return Game.GetType(name) ?? Game.GetTypes().FirstOrDefault(t => t.Name == name || t.FullName == name);
+        return Game.GetType(name) ?? typeof(GameObject).Assembly.GetType(name) ?? Game.GetTypes().FirstOrDefault(t => t.Name == name || t.FullName == name);
     }
 
     // The active component of that class (the first one the scene holds).
