@@ -1,7 +1,9 @@
 using System;
 using System.Linq;
+using System.Collections.Generic;
 using FenleLin;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 public class ClientBattleTests
@@ -36,6 +38,17 @@ public class ClientBattleTests
         game.UntilShown("DeckPreviewPopup");
         game.Run("click DeckPreviewPopup.Onclick_MatchPrentendPvAI");
         Assert.IsType<ClientLocalAIBattleController>(Battle);
+    }
+
+    // Presses a card of the player's hand, drags it over the board and lets it go, as the pointer does.
+    static void DragHandCard(GameRun game, BattleCard1 card)
+    {
+        StandIn.SetMousePosition(new Vector3(960f, 300f, 0f));
+        card.OnPointerDown(new PointerEventData(EventSystem.current));
+        StandIn.SetMousePosition(new Vector3(960f, 800f, 0f));
+        game.Run("frames 2");
+        card.OnPointerUp(new PointerEventData(EventSystem.current));
+        game.Run("frames 1");
     }
 
     // Runs frames until the condition holds, answering the choices of the own move as a user would:
@@ -99,6 +112,48 @@ public class ClientBattleTests
             game.Until(() => Battle is ClientDemoBattleController && Battle.runtimeModel != null && Battle.runtimeModel.turnCount >= 3, 6000);
             Assert.All(Battle.runtimeModel.players, p => Assert.NotNull(p.currentSlot));
             Assert.Contains("[MainPanel]", game.Show());
+        }
+    }
+
+    // A hand card dragged onto the board: the input panel's state checks the card's mana and its target before the
+    // card is used (a card on the enemy player is cast directly on the only one in range; a card for a slot needs
+    // the slot under the pointer).
+    [Theory]
+    [InlineData(10, 99, null)]                                          // Sleepwalk, on the enemy player
+    [InlineData(1, 99, "Battle card target not viable.")]              // Banana Peel, no slot under the pointer
+    [InlineData(10, 0, "Battle cannot play card mana not enough.")]    // Sleepwalk, too dear for the mana held
+    public void HandCardDraggedOntoTheBoardIsCheckedForManaAndTarget(int cardId, int mana, string refusal)
+    {
+        using (var game = new GameRun())
+        {
+            game.Login("fay", "pw");
+            game.UntilShown("MainPanel");
+            ClientDataController.Instance.fromServerData.playerData.playerDeck[0].StoreCardList(Enumerable.Repeat(cardId, 7).ToList());
+            game.Run("click MainPanel.Onclick_Battle");
+            game.UntilShown("NewMatchMakingPanel");
+            game.Run("click NewDeckPanelInMatchPre.OnClick_Select");
+            game.UntilShown("DeckPreviewPopup");
+            game.Run("click DeckPreviewPopup.Onclick_MatchPrentendPvAI");
+            PlayUntil(game, () => MyTurnAwaitingInput);
+
+            PlayerBase me = Battle.runtimeModel.getPlayer(MyIndex);
+            me.currentMana = Math.Min(me.currentMana, mana);
+            BattleCard1 card = Panel.handPanel.GetComponentsInChildren<BattleCard1>().First(c => c.card != null && c.runtimeType == EBattleCard1Type.Hand);
+            int cardIndex = card.card.controlIndex;
+            DragHandCard(game, card);
+
+            var hands = Battle.dataModel.getPlayer(MyIndex).cardControl.hands;
+            if (refusal == null)
+            {
+                Assert.DoesNotContain("[LifeTimeMessagePanel]", game.Show());
+                Assert.False(hands.ContainsKey(cardIndex));
+            }
+            else
+            {
+                Assert.Contains("messageText: " + refusal, game.Show());
+                Assert.True(hands.ContainsKey(cardIndex));
+                Assert.True(Panel.diceButton.interactable);
+            }
         }
     }
 }
