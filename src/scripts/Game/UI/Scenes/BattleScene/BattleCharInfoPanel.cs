@@ -66,7 +66,7 @@ public class BattleCharInfoPanel : UIPanelBase
 
         skillCoolDownBlock.fillAmount = newValue;
 
-        passiveSkillIcon.sprite = StaticDataGetter.LoadPassiveSkillIcon(charCardExtend.activeSkillIconName);
+        passiveSkillIcon.sprite = StaticDataGetter.LoadPassiveSkillIcon(charCardExtend.passiveSkillIconName);
         passiveDescText.text = BaseCardExcelManager.Instance.GetDataByID(charCardLevel.PassiveSkillID).GetDescWithLevelInBattle(charCardLevel.PassiveSkillLv, player);
     }
 	
