@@ -115,8 +115,8 @@ public class ClientBattleTests
         }
     }
 
-    // A hand card dragged onto the board: the input panel's state checks the card's mana and its target before the
-    // card is used (a card on the enemy player is cast directly on the only one in range; a card for a slot needs
+    // A hand card dragged onto the board (in a battle against the walking bot, which plays no card on the player):
+    // the input panel's state checks the card's mana and its target before the card is used (a card on the enemy player is cast directly on the only one in range; a card for a slot needs
     // the slot under the pointer).
     [Theory]
     [InlineData(10, 99, null)]                                          // Sleepwalk, on the enemy player
@@ -129,11 +129,8 @@ public class ClientBattleTests
             game.Login("fay", "pw");
             game.UntilShown("MainPanel");
             ClientDataController.Instance.fromServerData.playerData.playerDeck[0].StoreCardList(Enumerable.Repeat(cardId, 7).ToList());
-            game.Run("click MainPanel.Onclick_Battle");
-            game.UntilShown("NewMatchMakingPanel");
-            game.Run("click NewDeckPanelInMatchPre.OnClick_Select");
-            game.UntilShown("DeckPreviewPopup");
-            game.Run("click DeckPreviewPopup.Onclick_MatchPrentendPvAI");
+            game.Run("click BattleBridgeController.Start1v1Battle_Local 0");
+            Assert.IsType<ClientLocalBattleController>(Battle);
             PlayUntil(game, () => MyTurnAwaitingInput);
 
             PlayerBase me = Battle.runtimeModel.getPlayer(MyIndex);
@@ -154,6 +151,49 @@ public class ClientBattleTests
                 Assert.True(hands.ContainsKey(cardIndex));
                 Assert.True(Panel.diceButton.interactable);
             }
+        }
+    }
+
+    // A display action played while the player is waiting: one that has no handler finishes at once, one whose handler
+    // waits for its effect clip to end finishes when the clip does; either way the player gets the turn back and rolls.
+    [Theory]
+    [InlineData("TriggerWonderDA")]
+    [InlineData("CreateSmokeDA")]
+    public void DisplayActionIsPlayedOutAndThePlayerGetsTheTurnBack(string actionName)
+    {
+        using (var game = new GameRun())
+        {
+            StartBattleAgainstAI(game, "gus");
+            PlayUntil(game, () => MyTurnAwaitingInput);
+
+            PlayerBase me = Battle.dataModel.getPlayer(MyIndex);
+            DisplayActionBase action = actionName == "TriggerWonderDA"
+                ? (DisplayActionBase)new TriggerWonderDA(MyIndex, null)
+                : new CreateSmokeDA(me.currentSlot.x, me.currentSlot.y, Dorvimex.Game.Utilities.TriggerEvent.SmallBoom);
+            Assert.Equal(actionName == "CreateSmokeDA", Battle.handlerTable.ContainsKey(action.GetType()));
+            Battle.EnqueueDisplayAction(action);
+            Battle.FinishDA(new TriggerNPCDA(MyIndex, "kick"));    // as the end of a display action fetches the next one
+
+            PlayUntil(game, () => MyTurnAwaitingInput, 600);
+            game.Run("click BattleInputPanel1.OnClick_RollDice");
+            Assert.NotEqual(EBattleModelState.AcceptInputAction, Battle.runtimeModel.modelState);
+        }
+    }
+
+    // The character panel of the battle shows the character's active and passive skill icons.
+    [Fact]
+    public void CharacterInfoPanelShowsBothSkillIcons()
+    {
+        using (var game = new GameRun())
+        {
+            StartBattleAgainstAI(game, "hal");
+            PlayUntil(game, () => MyTurnAwaitingInput);
+            PlayerBase me = Battle.runtimeModel.getPlayer(MyIndex);
+
+            var panel = OverlapUIManager.Instance.ShowPanel<BattleCharInfoPanel>();
+            panel.SetData(me);
+            Assert.Equal("LittleLemon_Active", panel.activeSkillIcon.sprite.name);
+            Assert.Equal("LittleLemon_Passive", panel.passiveSkillIcon.sprite.name);
         }
     }
 }
