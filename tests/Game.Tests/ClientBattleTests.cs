@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Collections.Generic;
 using FenleLin;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -40,8 +39,18 @@ public class ClientBattleTests
         Assert.IsType<ClientLocalAIBattleController>(Battle);
     }
 
-    // Presses a card of the player's hand, drags it over the board and lets it go, as the pointer does.
-    static void DragHandCard(GameRun game, BattleCard1 card)
+    // Logs in and starts a local battle against the walking bot (which plays no card on the player) with the first deck.
+    static void StartBattleAgainstBot(GameRun game, string account)
+    {
+        game.Login(account, "pw");
+        game.UntilShown("MainPanel");
+        game.Run("click BattleBridgeController.Start1v1Battle_Local 0");
+        Assert.IsType<ClientLocalBattleController>(Battle);
+    }
+
+    // Presses one of the player's cards (of the hand, or the skill), drags it over the board and lets it go,
+    // as the pointer does.
+    static void DragCard(GameRun game, BattleCard1 card)
     {
         StandIn.SetMousePosition(new Vector3(960f, 300f, 0f));
         card.OnPointerDown(new PointerEventData(EventSystem.current));
@@ -115,9 +124,9 @@ public class ClientBattleTests
         }
     }
 
-    // A hand card dragged onto the board (in a battle against the walking bot, which plays no card on the player):
-    // the input panel's state checks the card's mana and its target before the card is used (a card on the enemy player is cast directly on the only one in range; a card for a slot needs
-    // the slot under the pointer).
+    // A hand card dragged onto the board: the input panel's state checks the card's mana and its target before the
+    // card is used (a card on the enemy player is cast directly on the only one in range; a card for a slot needs the
+    // slot under the pointer).
     [Theory]
     [InlineData(10, 99, null)]                                          // Sleepwalk, on the enemy player
     [InlineData(1, 99, "Battle card target not viable.")]              // Banana Peel, no slot under the pointer
@@ -130,14 +139,13 @@ public class ClientBattleTests
             game.UntilShown("MainPanel");
             ClientDataController.Instance.fromServerData.playerData.playerDeck[0].StoreCardList(Enumerable.Repeat(cardId, 7).ToList());
             game.Run("click BattleBridgeController.Start1v1Battle_Local 0");
-            Assert.IsType<ClientLocalBattleController>(Battle);
             PlayUntil(game, () => MyTurnAwaitingInput);
 
             PlayerBase me = Battle.runtimeModel.getPlayer(MyIndex);
             me.currentMana = Math.Min(me.currentMana, mana);
             BattleCard1 card = Panel.handPanel.GetComponentsInChildren<BattleCard1>().First(c => c.card != null && c.runtimeType == EBattleCard1Type.Hand);
             int cardIndex = card.card.controlIndex;
-            DragHandCard(game, card);
+            DragCard(game, card);
 
             var hands = Battle.dataModel.getPlayer(MyIndex).cardControl.hands;
             if (refusal == null)
@@ -154,6 +162,34 @@ public class ClientBattleTests
         }
     }
 
+    // The character's skill dragged onto the board: refused while it cools down, cast on the enemy once it is ready.
+    [Theory]
+    [InlineData(false, "Battle active skill is in cd.")]
+    [InlineData(true, null)]
+    public void CharacterSkillDraggedOntoTheBoardIsUsedOnlyWhenReady(bool ready, string refusal)
+    {
+        using (var game = new GameRun())
+        {
+            StartBattleAgainstBot(game, "ike");
+            PlayUntil(game, () => MyTurnAwaitingInput);
+
+            Battle.dataModel.getPlayer(MyIndex).activeSkillCard.IsSkillUsable = ready;
+            Battle.runtimeModel.getPlayer(MyIndex).activeSkillCard.IsSkillUsable = ready;
+            Panel.RefreshUI(EUIType.Skill);
+            DragCard(game, Panel.skillCard);
+
+            if (refusal == null)
+            {
+                Assert.DoesNotContain("[LifeTimeMessagePanel]", game.Show());
+                Assert.False(Battle.dataModel.getPlayer(MyIndex).activeSkillCard.IsSkillUsable);
+            }
+            else
+            {
+                Assert.Contains("messageText: " + refusal, game.Show());
+            }
+        }
+    }
+
     // A display action played while the player is waiting: one that has no handler finishes at once, one whose handler
     // waits for its effect clip to end finishes when the clip does; either way the player gets the turn back and rolls.
     [Theory]
@@ -163,7 +199,7 @@ public class ClientBattleTests
     {
         using (var game = new GameRun())
         {
-            StartBattleAgainstAI(game, "gus");
+            StartBattleAgainstBot(game, "gus");
             PlayUntil(game, () => MyTurnAwaitingInput);
 
             PlayerBase me = Battle.dataModel.getPlayer(MyIndex);
@@ -186,7 +222,7 @@ public class ClientBattleTests
     {
         using (var game = new GameRun())
         {
-            StartBattleAgainstAI(game, "hal");
+            StartBattleAgainstBot(game, "hal");
             PlayUntil(game, () => MyTurnAwaitingInput);
             PlayerBase me = Battle.runtimeModel.getPlayer(MyIndex);
 
