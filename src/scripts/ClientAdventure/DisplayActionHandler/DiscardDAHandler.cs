@@ -12,7 +12,6 @@ namespace FenleLin.DisplayActionHandler
             controller.RefreshInputs(EUIType.Hands);
             PlayerBase player = controller.runtimeModel.getPlayer(cmd.casterIndex);
             OverlapUIManager.Instance.ClosePopup<DiscardPanel>();
-            controller.MainSequence_SomeoneTurnEnd(player);
             FinishHandler(cmd);
         }
     }
