@@ -216,6 +216,33 @@ public class ClientBattleTests
         }
     }
 
+    // Asked to discard (the discard request of a full hand), the player picks a hand card: it is discarded and the
+    // turn passes once: one round starts and the other player plays one turn before the player's next one.
+    [Fact]
+    public void AskedToDiscardThePlayerPicksACardAndTheTurnPasses()
+    {
+        using (var game = new GameRun())
+        {
+            StartBattleAgainstBot(game, "jo");
+            PlayUntil(game, () => MyTurnAwaitingInput);
+            int me = MyIndex;
+
+            Battle.EnqueueDisplayAction(new SelectDiscardDA(me, me));
+            Battle.FinishDA(new TriggerNPCDA(me, "kick"));    // as the end of a display action fetches the next one
+            game.UntilShown("DiscardPanel");
+            int cardIndex = Battle.dataModel.getPlayer(me).cardControl.hands.Keys.First();
+            game.Run("click DiscardPanel.OnClick_Discard " + cardIndex);
+            Assert.False(Battle.dataModel.getPlayer(me).cardControl.hands.ContainsKey(cardIndex));
+
+            int pias = Battle.pastPIAQueue.Count;
+            PlayUntil(game, () => MyTurnAwaitingInput);
+            var played = Battle.pastPIAQueue.Skip(pias).ToList();
+            Assert.Single(played, pia => pia is StartTurnPIAction);
+            Assert.Single(played, pia => pia is PlayerStartTurnPIAction && pia.playerIndex != me);
+            Assert.Single(played, pia => pia is RollDicePIAction && pia.playerIndex != me);
+        }
+    }
+
     // The character panel of the battle shows the character's active and passive skill icons.
     [Fact]
     public void CharacterInfoPanelShowsBothSkillIcons()
