@@ -24,7 +24,12 @@ namespace UnityEngine
         bool m_Entered;
         AnimatorStateInfo m_State;
 
-        public void SetTrigger(string name) { if (isActiveAndEnabled) m_Pending.Add(new KeyValuePair<bool, string>(true, name)); }
+        // A trigger is a parameter: setting it again before it is used changes nothing.
+        public void SetTrigger(string name)
+        {
+            var trigger = new KeyValuePair<bool, string>(true, name);
+            if (isActiveAndEnabled && !m_Pending.Contains(trigger)) m_Pending.Add(trigger);
+        }
         public void ResetTrigger(string name) { m_Pending.RemoveAll(p => p.Key && p.Value == name); }
         public void SetBool(string name, bool value) { m_Bools[name] = value; }
         public void SetFloat(string name, float value) { m_Floats[name] = value; }

@@ -28,8 +28,9 @@ namespace UnityEngine
             new Rule(null, "trigger:Hide", Event("HideAnimCallback")),
             // BattleCharacter.Attack: the attack clip's events, received by CharacterAnimEventReciever.
             new Rule(null, "trigger:AtkGen", Event("AttackTrigger"), Event("AttackFinish")),
-            // BattleResultPopup's result animation.
+            // BattleResultPopup's result animation, and the winner's row in it (BattleResultPlayerInfo).
             new Rule(null, "trigger:BeforeScrollTextAnimation", Event("ShowAllPlayerInfo"), Event("ScrollTextAnimation")),
+            new Rule(null, "trigger:ShowWinner", Event("OnShowWinnerAnimationStart"), Event("AfterShowWinnerAnimation1")),
             new Rule(null, "trigger:ShowResultStep1", Event("Animation1Over")),
             new Rule(null, "trigger:Draw", Event("Animation1Over")),
             new Rule(null, "trigger:ShowResultStep2", Event("Animation2Over")),
