@@ -99,10 +99,12 @@ public class ClientBattleTests
             PlayUntil(game, () => MyTurnAwaitingInput);
             game.Run("click BattleInputPanel1.OnClick_Concede");
             game.UntilShown("BattleResultPopup");
-            game.Run("wait 1");
+            var popup = (BattleResultPopup)Host.Find("BattleResultPopup");
+            game.Until(() => popup.OKBtn.activeInHierarchy, 600);    // the result's animation is over
             string result = game.Show();
             Assert.Contains("playerNameText: dave", result);
             Assert.Contains("playerNameText: WalkingBot", result);
+            Assert.Contains("cardsUsedText: " + Battle.runtimeModel.logger.GetIntLog(ELogType.CardsUsed, 1 - MyIndex), result);
 
             game.Run("click BattleResultPopup.OnClick_BackToMenu");
             game.UntilShown("NewMatchMakingPanel");
