@@ -21,7 +21,7 @@ public static class Host
     {
         { "main", new[] { "ClientDataController", "ClientWebDataLoader", "FenleLin.AudioManager", "FenleLin.DisplayerHandler",
                           "OverlapUIManager", "ConnectionController", "NotificationManager", "BattleBridgeController",
-                          "TutorialRuntimeManager", "NewBottomBar", "FenleLinManager" } },
+                          "TutorialRuntimeManager", "NewBottomBar", "FenleLinManager", "UnityEngine.EventSystems.EventSystem" } },
         { "sample", new[] { "SampleManager" } },
         { "horatest", new[] { "ClientDataController", "OverlapUIManager", "ConnectionController", "HoraTestGameController" } },
         { "horatest-local", new[] { "ClientDataController", "OverlapUIManager", "HoraTestGameController_LOCAL" } },

@@ -1,0 +1,264 @@
+using System;
+using System.Linq;
+using FenleLin;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+public class ClientBattleTests
+{
+    static ClientBattleControllerBase Battle { get { return ClientBattleControllerBase.Instance; } }
+
+    static int MyIndex
+    {
+        get { return Battle.playerInputs.First(kv => kv.Value.isSelf).Key; }
+    }
+
+    static BattleInputPanel1 Panel { get { return (BattleInputPanel1)Host.Find("BattleInputPanel1"); } }
+
+    // The player's turn, waiting for the player: the dice are offered.
+    static bool MyTurnAwaitingInput
+    {
+        get
+        {
+            return Battle != null && Battle.runtimeModel != null && Battle.runtimeModel.currentPlayerIndex == MyIndex
+                && Battle.runtimeModel.modelState == EBattleModelState.AcceptInputAction && Panel.diceButton.interactable;
+        }
+    }
+
+    // Logs in, chooses the first deck on the match panel and starts the battle against the AI, as a user does.
+    static void StartBattleAgainstAI(GameRun game, string account)
+    {
+        game.Login(account, "pw");
+        game.UntilShown("MainPanel");
+        game.Run("click MainPanel.Onclick_Battle");
+        game.UntilShown("NewMatchMakingPanel");
+        game.Run("click NewDeckPanelInMatchPre.OnClick_Select");
+        game.UntilShown("DeckPreviewPopup");
+        game.Run("click DeckPreviewPopup.Onclick_MatchPrentendPvAI");
+        Assert.IsType<ClientLocalAIBattleController>(Battle);
+    }
+
+    // Logs in and starts a local battle against the walking bot (which plays no card on the player) with the first deck.
+    static void StartBattleAgainstBot(GameRun game, string account)
+    {
+        game.Login(account, "pw");
+        game.UntilShown("MainPanel");
+        game.Run("click BattleBridgeController.Start1v1Battle_Local " + ClientDataController.Instance.fromServerData.playerData.playerDeck.Keys.First());
+        Assert.IsType<ClientLocalBattleController>(Battle);
+    }
+
+    // Presses one of the player's cards (of the hand, or the skill), drags it over the board and lets it go,
+    // as the pointer does.
+    static void DragCard(GameRun game, BattleCard1 card)
+    {
+        StandIn.SetMousePosition(new Vector3(960f, 300f, 0f));
+        card.OnPointerDown(new PointerEventData(EventSystem.current));
+        StandIn.SetMousePosition(new Vector3(960f, 800f, 0f));
+        game.Run("frames 2");
+        card.OnPointerUp(new PointerEventData(EventSystem.current));
+        game.Run("frames 1");
+    }
+
+    // Runs frames until the condition holds, answering the choices of the own move as a user would:
+    // the first way offered at a fork, the first wonder offered on a wonder slot.
+    static void PlayUntil(GameRun game, Func<bool> condition, int maxFrames = 6000)
+    {
+        for (int i = 0; i < maxFrames && !condition(); i++)
+        {
+            game.Run("frames 1");
+            if (i % 10 != 0) continue;
+            string[] shown = game.Show().Split('\n').Select(l => l.Trim()).ToArray();
+            int at = Array.IndexOf(shown, "[BattleDestinationPanel]");
+            if (at >= 0)
+                game.Run("click BattleDestinationPanel.OnClick_Direction " + shown[at + 1].Replace("descText: ", "").Split(' ')[0]);
+            at = Array.IndexOf(shown, "[BattleWonderBuildPanel]");
+            if (at >= 0)
+                game.Run("click BattleWonderBuildPanel.OnClick_Build " + shown[at + 2].Split(':')[0]);
+        }
+        Assert.True(condition(), "condition not met; showing:\n" + game.Show());
+    }
+
+    [Fact]
+    public void BattleAgainstAIFromTheLobbyTakesTurnsAndEndsWithTheResultAndTheLobby()
+    {
+        using (var game = new GameRun())
+        {
+            StartBattleAgainstAI(game, "dave");
+
+            // two turns of the player's own: the panel takes the roll each time
+            for (int turn = 0; turn < 2; turn++)
+            {
+                PlayUntil(game, () => MyTurnAwaitingInput);
+                int turnCount = Battle.runtimeModel.turnCount;
+                game.Run("click BattleInputPanel1.OnClick_RollDice");
+                Assert.NotEqual(EBattleModelState.AcceptInputAction, Battle.runtimeModel.modelState);
+                PlayUntil(game, () => Battle.runtimeModel.currentPlayerIndex != MyIndex || Battle.runtimeModel.turnCount != turnCount);
+            }
+
+            PlayUntil(game, () => MyTurnAwaitingInput);
+            game.Run("click BattleInputPanel1.OnClick_Concede");
+            game.UntilShown("BattleResultPopup");
+            var popup = (BattleResultPopup)Host.Find("BattleResultPopup");
+            game.Until(() => popup.OKBtn.activeInHierarchy, 600);    // the result's animation is over
+            string result = game.Show();
+            Assert.Contains("playerNameText: dave", result);
+            Assert.Contains("playerNameText: WalkingBot", result);
+            Assert.Contains("cardsUsedText: " + Battle.runtimeModel.logger.GetIntLog(ELogType.CardsUsed, 1 - MyIndex), result);
+
+            game.Run("click BattleResultPopup.OnClick_BackToMenu");
+            game.UntilShown("NewMatchMakingPanel");
+            Assert.Null(BattleBridgeController.Instance.battleController);
+            Assert.DoesNotContain("[BattleInputPanel1]", game.Show());
+        }
+    }
+
+    [Fact]
+    public void DemoBattleBehindTheLobbyPlaysByItself()
+    {
+        using (var game = new GameRun())
+        {
+            game.Login("erin", "pw");
+            game.UntilShown("MainPanel");
+            game.Until(() => Battle is ClientDemoBattleController && Battle.runtimeModel != null && Battle.runtimeModel.turnCount >= 3, 6000);
+            Assert.All(Battle.runtimeModel.players, p => Assert.NotNull(p.currentSlot));
+            Assert.Contains("[MainPanel]", game.Show());
+        }
+    }
+
+    // A hand card dragged onto the board: the input panel's state checks the card's mana and its target before the
+    // card is used (a card on the enemy player is cast directly on the only one in range; a card for a slot needs the
+    // slot under the pointer).
+    [Theory]
+    [InlineData(10, 99, null)]                                          // Sleepwalk, on the enemy player
+    [InlineData(1, 99, "Battle card target not viable.")]              // Banana Peel, no slot under the pointer
+    [InlineData(10, 0, "Battle cannot play card mana not enough.")]    // Sleepwalk, too dear for the mana held
+    public void HandCardDraggedOntoTheBoardIsCheckedForManaAndTarget(int cardId, int mana, string refusal)
+    {
+        using (var game = new GameRun())
+        {
+            game.Login("fay", "pw");
+            game.UntilShown("MainPanel");
+            ClientDataController.Instance.fromServerData.playerData.playerDeck.Values.First().StoreCardList(Enumerable.Repeat(cardId, 7).ToList());
+            game.Run("click BattleBridgeController.Start1v1Battle_Local " + ClientDataController.Instance.fromServerData.playerData.playerDeck.Keys.First());
+            PlayUntil(game, () => MyTurnAwaitingInput);
+
+            PlayerBase me = Battle.runtimeModel.getPlayer(MyIndex);
+            me.currentMana = Math.Min(me.currentMana, mana);
+            BattleCard1 card = Panel.handPanel.GetComponentsInChildren<BattleCard1>().First(c => c.card != null && c.runtimeType == EBattleCard1Type.Hand);
+            int cardIndex = card.card.controlIndex;
+            DragCard(game, card);
+
+            var hands = Battle.dataModel.getPlayer(MyIndex).cardControl.hands;
+            if (refusal == null)
+            {
+                Assert.DoesNotContain("[LifeTimeMessagePanel]", game.Show());
+                Assert.False(hands.ContainsKey(cardIndex));
+            }
+            else
+            {
+                Assert.Contains("messageText: " + refusal, game.Show());
+                Assert.True(hands.ContainsKey(cardIndex));
+                Assert.True(Panel.diceButton.interactable);
+            }
+        }
+    }
+
+    // The character's skill dragged onto the board: refused while it cools down, cast on the enemy once it is ready.
+    [Theory]
+    [InlineData(false, "Battle active skill is in cd.")]
+    [InlineData(true, null)]
+    public void CharacterSkillDraggedOntoTheBoardIsUsedOnlyWhenReady(bool ready, string refusal)
+    {
+        using (var game = new GameRun())
+        {
+            StartBattleAgainstBot(game, "ike");
+            PlayUntil(game, () => MyTurnAwaitingInput);
+
+            Battle.dataModel.getPlayer(MyIndex).activeSkillCard.IsSkillUsable = ready;
+            Battle.runtimeModel.getPlayer(MyIndex).activeSkillCard.IsSkillUsable = ready;
+            Panel.RefreshUI(EUIType.Skill);
+            DragCard(game, Panel.skillCard);
+
+            if (refusal == null)
+            {
+                Assert.DoesNotContain("[LifeTimeMessagePanel]", game.Show());
+                Assert.False(Battle.dataModel.getPlayer(MyIndex).activeSkillCard.IsSkillUsable);
+            }
+            else
+            {
+                Assert.Contains("messageText: " + refusal, game.Show());
+            }
+        }
+    }
+
+    // A display action played while the player is waiting: one that has no handler finishes at once, one whose handler
+    // waits for its effect clip to end finishes when the clip does; either way the player gets the turn back and rolls.
+    [Theory]
+    [InlineData("TriggerWonderDA")]
+    [InlineData("CreateSmokeDA")]
+    public void DisplayActionIsPlayedOutAndThePlayerGetsTheTurnBack(string actionName)
+    {
+        using (var game = new GameRun())
+        {
+            StartBattleAgainstBot(game, "gus");
+            PlayUntil(game, () => MyTurnAwaitingInput);
+
+            PlayerBase me = Battle.dataModel.getPlayer(MyIndex);
+            DisplayActionBase action = actionName == "TriggerWonderDA"
+                ? (DisplayActionBase)new TriggerWonderDA(MyIndex, null)
+                : new CreateSmokeDA(me.currentSlot.x, me.currentSlot.y, Dorvimex.Game.Utilities.TriggerEvent.SmallBoom);
+            Assert.Equal(actionName == "CreateSmokeDA", Battle.handlerTable.ContainsKey(action.GetType()));
+            Battle.EnqueueDisplayAction(action);
+            Battle.FinishDA(new TriggerNPCDA(MyIndex, "kick"));    // as the end of a display action fetches the next one
+
+            PlayUntil(game, () => MyTurnAwaitingInput, 600);
+            game.Run("click BattleInputPanel1.OnClick_RollDice");
+            Assert.NotEqual(EBattleModelState.AcceptInputAction, Battle.runtimeModel.modelState);
+        }
+    }
+
+    // Asked to discard (the discard request of a full hand), the player picks a hand card: it is discarded and the
+    // turn passes once: one round starts and the other player plays one turn before the player's next one.
+    [Fact]
+    public void AskedToDiscardThePlayerPicksACardAndTheTurnPasses()
+    {
+        using (var game = new GameRun())
+        {
+            StartBattleAgainstBot(game, "jo");
+            PlayUntil(game, () => MyTurnAwaitingInput);
+            int me = MyIndex;
+
+            Battle.EnqueueDisplayAction(new SelectDiscardDA(me, me));
+            Battle.FinishDA(new TriggerNPCDA(me, "kick"));    // as the end of a display action fetches the next one
+            game.UntilShown("DiscardPanel");
+            int cardIndex = Battle.dataModel.getPlayer(me).cardControl.hands.Keys.First();
+            game.Run("click DiscardPanel.OnClick_Discard " + cardIndex);
+            Assert.False(Battle.dataModel.getPlayer(me).cardControl.hands.ContainsKey(cardIndex));
+
+            int pias = Battle.pastPIAQueue.Count;
+            PlayUntil(game, () => MyTurnAwaitingInput);
+            var played = Battle.pastPIAQueue.Skip(pias).ToList();
+            Assert.Single(played, pia => pia is StartTurnPIAction);
+            Assert.Single(played, pia => pia is PlayerStartTurnPIAction && pia.playerIndex != me);
+            Assert.Single(played, pia => pia is RollDicePIAction && pia.playerIndex != me);
+        }
+    }
+
+    // The character panel of the battle shows the character's active and passive skill icons.
+    [Fact]
+    public void CharacterInfoPanelShowsBothSkillIcons()
+    {
+        using (var game = new GameRun())
+        {
+            StartBattleAgainstBot(game, "hal");
+            PlayUntil(game, () => MyTurnAwaitingInput);
+            PlayerBase me = Battle.runtimeModel.getPlayer(MyIndex);
+
+            var panel = OverlapUIManager.Instance.ShowPanel<BattleCharInfoPanel>();
+            panel.SetData(me);
+            Assert.Equal("LittleLemon_Active", panel.activeSkillIcon.sprite.name);
+            Assert.Equal("LittleLemon_Passive", panel.passiveSkillIcon.sprite.name);
+        }
+    }
+}
