@@ -28,11 +28,6 @@ public class CardInUnlockCardPanelPrefab : MonoBehaviour
     private string description = string.Empty;
     private Coroutine unlockCoroutine = null;
 
-    public bool IsLocked
-    {
-        get { return isLocked; }
-    }
-
     public void SetCardData(BaseCardExcelEntity excel, bool canClick, int originLv = -1)
     {
         this.canClick = canClick;

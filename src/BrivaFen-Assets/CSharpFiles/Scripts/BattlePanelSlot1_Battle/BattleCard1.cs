@@ -65,11 +65,6 @@ public class BattleCard1 : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 
     private Action<BattleCard1> fadeOutCallback;
 
-    public bool IsDragging
-    {
-        get { return isDragging; }
-    }
-
     private Transform HomeParent
     {
         get { return parent != null ? parent.transform : originParent; }

@@ -17,16 +17,6 @@ public class TurnTimerObject : MonoBehaviour
     private float remainTime;
     private bool isCounting = false;
 
-    public bool IsCounting
-    {
-        get { return isCounting; }
-    }
-
-    public float RemainTime
-    {
-        get { return remainTime; }
-    }
-
     public void StartCountdown(float turnTime)
     {
         totalTime = turnTime;

@@ -32,11 +32,6 @@ public class UI_ScrollingNumber : MonoBehaviour
         }
     }
 
-    public int CurrentNumber
-    {
-        get { return currentNumber; }
-    }
-
     public void SetAnimationTime(float time)
     {
         animationTime = time;

@@ -81,14 +81,6 @@ namespace FenleLin
         {
             playing[MUSIC] = musicName;
         }
-
-        /// <summary>
-        /// The music that is set, whether it is heard or not.
-        /// </summary>
-        public string CurrentMusic
-        {
-            get { return GetPlaying(MUSIC); }
-        }
         #endregion
 
         #region Sound and voice
@@ -131,16 +123,6 @@ namespace FenleLin
             }
             playing[VOICE] = characterID + "_" + trigger;
         }
-
-        public string LastSound
-        {
-            get { return GetPlaying(SOUND_FX); }
-        }
-
-        public string LastVoice
-        {
-            get { return GetPlaying(VOICE); }
-        }
         #endregion
 
         #region Channels
@@ -180,16 +162,6 @@ namespace FenleLin
                 return false;
             }
             return IsOnInOptions(audioTag) && GetVolume(audioTag) > 0f;
-        }
-
-        private string GetPlaying(string audioTag)
-        {
-            string name;
-            if (playing.TryGetValue(audioTag, out name))
-            {
-                return name;
-            }
-            return string.Empty;
         }
 
         private bool IsOnInOptions(string audioTag)
