@@ -43,15 +43,19 @@ namespace UnityEngine
             { "DailyFreeButton.itemImage", 3 },
         };
 
-        // Component fields that sit on the object of another field (a path of fields) of the same behaviour in its
-        // prefab, where the code sets one and reads the other; a component of that type already there is the one:
-        // NewPlayerDataBarPanel's scrolling numbers are on the texts it reads them back from; NewCardDeckPanel's deck
-        // title is the one its name editor renames.
+        // Component fields that sit on the object of another field (a path of fields; empty: the behaviour's own object)
+        // of the same behaviour in its prefab, where the code sets one and reads the other; a component of that type
+        // already there is the one: NewPlayerDataBarPanel's scrolling numbers are on the texts it reads them back from;
+        // NewCardDeckPanel's deck title is the one its name editor renames; BattleInputPanel1's Animator is the panel's
+        // own (a panel's Animator sits on its root, UIBase.Animator) and so plays while the panel is not shown, with
+        // the AnimCallBack that receives its clips' events beside it.
         static readonly Dictionary<string, string> s_OnObjectOf = new Dictionary<string, string>
         {
             { "NewPlayerDataBarPanel.moneyScroll", "moneyText" },
             { "NewPlayerDataBarPanel.diamondScroll", "diamondText" },
             { "NewCardDeckPanel.DeckNameText", "nameEditor.deckTitle" },
+            { "BattleInputPanel1.anim", "" },
+            { "BattleInputPanel1.animCallBack", "" },
         };
 
         // Serialized lists whose prefab holds children of given classes that the code finds by the child's name
@@ -236,7 +240,7 @@ namespace UnityEngine
 
         static Component FieldPath(object o, string path)
         {
-            foreach (var name in path.Split('.'))
+            foreach (var name in path.Split(new[] { '.' }, StringSplitOptions.RemoveEmptyEntries))
                 o = o.GetType().GetField(name).GetValue(o);
             return (Component)o;
         }
