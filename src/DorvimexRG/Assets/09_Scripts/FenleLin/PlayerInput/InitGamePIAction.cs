@@ -77,12 +77,15 @@ namespace FenleLin
 
 		public override BattleRecordPIADBEntity getRecord()
 		{
-			return base.getRecord();
+			BattleRecordPIADBEntity entity = base.getRecord();
+			entity.intParam1 = seed;
+			return entity;
 		}
 
 		public override void AbsorbRecord(BattleRecordPIADBEntity record)
 		{
 			base.AbsorbRecord(record);
+			this.seed = record.intParam1;
 		}
 
 		#endregion
