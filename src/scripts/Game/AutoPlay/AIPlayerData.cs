@@ -240,6 +240,7 @@ namespace FenleLin
                 deckDatas = new Dictionary<int, DeckCardDBEntity>();
                 for (int i = 0; i < linstForShuffle.Count; i++)
                 {
+                    linstForShuffle[i].index = i;
                     deckDatas.Add(i, linstForShuffle[i]);
                 }
             }
