@@ -34,7 +34,8 @@ namespace Dorvimex.Game.EntityData
             BattleSetting result = new BattleSetting()
             {
                 MapName = recordBase.mapName,
-                roomId = recordBase.roomId
+                roomId = recordBase.roomId,
+                arenaLevel = recordBase.arenaLv
             };
 
             Dictionary<int, DeckDBEntity> decks = new Dictionary<int, DeckDBEntity>();
