@@ -7,6 +7,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Dorvimex.Core;
+using Dorvimex.Game.EntityData;
 using FenleLin;
 
 namespace Dorvimex.GameServer
@@ -23,6 +24,8 @@ namespace Dorvimex.GameServer
         public readonly HashSet<string> acked = new HashSet<string>();
         public bool turnsStarted;
         public bool rewarded;
+        // Recorded at the battle's end.
+        public CompleteBattleReplay replay;
         int m_sent;
 
         public StandInBattle(int roomId, BattleSetting setting)
@@ -91,6 +94,7 @@ namespace Dorvimex.GameServer
             {
                 isOver = true;
                 winnerRace = gameOver.winnerRace;
+                finishTime = TimeControl.GetNowTime();
                 // What the client's GameOverDAHandler does at the end: the players' mission progress for the battle.
                 GameOver(gameOver);
             }

@@ -1,7 +1,9 @@
 // Stands in for the game's Photon server: matchmaking (the player meets the AI, which the client plays:
-// ConnectAIType.PretentPvAI), the battle's inputs, its end with the project's chest, emoji and resuming.
+// ConnectAIType.PretentPvAI), the battle's inputs, its end with the project's chest, emoji and resuming, and the
+// replays of the battles it played.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Dorvimex.Core.Libraries;
 using Dorvimex.Core.Photon.Operations;
 using Dorvimex.Game.Data;
@@ -201,6 +203,7 @@ namespace Dorvimex.GameServer
         void FinishBattle(StandInBattle battle)
         {
             battle.rewarded = true;
+            battle.replay = RecordReplay(battle);
             int winnerRace = battle.controller.winnerRace;
             Dictionary<string, PlayerELOChange> eloTable = new Dictionary<string, PlayerELOChange>();
             foreach (BattlePlayerInfo info in battle.setting.playerInfoList)
@@ -318,15 +321,48 @@ namespace Dorvimex.GameServer
             return response;
         }
 
-        // No battle is recorded as a replay.
+        // The battle's replay as the server keeps it at the battle's end (BattleReplayManager, the game's record classes):
+        // its record is keyed by the battle's room id.
+        static CompleteBattleReplay RecordReplay(StandInBattle battle)
+        {
+            CompleteBattleReplay replay = BattleReplayManager.CreateBattleRecordGroup(battle.controller);
+            replay.recordBase.key = battle.roomId;
+            replay.recordBase.roomId = battle.roomId;
+            replay.recordBase.startTime = battle.controller.startTime;
+            return replay;
+        }
+
+        // The summaries of the recorded battles, newest first: the account's own (selfReplay) or those of the arena
+        // asked for, of the game mode asked for, at most limit of them (0: all).
         ResponseBase GetListReplay(Account account, GetListReplayRequest request)
         {
-            return new GetListReplayResponse(GameOPResultCode.Success, new List<SimpleBattleReplay>(), request.setting);
+            GetListReplaySetting setting = request.setting;
+            List<SimpleBattleReplay> replays = new List<SimpleBattleReplay>();
+            foreach (StandInBattle battle in m_battles.Values.OrderByDescending(b => b.roomId))
+            {
+                CompleteBattleReplay replay = battle.replay;
+                if (replay == null || replay.recordBase.gameMode != setting.gameMode
+                    || (setting.selfReplay ? !battle.deckKeys.ContainsKey(account.key) : replay.recordBase.arenaLv != setting.arenaLv))
+                {
+                    continue;
+                }
+                if (setting.limit > 0 && replays.Count == setting.limit)
+                {
+                    break;
+                }
+                replays.Add(new SimpleBattleReplay() { recordBase = replay.recordBase, players = replay.players });
+            }
+            return new GetListReplayResponse(GameOPResultCode.Success, replays, setting);
         }
 
         ResponseBase GetReplayDetail(Account account, GetReplayDetailRequest request)
         {
-            return new GetReplayDetailResponse(GameOPResultCode.Success, null);
+            StandInBattle battle;
+            if (!m_battles.TryGetValue(request.replayRecordKey, out battle) || battle.replay == null)
+            {
+                return new GetReplayDetailResponse(GameOPResultCode.CantFindReplayError, null);
+            }
+            return new GetReplayDetailResponse(GameOPResultCode.Success, battle.replay);
         }
     }
 }

@@ -114,5 +114,8 @@ namespace Dorvimex.Game.Utilities
         BattleTutorial_WrongCard = 171,
         BattleTutorial_WrongDeck = 172,
         BattleTutorial_WrongTarget = 173,
+
+        // replays
+        CantFindReplayError = 180,
     }
 }
