@@ -156,7 +156,7 @@ public class MainPanel : UIPanelBase
 
     public void Onclick_TvButton()
     {
-        OverlapUIManager.Instance.ShowNotFinishPanel();
+        OverlapUIManager.Instance.Popup<ReplayListPopup>();
     }
 
     public void Onclick_Portarit()
