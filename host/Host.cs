@@ -15,8 +15,9 @@ public static class Host
 {
     // The root objects of each scene, in the order the scene holds them (components on root objects). An entry is a
     // class (the game's, or the engine's by full name), then what the scene file sets on it, name=value: a list field
-    // of the component holding one child object per named class (with that component, wired), in order; or a field or
-    // property of the component, its object or its transform (a number, True/False, x,y,z). The object wakes with them.
+    // of the component holding one child object per named class (with that component, wired), in order, or the listed
+    // values (a list of numbers or enum values); or a field or property of the component, its object or its transform
+    // (a number, True/False, x,y,z). The object wakes with them.
     public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
     {
         { "main", new[] { "ClientDataController", "ClientWebDataLoader", "FenleLin.AudioManager", "FenleLin.DisplayerHandler",
@@ -24,7 +25,10 @@ public static class Host
                           "TutorialRuntimeManager", "NewBottomBar", "FenleLinManager", "UnityEngine.EventSystems.EventSystem" } },
         { "sample", new[] { "SampleManager" } },
         { "horatest", new[] { "ClientDataController", "OverlapUIManager", "ConnectionController", "HoraTestGameController" } },
-        { "horatest-local", new[] { "ClientDataController", "OverlapUIManager", "HoraTestGameController_LOCAL" } },
+        // The offline test battle: the player (index 0, the battle panel's input) against the walking bot, with the
+        // battle's display and sound managers and the event system the battle panel asks.
+        { "horatest-local", new[] { "ClientDataController", "FenleLin.AudioManager", "FenleLin.DisplayerHandler", "OverlapUIManager",
+                                    "UnityEngine.EventSystems.EventSystem", "HoraTestGameController_LOCAL inputTypes=LocalPlayer,WalkingBot" } },
         // The map editor's main camera looks straight down on the map (slots are picked by a ray cast down from the
         // mouse's point); its tab buttons open the five tabs by index, tab 0 (painting) at start.
         { "mapeditor", new[] { "UnityEngine.Camera tag=MainCamera orthographic=True eulerAngles=90,0,0",
@@ -67,6 +71,12 @@ public static class Host
     static void SetSceneValue(Component root, string name, string value)
     {
         var list = MemberValue(root, name) as System.Collections.IList;
+        var itemType = list == null ? null : list.GetType().GetGenericArguments().FirstOrDefault();
+        if (itemType != null && !typeof(Component).IsAssignableFrom(itemType))
+        {
+            foreach (var item in value.Split(',')) list.Add(Convert(item, itemType));
+            return;
+        }
         if (list != null)
         {
             foreach (var className in value.Split(','))

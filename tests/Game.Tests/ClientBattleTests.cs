@@ -126,6 +126,23 @@ public class ClientBattleTests
         }
     }
 
+    // The offline test scene (horatest-local): its battle on map 1.0.0 gives the player (index 0) the dice; after the
+    // roll the walking bot plays its turn and the player's comes back.
+    [Fact]
+    public void OfflineTestSceneBattleGoesFromThePlayerToTheBotAndBack()
+    {
+        using (var game = new GameRun("horatest-local"))
+        {
+            PlayUntil(game, () => MyTurnAwaitingInput);
+            Assert.Equal("1.0.0", Battle.battleSetting.MapName);
+            Assert.Equal(0, MyIndex);
+            game.Run("click BattleInputPanel1.OnClick_RollDice");
+            PlayUntil(game, () => Battle.runtimeModel.currentPlayerIndex == 1);
+            PlayUntil(game, () => MyTurnAwaitingInput);
+            Assert.Contains(Battle.pastPIAQueue, pia => pia is RollDicePIAction && pia.playerIndex == 1);
+        }
+    }
+
     // A hand card dragged onto the board: the input panel's state checks the card's mana and its target before the
     // card is used (a card on the enemy player is cast directly on the only one in range; a card for a slot needs the
     // slot under the pointer).
