@@ -117,9 +117,10 @@ public static class Host
             case "click": Click(rest); return "";
             case "type": TypeText(rest); return "";
             case "mouse": Mouse(rest); return "";
+            case "drag": Drag(rest); return "";
             case "show": return Show();
             case "quit": Quit(); return "";
-            default: throw new ArgumentException("commands: frames N, wait S, click Type.Member [args], type Type.field text, mouse X Y, show, quit");
+            default: throw new ArgumentException("commands: frames N, wait S, click Type.Member [args], type Type.field text, mouse X Y, drag Type.member X Y, show, quit");
         }
     }
 
@@ -218,6 +219,67 @@ public static class Host
         Frames(1);
     }
 
+    // drag Type.member X Y: the pointer is pressed on a thing of the active Type, moved with the button held to the
+    // screen point X Y (as mouse), over ten frames, and let go there, as a finger drags a card onto the board. The
+    // thing pressed gets the press and the release, as the event system hands them to what is under the pointer (the
+    // first object up from it that takes a press). The screen's widgets have no layout here (they all stand at the
+    // screen's middle), so the thing is named as click names a button: a field of Type, or else the text it shows.
+    static void Drag(string rest)
+    {
+        string[] words = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length < 3) throw new ArgumentException("drag Type.member X Y");
+        var to = new Vector3((float)Convert(words[words.Length - 2], typeof(float)), (float)Convert(words[words.Length - 1], typeof(float)), 0f);
+        GameObject pressed = Pressable(string.Join(" ", words.Take(words.Length - 2)));
+        Vector3 from = ScreenPoint(pressed.transform);
+        from.z = 0f;
+        var pointer = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { position = from };
+        StandIn.SetMousePosition(from);
+        StandIn.SetMouseButton(0, true);
+        foreach (var handler in pressed.GetComponents<UnityEngine.EventSystems.IPointerDownHandler>()) handler.OnPointerDown(pointer);
+        for (int i = 1; i <= 10; i++)
+        {
+            StandIn.SetMousePosition(Vector3.Lerp(from, to, i / 10f));
+            Frames(1);
+        }
+        StandIn.SetMouseButton(0, false);
+        pointer.position = to;
+        foreach (var handler in pressed.GetComponents<UnityEngine.EventSystems.IPointerUpHandler>()) handler.OnPointerUp(pointer);
+        Frames(1);
+    }
+
+    // The object that takes a press on Type.member: the member's object (a field of the active Type holding a
+    // component or an object, or else the active text inside it that reads member), or the first one up from it.
+    static GameObject Pressable(string what)
+    {
+        for (int dot = what.IndexOf('.'); dot > 0; dot = what.IndexOf('.', dot + 1))
+        {
+            if (FindType(what.Substring(0, dot)) == null) continue;
+            var target = Find(what.Substring(0, dot));
+            string member = what.Substring(dot + 1);
+            object field = MemberValue(target, member);
+            GameObject start = field is Component ? ((Component)field).gameObject : field as GameObject;
+            if (start == null)
+            {
+                var text = target.GetComponentsInChildren<Text>().FirstOrDefault(t => t.text == member);
+                if (text != null) start = text.gameObject;
+            }
+            for (var t = start == null ? null : start.transform; t != null; t = t.parent)
+                if (t.GetComponents<UnityEngine.EventSystems.IPointerDownHandler>().Length > 0) return t.gameObject;
+            throw new ArgumentException(what + ": nothing there takes a press");
+        }
+        throw new ArgumentException("no active class in " + what);
+    }
+
+    // Where a thing of the screen stands on it: seen through the camera of its canvas; one outside every canvas (the
+    // game keeps some over the board) is on the scene's root canvas, as the scene file holds them.
+    static Vector3 ScreenPoint(Transform t)
+    {
+        var canvas = t.GetComponentInParent<Canvas>()
+            ?? StandIn.SceneObjects().Where(go => go.transform.parent == null && go.activeInHierarchy).SelectMany(go => go.GetComponents<Canvas>()).FirstOrDefault();
+        var camera = canvas == null ? null : canvas.worldCamera;
+        return camera == null ? t.position : camera.WorldToScreenPoint(t.position);
+    }
+
     // type Type.field text: types text into that input field, or picks the option of that text in that dropdown.
     static void TypeText(string rest)
     {
@@ -272,13 +334,22 @@ public static class Host
                 foreach (var text in ui.GetComponentsInChildren<Text>())
                     if (!string.IsNullOrEmpty(text.text)) sb.AppendLine("  " + text.gameObject.name + ": " + text.text);
             }
-            // A root behaviour that is no panel (SampleManager, MapEditor: tool scenes) shows the texts of its Text fields.
-            if (go.transform.parent != null) continue;
+            // A root behaviour that is no panel (SampleManager, MapEditor: tool scenes) shows the texts of its Text fields;
+            // one outside the panels that the game keeps over the board (a character's life bar) shows them with the
+            // screen point where it stands (a drag can end there).
+            bool isRoot = go.transform.parent == null;
+            if (!isRoot && go.GetComponentInParent<UIBase>() != null) continue;
             foreach (var mb in go.GetComponents<MonoBehaviour>().Where(x => !(x is UIBase)))
             {
                 var texts = mb.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Select(f => f.GetValue(mb) as Text).Where(t => t != null && !string.IsNullOrEmpty(t.text)).ToList();
-                if (texts.Count > 0) sb.AppendLine("[" + mb.GetType().Name + "]");
+                    .Select(f => f.GetValue(mb) as Text).Where(t => t != null && !string.IsNullOrEmpty(t.text) && (isRoot || t.gameObject.activeInHierarchy)).ToList();
+                if (texts.Count == 0) continue;
+                if (isRoot) sb.AppendLine("[" + mb.GetType().Name + "]");
+                else
+                {
+                    Vector3 at = ScreenPoint(go.transform);
+                    sb.AppendLine("[" + mb.GetType().Name + "] at " + Math.Round(at.x) + "," + Math.Round(at.y));
+                }
                 foreach (var text in texts) sb.AppendLine("  " + text.gameObject.name + ": " + text.text);
             }
         }

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using FenleLin;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 public class ClientBattleTests
@@ -48,16 +47,13 @@ public class ClientBattleTests
         Assert.IsType<ClientLocalBattleController>(Battle);
     }
 
-    // Presses one of the player's cards (of the hand, or the skill), drags it over the board and lets it go,
-    // as the pointer does.
-    static void DragCard(GameRun game, BattleCard1 card)
+    // Where show says a player stands on the screen: the point of the life bar over the player's character.
+    static string PlaceOf(GameRun game, int playerIndex)
     {
-        StandIn.SetMousePosition(new Vector3(960f, 300f, 0f));
-        card.OnPointerDown(new PointerEventData(EventSystem.current));
-        StandIn.SetMousePosition(new Vector3(960f, 800f, 0f));
-        game.Run("frames 2");
-        card.OnPointerUp(new PointerEventData(EventSystem.current));
-        game.Run("frames 1");
+        string name = "nameText: " + Battle.runtimeModel.getPlayer(playerIndex).info.playerAccountName;
+        string[] shown = game.Show().Split('\n').Select(l => l.Trim()).ToArray();
+        int at = Enumerable.Range(0, shown.Length - 1).First(i => shown[i].StartsWith("[UI_HPBar] at ") && shown[i + 1] == name);
+        return shown[at].Substring("[UI_HPBar] at ".Length).Replace(',', ' ');
     }
 
     // Runs frames until the condition holds, answering the choices of the own move as a user would:
@@ -143,14 +139,15 @@ public class ClientBattleTests
         }
     }
 
-    // A hand card dragged onto the board: the input panel's state checks the card's mana and its target before the
-    // card is used (a card on the enemy player is cast directly on the only one in range; a card for a slot needs the
-    // slot under the pointer).
+    // A hand card dragged onto the board, let go over a player (where show puts the player's life bar): the input
+    // panel's state checks the card's mana and its target before the card is used (a card on the enemy player, a
+    // missile on a space; a banana peel wants an empty space, not one a player stands on).
     [Theory]
-    [InlineData(10, 99, null)]                                          // Sleepwalk, on the enemy player
-    [InlineData(1, 99, "Battle card target not viable.")]              // Banana Peel, no slot under the pointer
-    [InlineData(10, 0, "Battle cannot play card mana not enough.")]    // Sleepwalk, too dear for the mana held
-    public void HandCardDraggedOntoTheBoardIsCheckedForManaAndTarget(int cardId, int mana, string refusal)
+    [InlineData(10, 99, 1, null)]                                          // Sleepwalk, on the enemy player
+    [InlineData(2, 99, 0, null)]                                           // Missile, on the player's own space
+    [InlineData(1, 99, 0, "Battle card target not viable.")]              // Banana Peel, on the player's own space
+    [InlineData(10, 0, 1, "Battle cannot play card mana not enough.")]    // Sleepwalk, too dear for the mana held
+    public void HandCardDraggedOntoThePlayersIsCheckedForManaAndTarget(int cardId, int mana, int onEnemy, string refusal)
     {
         using (var game = new GameRun())
         {
@@ -162,30 +159,29 @@ public class ClientBattleTests
 
             PlayerBase me = Battle.runtimeModel.getPlayer(MyIndex);
             me.currentMana = Math.Min(me.currentMana, mana);
-            BattleCard1 card = Panel.handPanel.GetComponentsInChildren<BattleCard1>().First(c => c.card != null && c.runtimeType == EBattleCard1Type.Hand);
-            int cardIndex = card.card.controlIndex;
-            DragCard(game, card);
+            string cardName = Dorvimex.Game.Entity.BaseCardExcelManager.Instance.GetDataByID(cardId).cardName;
+            int used = Battle.dataModel.logger.GetIntLog(ELogType.CardsUsed, MyIndex);
+            game.Run("drag HandPanel." + cardName + " " + PlaceOf(game, onEnemy == 1 ? 1 - MyIndex : MyIndex));
 
-            var hands = Battle.dataModel.getPlayer(MyIndex).cardControl.hands;
             if (refusal == null)
             {
                 Assert.DoesNotContain("[LifeTimeMessagePanel]", game.Show());
-                Assert.False(hands.ContainsKey(cardIndex));
+                Assert.Equal(used + 1, Battle.dataModel.logger.GetIntLog(ELogType.CardsUsed, MyIndex));
             }
             else
             {
                 Assert.Contains("messageText: " + refusal, game.Show());
-                Assert.True(hands.ContainsKey(cardIndex));
+                Assert.Equal(used, Battle.dataModel.logger.GetIntLog(ELogType.CardsUsed, MyIndex));
                 Assert.True(Panel.diceButton.interactable);
             }
         }
     }
 
-    // The character's skill dragged onto the board: refused while it cools down, cast on the enemy once it is ready.
+    // The character's skill dragged onto the enemy: refused while it cools down, cast on the enemy once it is ready.
     [Theory]
     [InlineData(false, "Battle active skill is in cd.")]
     [InlineData(true, null)]
-    public void CharacterSkillDraggedOntoTheBoardIsUsedOnlyWhenReady(bool ready, string refusal)
+    public void CharacterSkillDraggedOntoTheEnemyIsUsedOnlyWhenReady(bool ready, string refusal)
     {
         using (var game = new GameRun())
         {
@@ -195,7 +191,7 @@ public class ClientBattleTests
             Battle.dataModel.getPlayer(MyIndex).activeSkillCard.IsSkillUsable = ready;
             Battle.runtimeModel.getPlayer(MyIndex).activeSkillCard.IsSkillUsable = ready;
             Panel.RefreshUI(EUIType.Skill);
-            DragCard(game, Panel.skillCard);
+            game.Run("drag BattleInputPanel1.skillCard " + PlaceOf(game, 1 - MyIndex));
 
             if (refusal == null)
             {
