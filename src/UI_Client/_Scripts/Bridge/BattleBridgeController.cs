@@ -120,6 +120,7 @@ public class BattleBridgeController : MonoBehaviour
     {
         OverlapUIManager.Instance.GetPanel<MatchIsMakingPanel>(EUIPanelType.Panel).SuccessMatching(ev);
         ConnectionController.Instance.isMatching = false;
+        EndDemoBattle(new GameOverDA(-1, false));
         yield return new WaitForSeconds(GameDefinitions.Instance.GET_INTO_BATTLE_WAIT_TIME);
 
         Start1v1Battle(ev);
