@@ -13,7 +13,7 @@ public class ConnectSelfAIBattleInput : UnityBattleInputExecutorBase
     {
         get
         {
-            return true;
+            return ownPlayer == null || ownPlayer.info.playerAccountId == ClientDataController.Instance.fromServerData.playerData.playerDBEntity.PlayerKey;
         }
     }
 
@@ -45,11 +45,12 @@ public class ConnectSelfAIBattleInput : UnityBattleInputExecutorBase
     {
         base.SetData(ownPlayer, controller);
         handler = new ClientAIInputHandler(DorvimexPhotonClient.Instance, this);
+        if (!isSelf) reciever = null;
     }
 
     public override void WaitingDirectionInput(PlayerBase targetPlayer, List<EDirection> directions)
     {
-
+        base.WaitingDirectionInput(targetPlayer, directions);
         StartCoroutine(ChooseDirectionRoutine(targetPlayer, directions));
      
     }
