@@ -764,8 +764,8 @@ public class BattleInputPanel1 : UIPanelBase  ,IBattleInputReciever
     public void OnClick_Emoji(string emojiIndex)
     {
         if(emojiIndex == string.Empty) { return; }
-        if (inputExecutor.controller.GetType() == typeof(ConnectOtherBattleInput)||
-            inputExecutor.controller.GetType() == typeof(ConnectAIBattleInput))
+        if (inputExecutor.controller.GetType() == typeof(ClientConnectBattleController)||
+            inputExecutor.controller.GetType() == typeof(ClientReConnectBattleController))
         {
             ConnectionController.Instance.SendPlayerPassEmojiRequest(emojiIndex);
         }
