@@ -8,8 +8,9 @@ using Dorvimex.Game.Utilities;
 
 /// <summary>
 /// The deck chosen on NewMatchMakingPanel, shown before a battle: its character and its cards.
-/// Start battle: online matchmaking with this deck (or the scripted tutorial battle while the
-/// player is still in the guide). Pretend PvAI: a local battle against the AI whose range of
+/// Start battle: online matchmaking with this deck, or the scripted tutorial battle while the
+/// player is still in the guide and the guide leads (a tutorial leaf is on: only the guide's own
+/// actions end guide mode, by its flags). Pretend PvAI: a local battle against the AI whose range of
 /// ELO holds the player's, as if it were an online match (a local bot when no AI fits); its
 /// button is always offered.
 /// </summary>
@@ -67,7 +68,8 @@ public class DeckPreviewPopup : UIPopupBase
         OverlapUIManager.Instance.ClosePopupDirectly<DeckPreviewPopup>();
 
         PlayerData playerData = ClientDataController.Instance.fromServerData.playerData;
-        if (GameDefinitions.Instance.TUTORIAL_IS_ON && playerData.IS_GUILD_MODE)
+        if (GameDefinitions.Instance.TUTORIAL_IS_ON && playerData.IS_GUILD_MODE &&
+            TutorialRuntimeManager.instance != null && TutorialRuntimeManager.instance.currentLeaf != null)
         {
             BattleBridgeController.Instance.StartTutorialFakeBattle(deck.Key);
         }
