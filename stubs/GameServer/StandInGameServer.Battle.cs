@@ -1,7 +1,8 @@
-// Stands in for the game's Photon server: matchmaking (the player meets the AI, which the client plays:
+// Stands in for the game's Photon server: matchmaking (after a wait the player meets the AI, which the client plays:
 // ConnectAIType.PretentPvAI), the battle's inputs, its end with the project's chest, emoji and resuming.
 using System;
 using System.Collections.Generic;
+using Dorvimex.Core;
 using Dorvimex.Core.Libraries;
 using Dorvimex.Core.Photon.Operations;
 using Dorvimex.Game.Data;
@@ -29,7 +30,24 @@ namespace Dorvimex.GameServer
             On<GetReplayDetailRequest>(GetReplayDetail);
         }
 
-        // The player meets the AI of the first personality met at the player's ELO; the battle starts at once.
+        // How long the server looks for another player before it pairs the player with the AI (seconds of the
+        // game's clock, TimeControl). No other player is ever paired: the player always meets the AI.
+        const double MATCHMAKING_SECONDS = 3;
+
+        // A player looking for an opponent.
+        class WaitingPlayer
+        {
+            public Account account;
+            public int deckKey;
+            public AI_PersonalityExcelEntity personality;
+            public DateTime due;
+        }
+
+        readonly List<WaitingPlayer> m_waiting = new List<WaitingPlayer>();
+        System.Threading.Timer m_matchmakingTimer;
+
+        // The player waits for an opponent: the AI of the first personality met at the player's ELO, paired when the
+        // wait is over (a cancel before then takes the player off).
         ResponseBase StartMatchmaking(Account account, StartMatchmakingRequest request)
         {
             PlayerData document = account.document;
@@ -46,10 +64,82 @@ namespace Dorvimex.GameServer
                 return new StartMatchmakingResponse(GameOPResultCode.NotExcute);
             }
 
-            BattleSetting setting = MakeBattleSetting(account, request.usingDeckKey, personality);
+            m_waiting.RemoveAll(x => x.account == account);
+            m_waiting.Add(new WaitingPlayer()
+            {
+                account = account,
+                deckKey = request.usingDeckKey,
+                personality = personality,
+                due = TimeControl.GetNowTime().AddSeconds(MATCHMAKING_SECONDS)
+            });
+            if (m_matchmakingTimer == null)
+            {
+                m_matchmakingTimer = new System.Threading.Timer(state => PairWaitingPlayers(), null, 10, 10);
+            }
+            return new StartMatchmakingResponse(GameOPResultCode.Success);
+        }
+
+        ResponseBase CancelMatchmaking(Account account, CancelMatchmakingRequest request)
+        {
+            if (m_waiting.RemoveAll(x => x.account == account) == 0)
+            {
+                return new CancelMatchmakingResponse(GameOPResultCode.NotExcute);
+            }
+            return new CancelMatchmakingResponse(GameOPResultCode.Success);
+        }
+
+        // The players whose wait is over meet the AI (those logged out meanwhile are dropped).
+        void PairWaitingPlayers()
+        {
+            lock (m_lock)
+            {
+                DateTime now = TimeControl.GetNowTime();
+                m_outbox.Clear();
+                foreach (WaitingPlayer player in m_waiting.FindAll(x => x.due <= now || x.account.session == null))
+                {
+                    m_waiting.Remove(player);
+                    if (player.account.session != null)
+                    {
+                        try
+                        {
+                            StartBattle(player.account, player.deckKey, player.personality);
+                        }
+                        catch (Exception e)
+                        {
+                            DorvimexLogger.LogError("GameServer: no battle for " + player.account.key + ": " + e);
+                            m_outbox.Clear();
+                        }
+                    }
+                }
+                SendEvents();
+                if (m_waiting.Count == 0)
+                {
+                    StopMatchmaking();
+                }
+            }
+        }
+
+        void StopMatchmaking()
+        {
+            lock (m_lock)
+            {
+                if (m_matchmakingTimer != null)
+                {
+                    m_matchmakingTimer.Dispose();
+                    m_matchmakingTimer = null;
+                }
+            }
+        }
+
+        // The battle of the player with the chosen deck against the AI starts: the players hear of the match and get
+        // its first inputs.
+        void StartBattle(Account account, int deckKey, AI_PersonalityExcelEntity personality)
+        {
+            PlayerData document = account.document;
+            BattleSetting setting = MakeBattleSetting(account, deckKey, personality);
             setting.roomId = NextKey();
             StandInBattle battle = new StandInBattle(setting.roomId, setting);
-            battle.deckKeys[account.key] = request.usingDeckKey;
+            battle.deckKeys[account.key] = deckKey;
             // The battle logic counts the players' mission progress into their documents (absorbed at its end).
             battle.Start((key, rule, amount, param) => { Account player = FindAccount(key); if (player != null) player.document.missionController.AddMissionProgress(rule, amount, param); });
             m_battles[battle.roomId] = battle;
@@ -61,7 +151,6 @@ namespace Dorvimex.GameServer
 
             SendEvent(account, new StartMatchmakingEvent(GameOPResultCode.Success, battle.setting));
             SendBattleInputs(battle);
-            return new StartMatchmakingResponse(GameOPResultCode.Success);
         }
 
         // The player (index 0) with the chosen deck against the AI, as BattleSetting.GetFakeAIData pairs them.
@@ -105,11 +194,6 @@ namespace Dorvimex.GameServer
             ai.AIBehaviorID = personality.personalityID;
             setting.playerInfoList.Add(ai);
             return setting;
-        }
-
-        ResponseBase CancelMatchmaking(Account account, CancelMatchmakingRequest request)
-        {
-            return new CancelMatchmakingResponse(GameOPResultCode.Success);
         }
 
         // The account's battle with this room id.

@@ -62,10 +62,11 @@ namespace Dorvimex.GameServer
         }
 
         /// <summary>
-        /// Takes the server off its address; clients connected stay connected.
+        /// Takes the server off its address (and ends its matchmaking); clients connected stay connected.
         /// </summary>
         public void Unplug()
         {
+            StopMatchmaking();
             if (m_address != null)
             {
                 PhotonPeer.UnregisterServer(m_address);
@@ -198,6 +199,12 @@ namespace Dorvimex.GameServer
             }
 
             // Events an operation causes follow its response.
+            SendEvents();
+        }
+
+        // Sends the events gathered in the outbox. Caller holds m_lock.
+        void SendEvents()
+        {
             List<KeyValuePair<IPhotonServerPeer, EventBase>> events = new List<KeyValuePair<IPhotonServerPeer, EventBase>>(m_outbox);
             m_outbox.Clear();
             foreach (KeyValuePair<IPhotonServerPeer, EventBase> ev in events)
