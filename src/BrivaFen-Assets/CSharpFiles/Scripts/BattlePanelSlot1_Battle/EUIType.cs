@@ -5,7 +5,8 @@ namespace FenleLin
     /// <summary>
     /// The parts of the battle input panel to refresh (BattleInputPanel1.RefreshUI). Init is sent alone.
     /// Money and Player name the parts a change of mana or a played card shows in; All is every shown
-    /// part, without the state changes (StartTurn, BlockInput, GameOver).
+    /// part, without the state changes (StartTurn, BlockInput, GameOver). TurnStarted shows a turn that
+    /// started before the display did (a resumed battle): the turn's start and every part.
     /// </summary>
     [Flags]
     public enum EUIType
@@ -13,7 +14,6 @@ namespace FenleLin
         Init = 1 << 0,
         GameStart = 1 << 1,
         StartTurn = 1 << 2,
-        TurnStarted = StartTurn,
         Dice = 1 << 3,
         Hands = 1 << 4,
         Skill = 1 << 5,
@@ -25,5 +25,6 @@ namespace FenleLin
         Money = Info,
         Player = Info | Hands | Skill,
         All = Dice | Hands | Skill | Info,
+        TurnStarted = StartTurn | All,
     }
 }
