@@ -233,7 +233,9 @@ namespace Dorvimex.GameServer
             }
         }
 
-        // A player's input (the AI's too: the client plays it) goes to the battle logic; what it executes goes to the players.
+        // A player's input (the AI's too: the client plays it) goes to the battle logic, checked by it first as the
+        // client checks it before sending (BattleController.CheckForcePIAction: an input out of turn is refused with
+        // its code); what it executes goes to the players.
         ResponseBase BattlePlayerInput(Account account, BattlePlayerInputRequest request)
         {
             StandInBattle battle = BattleOf(account, request.roomId);
@@ -244,6 +246,11 @@ namespace Dorvimex.GameServer
             if (request.action.IsServerSendOnly)
             {
                 return new BattlePlayerInputResponse(GameOPResultCode.Battle_InputHasNotHandler);
+            }
+            GameOPResultCode result = battle.controller.CheckForcePIAction(request.action);
+            if (!result.IsGeneralSuccsess())
+            {
+                return new BattlePlayerInputResponse(result);
             }
             Play(battle, request.action);
             return new BattlePlayerInputResponse(GameOPResultCode.Success);
