@@ -23,6 +23,8 @@ namespace Dorvimex.GameServer
         public readonly HashSet<string> acked = new HashSet<string>();
         public bool turnsStarted;
         public bool rewarded;
+        // When the players started the clock of the turn they wait in (their last ack); null while it does not run.
+        public System.DateTime? clockStart;
         int m_sent;
 
         public StandInBattle(int roomId, BattleSetting setting)

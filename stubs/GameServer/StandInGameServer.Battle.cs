@@ -2,6 +2,7 @@
 // ConnectAIType.PretentPvAI), the battle's inputs, its end with the project's chest, emoji and resuming.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Dorvimex.Core;
 using Dorvimex.Core.Libraries;
 using Dorvimex.Core.Photon.Operations;
@@ -44,7 +45,8 @@ namespace Dorvimex.GameServer
         }
 
         readonly List<WaitingPlayer> m_waiting = new List<WaitingPlayer>();
-        System.Threading.Timer m_matchmakingTimer;
+        // Ticks while players wait for an opponent or a turn's time runs (on the game's clock).
+        System.Threading.Timer m_clock;
 
         // The player waits for an opponent: the AI of the first personality met at the player's ELO, paired when the
         // wait is over (a cancel before then takes the player off).
@@ -72,10 +74,7 @@ namespace Dorvimex.GameServer
                 personality = personality,
                 due = TimeControl.GetNowTime().AddSeconds(MATCHMAKING_SECONDS)
             });
-            if (m_matchmakingTimer == null)
-            {
-                m_matchmakingTimer = new System.Threading.Timer(state => PairWaitingPlayers(), null, 10, 10);
-            }
+            StartClock();
             return new StartMatchmakingResponse(GameOPResultCode.Success);
         }
 
@@ -88,45 +87,60 @@ namespace Dorvimex.GameServer
             return new CancelMatchmakingResponse(GameOPResultCode.Success);
         }
 
-        // The players whose wait is over meet the AI (those logged out meanwhile are dropped).
-        void PairWaitingPlayers()
+        void StartClock()
+        {
+            if (m_clock == null)
+            {
+                m_clock = new System.Threading.Timer(state => Tick(), null, 10, 10);
+            }
+        }
+
+        // The clock's tick: the players whose wait is over meet the AI, the turns whose time is over end.
+        void Tick()
         {
             lock (m_lock)
             {
                 DateTime now = TimeControl.GetNowTime();
                 m_outbox.Clear();
-                foreach (WaitingPlayer player in m_waiting.FindAll(x => x.due <= now || x.account.session == null))
-                {
-                    m_waiting.Remove(player);
-                    if (player.account.session != null)
-                    {
-                        try
-                        {
-                            StartBattle(player.account, player.deckKey, player.personality);
-                        }
-                        catch (Exception e)
-                        {
-                            DorvimexLogger.LogError("GameServer: no battle for " + player.account.key + ": " + e);
-                            m_outbox.Clear();
-                        }
-                    }
-                }
+                PairWaitingPlayers(now);
+                EndTimedOutTurns(now);
                 SendEvents();
-                if (m_waiting.Count == 0)
+                if (m_waiting.Count == 0 && !m_battles.Values.Any(x => x.clockStart != null))
                 {
-                    StopMatchmaking();
+                    StopClock();
                 }
             }
         }
 
-        void StopMatchmaking()
+        // The players whose wait is over meet the AI (those logged out meanwhile are dropped).
+        void PairWaitingPlayers(DateTime now)
+        {
+            foreach (WaitingPlayer player in m_waiting.FindAll(x => x.due <= now || x.account.session == null))
+            {
+                m_waiting.Remove(player);
+                if (player.account.session != null)
+                {
+                    try
+                    {
+                        StartBattle(player.account, player.deckKey, player.personality);
+                    }
+                    catch (Exception e)
+                    {
+                        DorvimexLogger.LogError("GameServer: no battle for " + player.account.key + ": " + e);
+                        m_outbox.Clear();
+                    }
+                }
+            }
+        }
+
+        void StopClock()
         {
             lock (m_lock)
             {
-                if (m_matchmakingTimer != null)
+                if (m_clock != null)
                 {
-                    m_matchmakingTimer.Dispose();
-                    m_matchmakingTimer = null;
+                    m_clock.Dispose();
+                    m_clock = null;
                 }
             }
         }
@@ -221,8 +235,15 @@ namespace Dorvimex.GameServer
 
         void Acknowledge(StandInBattle battle, Account account)
         {
-            if (battle.turnsStarted || battle.isOver)
+            if (battle.isOver)
             {
+                return;
+            }
+            if (battle.turnsStarted)
+            {
+                // The player shows the start of a turn (or of a wonder's choice) and starts its clock: so does the server.
+                battle.clockStart = TimeControl.GetNowTime();
+                StartClock();
                 return;
             }
             battle.acked.Add(account.key);
@@ -258,6 +279,7 @@ namespace Dorvimex.GameServer
 
         void Play(StandInBattle battle, PlayerInputActionBase input)
         {
+            battle.clockStart = null;
             try
             {
                 battle.controller.EnqueuePlayerInputAction(input);
@@ -267,6 +289,21 @@ namespace Dorvimex.GameServer
                 DorvimexLogger.LogError("GameServer: battle " + battle.roomId + " failed on " + input + ": " + e);
             }
             SendBattleInputs(battle);
+        }
+
+        // A player who lets the time of the turn run out while it waits for the player's action loses the turn (the
+        // client blocks its input then): the server changes the turn (SyncChangeTurnPIAction, the input only the
+        // server sends for it).
+        void EndTimedOutTurns(DateTime now)
+        {
+            foreach (StandInBattle battle in m_battles.Values.Where(x => x.clockStart != null && !x.isOver).ToList())
+            {
+                if (now >= battle.clockStart.Value.AddSeconds(battle.setting.turnTime)
+                    && battle.controller.dataModel.modelState == EBattleModelState.AcceptInputAction)
+                {
+                    Play(battle, new SyncChangeTurnPIAction());
+                }
+            }
         }
 
         // Every input the battle logic executed goes to the battle's players as BattlePlayerInputEvent; at its end,
@@ -403,9 +440,24 @@ namespace Dorvimex.GameServer
             {
                 return Refuse(CodeOf<ResumeGameRequest>(), GameOPResultCode.NotExcute);
             }
-            ResumeGameResponse response = new ResumeGameResponse(GameOPResultCode.Success, battle.setting, battle.controller.pastPIAQueue, battle.setting.turnTime);
-            // A player resuming before acknowledging the start shows the battle now (the resumed client sends no ack).
-            Acknowledge(battle, account);
+            // What is left of the turn's time: the whole of it when its clock does not run (the resumed client counts
+            // from now, and sends no ack).
+            float remaining = battle.setting.turnTime;
+            if (battle.clockStart != null)
+            {
+                remaining = Math.Max(0f, remaining - (float)(TimeControl.GetNowTime() - battle.clockStart.Value).TotalSeconds);
+            }
+            ResumeGameResponse response = new ResumeGameResponse(GameOPResultCode.Success, battle.setting, battle.controller.pastPIAQueue, remaining);
+            // A player resuming before acknowledging the start shows the battle now.
+            if (!battle.turnsStarted)
+            {
+                Acknowledge(battle, account);
+            }
+            else if (battle.clockStart == null && !battle.isOver)
+            {
+                battle.clockStart = TimeControl.GetNowTime();
+                StartClock();
+            }
             return response;
         }
 

@@ -66,7 +66,7 @@ namespace Dorvimex.GameServer
         /// </summary>
         public void Unplug()
         {
-            StopMatchmaking();
+            StopClock();
             if (m_address != null)
             {
                 PhotonPeer.UnregisterServer(m_address);

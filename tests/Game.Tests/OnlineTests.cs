@@ -285,6 +285,26 @@ public class OnlineTests
         }
     }
 
+    // The player lets the turn's time run out: the panel takes no more input, the server ends the turn (its clock
+    // started when the player showed the turn), the AI plays, and the player's next turn takes the dice again.
+    [Fact]
+    public void TurnWhoseTimeRunsOutPassesToTheAI()
+    {
+        using (var game = new GameRun())
+        {
+            OpenDeckPreview(game, "uma");
+            StartOnlineBattle(game);
+            int turn = Battle.runtimeModel.turnCount;
+            game.Run("wait " + (Battle.battleSetting.turnTime + 1));
+            Assert.Contains(Battle.pastPIAQueue, p => p is SyncChangeTurnPIAction);
+            Assert.DoesNotContain(Battle.pastPIAQueue, p => p is RollDicePIAction && p.playerIndex == Me);
+
+            PlayUntil(game, () => Awaiting(Me) && Battle.runtimeModel.turnCount > turn);
+            Assert.Contains(Battle.pastPIAQueue, p => p is RollDicePIAction && p.playerIndex == AI);
+            PlayARound(game);
+        }
+    }
+
     // On the AI's turn the player's dice click gets the code's answer (not this player's turn) and sends nothing; an
     // input for the player sent out of turn anyway is refused by the server's battle logic with the same code.
     [Fact]
