@@ -15,7 +15,8 @@ public static class Host
 {
     // The root objects of each scene, in the order the scene holds them (components on root objects). An entry is a
     // class (the game's, or the engine's by full name), then what the scene file sets on it, name=value: a list field
-    // of the component holding one child object per named class (with that component, wired), in order; or a field or
+    // of the component holding one child object per named class (with that component, wired), in order; a field of a
+    // component type holding a child object of the named class (in place of the blank one wired); or a field or
     // property of the component, its object or its transform (a number, True/False, x,y,z). The object wakes with them.
     public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
     {
@@ -23,7 +24,9 @@ public static class Host
                           "OverlapUIManager", "ConnectionController", "NotificationManager", "BattleBridgeController",
                           "TutorialRuntimeManager", "NewBottomBar", "FenleLinManager", "UnityEngine.EventSystems.EventSystem" } },
         { "sample", new[] { "SampleManager" } },
-        { "horatest", new[] { "ClientDataController", "OverlapUIManager", "ConnectionController", "HoraTestGameController" } },
+        // The online test scene plays the battle it gets from the server on the battle controller wired in its inspector.
+        { "horatest", new[] { "ClientDataController", "FenleLin.AudioManager", "FenleLin.DisplayerHandler", "OverlapUIManager",
+                              "ConnectionController", "HoraTestGameController battleController=ClientConnectBattleController" } },
         { "horatest-local", new[] { "ClientDataController", "OverlapUIManager", "HoraTestGameController_LOCAL" } },
         // The map editor's main camera looks straight down on the map (slots are picked by a ray cast down from the
         // mouse's point); its tab buttons open the five tabs by index, tab 0 (painting) at start.
@@ -75,6 +78,16 @@ public static class Host
                 child.transform.SetParent(root.transform, false);
                 list.Add(StandIn.AddWired(child, FindType(className)));
             }
+            return;
+        }
+        var field = root.GetType().GetField(name);
+        if (field != null && typeof(Component).IsAssignableFrom(field.FieldType) && FindType(value) != null)
+        {
+            var blank = field.GetValue(root) as Component;
+            if (blank != null && blank.transform.parent == root.transform) UnityEngine.Object.Destroy(blank.gameObject);
+            var child = StandIn.CreatePlaceholder(value);
+            child.transform.SetParent(root.transform, false);
+            field.SetValue(root, StandIn.AddWired(child, FindType(value)));
             return;
         }
         foreach (object target in new object[] { root, root.gameObject, root.transform })
