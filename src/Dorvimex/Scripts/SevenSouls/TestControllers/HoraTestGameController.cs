@@ -95,11 +95,11 @@ public class HoraTestGameController : MonoBehaviour {
             isExcelLoaded = true;
 
             LocalizationConverter.Clear();
-            string lang = "zh";
-            TextAsset textAsset = Resources.Load<TextAsset>("CSVData/Localization_zh");
+            string lang = "en";
+            TextAsset textAsset = DorvimexAssetBundleReader.LoadAsset<TextAsset>("localization_" + lang, "Assets/Resources/CSVData/{0}.bytes", ClientWebDataLoader.DATA_BUNDLE);
             LocalizationConverter.abosrbOneLang(lang, new System.IO.MemoryStream(textAsset.bytes));
 
-            Localizer.LanguageName = "zh";
+            Localizer.LanguageName = lang;
             Localizer.Clear();
             Localizer.Initialize();
             
@@ -162,7 +162,7 @@ public class HoraTestGameController : MonoBehaviour {
             DorvimexPhotonClient.Instance.registerCallback<BattlePlayerInputEvent>(OnRecieve_BattlePlayerInputEvent);
             DorvimexPhotonClient.Instance.registerCallback<PlayerPassEmojiEvent>(OnPlayerPassEmojiEvent);
             DorvimexPhotonClient.Instance.registerCallback<PlayerPassEmojiResponse>(OnPlayerPassEmojiResponse);
-            StartMatchmakingRequest request = new StartMatchmakingRequest(0);
+            StartMatchmakingRequest request = new StartMatchmakingRequest(System.Linq.Enumerable.First(response.retData.playerDeck.Keys));
             DorvimexPhotonClient.Instance.SendRequest(request);
         }
         else
