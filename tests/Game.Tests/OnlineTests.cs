@@ -305,6 +305,28 @@ public class OnlineTests
         }
     }
 
+    // The online test scene (horatest) logs in by the typed name, asks for a match with the account's first deck and
+    // plays the battle the server sends on the battle controller its inspector holds, to the battle's end (the scene
+    // takes no finish-battle event: its result popup comes after the wait for it).
+    [Fact]
+    public void TestSceneLogsInAndPlaysTheOnlineBattle()
+    {
+        using (var game = new GameRun("horatest"))
+        {
+            game.UntilShown("LoginPanel");
+            game.Run("type LoginPanel.inpAccountName vic");
+            game.Run("click LoginPanel.OnClick_Login");
+            game.Until(() => Awaiting(Me) && Panel.diceButton.interactable);
+            Assert.Same(HoraTestGameController.Instance.battleController, Battle);
+            PlayARound(game);
+            Assert.Contains(Battle.pastPIAQueue, p => p.playerIndex == AI && (p is RollDicePIAction || p is UseCardPIAction));
+
+            game.Run("click BattleInputPanel1.OnClick_Concede");
+            game.Until(() => Battle.runtimeModel.modelState == EBattleModelState.Finish);
+            Assert.IsType<ConcedePIAction>(Battle.pastPIAQueue.Last());
+        }
+    }
+
     // On the AI's turn the player's dice click gets the code's answer (not this player's turn) and sends nothing; an
     // input for the player sent out of turn anyway is refused by the server's battle logic with the same code.
     [Fact]
