@@ -16,15 +16,18 @@ public static class Host
     // The root objects of each scene, in the order the scene holds them (components on root objects). An entry is a
     // class (the game's, or the engine's by full name), then what the scene file sets on it, name=value: a list field
     // of the component holding one child object per named class (with that component, wired), in order, or the listed
-    // values (a list of numbers or enum values); or a field or property of the component, its object or its transform
-    // (a number, True/False, x,y,z). The object wakes with them.
+    // values (a list of numbers or enum values); a field of a component type holding a child object of the named class
+    // (in place of the blank one wired); or a field or property of the component, its object or its transform (a number,
+    // True/False, x,y,z). The object wakes with them.
     public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
     {
         { "main", new[] { "ClientDataController", "ClientWebDataLoader", "FenleLin.AudioManager", "FenleLin.DisplayerHandler",
                           "OverlapUIManager", "ConnectionController", "NotificationManager", "BattleBridgeController",
                           "TutorialRuntimeManager", "NewBottomBar", "FenleLinManager", "UnityEngine.EventSystems.EventSystem" } },
         { "sample", new[] { "SampleManager" } },
-        { "horatest", new[] { "ClientDataController", "OverlapUIManager", "ConnectionController", "HoraTestGameController" } },
+        // The online test scene plays the battle it gets from the server on the battle controller wired in its inspector.
+        { "horatest", new[] { "ClientDataController", "FenleLin.AudioManager", "FenleLin.DisplayerHandler", "OverlapUIManager",
+                              "ConnectionController", "HoraTestGameController battleController=ClientConnectBattleController" } },
         // The offline test battle: the player (index 0, the battle panel's input) against the walking bot, with the
         // battle's display and sound managers and the event system the battle panel asks.
         { "horatest-local", new[] { "ClientDataController", "FenleLin.AudioManager", "FenleLin.DisplayerHandler", "OverlapUIManager",
@@ -85,6 +88,16 @@ public static class Host
                 child.transform.SetParent(root.transform, false);
                 list.Add(StandIn.AddWired(child, FindType(className)));
             }
+            return;
+        }
+        var field = root.GetType().GetField(name);
+        if (field != null && typeof(Component).IsAssignableFrom(field.FieldType) && FindType(value) != null)
+        {
+            var blank = field.GetValue(root) as Component;
+            if (blank != null && blank.transform.parent == root.transform) UnityEngine.Object.Destroy(blank.gameObject);
+            var child = StandIn.CreatePlaceholder(value);
+            child.transform.SetParent(root.transform, false);
+            field.SetValue(root, StandIn.AddWired(child, FindType(value)));
             return;
         }
         foreach (object target in new object[] { root, root.gameObject, root.transform })

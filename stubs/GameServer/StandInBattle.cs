@@ -26,6 +26,8 @@ namespace Dorvimex.GameServer
         public bool rewarded;
         // Recorded at the battle's end.
         public CompleteBattleReplay replay;
+        // When the players started the clock of the turn they wait in (their last ack); null while it does not run.
+        public System.DateTime? clockStart;
         int m_sent;
 
         public StandInBattle(int roomId, BattleSetting setting)

@@ -1,9 +1,10 @@
-// Stands in for the game's Photon server: matchmaking (the player meets the AI, which the client plays:
+// Stands in for the game's Photon server: matchmaking (after a wait the player meets the AI, which the client plays:
 // ConnectAIType.PretentPvAI), the battle's inputs, its end with the project's chest, emoji and resuming, and the
 // replays of the battles it played.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Dorvimex.Core;
 using Dorvimex.Core.Libraries;
 using Dorvimex.Core.Photon.Operations;
 using Dorvimex.Game.Data;
@@ -31,7 +32,25 @@ namespace Dorvimex.GameServer
             On<GetReplayDetailRequest>(GetReplayDetail);
         }
 
-        // The player meets the AI of the first personality met at the player's ELO; the battle starts at once.
+        // How long the server looks for another player before it pairs the player with the AI (seconds of the
+        // game's clock, TimeControl). No other player is ever paired: the player always meets the AI.
+        const double MATCHMAKING_SECONDS = 3;
+
+        // A player looking for an opponent.
+        class WaitingPlayer
+        {
+            public Account account;
+            public int deckKey;
+            public AI_PersonalityExcelEntity personality;
+            public DateTime due;
+        }
+
+        readonly List<WaitingPlayer> m_waiting = new List<WaitingPlayer>();
+        // Ticks while players wait for an opponent or a turn's time runs (on the game's clock).
+        System.Threading.Timer m_clock;
+
+        // The player waits for an opponent: the AI of the first personality met at the player's ELO, paired when the
+        // wait is over (a cancel before then takes the player off).
         ResponseBase StartMatchmaking(Account account, StartMatchmakingRequest request)
         {
             PlayerData document = account.document;
@@ -48,10 +67,94 @@ namespace Dorvimex.GameServer
                 return new StartMatchmakingResponse(GameOPResultCode.NotExcute);
             }
 
-            BattleSetting setting = MakeBattleSetting(account, request.usingDeckKey, personality);
+            m_waiting.RemoveAll(x => x.account == account);
+            m_waiting.Add(new WaitingPlayer()
+            {
+                account = account,
+                deckKey = request.usingDeckKey,
+                personality = personality,
+                due = TimeControl.GetNowTime().AddSeconds(MATCHMAKING_SECONDS)
+            });
+            StartClock();
+            return new StartMatchmakingResponse(GameOPResultCode.Success);
+        }
+
+        ResponseBase CancelMatchmaking(Account account, CancelMatchmakingRequest request)
+        {
+            if (m_waiting.RemoveAll(x => x.account == account) == 0)
+            {
+                return new CancelMatchmakingResponse(GameOPResultCode.NotExcute);
+            }
+            return new CancelMatchmakingResponse(GameOPResultCode.Success);
+        }
+
+        void StartClock()
+        {
+            if (m_clock == null)
+            {
+                m_clock = new System.Threading.Timer(state => Tick(), null, 10, 10);
+            }
+        }
+
+        // The clock's tick: the players whose wait is over meet the AI, the turns whose time is over end.
+        void Tick()
+        {
+            lock (m_lock)
+            {
+                DateTime now = TimeControl.GetNowTime();
+                m_outbox.Clear();
+                PairWaitingPlayers(now);
+                EndTimedOutTurns(now);
+                SendEvents();
+                if (m_waiting.Count == 0 && !m_battles.Values.Any(x => x.clockStart != null))
+                {
+                    StopClock();
+                }
+            }
+        }
+
+        // The players whose wait is over meet the AI (those logged out meanwhile are dropped).
+        void PairWaitingPlayers(DateTime now)
+        {
+            foreach (WaitingPlayer player in m_waiting.FindAll(x => x.due <= now || x.account.session == null))
+            {
+                m_waiting.Remove(player);
+                if (player.account.session != null)
+                {
+                    try
+                    {
+                        StartBattle(player.account, player.deckKey, player.personality);
+                    }
+                    catch (Exception e)
+                    {
+                        DorvimexLogger.LogError("GameServer: no battle for " + player.account.key + ": " + e);
+                        m_outbox.Clear();
+                    }
+                }
+            }
+        }
+
+        void StopClock()
+        {
+            lock (m_lock)
+            {
+                if (m_clock != null)
+                {
+                    m_clock.Dispose();
+                    m_clock = null;
+                }
+            }
+        }
+
+        // The battle of the player with the chosen deck against the AI starts: the players hear of the match and get
+        // its first inputs.
+        void StartBattle(Account account, int deckKey, AI_PersonalityExcelEntity personality)
+        {
+            PlayerData document = account.document;
+            BattleSetting setting = MakeBattleSetting(account, deckKey, personality);
             setting.roomId = NextKey();
             StandInBattle battle = new StandInBattle(setting.roomId, setting);
-            battle.deckKeys[account.key] = request.usingDeckKey;
+            battle.deckKeys[account.key] = deckKey;
             // The battle logic counts the players' mission progress into their documents (absorbed at its end).
             battle.Start((key, rule, amount, param) => { Account player = FindAccount(key); if (player != null) player.document.missionController.AddMissionProgress(rule, amount, param); });
             m_battles[battle.roomId] = battle;
@@ -63,7 +166,6 @@ namespace Dorvimex.GameServer
 
             SendEvent(account, new StartMatchmakingEvent(GameOPResultCode.Success, battle.setting));
             SendBattleInputs(battle);
-            return new StartMatchmakingResponse(GameOPResultCode.Success);
         }
 
         // The player (index 0) with the chosen deck against the AI, as BattleSetting.GetFakeAIData pairs them.
@@ -109,11 +211,6 @@ namespace Dorvimex.GameServer
             return setting;
         }
 
-        ResponseBase CancelMatchmaking(Account account, CancelMatchmakingRequest request)
-        {
-            return new CancelMatchmakingResponse(GameOPResultCode.Success);
-        }
-
         // The account's battle with this room id.
         StandInBattle BattleOf(Account account, int roomId)
         {
@@ -139,8 +236,15 @@ namespace Dorvimex.GameServer
 
         void Acknowledge(StandInBattle battle, Account account)
         {
-            if (battle.turnsStarted || battle.isOver)
+            if (battle.isOver)
             {
+                return;
+            }
+            if (battle.turnsStarted)
+            {
+                // The player shows the start of a turn (or of a wonder's choice) and starts its clock: so does the server.
+                battle.clockStart = TimeControl.GetNowTime();
+                StartClock();
                 return;
             }
             battle.acked.Add(account.key);
@@ -151,7 +255,9 @@ namespace Dorvimex.GameServer
             }
         }
 
-        // A player's input (the AI's too: the client plays it) goes to the battle logic; what it executes goes to the players.
+        // A player's input (the AI's too: the client plays it) goes to the battle logic, checked by it first as the
+        // client checks it before sending (BattleController.CheckForcePIAction: an input out of turn is refused with
+        // its code); what it executes goes to the players.
         ResponseBase BattlePlayerInput(Account account, BattlePlayerInputRequest request)
         {
             StandInBattle battle = BattleOf(account, request.roomId);
@@ -163,12 +269,18 @@ namespace Dorvimex.GameServer
             {
                 return new BattlePlayerInputResponse(GameOPResultCode.Battle_InputHasNotHandler);
             }
+            GameOPResultCode result = battle.controller.CheckForcePIAction(request.action);
+            if (!result.IsGeneralSuccsess())
+            {
+                return new BattlePlayerInputResponse(result);
+            }
             Play(battle, request.action);
             return new BattlePlayerInputResponse(GameOPResultCode.Success);
         }
 
         void Play(StandInBattle battle, PlayerInputActionBase input)
         {
+            battle.clockStart = null;
             try
             {
                 battle.controller.EnqueuePlayerInputAction(input);
@@ -178,6 +290,21 @@ namespace Dorvimex.GameServer
                 DorvimexLogger.LogError("GameServer: battle " + battle.roomId + " failed on " + input + ": " + e);
             }
             SendBattleInputs(battle);
+        }
+
+        // A player who lets the time of the turn run out while it waits for the player's action loses the turn (the
+        // client blocks its input then): the server changes the turn (SyncChangeTurnPIAction, the input only the
+        // server sends for it).
+        void EndTimedOutTurns(DateTime now)
+        {
+            foreach (StandInBattle battle in m_battles.Values.Where(x => x.clockStart != null && !x.isOver).ToList())
+            {
+                if (now >= battle.clockStart.Value.AddSeconds(battle.setting.turnTime)
+                    && battle.controller.dataModel.modelState == EBattleModelState.AcceptInputAction)
+                {
+                    Play(battle, new SyncChangeTurnPIAction());
+                }
+            }
         }
 
         // Every input the battle logic executed goes to the battle's players as BattlePlayerInputEvent; at its end,
@@ -315,9 +442,24 @@ namespace Dorvimex.GameServer
             {
                 return Refuse(CodeOf<ResumeGameRequest>(), GameOPResultCode.NotExcute);
             }
-            ResumeGameResponse response = new ResumeGameResponse(GameOPResultCode.Success, battle.setting, battle.controller.pastPIAQueue, battle.setting.turnTime);
-            // A player resuming before acknowledging the start shows the battle now (the resumed client sends no ack).
-            Acknowledge(battle, account);
+            // What is left of the turn's time: the whole of it when its clock does not run (the resumed client counts
+            // from now, and sends no ack).
+            float remaining = battle.setting.turnTime;
+            if (battle.clockStart != null)
+            {
+                remaining = Math.Max(0f, remaining - (float)(TimeControl.GetNowTime() - battle.clockStart.Value).TotalSeconds);
+            }
+            ResumeGameResponse response = new ResumeGameResponse(GameOPResultCode.Success, battle.setting, battle.controller.pastPIAQueue, remaining);
+            // A player resuming before acknowledging the start shows the battle now.
+            if (!battle.turnsStarted)
+            {
+                Acknowledge(battle, account);
+            }
+            else if (battle.clockStart == null && !battle.isOver)
+            {
+                battle.clockStart = TimeControl.GetNowTime();
+                StartClock();
+            }
             return response;
         }
 
