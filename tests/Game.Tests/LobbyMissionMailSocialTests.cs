@@ -68,15 +68,19 @@ public class LobbyMissionMailSocialTests
         using (var game = new GameRun())
         {
             LogIn(game, "alice");
-            // The online battle against the AI, as the match button starts it, conceded by the player (the input the
-            // battle panel's concede sends): the server's battle logic counts it towards the missions.
-            game.Run("click ConnectionController.SendStartMatchRequest " + Mine.playerDeck.Keys.First());
-            game.Until(() => Server("alice").playerDBEntity.RoomID != 0);
-            DorvimexPhotonClient.Instance.SendRequest(new BattlePlayerInputRequest(Server("alice").playerDBEntity.RoomID, "alice", new FenleLin.ConcedePIAction(0)));
-            game.Until(() => Mission(Server("alice"), EMissionType.DailyNormal, 101).progress == 1 && Mine.playerDBEntity.TotalPlayCount == 1);
-            // Started again, the client gets the counted progress with its document.
-            game.Restart();
-            game.UntilShown("MainPanel");
+            // The online battle against the AI from the lobby, conceded: the server's battle logic counts it.
+            game.Run("click MainPanel.Onclick_Battle");
+            game.UntilShown("NewMatchMakingPanel");
+            game.Run("click NewDeckPanelInMatchPre.OnClick_Select");
+            game.UntilShown("DeckPreviewPopup");
+            game.Run("click DeckPreviewPopup.OnClick_StartBattle");
+            game.Until(() => ClientBattleControllerBase.Instance is ClientConnectBattleController && game.Show().Contains("[HandPanel]\n  nameText"));
+            game.Run("click BattleInputPanel1.OnClick_Concede");
+            game.UntilShown("BattleResultPopup");
+            game.Run("click BattleResultPopup.OnClick_BackToMenu");
+            game.Until(() => Mission(Server("alice"), EMissionType.DailyNormal, 101).progress == 1 && Mission(Mine, EMissionType.DailyNormal, 101).progress == 1);
+            game.UntilShown("NewMatchMakingPanel");
+            game.Run("click NewMatchMakingPanel.Onclick_BackToMain");
 
             OpenDailyNormal(game);
             Assert.Contains("titleText: Warm-up", game.Show());
