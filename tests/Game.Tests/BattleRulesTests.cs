@@ -16,7 +16,7 @@ using Xunit;
 
 public class BattleRulesTests
 {
-    class Logic<T> : IDAHandlerBase where T : DisplayActionBase
+    internal class Logic<T> : IDAHandlerBase where T : DisplayActionBase
     {
         readonly Action<T, BattleController> act;
         readonly bool finishes;
@@ -29,7 +29,7 @@ public class BattleRulesTests
         public IDAHandlerBase Clone() { return this; }
     }
 
-    class Battle : BattleController
+    internal class Battle : BattleController
     {
         public GameOverDA over;
         public override bool IS_SYNCING { get { return false; } }

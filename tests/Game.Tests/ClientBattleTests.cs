@@ -56,25 +56,6 @@ public class ClientBattleTests
         return shown[at].Substring("[UI_HPBar] at ".Length).Replace(',', ' ');
     }
 
-    // Runs frames until the condition holds, answering the choices of the own move as a user would:
-    // the first way offered at a fork, the first wonder offered on a wonder slot.
-    static void PlayUntil(GameRun game, Func<bool> condition, int maxFrames = 6000)
-    {
-        for (int i = 0; i < maxFrames && !condition(); i++)
-        {
-            game.Run("frames 1");
-            if (i % 10 != 0) continue;
-            string[] shown = game.Show().Split('\n').Select(l => l.Trim()).ToArray();
-            int at = Array.IndexOf(shown, "[BattleDestinationPanel]");
-            if (at >= 0)
-                game.Run("click BattleDestinationPanel.OnClick_Direction " + shown[at + 1].Replace("descText: ", "").Split(' ')[0]);
-            at = Array.IndexOf(shown, "[BattleWonderBuildPanel]");
-            if (at >= 0)
-                game.Run("click BattleWonderBuildPanel.OnClick_Build " + shown[at + 2].Split(':')[0]);
-        }
-        Assert.True(condition(), "condition not met; showing:\n" + game.Show());
-    }
-
     [Fact]
     public void BattleAgainstAIFromTheLobbyTakesTurnsAndEndsWithTheResultAndTheLobby()
     {
@@ -85,14 +66,14 @@ public class ClientBattleTests
             // two turns of the player's own: the panel takes the roll each time
             for (int turn = 0; turn < 2; turn++)
             {
-                PlayUntil(game, () => MyTurnAwaitingInput);
+                game.PlayUntil(() => MyTurnAwaitingInput);
                 int turnCount = Battle.runtimeModel.turnCount;
                 game.Run("click BattleInputPanel1.OnClick_RollDice");
                 Assert.NotEqual(EBattleModelState.AcceptInputAction, Battle.runtimeModel.modelState);
-                PlayUntil(game, () => Battle.runtimeModel.currentPlayerIndex != MyIndex || Battle.runtimeModel.turnCount != turnCount);
+                game.PlayUntil(() => Battle.runtimeModel.currentPlayerIndex != MyIndex || Battle.runtimeModel.turnCount != turnCount);
             }
 
-            PlayUntil(game, () => MyTurnAwaitingInput);
+            game.PlayUntil(() => MyTurnAwaitingInput);
             game.Run("click BattleInputPanel1.OnClick_Concede");
             game.UntilShown("BattleResultPopup");
             var popup = (BattleResultPopup)Host.Find("BattleResultPopup");
@@ -129,12 +110,12 @@ public class ClientBattleTests
     {
         using (var game = new GameRun("horatest-local"))
         {
-            PlayUntil(game, () => MyTurnAwaitingInput);
+            game.PlayUntil(() => MyTurnAwaitingInput);
             Assert.Equal("1.0.0", Battle.battleSetting.MapName);
             Assert.Equal(0, MyIndex);
             game.Run("click BattleInputPanel1.OnClick_RollDice");
-            PlayUntil(game, () => Battle.runtimeModel.currentPlayerIndex == 1);
-            PlayUntil(game, () => MyTurnAwaitingInput);
+            game.PlayUntil(() => Battle.runtimeModel.currentPlayerIndex == 1);
+            game.PlayUntil(() => MyTurnAwaitingInput);
             Assert.Contains(Battle.pastPIAQueue, pia => pia is RollDicePIAction && pia.playerIndex == 1);
         }
     }
@@ -155,7 +136,7 @@ public class ClientBattleTests
             game.UntilShown("MainPanel");
             ClientDataController.Instance.fromServerData.playerData.playerDeck.Values.First().StoreCardList(Enumerable.Repeat(cardId, 7).ToList());
             game.Run("click BattleBridgeController.Start1v1Battle_Local " + ClientDataController.Instance.fromServerData.playerData.playerDeck.Keys.First());
-            PlayUntil(game, () => MyTurnAwaitingInput);
+            game.PlayUntil(() => MyTurnAwaitingInput);
 
             PlayerBase me = Battle.runtimeModel.getPlayer(MyIndex);
             me.currentMana = Math.Min(me.currentMana, mana);
@@ -186,7 +167,7 @@ public class ClientBattleTests
         using (var game = new GameRun())
         {
             StartBattleAgainstBot(game, "ike");
-            PlayUntil(game, () => MyTurnAwaitingInput);
+            game.PlayUntil(() => MyTurnAwaitingInput);
 
             Battle.dataModel.getPlayer(MyIndex).activeSkillCard.IsSkillUsable = ready;
             Battle.runtimeModel.getPlayer(MyIndex).activeSkillCard.IsSkillUsable = ready;
@@ -215,7 +196,7 @@ public class ClientBattleTests
         using (var game = new GameRun())
         {
             StartBattleAgainstBot(game, "gus");
-            PlayUntil(game, () => MyTurnAwaitingInput);
+            game.PlayUntil(() => MyTurnAwaitingInput);
 
             PlayerBase me = Battle.dataModel.getPlayer(MyIndex);
             DisplayActionBase action = actionName == "TriggerWonderDA"
@@ -225,7 +206,7 @@ public class ClientBattleTests
             Battle.EnqueueDisplayAction(action);
             Battle.FinishDA(new TriggerNPCDA(MyIndex, "kick"));    // as the end of a display action fetches the next one
 
-            PlayUntil(game, () => MyTurnAwaitingInput, 600);
+            game.PlayUntil(() => MyTurnAwaitingInput, 600);
             game.Run("click BattleInputPanel1.OnClick_RollDice");
             Assert.NotEqual(EBattleModelState.AcceptInputAction, Battle.runtimeModel.modelState);
         }
@@ -239,7 +220,7 @@ public class ClientBattleTests
         using (var game = new GameRun())
         {
             StartBattleAgainstBot(game, "jo");
-            PlayUntil(game, () => MyTurnAwaitingInput);
+            game.PlayUntil(() => MyTurnAwaitingInput);
             int me = MyIndex;
 
             Battle.EnqueueDisplayAction(new SelectDiscardDA(me, me));
@@ -250,7 +231,7 @@ public class ClientBattleTests
             Assert.False(Battle.dataModel.getPlayer(me).cardControl.hands.ContainsKey(cardIndex));
 
             int pias = Battle.pastPIAQueue.Count;
-            PlayUntil(game, () => MyTurnAwaitingInput);
+            game.PlayUntil(() => MyTurnAwaitingInput);
             var played = Battle.pastPIAQueue.Skip(pias).ToList();
             Assert.Single(played, pia => pia is StartTurnPIAction);
             Assert.Single(played, pia => pia is PlayerStartTurnPIAction && pia.playerIndex != me);
@@ -265,7 +246,7 @@ public class ClientBattleTests
         using (var game = new GameRun())
         {
             StartBattleAgainstBot(game, "hal");
-            PlayUntil(game, () => MyTurnAwaitingInput);
+            game.PlayUntil(() => MyTurnAwaitingInput);
             PlayerBase me = Battle.runtimeModel.getPlayer(MyIndex);
 
             var panel = OverlapUIManager.Instance.ShowPanel<BattleCharInfoPanel>();

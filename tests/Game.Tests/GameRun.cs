@@ -1,6 +1,7 @@
 // Test helper: a run of the game through the host's own path, with its own PlayerPrefs file.
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -29,6 +30,25 @@ public class GameRun : IDisposable
             Host.Run("frames 1");
         }
         Assert.True(condition(), "condition not met after " + maxFrames + " frames; showing:\n" + Show());
+    }
+
+    // Runs frames until the condition holds in a battle, answering the player's own choices as a user would: the first
+    // way offered at a fork, the first wonder offered on a wonder slot.
+    public void PlayUntil(Func<bool> condition, int maxFrames = 6000)
+    {
+        for (int i = 0; i < maxFrames && !condition(); i++)
+        {
+            Run("frames 1");
+            if (i % 10 != 0) continue;
+            string[] shown = Show().Split('\n').Select(l => l.Trim()).ToArray();
+            int at = Array.IndexOf(shown, "[BattleDestinationPanel]");
+            if (at >= 0)
+                Run("click BattleDestinationPanel.OnClick_Direction " + shown[at + 1].Replace("descText: ", "").Split(' ')[0]);
+            at = Array.IndexOf(shown, "[BattleWonderBuildPanel]");
+            if (at >= 0)
+                Run("click BattleWonderBuildPanel.OnClick_Build " + shown[at + 2].Split(':')[0]);
+        }
+        Assert.True(condition(), "condition not met; showing:\n" + Show());
     }
 
     public void UntilShown(string panel, int maxFrames = 1200)

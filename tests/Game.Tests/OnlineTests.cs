@@ -51,26 +51,7 @@ public class OnlineTests
     {
         game.Run("click DeckPreviewPopup.OnClick_StartBattle");
         game.UntilShown("MatchIsMakingPanel");
-        PlayUntil(game, () => Awaiting(Me));
-    }
-
-    // Runs frames until the condition holds, answering the player's own choices as a user would: the first way
-    // offered at a fork, the first wonder offered on a wonder slot.
-    static void PlayUntil(GameRun game, Func<bool> condition, int maxFrames = 3000)
-    {
-        for (int i = 0; i < maxFrames && !condition(); i++)
-        {
-            game.Run("frames 1");
-            if (i % 10 != 0) continue;
-            string[] shown = game.Show().Split('\n').Select(l => l.Trim()).ToArray();
-            int at = Array.IndexOf(shown, "[BattleDestinationPanel]");
-            if (at >= 0)
-                game.Run("click BattleDestinationPanel.OnClick_Direction " + shown[at + 1].Replace("descText: ", "").Split(' ')[0]);
-            at = Array.IndexOf(shown, "[BattleWonderBuildPanel]");
-            if (at >= 0)
-                game.Run("click BattleWonderBuildPanel.OnClick_Build " + shown[at + 2].Split(':')[0]);
-        }
-        Assert.True(condition(), "condition not met; showing:\n" + game.Show());
+        game.PlayUntil(() => Awaiting(Me));
     }
 
     // The player rolls on the player's turn; the AI plays its own turn; until the player's next turn.
@@ -78,7 +59,7 @@ public class OnlineTests
     {
         int turn = Battle.runtimeModel.turnCount;
         game.Run("click BattleInputPanel1.OnClick_RollDice");
-        PlayUntil(game, () => Awaiting(Me) && Battle.runtimeModel.turnCount > turn);
+        game.PlayUntil(() => Awaiting(Me) && Battle.runtimeModel.turnCount > turn);
     }
 
     // What the game logs while the command runs (the code's answers are logged).
@@ -224,7 +205,7 @@ public class OnlineTests
             StartOnlineBattle(game);
             int elo = Mine.playerDBEntity.ELO;
             game.Run("click BattleInputPanel1.OnClick_RollDice");
-            PlayUntil(game, () => Awaiting(AI));
+            game.PlayUntil(() => Awaiting(AI));
             game.Run("click ConnectSelfAIBattleInput.Concede 1");
 
             game.UntilShown("BattleResultPopup");
@@ -299,7 +280,7 @@ public class OnlineTests
             Assert.Contains(Battle.pastPIAQueue, p => p is SyncChangeTurnPIAction);
             Assert.DoesNotContain(Battle.pastPIAQueue, p => p is RollDicePIAction && p.playerIndex == Me);
 
-            PlayUntil(game, () => Awaiting(Me) && Battle.runtimeModel.turnCount > turn);
+            game.PlayUntil(() => Awaiting(Me) && Battle.runtimeModel.turnCount > turn);
             Assert.Contains(Battle.pastPIAQueue, p => p is RollDicePIAction && p.playerIndex == AI);
             PlayARound(game);
         }
@@ -337,7 +318,7 @@ public class OnlineTests
             OpenDeckPreview(game, "tess");
             StartOnlineBattle(game);
             game.Run("click BattleInputPanel1.OnClick_RollDice");
-            PlayUntil(game, () => Awaiting(AI));
+            game.PlayUntil(() => Awaiting(AI));
             Func<int> myRolls = () => Battle.pastPIAQueue.Count(p => p is RollDicePIAction && p.playerIndex == Me);
             int rolled = myRolls();
 
@@ -345,7 +326,7 @@ public class OnlineTests
             var refused = Ask<BattlePlayerInputResponse>(game, new BattlePlayerInputRequest(Battle.battleSetting.roomId, "tess", new RollDicePIAction(Me)));
             Assert.Equal(GameOPResultCode.Battle_NotThisPlayersTurn, refused.result);
 
-            PlayUntil(game, () => Awaiting(Me));
+            game.PlayUntil(() => Awaiting(Me));
             Assert.Equal(rolled, myRolls());
         }
     }

@@ -36,32 +36,13 @@ public class ReplayTests
         }
     }
 
-    // Runs frames until the condition holds, answering the choices of the own move as a user would: the first way
-    // offered at a fork, the first wonder offered on a wonder slot.
-    static void PlayUntil(GameRun game, Func<bool> condition, int maxFrames = 6000)
-    {
-        for (int i = 0; i < maxFrames && !condition(); i++)
-        {
-            game.Run("frames 1");
-            if (i % 10 != 0) continue;
-            string[] shown = game.Show().Split('\n').Select(l => l.Trim()).ToArray();
-            int at = Array.IndexOf(shown, "[BattleDestinationPanel]");
-            if (at >= 0)
-                game.Run("click BattleDestinationPanel.OnClick_Direction " + shown[at + 1].Replace("descText: ", "").Split(' ')[0]);
-            at = Array.IndexOf(shown, "[BattleWonderBuildPanel]");
-            if (at >= 0)
-                game.Run("click BattleWonderBuildPanel.OnClick_Build " + shown[at + 2].Split(':')[0]);
-        }
-        Assert.True(condition(), "condition not met; showing:\n" + game.Show());
-    }
-
     // The player rolls on the own turn and plays it out.
     static void RollMyTurn(GameRun game)
     {
-        PlayUntil(game, () => MyTurn);
+        game.PlayUntil(() => MyTurn);
         int turn = Battle.runtimeModel.turnCount;
         game.Run("click BattleInputPanel1.OnClick_RollDice");
-        PlayUntil(game, () => Battle.runtimeModel.currentPlayerIndex != MyIndex || Battle.runtimeModel.turnCount != turn);
+        game.PlayUntil(() => Battle.runtimeModel.currentPlayerIndex != MyIndex || Battle.runtimeModel.turnCount != turn);
     }
 
     // What the popup shows, from its header on.
@@ -123,7 +104,7 @@ public class ReplayTests
             game.Run("click DeckPreviewPopup.Onclick_MatchPrentendPvAI");
             RollMyTurn(game);
             RollMyTurn(game);
-            PlayUntil(game, () => MyTurn);
+            game.PlayUntil(() => MyTurn);
 
             // the turns played so far, the own moves of each
             game.Run("click BattleHistoryPopup.OnClick_OnOff");
@@ -153,7 +134,7 @@ public class ReplayTests
             game.UntilShown("DeckPreviewPopup");
             game.Run("click DeckPreviewPopup.OnClick_StartBattle");
             RollMyTurn(game);
-            PlayUntil(game, () => Battle.runtimeModel.turnCount == 2 && MyTurn);
+            game.PlayUntil(() => Battle.runtimeModel.turnCount == 2 && MyTurn);
             game.Run("click BattleInputPanel1.OnClick_Concede");
             game.UntilShown("BattleResultPopup");
             string[] played = Inputs(Battle);
@@ -218,42 +199,6 @@ public class ReplayTests
 
     // ---- what a replay rests on ----
 
-    class Logic<T> : IDAHandlerBase where T : DisplayActionBase
-    {
-        readonly Action<T, BattleController> act;
-        readonly bool finishes;
-        public Logic(Action<T, BattleController> act, bool finishes = true) { this.act = act; this.finishes = finishes; }
-        public void ExecuteDA(DisplayActionBase cmd, BattleController controller, Action<DisplayActionBase> onFinish)
-        {
-            act((T)cmd, controller);
-            if (finishes) onFinish(cmd);
-        }
-        public IDAHandlerBase Clone() { return this; }
-    }
-
-    // The game's battle logic as the server plays it (it determines the random values), with no display: the display
-    // actions that ask a player something go to the player's executor, the others are done at once.
-    class ServerLikeBattle : BattleController
-    {
-        public GameOverDA over;
-        public override bool IS_SYNCING { get { return false; } }
-        public override EBattleConnectionType GetConnectionType() { return EBattleConnectionType.Local; }
-        public override void InitHandler()
-        {
-            base.InitHandler();
-            handlerTable[typeof(InitPlayerDA)] = new Logic<InitPlayerDA>((da, c) =>
-            {
-                foreach (var input in c.playerInputs) input.Value.SetData(c.runtimeModel.players[input.Key], c);
-            }, false);
-            handlerTable[typeof(SelectDirectionDA)] = new Logic<SelectDirectionDA>((da, c) =>
-                c.SetToAcceptDirectionMode(c.runtimeModel.players[da.controllerPlayerIndex], c.runtimeModel.players[da.targetPlayerIndex], da.direction));
-            handlerTable[typeof(SelectBuildWonderDA)] = new Logic<SelectBuildWonderDA>((da, c) => c.SetToAcceptWonderBuildingMode(da));
-            handlerTable[typeof(SelectDiscardDA)] = new Logic<SelectDiscardDA>((da, c) =>
-                c.SetToAcceptDiscardMode(c.runtimeModel.getPlayer(da.casterIndex), c.runtimeModel.getPlayer(da.casterIndex), da));
-            handlerTable[typeof(GameOverDA)] = new Logic<GameOverDA>((da, c) => c.GameOver(da));
-        }
-    }
-
     [Fact]
     public void BattleRecordedAndReadBackGivesTheSameInputsAndPlaysToTheSameEnd()
     {
@@ -266,7 +211,7 @@ public class ReplayTests
 
         // two AI players to the end of the battle (the game log names the client's battle controller of the run)
         new GameObject("client").AddComponent<ClientLocalAIBattleController>();
-        var played = new GameObject("battle").AddComponent<ServerLikeBattle>();
+        var played = new GameObject("battle").AddComponent<BattleRulesTests.Battle>();
         BattleSettingAndAI bs = BattleSetting.GetFakeAIData(3, "Pe00003", 0, false);
         bs.battleSetting.initAsServer();
         played.SetData(bs.battleSetting);
