@@ -165,27 +165,20 @@ public class NewCutInPanel : UICutInBase
 
     private Sprite GetCutInIcon(CutInDA cmd, bool isSelfCaster)
     {
-        try
+        switch (cmd.cutInType)
         {
-            switch (cmd.cutInType)
-            {
-                case ECutInType.Wonder:
-                    return StaticDataGetter.LoadWonderIcon(WonderExcelManager.Instance.GetDataByID(cmd.dataId).iconName);
-                case ECutInType.Reminder:
+            case ECutInType.Wonder:
+                return StaticDataGetter.LoadWonderIcon(WonderExcelManager.Instance.GetDataByID(cmd.dataId).iconName);
+            case ECutInType.Reminder:
+                return null;
+            case ECutInType.SecretCard:
+                if (!isSelfCaster)
+                {
                     return null;
-                case ECutInType.SecretCard:
-                    if (!isSelfCaster)
-                    {
-                        return null;
-                    }
-                    return StaticDataGetter.LoadUICardSprite(BaseCardExcelManager.Instance.GetDataByID(int.Parse(cmd.dataId)).imageName);
-                default:
-                    return StaticDataGetter.LoadUICardSprite(BaseCardExcelManager.Instance.GetDataByID(int.Parse(cmd.dataId)).imageName);
-            }
-        }
-        catch (Exception)
-        {
-            return null;
+                }
+                return StaticDataGetter.LoadUICardSprite(BaseCardExcelManager.Instance.GetDataByID(int.Parse(cmd.dataId)).imageName);
+            default:
+                return StaticDataGetter.LoadUICardSprite(BaseCardExcelManager.Instance.GetDataByID(int.Parse(cmd.dataId)).imageName);
         }
     }
 

@@ -45,23 +45,9 @@ namespace FenleLin
                 return null;
             }
 
-            try
+            using (MemoryStream stream = new MemoryStream(asset.bytes))
             {
-                using (MemoryStream stream = new MemoryStream(asset.bytes))
-                {
-                    FullMapData mapData = Serializer.Deserialize<FullMapData>(stream);
-                    if (mapData == null || mapData.originListData == null || mapData.originListData.Count == 0)
-                    {
-                        DorvimexLogger.LogError("MapLoader: map has no slot: " + mapName);
-                        return null;
-                    }
-                    return mapData;
-                }
-            }
-            catch (Exception e)
-            {
-                DorvimexLogger.LogError("MapLoader: cannot read map " + mapName + ": " + e.Message);
-                return null;
+                return Serializer.Deserialize<FullMapData>(stream);
             }
         }
     }

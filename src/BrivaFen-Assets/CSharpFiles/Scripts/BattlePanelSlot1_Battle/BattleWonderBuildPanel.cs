@@ -235,14 +235,7 @@ public class BattleWonderBuildPanel : UIPopupBase
 
         if (button.image != null)
         {
-            try
-            {
-                button.image.sprite = StaticDataGetter.LoadWonderIcon(WonderExcelManager.Instance.GetDataByID(type.ToString()).iconName);
-            }
-            catch
-            {
-                button.image.sprite = StaticDataGetter.LoadWonderIcon("Empty");
-            }
+            button.image.sprite = StaticDataGetter.LoadWonderIcon(WonderExcelManager.Instance.GetDataByID(type.ToString()).iconName);
         }
         Text nameText = button.GetComponentInChildren<Text>();
         if (nameText != null)

@@ -39,7 +39,7 @@ namespace FenleLin
         }
 
         /// <summary>
-        /// Writes the replay of a finished battle; returns the file path, or null when it could not be written.
+        /// Writes the replay of a finished battle; returns the file path.
         /// </summary>
         public string SaveOneFile(BattleController controller)
         {
@@ -48,26 +48,18 @@ namespace FenleLin
                 return null;
             }
 
-            try
-            {
-                CompleteBattleReplay replay = CreateBattleRecordGroup(controller);
+            CompleteBattleReplay replay = CreateBattleRecordGroup(controller);
 
-                Directory.CreateDirectory(ReplayFolder);
-                string fileName = replay.recordBase.finishTime.ToString("yyyyMMdd_HHmmss") + "_" + controller.battleSetting.MapName + REPLAY_EXTENSION;
-                string path = Path.Combine(ReplayFolder, fileName);
+            Directory.CreateDirectory(ReplayFolder);
+            string fileName = replay.recordBase.finishTime.ToString("yyyyMMdd_HHmmss") + "_" + controller.battleSetting.MapName + REPLAY_EXTENSION;
+            string path = Path.Combine(ReplayFolder, fileName);
 
-                using (FileStream stream = File.Create(path))
-                {
-                    Serializer.Serialize(stream, replay);
-                }
-                DorvimexLogger.Log("Replay saved: " + path);
-                return path;
-            }
-            catch (Exception e)
+            using (FileStream stream = File.Create(path))
             {
-                DorvimexLogger.LogError("Replay not saved: " + e.Message);
-                return null;
+                Serializer.Serialize(stream, replay);
             }
+            DorvimexLogger.Log("Replay saved: " + path);
+            return path;
         }
     }
 }

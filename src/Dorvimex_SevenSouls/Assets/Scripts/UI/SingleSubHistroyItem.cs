@@ -56,7 +56,7 @@ public class SingleSubHistroyItem : MonoBehaviour
             string format;
             if (localization.TryGetValue(key, out format))
             {
-                text = SafeFormat(format, string.Empty, string.Empty, string.Empty, string.Empty, history.damage.getFinalValue());
+                text = string.Format(format, string.Empty, string.Empty, string.Empty, string.Empty, history.damage.getFinalValue());
             }
             else
             {
@@ -74,7 +74,7 @@ public class SingleSubHistroyItem : MonoBehaviour
                     ? GameDefinitions.Instance.Ally_Name_Color : GameDefinitions.Instance.Enemy_Name_Color;
                 string receiverColor = history.receiver != null && history.receiver.playerIndex == selfIndex
                     ? GameDefinitions.Instance.Ally_Name_Color : GameDefinitions.Instance.Enemy_Name_Color;
-                text = SafeFormat(format, casterName, receiverName, casterColor, receiverColor);
+                text = string.Format(format, casterName, receiverName, casterColor, receiverColor);
             }
             else
             {
@@ -86,18 +86,6 @@ public class SingleSubHistroyItem : MonoBehaviour
         {
             describe_text.text = text;
             describe_text.gameObject.SetActive(text != string.Empty);
-        }
-    }
-
-    private static string SafeFormat(string format, params object[] args)
-    {
-        try
-        {
-            return string.Format(format, args);
-        }
-        catch (FormatException)
-        {
-            return format;
         }
     }
 }

@@ -19,14 +19,7 @@ public static class StaticCardDisplayer
         Sprite sprite = null;
         if (cardFuncType != ECardFuncType.Normal)
         {
-            try
-            {
-                sprite = StaticDataGetter.LoadCardTypeSprite(cardFuncType.ToString());
-            }
-            catch (PrefabNotFoundException)
-            {
-                sprite = null;
-            }
+            sprite = StaticDataGetter.LoadCardTypeSprite(cardFuncType.ToString());
         }
 
         image.sprite = sprite;
