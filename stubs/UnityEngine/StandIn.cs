@@ -6,12 +6,11 @@
 // WaitForEndOfFrame resumes, destroys again):
 //   StandIn.RunFrame()               one frame
 //   StandIn.RunFrames(int n)         n frames
-//   StandIn.RunSeconds(float s)      frames until s seconds of unscaled simulated time have passed (ceil(s * 60) frames)
 //   StandIn.Quit()                   OnApplicationQuit on every behaviour of an active object, then the scene ends (HasQuit = true)
 //   StandIn.Reset()                  destroys every object, clears time, coroutines, input, Resources caches and SDK records
 // Scene building (a scene's root objects as the scene file would hold them):
 //   StandIn.CreatePlaceholder(string name)          a root object standing for one the stand-in has not got
-//   StandIn.AddWired<T>(GameObject go) / AddWired(GameObject go, Type type)
+//   StandIn.AddWired(GameObject go, Type type)
 //                                                   adds a component with its serialized references wired (PlaceholderWiring)
 // Scene objects (every live object of the scene, active or not, roots and children): StandIn.SceneObjects()
 // Settings: StandIn.ResourcesRoot (default Application.dataPath + "/Resources"), StandIn.PlayerPrefsPath
@@ -29,12 +28,6 @@ namespace UnityEngine
         public static void RunFrame() { PlayerLoop.RunFrame(); }
 
         public static void RunFrames(int count) { for (int i = 0; i < count; i++) PlayerLoop.RunFrame(); }
-
-        public static void RunSeconds(float seconds)
-        {
-            int frames = (int)Math.Ceiling(seconds / PlayerLoop.FrameTime - 1e-6);
-            RunFrames(frames);
-        }
 
         public static void Quit()
         {
@@ -62,8 +55,6 @@ namespace UnityEngine
         }
 
         public static GameObject[] SceneObjects() { return new System.Collections.Generic.List<GameObject>(PlayerLoop.SceneObjects()).ToArray(); }
-
-        public static T AddWired<T>(GameObject go) where T : Component { return (T)AddWired(go, typeof(T)); }
 
         public static Component AddWired(GameObject go, Type type) { return PlaceholderWiring.AddWired(go, type); }
 

@@ -28,7 +28,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -145,11 +144,6 @@ namespace UnityEngine
         internal static void StopAll(MonoBehaviour owner)
         {
             foreach (var c in s_All.ToArray()) if (c.m_Owner == owner) c.Stop();
-        }
-
-        internal static void StopRoutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (var c in s_All.ToArray()) if (c.m_Owner == owner && c.m_Routine == routine) c.Stop();
         }
 
         internal static void Clear() { s_All.Clear(); }

@@ -18,7 +18,6 @@ namespace UnityEngine
 
         // As Unity prints an exception: its type and message, then where it was thrown, on one line: the frames down to the
         // first one outside the .NET library.
-        public static void LogException(Exception exception) { LogException(exception, null); }
         public static void LogException(Exception exception, Object context)
         {
             string at = "";

@@ -19,11 +19,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false, false) { }
-        public GameObject(string name, params Type[] components) : this(name, false, Array.IndexOf(components, typeof(RectTransform)) >= 0)
-        {
-            foreach (var t in components)
-                if (t != typeof(Transform) && t != typeof(RectTransform)) AddComponent(t);
-        }
 
         internal GameObject(string name, bool asset, bool rect)
         {

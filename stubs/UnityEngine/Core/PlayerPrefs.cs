@@ -68,15 +68,9 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Store(key, value); }
         public static void SetFloat(string key, float value) { Store(key, value); }
         public static void SetString(string key, string value) { Store(key, value ?? ""); }
-        public static int GetInt(string key) { return Get(key, 0); }
         public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
-        public static float GetFloat(string key) { return Get(key, 0f); }
         public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
-        public static string GetString(string key) { return Get(key, ""); }
         public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
-        public static bool HasKey(string key) { lock (s_Lock) return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { lock (s_Lock) { if (Values.Remove(key)) Write(); } }
-        public static void DeleteAll() { lock (s_Lock) { Values.Clear(); Write(); } }
         public static void Save() { lock (s_Lock) Write(); }
 
         // Forgets what was read, so the next call reads the file again (after StandIn.PlayerPrefsPath changes).

@@ -17,11 +17,8 @@ namespace UnityEngine
     {
         internal Collider m_Collider;
         internal float m_Distance;
-        internal Vector3 m_Point;
         public Collider collider { get { return m_Collider; } }
         public Transform transform { get { return m_Collider == null ? null : m_Collider.transform; } }
-        public Vector3 point { get { return m_Point; } }
-        public float distance { get { return m_Distance; } }
     }
 
     public static class Physics
@@ -37,7 +34,7 @@ namespace UnityEngine
                 {
                     float d = box.Distance(ray);
                     if (d <= maxDistance && (hitInfo.m_Collider == null || d < hitInfo.m_Distance))
-                        hitInfo = new RaycastHit { m_Collider = box, m_Distance = d, m_Point = ray.GetPoint(d) };
+                        hitInfo = new RaycastHit { m_Collider = box, m_Distance = d };
                 }
             }
             return hitInfo.m_Collider != null;
@@ -51,7 +48,6 @@ namespace UnityEngine
         [SerializeField] Vector3 m_Center;
         [SerializeField] Vector3 m_Size = Vector3.one;
 
-        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
         public Vector3 size { get { return m_Size; } set { m_Size = value; } }
 
         // How far along the ray it enters the box (the box's own axes, in its object's scale), or infinity.

@@ -100,7 +100,6 @@ namespace UnityEngine
         public void SetInt(string name, int value) { m_Properties[name] = (float)value; }
         public void SetColor(string name, Color value) { m_Properties[name] = value; }
         public void SetTexture(string name, Texture value) { m_Properties[name] = value; }
-        public float GetFloat(string name) { object v; return m_Properties.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
         public Color GetColor(string name) { object v; return m_Properties.TryGetValue(name, out v) && v is Color ? (Color)v : Color.white; }
         public Texture GetTexture(string name) { object v; return m_Properties.TryGetValue(name, out v) ? v as Texture : null; }
     }
@@ -157,7 +156,6 @@ namespace UnityEngine
         {
             public float constant;
             public MinMaxCurve(float constant) { this.constant = constant; }
-            public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve(constant); }
         }
 
         // The modules are handles on their particle system, as in Unity.
@@ -179,6 +177,5 @@ namespace UnityEngine
     public struct UIVertex
     {
         public Vector3 position;
-        public Color32 color;
     }
 }

@@ -6,16 +6,9 @@ namespace Facebook.Unity
 {
     public delegate void FacebookDelegate<T>(T result) where T : IResult;
 
-    public interface IResult
-    {
-        string Error { get; }
-        bool Cancelled { get; }
-    }
+    public interface IResult { }
 
-    public interface ILoginResult : IResult
-    {
-        AccessToken AccessToken { get; }
-    }
+    public interface ILoginResult : IResult { }
 
     public class AccessToken
     {
@@ -35,11 +28,6 @@ namespace Facebook.Unity
 
         public static void LogOut() { }
 
-        sealed class CancelledLogin : ILoginResult
-        {
-            public string Error { get { return null; } }
-            public bool Cancelled { get { return true; } }
-            public AccessToken AccessToken { get { return null; } }
-        }
+        sealed class CancelledLogin : ILoginResult { }
     }
 }
