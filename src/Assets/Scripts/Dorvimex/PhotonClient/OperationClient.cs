@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using Dorvimex.Core.Libraries;
 using Dorvimex.Core.Photon.Operations;
 
 namespace Dorvimex.PhotonClient.Operations
@@ -19,7 +18,6 @@ namespace Dorvimex.PhotonClient.Operations
         public static readonly Dictionary<byte, Func<string, ResponseBase>> ResponseDeserializerTable = new Dictionary<byte, Func<string, ResponseBase>>();
         public static readonly Dictionary<byte, Func<string, EventBase>> EventDesrializerTable = new Dictionary<byte, Func<string, EventBase>>();
 
-        private static readonly object s_lock = new object();
         private static bool s_inited = false;
 
         /// <summary>
@@ -27,94 +25,58 @@ namespace Dorvimex.PhotonClient.Operations
         /// </summary>
         public static void Initialize()
         {
-            lock (s_lock)
+            if (s_inited)
             {
-                if (s_inited)
-                {
-                    return;
-                }
-
-                List<Type> types = new List<Type>(typeof(OperationClient).Assembly.GetTypes());
-                types.Sort((a, b) => string.CompareOrdinal(a.FullName, b.FullName));
-
-                foreach (Type type in types)
-                {
-                    if (type.IsAbstract || type.ContainsGenericParameters)
-                    {
-                        continue;
-                    }
-
-                    string register = null;
-                    if (typeof(RequestBase).IsAssignableFrom(type))
-                    {
-                        register = "RegisterRequest";
-                    }
-                    else if (typeof(ResponseBase).IsAssignableFrom(type))
-                    {
-                        register = "RegisterResponse";
-                    }
-                    else if (typeof(EventBase).IsAssignableFrom(type))
-                    {
-                        register = "RegisterEvent";
-                    }
-                    else
-                    {
-                        continue;
-                    }
-
-                    try
-                    {
-                        typeof(OperationClient).GetMethod(register, BindingFlags.NonPublic | BindingFlags.Static).MakeGenericMethod(type).Invoke(null, null);
-                    }
-                    catch (Exception e)
-                    {
-                        Exception inner = (e is TargetInvocationException && e.InnerException != null) ? e.InnerException : e;
-                        DorvimexLogger.LogError("OperationClient: cannot register " + type.FullName + ": " + inner.Message);
-                    }
-                }
-
-                s_inited = true;
+                return;
             }
+
+            foreach (Type type in typeof(OperationClient).Assembly.GetTypes())
+            {
+                if (type.IsAbstract || type.ContainsGenericParameters)
+                {
+                    continue;
+                }
+
+                string register = null;
+                if (typeof(RequestBase).IsAssignableFrom(type))
+                {
+                    register = "RegisterRequest";
+                }
+                else if (typeof(ResponseBase).IsAssignableFrom(type))
+                {
+                    register = "RegisterResponse";
+                }
+                else if (typeof(EventBase).IsAssignableFrom(type))
+                {
+                    register = "RegisterEvent";
+                }
+                else
+                {
+                    continue;
+                }
+
+                typeof(OperationClient).GetMethod(register, BindingFlags.NonPublic | BindingFlags.Static).MakeGenericMethod(type).Invoke(null, null);
+            }
+
+            s_inited = true;
         }
 
         private static void RegisterRequest<T>() where T : RequestBase
         {
             byte code = ((T)RuntimeHelpers.GetUninitializedObject(typeof(T))).Code;
-            if (CheckFree(RequestSerializerTable, code, typeof(T)))
-            {
-                RequestSerializerTable[code] = request => OperationBase.Serialize<T>(request);
-            }
+            RequestSerializerTable[code] = request => OperationBase.Serialize<T>(request);
         }
 
         private static void RegisterResponse<T>() where T : ResponseBase
         {
             byte code = ((T)RuntimeHelpers.GetUninitializedObject(typeof(T))).Code;
-            if (CheckFree(ResponseDeserializerTable, code, typeof(T)))
-            {
-                ResponseDeserializerTable[code] = data => OperationBase.Deserialize<T>(data);
-            }
+            ResponseDeserializerTable[code] = data => OperationBase.Deserialize<T>(data);
         }
 
         private static void RegisterEvent<T>() where T : EventBase
         {
             byte code = ((T)RuntimeHelpers.GetUninitializedObject(typeof(T))).Code;
-            if (CheckFree(EventDesrializerTable, code, typeof(T)))
-            {
-                EventDesrializerTable[code] = data => OperationBase.Deserialize<T>(data);
-            }
-        }
-
-        /// <summary>
-        /// Whether no class holds this code yet (the first class by name keeps it).
-        /// </summary>
-        private static bool CheckFree<TValue>(Dictionary<byte, TValue> table, byte code, Type type)
-        {
-            if (table.ContainsKey(code))
-            {
-                DorvimexLogger.LogWarning(string.Format("OperationClient: {0} has the code {1} of another {2}; it is not registered", type.FullName, code, type.BaseType.Name));
-                return false;
-            }
-            return true;
+            EventDesrializerTable[code] = data => OperationBase.Deserialize<T>(data);
         }
     }
 }
