@@ -66,13 +66,6 @@ namespace Dorvimex.Core.DataStructures
         {
         }
 
-        public DorvimexTuple(T1 item1, T2 item2, T3 item3)
-        {
-            this.item1 = item1;
-            this.item2 = item2;
-            this.item3 = item3;
-        }
-
         public override bool Equals(object obj)
         {
             DorvimexTuple<T1, T2, T3> other = obj as DorvimexTuple<T1, T2, T3>;

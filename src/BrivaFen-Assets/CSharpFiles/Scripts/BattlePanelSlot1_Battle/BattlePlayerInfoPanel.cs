@@ -30,11 +30,6 @@ public class BattlePlayerInfoPanel : MonoBehaviour
     private int shownLife = -1;
     private int shownMana = -1;
 
-    public PlayerBase Player
-    {
-        get { return player; }
-    }
-
     public void SetData(PlayerBase player, bool isSelf)
     {
         this.player = player;

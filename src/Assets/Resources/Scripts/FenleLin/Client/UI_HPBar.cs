@@ -8,7 +8,6 @@ namespace FenleLin
     /// </summary>
     public class UI_HPBar : MonoBehaviour
     {
-        public GameObject GO;
         public Image HPImage;
         public Image HPPanelImage;
         public Text nameText;
