@@ -6,26 +6,10 @@ using UnityEngine;
 /// </summary>
 public class BlurEffect : MonoBehaviour
 {
-    [Range(0, 10)]
-    public int blurIterations = 3;
-
     /// <summary>
-    /// The slot the last picture was taken into, -1 before any.
+    /// The picture is the camera's image, which this build does not draw: nothing is kept.
     /// </summary>
-    public int shotIndex { get; private set; }
-    /// <summary>
-    /// Time.time of the last picture.
-    /// </summary>
-    public float shotTime { get; private set; }
-
-    private void Awake()
-    {
-        shotIndex = -1;
-    }
-
     public void SetBlurAndShot(int indexToApply)
     {
-        shotIndex = indexToApply;
-        shotTime = Time.time;
     }
 }

@@ -31,17 +31,9 @@ public class ScreenShotManager
     {
         for (int i = 0; i < blurEffects.Count; i++)
         {
-            if (blurEffects[i] == null)
-            {
-                continue;
-            }
-            int slot = i < slotIndexes.Count ? slotIndexes[i] : i;
-            blurEffects[i].SetBlurAndShot(slot);
+            blurEffects[i].SetBlurAndShot(slotIndexes[i]);
         }
 
-        if (onFinish != null)
-        {
-            onFinish();
-        }
+        onFinish();
     }
 }

@@ -5,10 +5,10 @@ using UnityEngine;
 /// </summary>
 public class TestOutline : MonoBehaviour
 {
-    public Material outlineMaterial { get; private set; }
-
+    /// <summary>
+    /// The outline is drawn on the camera's image, which this build does not draw: the material is not kept.
+    /// </summary>
     public void Init(Material postMaterial)
     {
-        outlineMaterial = postMaterial;
     }
 }
