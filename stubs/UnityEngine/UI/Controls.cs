@@ -52,12 +52,10 @@ namespace UnityEngine.UI
     {
         [SerializeField] string m_Text = "";
 
-        public bool isFocused { get; private set; }
-
         public string text { get { return m_Text; } set { m_Text = value ?? ""; } }
 
-        // There is no keyboard; the field only takes the focus.
-        public void ActivateInputField() { isFocused = true; }
+        // There is no keyboard: nothing to activate.
+        public void ActivateInputField() { }
     }
 
     public class Dropdown : Selectable
