@@ -180,24 +180,16 @@ namespace FenleLin
         #region decisions
         public bool HasThingsToDo(List<List<AbstractRichCardBase>> combos, BattleInputExecutorBase executor)
         {
-            try
+            DecisionContext context = CreateContext(executor, false);
+            if (context == null || combos == null)
             {
-                DecisionContext context = CreateContext(executor, false);
-                if (context == null || combos == null)
-                {
-                    return false;
-                }
-                if (actionCount >= MAX_ACTIONS_PER_TURN || copyTime >= MAX_COPY_TIME_PER_TURN)
-                {
-                    return false;
-                }
-                return combos.Any(combo => IsAffordable(combo, context.mana));
-            }
-            catch (Exception e)
-            {
-                DorvimexLogger.LogError("AIDecisionMaker.HasThingsToDo: " + e.Message);
                 return false;
             }
+            if (actionCount >= MAX_ACTIONS_PER_TURN || copyTime >= MAX_COPY_TIME_PER_TURN)
+            {
+                return false;
+            }
+            return combos.Any(combo => IsAffordable(combo, context.mana));
         }
 
         /// <summary>
@@ -205,15 +197,7 @@ namespace FenleLin
         /// </summary>
         public IEnumerator GetListOfDecisionResult(List<DecisionResult> results, List<List<AbstractRichCardBase>> combos, BattleInputExecutorBase executor)
         {
-            DecisionContext context = null;
-            try
-            {
-                context = CreateContext(executor, true);
-            }
-            catch (Exception e)
-            {
-                DorvimexLogger.LogError("AIDecisionMaker.GetListOfDecisionResult: " + e.Message);
-            }
+            DecisionContext context = CreateContext(executor, true);
             if (context == null || combos == null || results == null)
             {
                 yield break;
@@ -234,12 +218,7 @@ namespace FenleLin
 
                 int comboCopyStart = copyTime;
                 Stack<DecisionProgressData> open = new Stack<DecisionProgressData>();
-                DecisionProgressData start = StartProgress(context);
-                if (start == null)
-                {
-                    break;
-                }
-                open.Push(start);
+                open.Push(StartProgress(context));
 
                 DecisionResult best = null;
                 while (open.Count > 0 && copyTime < MAX_COPY_TIME_PER_TURN && copyTime - comboCopyStart < MAX_COPY_TIME_PER_COMBO)
@@ -388,19 +367,11 @@ namespace FenleLin
 
         private DecisionProgressData StartProgress(DecisionContext context)
         {
-            try
+            return new DecisionProgressData()
             {
-                return new DecisionProgressData()
-                {
-                    battleModel = CopyModel(context.model),
-                    nextCheckIndex = 0,
-                };
-            }
-            catch (Exception e)
-            {
-                DorvimexLogger.LogError("AIDecisionMaker: cannot copy the model: " + e.Message);
-                return null;
-            }
+                battleModel = CopyModel(context.model),
+                nextCheckIndex = 0,
+            };
         }
 
         // tries every input of the next card of the combo from this progress; finished combos are scored,
@@ -408,62 +379,55 @@ namespace FenleLin
         private DecisionResult ExpandProgress(DecisionContext context, List<AbstractRichCardBase> combo, DecisionProgressData progress,
             Stack<DecisionProgressData> open, DecisionResult best, int comboCopyStart)
         {
-            try
+            AbstractRichCardBase card = combo[progress.nextCheckIndex];
+            bool isFirstAction = progress.nextCheckIndex == 0;
+            List<UsingCardInput> candidates = GetCandidateInputs(progress.battleModel, card, context.playerIndex);
+
+            foreach (UsingCardInput input in candidates)
             {
-                AbstractRichCardBase card = combo[progress.nextCheckIndex];
-                bool isFirstAction = progress.nextCheckIndex == 0;
-                List<UsingCardInput> candidates = GetCandidateInputs(progress.battleModel, card, context.playerIndex);
-
-                foreach (UsingCardInput input in candidates)
+                if (copyTime >= MAX_COPY_TIME_PER_TURN || copyTime - comboCopyStart >= MAX_COPY_TIME_PER_COMBO)
                 {
-                    if (copyTime >= MAX_COPY_TIME_PER_TURN || copyTime - comboCopyStart >= MAX_COPY_TIME_PER_COMBO)
-                    {
-                        break;
-                    }
+                    break;
+                }
 
-                    // the first input is sent now: it must pass the controller's own check.
-                    // the later ones are checked on the simulated model.
-                    bool accepted = isFirstAction
-                        ? IsAcceptedByController(context.controller, card, input, context.playerIndex)
-                        : IsViableOnModel(progress.battleModel, card, input);
-                    if (!accepted)
-                    {
-                        continue;
-                    }
+                // the first input is sent now: it must pass the controller's own check.
+                // the later ones are checked on the simulated model.
+                bool accepted = isFirstAction
+                    ? IsAcceptedByController(context.controller, card, input, context.playerIndex)
+                    : IsViableOnModel(progress.battleModel, card, input);
+                if (!accepted)
+                {
+                    continue;
+                }
 
-                    BattleModel nextModel = CopyModel(progress.battleModel);
-                    if (!Simulate(nextModel, card, input))
-                    {
-                        continue;
-                    }
+                BattleModel nextModel = CopyModel(progress.battleModel);
+                if (!Simulate(nextModel, card, input))
+                {
+                    continue;
+                }
 
-                    DecisionProgressData next = new DecisionProgressData()
-                    {
-                        battleModel = nextModel,
-                        nextCheckIndex = progress.nextCheckIndex + 1,
-                    };
-                    next.culmulateInput.AddRange(progress.culmulateInput);
-                    next.culmulateInput.Add(input);
-                    next.usedCard.AddRange(progress.usedCard);
-                    next.usedCard.Add(card);
+                DecisionProgressData next = new DecisionProgressData()
+                {
+                    battleModel = nextModel,
+                    nextCheckIndex = progress.nextCheckIndex + 1,
+                };
+                next.culmulateInput.AddRange(progress.culmulateInput);
+                next.culmulateInput.Add(input);
+                next.usedCard.AddRange(progress.usedCard);
+                next.usedCard.Add(card);
 
-                    if (next.nextCheckIndex >= combo.Count)
+                if (next.nextCheckIndex >= combo.Count)
+                {
+                    DecisionResult result = MakeResult(context, next);
+                    if (best == null || IsBetter(result, best))
                     {
-                        DecisionResult result = MakeResult(context, next);
-                        if (best == null || IsBetter(result, best))
-                        {
-                            best = result;
-                        }
-                    }
-                    else
-                    {
-                        open.Push(next);
+                        best = result;
                     }
                 }
-            }
-            catch (Exception e)
-            {
-                DorvimexLogger.LogError("AIDecisionMaker.ExpandProgress: " + e.Message);
+                else
+                {
+                    open.Push(next);
+                }
             }
             return best;
         }
@@ -578,15 +542,7 @@ namespace FenleLin
             // the card itself tells which of them make sense, and may refine them (e.g. the dice value)
             foreach (UsingCardInput target in targets)
             {
-                List<UsingCardInput> possible = null;
-                try
-                {
-                    possible = card.GetAllPossibleInput(model, target.Copy());
-                }
-                catch (Exception)
-                {
-                    possible = null;
-                }
+                List<UsingCardInput> possible = card.GetAllPossibleInput(model, target.Copy());
                 if (possible == null)
                 {
                     continue;
@@ -631,23 +587,16 @@ namespace FenleLin
 
         private static bool IsAcceptedByController(BattleController controller, AbstractRichCardBase card, UsingCardInput input, int playerIndex)
         {
-            try
+            PlayerInputActionBase pia;
+            if (card is CharacterActiveSkillCardBase)
             {
-                PlayerInputActionBase pia;
-                if (card is CharacterActiveSkillCardBase)
-                {
-                    pia = new UseActiveSkillPIAction(playerIndex, input.Copy());
-                }
-                else
-                {
-                    pia = new UseCardPIAction(playerIndex, input.Copy());
-                }
-                return controller.CheckForcePIAction(pia).IsGeneralSuccsess();
+                pia = new UseActiveSkillPIAction(playerIndex, input.Copy());
             }
-            catch (Exception)
+            else
             {
-                return false;
+                pia = new UseCardPIAction(playerIndex, input.Copy());
             }
+            return controller.CheckForcePIAction(pia).IsGeneralSuccsess();
         }
 
         private static bool IsViableOnModel(BattleModel model, AbstractRichCardBase card, UsingCardInput input)
@@ -685,15 +634,8 @@ namespace FenleLin
                     simulatedInput.randomValues.Add(simulationRandom.NextDouble());
                 }
             }
-            try
-            {
-                card.PreExecuteAtModel(model, simulatedInput);
-                return true;
-            }
-            catch (Exception)
-            {
-                return false;
-            }
+            card.PreExecuteAtModel(model, simulatedInput);
+            return true;
         }
         #endregion
 
@@ -821,13 +763,7 @@ namespace FenleLin
             }
             foreach (AbilityBuffBase buff in player.buffCarrier.buffDictionary.Values)
             {
-                try
-                {
-                    points += buff.GetBuffPoint();
-                }
-                catch (Exception)
-                {
-                }
+                points += buff.GetBuffPoint();
             }
             return points;
         }
@@ -856,19 +792,12 @@ namespace FenleLin
         // what the player may expect from the slot it lands on at its next roll (mean over the dice values)
         private float GetExpectedLandingPoint(BattleModel model, PlayerBase player)
         {
-            try
-            {
-                if (player.currentSlot == null)
-                {
-                    return 0f;
-                }
-                Dictionary<int, List<List<MapGridSlot>>> routes = MapDistanceComputer.PossibleRouteDictionary(player);
-                return GetMeanLandingPoint(model, player, MapDistanceComputer.PossibleStaySlotDictionary(routes).Values);
-            }
-            catch (Exception)
+            if (player.currentSlot == null)
             {
                 return 0f;
             }
+            Dictionary<int, List<List<MapGridSlot>>> routes = MapDistanceComputer.PossibleRouteDictionary(player);
+            return GetMeanLandingPoint(model, player, MapDistanceComputer.PossibleStaySlotDictionary(routes).Values);
         }
 
         private float GetMeanLandingPoint(BattleModel model, PlayerBase player, IEnumerable<List<MapGridSlot>> staySlotsPerDice)
@@ -897,13 +826,7 @@ namespace FenleLin
             float point = 0f;
             if (slot.slotEffect != null)
             {
-                try
-                {
-                    point += slot.slotEffect.GetSlotEffectPoint(model, player.playerIndex, AIPlayer);
-                }
-                catch (Exception)
-                {
-                }
+                point += slot.slotEffect.GetSlotEffectPoint(model, player.playerIndex, AIPlayer);
             }
             if (slot.slotNPC != null && !slot.slotNPC.hasRemoved)
             {
@@ -936,42 +859,33 @@ namespace FenleLin
         private void ChooseDirection(BattleModel model, List<EDirection> directions, List<EDirection> result, bool forSelf)
         {
             result.Clear();
+            PlayerBase current = model.getCurrentPlayer();
             if (directions == null || directions.Count == 0)
             {
-                PlayerBase current = model != null ? model.getCurrentPlayer() : null;
-                result.Add(current != null ? current.currentDirection : EDirection.Up);
+                result.Add(current.currentDirection);
                 return;
             }
 
-            try
-            {
-                PlayerBase current = model.getCurrentPlayer();
-                PlayerBase mover = forSelf ? current : model.GetOpponentPlayer(current.playerIndex);
+            PlayerBase mover = forSelf ? current : model.GetOpponentPlayer(current.playerIndex);
 
-                float bestValue = 0f;
-                foreach (EDirection direction in directions)
-                {
-                    float value = GetDirectionValue(model, mover, direction);
-                    if (!forSelf)
-                    {
-                        value = -value;
-                    }
-                    if (result.Count == 0 || value > bestValue + SAME_VALUE_EPSILON)
-                    {
-                        result.Clear();
-                        result.Add(direction);
-                        bestValue = value;
-                    }
-                    else if (Math.Abs(value - bestValue) <= SAME_VALUE_EPSILON)
-                    {
-                        result.Add(direction);
-                    }
-                }
-            }
-            catch (Exception e)
+            float bestValue = 0f;
+            foreach (EDirection direction in directions)
             {
-                DorvimexLogger.LogError("AIDecisionMaker.ChooseDirection: " + e.Message);
-                result.Clear();
+                float value = GetDirectionValue(model, mover, direction);
+                if (!forSelf)
+                {
+                    value = -value;
+                }
+                if (result.Count == 0 || value > bestValue + SAME_VALUE_EPSILON)
+                {
+                    result.Clear();
+                    result.Add(direction);
+                    bestValue = value;
+                }
+                else if (Math.Abs(value - bestValue) <= SAME_VALUE_EPSILON)
+                {
+                    result.Add(direction);
+                }
             }
 
             if (result.Count == 0)
