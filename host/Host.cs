@@ -33,9 +33,11 @@ public static class Host
         { "horatest-local", new[] { "ClientDataController", "FenleLin.AudioManager", "FenleLin.DisplayerHandler", "OverlapUIManager",
                                     "UnityEngine.EventSystems.EventSystem", "HoraTestGameController_LOCAL inputTypes=LocalPlayer,WalkingBot" } },
         // The map editor's main camera looks straight down on the map (slots are picked by a ray cast down from the
-        // mouse's point); its tab buttons open the five tabs by index, tab 0 (painting) at start.
+        // mouse's point); its tab buttons open the five tabs by index, tab 0 (painting) at start; a new sundry is a plain
+        // one or a wonder.
         { "mapeditor", new[] { "UnityEngine.Camera tag=MainCamera orthographic=True eulerAngles=90,0,0",
-                               "MapEditor tabs=MapEditorTab_PaintSlot,MapEditorTab_ClearSlot,MapEditorTab_System,MapEditorTab_SlotSelect,MapEditorTab_SundrySetting" } },
+                               "MapEditor tabs=MapEditorTab_PaintSlot,MapEditorTab_ClearSlot,MapEditorTab_System,MapEditorTab_SlotSelect,MapEditorTab_SundrySetting" +
+                               " MapEditorTab_SundrySetting.newSundryDropDown=Useless,Wonder" } },
     };
 
     // The game server of this run, in process, at the address the game is set to reach.
@@ -73,6 +75,14 @@ public static class Host
 
     static void SetSceneValue(Component root, string name, string value)
     {
+        int dot = name.IndexOf('.');
+        if (dot > 0) // Type.dropdown=options: the options of a dropdown of a wired child
+        {
+            var type = FindType(name.Substring(0, dot));
+            var part = root.GetComponentsInChildren<Component>(true).First(c => type.IsInstanceOfType(c));
+            ((Dropdown)MemberValue(part, name.Substring(dot + 1))).AddOptions(value.Split(',').ToList());
+            return;
+        }
         var list = MemberValue(root, name) as System.Collections.IList;
         var itemType = list == null ? null : list.GetType().GetGenericArguments().FirstOrDefault();
         if (itemType != null && !typeof(Component).IsAssignableFrom(itemType))

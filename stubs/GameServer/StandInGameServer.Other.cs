@@ -1,4 +1,7 @@
 // Stands in for the game's Photon server: the tutorial's cheats, purchases, the test cheats and the sample.
+using System;
+using System.Collections.Generic;
+using Dorvimex.Core.DataStructures;
 using Dorvimex.Core.Photon.Operations;
 using Dorvimex.Game.Data;
 using Dorvimex.Game.EntityData;
@@ -16,12 +19,11 @@ namespace Dorvimex.GameServer
             OnAnyone<GooglePlayPurchaseGetTokenRequest>(GooglePlayPurchaseGetToken);
             OnAnyone<GooglePlayPurchaseVerifyRequest>(GooglePlayPurchaseVerify);
             OnAnyone<IosPurchaseVerifyRequest>(IosPurchaseVerify);
-            // The test cheats have no cheat class of the first commit: refused.
-            Refused<Test_BattleRequest>();
-            Refused<Test_DayPassRequest>();
-            Refused<Test_HourPassRequest>();
-            Refused<Test_RevertToStartRequest>();
-            Refused<Test_SendSomeMailRequest>();
+            On<Test_BattleRequest>(TestBattle);
+            On<Test_DayPassRequest>(TestDayPass);
+            On<Test_HourPassRequest>(TestHourPass);
+            On<Test_RevertToStartRequest>(TestRevertToStart);
+            On<Test_SendSomeMailRequest>(TestSendSomeMail);
             OnAnyone<SampleRequest>(Sample);
             OnAnyone<UpdatePayloadRequest>(UpdatePayload);
         }
@@ -60,6 +62,95 @@ namespace Dorvimex.GameServer
             if (cheatCode == Tutorial_FinishBattle_3_CheatGOP.FLAG_NAME)
                 return new Tutorial_FinishBattle_3_CheatGOP();
             return null;
+        }
+
+        // The test cheats change the document as their client handlers change the client's copy.
+        // A battle without play: the mission progress of BattleController.GameOver and the winner's cycle chest, as at
+        // the end of a battle (no ELO or reward rule exists: the ELO stays, no final reward).
+        ResponseBase TestBattle(Account account, Test_BattleRequest request)
+        {
+            PlayerData document = account.document;
+            List<DorvimexTuple<EMissionRuleType, string, int>> missions = new List<DorvimexTuple<EMissionRuleType, string, int>>();
+            missions.Add(new DorvimexTuple<EMissionRuleType, string, int>() { item1 = EMissionRuleType.AttendBattle_Any, item2 = "None", item3 = 1 });
+            missions.Add(new DorvimexTuple<EMissionRuleType, string, int>() { item1 = EMissionRuleType.AttendBattle_WithType, item2 = "None", item3 = 1 });
+            EAfterBattleChestStatus chestStatus = EAfterBattleChestStatus.None;
+            ChestDBEntity chest = null;
+            if (request.isWin)
+            {
+                missions.Add(new DorvimexTuple<EMissionRuleType, string, int>() { item1 = EMissionRuleType.Victory_WithType, item2 = "None", item3 = 1 });
+                missions.Add(new DorvimexTuple<EMissionRuleType, string, int>() { item1 = EMissionRuleType.Victory_Any, item2 = "None", item3 = 1 });
+                chestStatus = EAfterBattleChestStatus.WinnerChest_Full;
+                if (ChestRewardFunction.CanGetNewChest_FromCycle(document))
+                {
+                    chest = AddChest(account, ChestRewardFunction.CreateNewChest_FromCycle(document, true));
+                    chestStatus = EAfterBattleChestStatus.WinnerChest_Normal;
+                }
+            }
+            foreach (DorvimexTuple<EMissionRuleType, string, int> mission in missions)
+            {
+                document.missionController.AddMissionProgress(mission.item1, mission.item3, mission.item2);
+            }
+            document.missionController.AbsorbAllMissionProgress();
+            return new Test_BattleResponse(GameOPResultCode.Success, request.isWin, missions, document.playerDBEntity.ELO, null, chest, chestStatus);
+        }
+
+        // No rule gives diamonds for a day: none are given; the daily free reward can be taken again.
+        ResponseBase TestDayPass(Account account, Test_DayPassRequest request)
+        {
+            account.document.playerDBEntity.LatestObtainDailyFreeTime = DateTime.MinValue;
+            return new Test_DayPassResponse(GameOPResultCode.Success, 0);
+        }
+
+        ResponseBase TestHourPass(Account account, Test_HourPassRequest request)
+        {
+            PlayerData document = account.document;
+            TimeSpan deltaTime = new TimeSpan(request.hour, 0, 0) - new TimeSpan(0, 0, 30);
+            if (document.playerDBEntity.LatestObtainDailyFreeTime != DateTime.MinValue)
+            {
+                document.playerDBEntity.LatestObtainDailyFreeTime -= deltaTime;
+            }
+            foreach (ChestDBEntity chest in document.playerChest.Values)
+            {
+                if (chest.ActiveStatus == EChestActiveStatus.Cycle_Countdown)
+                {
+                    chest.ChestStartTime -= deltaTime;
+                }
+            }
+            return new Test_HourPassResponse(request.hour, GameOPResultCode.Success);
+        }
+
+        ResponseBase TestRevertToStart(Account account, Test_RevertToStartRequest request)
+        {
+            PlayerData document = account.document;
+            document.playerCard.Clear();
+            document.playerChest.Clear();
+            if (request.revertType == 0)
+            {
+                document.playerDeck.Clear();
+                new NewPlayerDataGOP_Starting().execute(document);
+            }
+            else if (request.revertType == 1)
+            {
+                new NewPlayerDataGOP_Standard().execute(document);
+            }
+            return new Test_RevertToStartResponse(GameOPResultCode.Success, request.revertType, document.playerDeck);
+        }
+
+        // A mail to the player from the game's admin, without rewards.
+        ResponseBase TestSendSomeMail(Account account, Test_SendSomeMailRequest request)
+        {
+            MailDBEntity mail = new MailDBEntity()
+            {
+                Key = NextKey(),
+                SendPlayer = AdminKey,
+                ReceivePlayer = account.key,
+                SendTime = DateTime.Now,
+                Title = "Test",
+                Content = "Test mail",
+                RewardListInMail = new List<MailRewardDBEntity>(),
+            };
+            account.document.playerMail[mail.Key] = mail;
+            return new Test_SendSomeMailResponse(GameOPResultCode.Success, mail);
         }
 
         ResponseBase GooglePlayPurchaseGetToken(Session session, GooglePlayPurchaseGetTokenRequest request)

@@ -94,7 +94,7 @@ public class BattleRulesTests
         UnityEngine.Random.InitState(seed);
     }
 
-    static Battle NewBattle(BattleSetting setting, params Type[] inputs)
+    internal static Battle NewBattle(BattleSetting setting, params Type[] inputs)
     {
         // the game log names the client's battle controller of the run
         new GameObject("client").AddComponent<ClientLocalAIBattleController>();

@@ -20,7 +20,7 @@ namespace Dorvimex.Game.Utilities
         public readonly bool UI_NEW_LOGIN_DALTAVIA_VERSION = false;
         public readonly bool TUTORIAL_IS_ON = true;
         public readonly int TUTORIAL_OPPONENT_CHAR_ID = 1061;       // character card of the tutorial's opponent
-        public readonly bool AI_TEST_IS_ON = false;                 // the AI test button of the main panel
+        public readonly bool AI_TEST_IS_ON = true;                  // the test button of the main panel
         public readonly bool GOLD_FINGER_IS_ON = false;             // the developer bar of local battles
         #endregion
 

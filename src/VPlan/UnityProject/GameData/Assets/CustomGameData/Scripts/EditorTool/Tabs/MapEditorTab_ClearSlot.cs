@@ -27,7 +27,7 @@ public class MapEditorTab_ClearSlot : MapEditorTabBase
         {
             slot.SetData(null, null);
             slot.gameObject.SetLayerRecursively_Dorvimex(GameobjectLayer.GetLayerIndex(LayerIndex.BattleMapSlotEmpty));
+            MapEditor.Instance.mapData.RemoveMapSlot_ToMapIndexData(slot.x, slot.y);
         }
-        MapEditor.Instance.mapData.RemoveMapSlot_ToMapIndexData(slot.x, slot.y);
     }
 }
