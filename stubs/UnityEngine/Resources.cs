@@ -2,7 +2,8 @@
 // Resources.Load reads the file under the Resources root (StandIn.ResourcesRoot, default <program folder>/Assets/Resources,
 // where the game project copies src/Assets/Resources): a file of any extension is a TextAsset. Art is not written,
 // so any other asset asked for is a blank placeholder of the asked type, named after the path's last part:
-// for GameObject or a Component type a placeholder prefab (see PlaceholderWiring), the same one for every load of a path.
+// for GameObject or a Component type a placeholder prefab (see PlaceholderWiring), the same one for every load of a path,
+// dressed from its .prefab file where the data ships one (see PrefabFile).
 // A TextAsset with no file is a blank (empty) one, like any other missing asset.
 // Asset bundles: a bundle is a folder; its files are its assets. URLs over http(s) fail as with no network.
 using System;
@@ -101,7 +102,7 @@ namespace UnityEngine
         {
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) || (type == typeof(Object) && file == null))
             {
-                var prefab = Cached("prefab|" + path, () => PrefabPlaceholder(name, path)) as GameObject;
+                var prefab = Cached("prefab|" + path, () => PrefabPlaceholder(name, path, file)) as GameObject;
                 if (type == typeof(GameObject) || type == typeof(Object)) return prefab;
                 return prefab.GetComponent(type);
             }
@@ -120,11 +121,12 @@ namespace UnityEngine
             return o;
         }
 
-        static GameObject PrefabPlaceholder(string name, string path)
+        static GameObject PrefabPlaceholder(string name, string path, string file)
         {
             var go = new GameObject(name, true, true);
             go.m_Placeholder = true;
             PlaceholderWiring.DressPrefab(go, path);
+            if (file != null && Path.GetExtension(file) == ".prefab") PrefabFile.Apply(go, file);
             return go;
         }
 

@@ -64,6 +64,20 @@ public class GameRun : IDisposable
         Run("click LoginPanelNew.OnClick_Login");
     }
 
+    // Logs in an account that has been through the tutorial: its steps' last flags on the server, as they leave them.
+    public void LoginAfterTutorial(string account, string password)
+    {
+        Login(account, password);
+        UntilShown("MainPanel");
+        Host.Server.EditDocument(account, d =>
+        {
+            foreach (string flag in new[] { "FirstBattle", "FinishEconomic_Skip" })
+                d.playerFlag[flag] = new Dorvimex.Game.EntityData.PlayerFlagDBEntity { playerKey = d.playerDBEntity.PlayerKey, flagName = flag, flagValue = "true" };
+        });
+        Restart();
+        UntilShown("MainPanel");
+    }
+
     // Starts the game again as a new process would, keeping the server's accounts and this run's PlayerPrefs.
     public void Restart(string scene = "main")
     {

@@ -54,6 +54,7 @@ public class LobbyChestDeckCardTests
             game.UntilShown("ChestInfoPanel");
             game.Run("click ChestInfoPanel.OperateButton");
             game.Until(() => Host.Server.GetDocument("chester").playerChest[901].ActiveStatus == EChestActiveStatus.Cycle_Countdown);
+            game.Until(() => SA.Android.App.AN_NotificationManager.Scheduled.Any(r => r.Trigger.Delay == TimeSpan.FromSeconds(5))); // unlocked then
 
             game.Run("wait 6");
             game.Run("click ChestScript.Onclick_Me");

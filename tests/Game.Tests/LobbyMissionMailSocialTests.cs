@@ -67,7 +67,7 @@ public class LobbyMissionMailSocialTests
     {
         using (var game = new GameRun())
         {
-            LogIn(game, "alice");
+            game.LoginAfterTutorial("alice", "secret");
             // The online battle against the AI from the lobby, conceded: the server's battle logic counts it.
             game.Run("click MainPanel.Onclick_Battle");
             game.UntilShown("NewMatchMakingPanel");

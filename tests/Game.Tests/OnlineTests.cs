@@ -35,11 +35,10 @@ public class OnlineTests
             && Battle.playerInputs[playerIndex].controllerState == EBattleModelState.AcceptInputAction;
     }
 
-    // Logs in and opens the preview of the first deck on the match panel, as a user does.
+    // Logs in (past the tutorial) and opens the preview of the first deck on the match panel, as a user does.
     static void OpenDeckPreview(GameRun game, string account)
     {
-        game.Login(account, "pw");
-        game.UntilShown("MainPanel");
+        game.LoginAfterTutorial(account, "pw");
         game.Run("click MainPanel.Onclick_Battle");
         game.UntilShown("NewMatchMakingPanel");
         game.Run("click NewDeckPanelInMatchPre.OnClick_Select");

@@ -1,0 +1,104 @@
+// Stand-in for a prefab the game's data ships (Unity keeps it as a scene-like asset file). Here such a prefab, under the
+// Resources root with the extension .prefab, is JSON: each key of an object names a component type (its value: the
+// component's serialized field values) or else a child object (its value: the same again). A field that holds an object of
+// the prefab gives that object's path ("" the prefab itself, "A/B" the child B of its child A). Whatever a component
+// needs beyond that is wired as on any placeholder (see PlaceholderWiring).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+    internal static class PrefabFile
+    {
+        internal static void Apply(GameObject root, string file)
+        {
+            var references = new List<Action>();
+            using (var document = JsonDocument.Parse(File.ReadAllText(file)))
+            {
+                Build(root, root, document.RootElement, references);
+            }
+            foreach (var setReference in references) setReference();
+        }
+
+        static void Build(GameObject root, GameObject go, JsonElement element, List<Action> references)
+        {
+            foreach (var property in element.EnumerateObject())
+            {
+                var type = ComponentType(property.Name);
+                if (type == null)
+                {
+                    Build(root, PlaceholderWiring.NewChild(go, property.Name), property.Value, references);
+                    continue;
+                }
+                var component = go.GetComponentNoAdd(type) ?? PlaceholderWiring.AddWired(go, type);
+                Fill(root, component, property.Value, references);
+            }
+        }
+
+        static Type ComponentType(string name)
+        {
+            return AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes())
+                .FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t));
+        }
+
+        static void Fill(GameObject root, object target, JsonElement element, List<Action> references)
+        {
+            foreach (var property in element.EnumerateObject())
+            {
+                FieldInfo field = null;
+                for (var t = target.GetType(); field == null && t != null; t = t.BaseType)
+                    field = t.GetField(property.Name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+                if (field == null) throw new ArgumentException(target.GetType().Name + " has no field " + property.Name);
+                if (typeof(Object).IsAssignableFrom(field.FieldType))
+                {
+                    string path = property.Value.GetString();
+                    references.Add(() => field.SetValue(target, Find(root, path, field.FieldType)));
+                }
+                else
+                {
+                    field.SetValue(target, Value(root, property.Value, field.FieldType, references));
+                }
+            }
+        }
+
+        static object Value(GameObject root, JsonElement element, Type type, List<Action> references)
+        {
+            if (type == typeof(string)) return element.GetString();
+            if (type == typeof(bool)) return element.GetBoolean();
+            if (type.IsEnum) return Enum.Parse(type, element.GetString());
+            if (type.IsPrimitive) return Convert.ChangeType(element.GetDouble(), type);
+            if (typeof(IList).IsAssignableFrom(type))
+            {
+                var itemType = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+                var items = element.EnumerateArray().Select(e => Value(root, e, itemType, references)).ToList();
+                if (type.IsArray)
+                {
+                    var array = Array.CreateInstance(itemType, items.Count);
+                    for (int i = 0; i < items.Count; i++) array.SetValue(items[i], i);
+                    return array;
+                }
+                var list = (IList)Activator.CreateInstance(type);
+                foreach (var item in items) list.Add(item);
+                return list;
+            }
+            var value = ObjectCloner.NewInstance(type);
+            Fill(root, value, element, references);
+            return value;
+        }
+
+        static Object Find(GameObject root, string path, Type type)
+        {
+            var at = root.transform;
+            foreach (var name in path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+                at = at.Find(name);
+            if (type == typeof(GameObject)) return at.gameObject;
+            if (type == typeof(Transform)) return at;
+            return at.gameObject.GetComponentNoAdd(type);
+        }
+    }
+}
