@@ -44,11 +44,12 @@ public class TutorialTests
             Assert.Equal("first", Server.playerChest.Values.Single().ChestTypeID);
             Assert.Equal(20, Server.playerDBEntity.AccountDiamond);
 
+            // the next login: the first chest is opened by its cheat, then the last step
             game.Restart();
-            UntilSaid(game, "You got your first chest! Tap to open it.");
+            UntilSaid(game, "Your first chest is open: its cards and coins are yours!");
+            game.Until(() => Server.playerFlag.ContainsKey("FinishEconomic_Skip"));
             game.Run("mouse 960 540");
             UntilSaid(game, "Your new cards are in your deck. Have fun!");
-            game.Until(() => Server.playerFlag.ContainsKey("FinishEconomic_Skip"));
             Assert.Empty(Server.playerChest);
             Assert.Equal(1011, Server.playerDeck.Values.First().CharacterCardId);
             game.Run("mouse 960 540");
