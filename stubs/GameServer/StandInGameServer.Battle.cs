@@ -363,24 +363,31 @@ namespace Dorvimex.GameServer
                 {
                     if (change.battleResult == EBattleResult.Win)
                     {
-                        chestStatus = EAfterBattleChestStatus.WinnerChest_Full;
-                        if (ChestRewardFunction.CanGetNewChest_FromCycle(document))
-                        {
-                            try
-                            {
-                                chest = AddChest(account, ChestRewardFunction.CreateNewChest_FromCycle(document, true));
-                                chestStatus = EAfterBattleChestStatus.WinnerChest_Normal;
-                            }
-                            catch (Exception e)
-                            {
-                                DorvimexLogger.LogError("GameServer: no chest from the chest cycle: " + e);
-                                chestStatus = EAfterBattleChestStatus.None;
-                            }
-                        }
+                        chestStatus = GiveWinnerChest(account, out chest);
                     }
                     RecordBattle(document, player.Value, change);
                 }
                 SendEvent(account, new FinishBattleEvent(GameOPResultCode.Success, eloTable, chestStatus, player.Value, null, chest));
+            }
+        }
+
+        // The chest of the chest cycle, when there is room for it.
+        EAfterBattleChestStatus GiveWinnerChest(Account account, out ChestDBEntity chest)
+        {
+            chest = null;
+            if (!ChestRewardFunction.CanGetNewChest_FromCycle(account.document))
+            {
+                return EAfterBattleChestStatus.WinnerChest_Full;
+            }
+            try
+            {
+                chest = AddChest(account, ChestRewardFunction.CreateNewChest_FromCycle(account.document, true));
+                return EAfterBattleChestStatus.WinnerChest_Normal;
+            }
+            catch (Exception e)
+            {
+                DorvimexLogger.LogError("GameServer: no chest from the chest cycle: " + e);
+                return EAfterBattleChestStatus.None;
             }
         }
 

@@ -70,22 +70,16 @@ namespace Dorvimex.GameServer
         ResponseBase TestBattle(Account account, Test_BattleRequest request)
         {
             PlayerData document = account.document;
-            List<DorvimexTuple<EMissionRuleType, string, int>> missions = new List<DorvimexTuple<EMissionRuleType, string, int>>();
-            missions.Add(new DorvimexTuple<EMissionRuleType, string, int>() { item1 = EMissionRuleType.AttendBattle_Any, item2 = "None", item3 = 1 });
-            missions.Add(new DorvimexTuple<EMissionRuleType, string, int>() { item1 = EMissionRuleType.AttendBattle_WithType, item2 = "None", item3 = 1 });
-            EAfterBattleChestStatus chestStatus = EAfterBattleChestStatus.None;
+            List<EMissionRuleType> rules = new List<EMissionRuleType>() { EMissionRuleType.AttendBattle_Any, EMissionRuleType.AttendBattle_WithType };
             ChestDBEntity chest = null;
+            EAfterBattleChestStatus chestStatus = EAfterBattleChestStatus.None;
             if (request.isWin)
             {
-                missions.Add(new DorvimexTuple<EMissionRuleType, string, int>() { item1 = EMissionRuleType.Victory_WithType, item2 = "None", item3 = 1 });
-                missions.Add(new DorvimexTuple<EMissionRuleType, string, int>() { item1 = EMissionRuleType.Victory_Any, item2 = "None", item3 = 1 });
-                chestStatus = EAfterBattleChestStatus.WinnerChest_Full;
-                if (ChestRewardFunction.CanGetNewChest_FromCycle(document))
-                {
-                    chest = AddChest(account, ChestRewardFunction.CreateNewChest_FromCycle(document, true));
-                    chestStatus = EAfterBattleChestStatus.WinnerChest_Normal;
-                }
+                rules.Add(EMissionRuleType.Victory_WithType);
+                rules.Add(EMissionRuleType.Victory_Any);
+                chestStatus = GiveWinnerChest(account, out chest);
             }
+            List<DorvimexTuple<EMissionRuleType, string, int>> missions = rules.ConvertAll(rule => new DorvimexTuple<EMissionRuleType, string, int>() { item1 = rule, item2 = "None", item3 = 1 });
             foreach (DorvimexTuple<EMissionRuleType, string, int> mission in missions)
             {
                 document.missionController.AddMissionProgress(mission.item1, mission.item3, mission.item2);

@@ -1,8 +1,9 @@
 // Stand-in for a prefab the game's data ships (Unity keeps it as a scene-like asset file). Here such a prefab, under the
 // Resources root with the extension .prefab, is JSON: each key of an object names a component type (its value: the
-// component's serialized field values) or else a child object (its value: the same again). A field that holds an object of
-// the prefab gives that object's path ("" the prefab itself, "A/B" the child B of its child A). Whatever a component
-// needs beyond that is wired as on any placeholder (see PlaceholderWiring).
+// component's serialized field values: text, enum names, lists and objects of them) or else a child object (its value:
+// the same again). A field that holds an object of the prefab gives that object's path ("" the prefab itself, "A/B"
+// the child B of its child A). Whatever a component needs beyond that is wired as on any placeholder (see
+// PlaceholderWiring).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -69,21 +70,11 @@ namespace UnityEngine
         static object Value(GameObject root, JsonElement element, Type type, List<Action> references)
         {
             if (type == typeof(string)) return element.GetString();
-            if (type == typeof(bool)) return element.GetBoolean();
             if (type.IsEnum) return Enum.Parse(type, element.GetString());
-            if (type.IsPrimitive) return Convert.ChangeType(element.GetDouble(), type);
             if (typeof(IList).IsAssignableFrom(type))
             {
-                var itemType = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
-                var items = element.EnumerateArray().Select(e => Value(root, e, itemType, references)).ToList();
-                if (type.IsArray)
-                {
-                    var array = Array.CreateInstance(itemType, items.Count);
-                    for (int i = 0; i < items.Count; i++) array.SetValue(items[i], i);
-                    return array;
-                }
                 var list = (IList)Activator.CreateInstance(type);
-                foreach (var item in items) list.Add(item);
+                foreach (var item in element.EnumerateArray()) list.Add(Value(root, item, type.GetGenericArguments()[0], references));
                 return list;
             }
             var value = ObjectCloner.NewInstance(type);
@@ -96,9 +87,7 @@ namespace UnityEngine
             var at = root.transform;
             foreach (var name in path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
                 at = at.Find(name);
-            if (type == typeof(GameObject)) return at.gameObject;
-            if (type == typeof(Transform)) return at;
-            return at.gameObject.GetComponentNoAdd(type);
+            return type == typeof(GameObject) ? (Object)at.gameObject : at.gameObject.GetComponentNoAdd(type);
         }
     }
 }
