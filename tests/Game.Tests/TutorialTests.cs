@@ -14,29 +14,40 @@ public class TutorialTests
         game.Until(() => game.Show().Contains("txtContent: " + talk), maxFrames);
     }
 
+    // A new account, led by the talk to its first battle, at the battle's forced roll.
+    static void UntilTheForcedRoll(GameRun game, string account)
+    {
+        game.Login(account, "pw");
+        UntilSaid(game, "Hi! I am Hora. Let me show you around.");
+        game.Run("mouse 960 540");
+        UntilSaid(game, "Tap Battle to get ready for your first battle.");
+        game.Run("click MainPanel.Onclick_Battle");
+        UntilSaid(game, "Pick your deck.");
+        game.Run("click NewDeckPanelInMatchPre.OnClick_Select");
+        UntilSaid(game, "Press Start to begin your first battle!");
+        game.Run("click DeckPreviewPopup.OnClick_StartBattle");
+        UntilSaid(game, "Welcome! Roll the dice to move.", 3000);
+    }
+
+    // Rolls once the dice are offered, and taps.
+    static void Roll(GameRun game)
+    {
+        game.Until(() => ((BattleInputPanel1)Host.Find("BattleInputPanel1")).diceButton.interactable, 3000);
+        game.Run("click BattleInputPanel1.OnClick_RollDice");
+        game.Run("mouse 960 540");
+    }
+
     [Fact]
     public void ANewAccountIsLedThroughItsFirstBattleAndItsFirstChestAndThenLogsInStraightToTheLobby()
     {
         using (var game = new GameRun())
         {
-            game.Login("tutee", "pw");
-            UntilSaid(game, "Hi! I am Hora. Let me show you around.");
-            game.Run("mouse 960 540");
-            UntilSaid(game, "Tap Battle to get ready for your first battle.");
-            game.Run("click MainPanel.Onclick_Battle");
-            UntilSaid(game, "Pick your deck.");
-            game.Run("click NewDeckPanelInMatchPre.OnClick_Select");
-            UntilSaid(game, "Press Start to begin your first battle!");
-            game.Run("click DeckPreviewPopup.OnClick_StartBattle");
-
-            // the scripted battle: the opponent moves first, then the player must roll; a card is refused
-            UntilSaid(game, "Welcome! Roll the dice to move.", 3000);
+            // the scripted battle: the opponent moves first, then the player must roll, and roll again at the next turn
+            UntilTheForcedRoll(game, "tutee");
             Assert.Contains("nameText: Jintaro\n  hpText: 6000", game.Show());
-            string[] shown = game.Show().Split('\n').Select(l => l.Trim()).ToArray();
-            string card = shown[Array.IndexOf(shown, "[HandPanel]") + 1].Replace("nameText: ", "");
-            game.Run("drag HandPanel." + card + " 200 900");
-            Assert.Contains("Battle tutorial wrong action.", game.Show());
-            game.Run("click BattleInputPanel1.OnClick_RollDice");
+            Roll(game);
+            UntilSaid(game, "Each turn, roll the dice and move.", 3000);
+            Roll(game);
             UntilSaid(game, "Drag a card onto a target to play it.", 3000);
 
             // at the next turn the battle step ends: its cheat gives the first chest and the diamonds, its flag is set
@@ -60,6 +71,48 @@ public class TutorialTests
             game.UntilShown("MainPanel");
             game.Run("frames 30");
             Assert.DoesNotContain("[Tutorial_TalkArea]", game.Show());
+        }
+    }
+
+    // Taps and a card do not lift the forced roll: its step ends with the roll.
+    [Fact]
+    public void TheForcedRollHoldsAgainstTapsUntilTheRoll()
+    {
+        using (var game = new GameRun())
+        {
+            UntilTheForcedRoll(game, "tapper");
+            string[] shown = game.Show().Split('\n').Select(l => l.Trim()).ToArray();
+            string card = shown[Array.IndexOf(shown, "[HandPanel]") + 1].Replace("nameText: ", "");
+            game.Run("mouse 960 540");
+            game.Run("frames 5");
+            game.Run("mouse 960 540");
+            game.Run("drag HandPanel." + card + " 451 583");
+            Assert.Contains("Battle tutorial wrong action.", game.Show());
+            game.Run("frames 5");
+            Assert.Contains("txtContent: Welcome! Roll the dice to move.", game.Show());
+            Roll(game);
+            UntilSaid(game, "Each turn, roll the dice and move.", 3000);
+        }
+    }
+
+    // A logout in the tutorial's battle (the options panel's) leaves no step and nothing of the battle: the next new
+    // account starts at its own first step.
+    [Fact]
+    public void ALogoutDuringTheTutorialLeavesNoStepRunning()
+    {
+        using (var game = new GameRun())
+        {
+            UntilTheForcedRoll(game, "leaver");
+            game.Run("click NewBottomBar.OnClick_Setting");
+            game.Run("click OptionsPanel.OnClick_Logout btn_Logout");
+            game.Run("click TwoButtonPopUpPanel.OnClick_ButtonOne");
+            game.UntilShown("LoginPanelNew");
+            Assert.Null(TutorialRuntimeManager.instance.currentLeaf);
+            Assert.DoesNotContain("[Tutorial_TalkArea]", game.Show());
+
+            game.Login("comer", "pw");
+            UntilSaid(game, "Hi! I am Hora. Let me show you around.");
+            Assert.DoesNotContain("[BattleInputPanel1]", game.Show());
         }
     }
 

@@ -66,6 +66,7 @@ public class DeckPreviewPopup : UIPopupBase
             return;
 
         OverlapUIManager.Instance.ClosePopupDirectly<DeckPreviewPopup>();
+        ClientDataController.Instance.clientLocalData.tempFlagTable["OnClick_StartBattle"] = "1";
 
         PlayerData playerData = ClientDataController.Instance.fromServerData.playerData;
         if (GameDefinitions.Instance.TUTORIAL_IS_ON && playerData.IS_GUILD_MODE &&

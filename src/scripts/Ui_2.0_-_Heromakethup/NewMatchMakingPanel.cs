@@ -92,6 +92,7 @@ public class NewMatchMakingPanel : UIPanelBase {
     }
 
     public void SelectDeck(int deckKey, bool isValid) {
+        ClientDataController.Instance.clientLocalData.tempFlagTable["SelectDeck"] = "1";
         currentDeckKey = deckKey;
         DeckDBEntity mDeckDBEntity = ClientDataController.Instance.fromServerData.playerData.playerDeck[currentDeckKey];
         var preview = OverlapUIManager.Instance.GetPanel<DeckPreviewPopup>(EUIPanelType.Popup);

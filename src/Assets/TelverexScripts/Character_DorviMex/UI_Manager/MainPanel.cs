@@ -48,6 +48,7 @@ public class MainPanel : UIPanelBase
 
     public void Onclick_Battle()
     {
+        ClientDataController.Instance.clientLocalData.tempFlagTable["Onclick_Battle"] = "1";
         OverlapUIManager.Instance.ShowPanel<NewMatchMakingPanel>();
     }
 

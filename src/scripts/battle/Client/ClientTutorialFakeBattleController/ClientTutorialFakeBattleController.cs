@@ -264,6 +264,10 @@ public class ClientTutorialFakeBattleController : ClientBattleControllerBase
     protected override void ExecutePlayerInputAction(PlayerInputActionBase pia)
     {
         base.ExecutePlayerInputAction(pia);
+        if (pia.playerIndex == selfID && pia.GetType() == typeof(RollDicePIAction))
+        {
+            ClientDataController.Instance.clientLocalData.tempFlagTable["RollDice"] = "1";
+        }
     }
 
     public virtual BattleSetting SetFakePlayerBaseInfo(int deckKey)

@@ -148,7 +148,6 @@ public class OptionsPanel : UIPopupBase {
 	}
 
 	public void OnClick_Logout(ButtonAnimationComponent button) {
-		ClientDataController.Instance.clientLocalData.tempFlagTable = new Dictionary<string, string> ();
 		LogoutRequestAndResponseHandler logoutRequestAndResponseHandler = new LogoutRequestAndResponseHandler(null);
 		TwoButtonPopUpPanel panel = OverlapUIManager.Instance.GetPanel<TwoButtonPopUpPanel>(EUIPanelType.Popup);
 		panel.SetText("Are you sure you want to log out?");

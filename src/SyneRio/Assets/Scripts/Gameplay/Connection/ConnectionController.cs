@@ -426,7 +426,7 @@ public class ConnectionController : MonoBehaviour
 		OverlapUIManager.Instance.HideAllUIBase<UIPopupBase>();
 
 		OverlapUIManager.Instance.ClearStack();
-		OverlapUIManager.Instance.SetCurrentPanelNull();
+		OverlapUIManager.Instance.ClearCurrentRef();
 
 		if (GameDefinitions.Instance.UI_NEW_LOGIN_DALTAVIA_VERSION)
 			OverlapUIManager.Instance.ShowPanel<LoginNewVDaltaviaPanel>();
@@ -448,6 +448,8 @@ public class ConnectionController : MonoBehaviour
 		isMatching = false;
 		isLogin = false;
 		ClientDataController.Instance.fromServerData.playerData.SoftClearData();
+		ClientDataController.Instance.clientLocalData.tempFlagTable = new Dictionary<string, string> ();
+		TutorialRuntimeManager.instance.ShutDown();
 		if (BattleBridgeController.Instance.battleController != null)
 		{
 			BattleBridgeController.Instance.battleController.ClearObjects();

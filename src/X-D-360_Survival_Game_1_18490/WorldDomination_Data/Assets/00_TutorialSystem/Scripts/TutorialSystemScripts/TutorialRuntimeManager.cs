@@ -95,6 +95,10 @@ public class TutorialRuntimeManager : MonoBehaviour
         treeData = new TutorialDataContainer();
         stack.Clear();
 
+        if (currentLeaf != null)
+        {
+            Destroy(currentLeaf.gameObject);
+        }
         currentLeaf = null;
         isInit = false;
     }
