@@ -1,6 +1,6 @@
 // Stands in for the game's Photon server: matchmaking (after a wait the player meets the AI, which the client plays:
-// ConnectAIType.PretentPvAI), the battle's inputs, its end with the project's chest, emoji and resuming, and the
-// replays of the battles it played.
+// ConnectAIType.PretentPvAI), the battle's inputs, its end with the project's chest and the arena table's ELO and
+// gold, emoji and resuming, and the replays of the battles it played.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,6 +10,7 @@ using Dorvimex.Core.Photon.Operations;
 using Dorvimex.Game.Data;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.EntityData;
+using Dorvimex.Game.GameOP;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
 using FenleLin;
@@ -324,9 +325,9 @@ namespace Dorvimex.GameServer
             }
         }
 
-        // The winner gets the chest of the chest cycle (ChestRewardFunction) when there is room for it. The first
-        // commit holds no rule for ELO nor for a reward after a battle: no final reward is given, and a player's ELO
-        // after the battle is what the account's document holds (the ELO at the start unless the document was edited).
+        // Each player's ELO changes by the arena table (EloAfterBattle). The winner gets the chest of the chest cycle
+        // (ChestRewardFunction) when there is room for it, and money between its arena's minGold and maxGold as the
+        // final reward.
         void FinishBattle(StandInBattle battle)
         {
             battle.rewarded = true;
@@ -335,15 +336,15 @@ namespace Dorvimex.GameServer
             Dictionary<string, PlayerELOChange> eloTable = new Dictionary<string, PlayerELOChange>();
             foreach (BattlePlayerInfo info in battle.setting.playerInfoList)
             {
-                Account player = battle.deckKeys.ContainsKey(info.playerAccountId) ? FindAccount(info.playerAccountId) : null;
-                int afterElo = player == null ? info.elo : player.document.playerDBEntity.ELO;
+                EBattleResult result = winnerRace == -1 ? EBattleResult.Draw : (info.belongRace == winnerRace ? EBattleResult.Win : EBattleResult.Lose);
+                int afterElo = EloAfterBattle(info.elo, result);
                 eloTable[info.playerAccountId] = new PlayerELOChange()
                 {
                     playerId = info.playerAccountId,
                     originElo = info.elo,
                     afterElo = afterElo,
                     eloChange = afterElo - info.elo,
-                    battleResult = winnerRace == -1 ? EBattleResult.Draw : (info.belongRace == winnerRace ? EBattleResult.Win : EBattleResult.Lose)
+                    battleResult = result
                 };
             }
 
@@ -359,16 +360,37 @@ namespace Dorvimex.GameServer
                 PlayerELOChange change = eloTable[account.key];
                 EAfterBattleChestStatus chestStatus = EAfterBattleChestStatus.None;
                 ChestDBEntity chest = null;
+                FinalRewardData finalReward = null;
                 if (document.playerDeck.ContainsKey(player.Value))
                 {
                     if (change.battleResult == EBattleResult.Win)
                     {
                         chestStatus = GiveWinnerChest(account, out chest);
+                        ArenaExcelEntity arena = ArenaExcelManager.Instance.GetDataByELO(change.originElo);
+                        finalReward = new FinalRewardData();
+                        finalReward.rewards.Add(new SingleFinalRewardData() { rewardType = FinalRewardType.Money, quantity = RandomGenerator.nextInt(arena.minGold, arena.maxGold + 1) });
+                        new ApplyFinalRewardGOP(finalReward).execute(document);
                     }
                     RecordBattle(document, player.Value, change);
                 }
-                SendEvent(account, new FinishBattleEvent(GameOPResultCode.Success, eloTable, chestStatus, player.Value, null, chest));
+                SendEvent(account, new FinishBattleEvent(GameOPResultCode.Success, eloTable, chestStatus, player.Value, finalReward, chest));
             }
+        }
+
+        // The ELO after a battle, by the arena of the ELO before it: a win adds its winPlusRatio, a loss takes its
+        // loseMinusRatio (not below 0, where the arena table starts), a draw leaves it.
+        static int EloAfterBattle(int elo, EBattleResult result)
+        {
+            ArenaExcelEntity arena = ArenaExcelManager.Instance.GetDataByELO(elo);
+            if (result == EBattleResult.Win)
+            {
+                return elo + (int)arena.winPlusRatio;
+            }
+            if (result == EBattleResult.Lose)
+            {
+                return Math.Max(0, elo - (int)arena.loseMinusRatio);
+            }
+            return elo;
         }
 
         // The chest of the chest cycle, when there is room for it.

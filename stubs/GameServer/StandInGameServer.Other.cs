@@ -65,8 +65,8 @@ namespace Dorvimex.GameServer
         }
 
         // The test cheats change the document as their client handlers change the client's copy.
-        // A battle without play: the mission progress of BattleController.GameOver and the winner's cycle chest, as at
-        // the end of a battle (no ELO or reward rule exists: the ELO stays, no final reward).
+        // A battle without play: the mission progress of BattleController.GameOver, the winner's cycle chest and the ELO,
+        // as at the end of a battle (no final reward).
         ResponseBase TestBattle(Account account, Test_BattleRequest request)
         {
             PlayerData document = account.document;
@@ -85,6 +85,7 @@ namespace Dorvimex.GameServer
                 document.missionController.AddMissionProgress(mission.item1, mission.item3, mission.item2);
             }
             document.missionController.AbsorbAllMissionProgress();
+            document.playerDBEntity.ELO = EloAfterBattle(document.playerDBEntity.ELO, request.isWin ? EBattleResult.Win : EBattleResult.Lose);
             return new Test_BattleResponse(GameOPResultCode.Success, request.isWin, missions, document.playerDBEntity.ELO, null, chest, chestStatus);
         }
 
@@ -130,7 +131,7 @@ namespace Dorvimex.GameServer
             return new Test_RevertToStartResponse(GameOPResultCode.Success, request.revertType, document.playerDeck);
         }
 
-        // A mail to the player from the game's admin, without rewards.
+        // A mail to the player from the game's admin, with money and pieces of a card of the player's arena to take.
         ResponseBase TestSendSomeMail(Account account, Test_SendSomeMailRequest request)
         {
             MailDBEntity mail = new MailDBEntity()
@@ -141,7 +142,11 @@ namespace Dorvimex.GameServer
                 SendTime = DateTime.Now,
                 Title = "Test",
                 Content = "Test mail",
-                RewardListInMail = new List<MailRewardDBEntity>(),
+                RewardListInMail = new List<MailRewardDBEntity>()
+                {
+                    new MailRewardDBEntity() { rewardType = RewardType.coin, rewardAmount = 100 },
+                    new MailRewardDBEntity() { rewardType = RewardType.card, cardType = CardRarityType.normal, rewardAmount = 10 },
+                },
             };
             account.document.playerMail[mail.Key] = mail;
             return new Test_SendSomeMailResponse(GameOPResultCode.Success, mail);

@@ -411,9 +411,8 @@ public class LobbyChestDeckCardTests
         }
     }
 
-    // No code of the first commit computes an ELO, so the stand-in server's battles leave it; here the battle's
-    // FinishBattleEvent (with the ELO the server's document was raised to) reaches the client as the network client
-    // hands events over, and the result popup's buttons then ask for the alert.
+    // A battle's FinishBattleEvent (with the ELO the server's document was raised to) reaches the client as the
+    // network client hands events over, and the result popup's buttons then ask for the alert.
     [Theory]
     [InlineData(350, 420, true)]
     [InlineData(100, 390, false)]

@@ -216,6 +216,38 @@ public class LobbyMissionMailSocialTests
         }
     }
 
+    // The test button's mail carries 100 money and 10 pieces of a card: taken from the mail, they reach both sides,
+    // once; the reward button tapped again sends nothing.
+    [Fact]
+    public void TheTestMailsRewardIsTakenOnce()
+    {
+        using (var game = new GameRun())
+        {
+            LogIn(game, "tom");
+            game.Run("click MainPanel.OnClick_TestPanel");
+            game.UntilShown("TestFunctionPopup");
+            game.Run("click TestFunctionPopup.OnClick_SendSomeMail");
+            game.Until(() => Mine.playerMail.Count == 1);
+            game.Run("click TestFunctionPopup.OnClick_Close");
+            game.Run("click MainPanel.Onclick_MailBox");
+            game.UntilShown("MailBoxPanel");
+            game.Run("click SingleMail.OnClick_ShowMail");
+            game.UntilShown("MailInfoPanel");
+            int pieces = Server("tom").playerCard.Values.Sum(c => c.CardPiece);
+
+            game.Run("click MailInfoPanel.getRewardButton");
+            game.Until(() => Server("tom").playerMail.Values.Single().isRewardReceived);
+            game.Run("wait 1");
+            game.Run("click MailInfoPanel.getRewardButton");
+            game.Run("wait 1");
+            foreach (PlayerData side in new[] { Mine, Server("tom") })
+            {
+                Assert.Equal(100, side.playerDBEntity.AccountMoney);
+                Assert.Equal(pieces + 10, side.playerCard.Values.Sum(c => c.CardPiece));
+            }
+        }
+    }
+
     [Fact]
     public void AMailWrittenToTheAdminComesToTheAdminsBox()
     {

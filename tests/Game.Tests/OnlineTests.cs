@@ -164,6 +164,7 @@ public class OnlineTests
             game.Until(() => popup.OKBtn.activeInHierarchy, 600);
             Assert.NotNull(popup.finishBattleEvent);
             Assert.Equal(EBattleResult.Lose, popup.finishBattleEvent.eloTable["pete"].battleResult);
+            Assert.Equal(0, popup.finishBattleEvent.eloTable["pete"].afterElo);    // arena 1 takes 30 off, not below 0
             Assert.Contains("playerNameText: Rookie", game.Show());
             game.Run("click BattleResultPopup.OnClick_BackToMenu");
             game.UntilShown("NewMatchMakingPanel");
@@ -193,8 +194,8 @@ public class OnlineTests
     }
 
     // The AI (played by this client) gives up: the server's end of the battle brings the winner's chest of the chest
-    // cycle, the battle counts and the ELO (unchanged: no rule of the game changes it), shown on the result popup;
-    // back in the lobby the chest is in the chest panel.
+    // cycle, the battle counts, the ELO raised by arena 1's winPlusRatio (30) and money from its range (30 to 60),
+    // shown on the result popup; back in the lobby the chest is in the chest panel.
     [Fact]
     public void WonBattleBringsTheChestToTheResultAndTheLobby()
     {
@@ -215,10 +216,14 @@ public class OnlineTests
             Assert.Equal(EAfterBattleChestStatus.WinnerChest_Normal, finish.chestStatus);
             string shown = game.Show();
             Assert.Contains("chestNameText: Wooden Chest", shown);
-            Assert.Contains("modifyArenaPointText: (+0)", shown);
+            Assert.Contains("modifyArenaPointText: (+30)", shown);
+            int money = finish.finalReward.rewards.Single().quantity;
+            Assert.InRange(money, 30, 60);
+            Assert.Contains("moneyText: " + money, shown);
             Assert.Equal(new[] { finish.chestDBEntity.Key }, Mine.playerChest.Keys.ToArray());
             Assert.Equal(new[] { finish.chestDBEntity.Key }, Host.Server.GetDocument("rosa").playerChest.Keys.ToArray());
-            Assert.Equal(new[] { 1, 1, elo }, new[] { Mine.playerDBEntity.TotalPlayCount, Mine.playerDBEntity.WinCount, Mine.playerDBEntity.ELO });
+            Assert.Equal(new[] { 1, 1, elo + 30, money }, new[] { Mine.playerDBEntity.TotalPlayCount, Mine.playerDBEntity.WinCount, Mine.playerDBEntity.ELO, Mine.playerDBEntity.AccountMoney });
+            Assert.Equal(new[] { elo + 30, money }, new[] { Host.Server.GetDocument("rosa").playerDBEntity.ELO, Host.Server.GetDocument("rosa").playerDBEntity.AccountMoney });
 
             game.Run("click BattleResultPopup.OnClick_BackToMenu");
             game.UntilShown("NewMatchMakingPanel");

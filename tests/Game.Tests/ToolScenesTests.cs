@@ -148,9 +148,13 @@ public class ToolScenesTests
             game.Run("click MainPanel.OnClick_TestPanel");
             game.UntilShown("TestFunctionPopup");
 
-            game.Run("click TestFunctionPopup.OnClick_TestBattle true"); // a won battle: the cycle's chest, the battle missions
+            game.Run("click TestFunctionPopup.OnClick_TestBattle true"); // a won battle: the cycle's chest, the battle missions, ELO +30
             game.Until(() => Client.playerChest.Count == 1);
             Assert.Equal(Server.playerChest.Keys, Client.playerChest.Keys);
+            Assert.Equal(new[] { 30, 30 }, new[] { Server.playerDBEntity.ELO, Client.playerDBEntity.ELO });
+            game.Run("click TestFunctionPopup.OnClick_TestBattle false"); // a lost one: ELO -30
+            game.Until(() => Client.playerDBEntity.ELO == 0);
+            Assert.Equal(0, Server.playerDBEntity.ELO);
 
             game.Run("click TestFunctionPopup.OnClick_Close");
             game.Run("click MainPanel.Onclick_ChestButton");
