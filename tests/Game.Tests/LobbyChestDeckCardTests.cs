@@ -122,6 +122,31 @@ public class LobbyChestDeckCardTests
         }
     }
 
+    // Two ready chests opened one after the other in one run: the reward panel, kept from the first, is tapped through
+    // each time (its chest, hidden at the end of the first, is back for the second).
+    [Fact]
+    public void TwoChestsOpenOneAfterTheOtherEachTappedThrough()
+    {
+        using (GameRun game = LoggedIn("twice", d => { AddChest(d, 901, "wooden", 15); AddChest(d, 902, "wooden", 15); }))
+        {
+            game.Run("click MainPanel.Onclick_ChestButton");
+            game.UntilShown("MainChestPanel");
+            for (int left = 1; left >= 0; left--)
+            {
+                game.Run("click ChestScript.Onclick_Me");
+                game.UntilShown("GetRewardPanel");
+                for (int i = 0; i < 6 && !game.Show().Contains("fadeInText: YOU Got"); i++)
+                {
+                    game.Run("click GetRewardPanel.Onclick_Chest");
+                    game.Run("wait 1");
+                }
+                Assert.Contains("fadeInText: YOU Got", game.Show());
+                game.Run("click GetRewardPanel.Onclick_FinishOpen");
+                game.Until(() => Client.playerChest.Count == left);
+            }
+        }
+    }
+
     static void AddCard(PlayerData document, int id, bool isNew = false, int level = 1, int pieces = 0)
     {
         document.playerCard[id] = new CardDBEntity()
@@ -245,6 +270,19 @@ public class LobbyChestDeckCardTests
             game.Until(() => !Host.Server.GetDocument("flagger").playerCard[9].IsNew);
             game.Until(() => !Client.playerCard[9].IsNew);
             Assert.False(CardSlot(9).newCardPanel.gameObject.activeSelf);
+        }
+    }
+
+    // The deck screen shows each card's level.
+    [Fact]
+    public void DeckScreenShowsEachCardsLevel()
+    {
+        using (GameRun game = LoggedIn("levels", d => d.playerCard[1].CardLevel = 2))
+        {
+            game.Run("click NewBottomBar.ChangeMainPanel 1");
+            game.UntilShown("NewCardDeckPanel");
+            Assert.Equal("Lv. 2", CardSlot(1).cardLvText.text);
+            Assert.Equal("Lv. 1", CardSlot(2).cardLvText.text);
         }
     }
 

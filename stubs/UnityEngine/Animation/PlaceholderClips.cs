@@ -6,7 +6,9 @@
 //    object that have the method (any access); where none has it and the object is a placeholder child, to its
 //    parent's and active siblings' behaviours (the prefab's receiver sits beside the Animator the placeholder wiring made);
 //  - Enter/Exit(type name): OnStateEnter/OnStateExit of that StateMachineBehaviour (found by name in the loaded
-//    assemblies, one instance per Animator, as the controller asset gives each Animator its own).
+//    assemblies, one instance per Animator, as the controller asset gives each Animator its own);
+//  - Activate(on): the clip sets active the object of the Animator's prefab (its outermost placeholder) that carries
+//    that component, or of that name.
 // Nothing else is raised, and no game result is decided here. Legacy Animation clips raise nothing: a played
 // clip simply stops playing at the next animation step (Animation.IsPlaying turns false).
 using System;
@@ -37,9 +39,10 @@ namespace UnityEngine
             new Rule(null, "trigger:ShowResultStep2", Event("Animation2Over")),
             // BattleCard1's fade-out state.
             new Rule("BattleCard1", "trigger:FadeOut", Enter("BattleCard1_FadeOutBehavior"), Exit("BattleCard1_FadeOutBehavior")),
-            // GetRewardPanel's chest: its jump in (GetReward_MapAndChest), the shake that opens it (GetReward_Chest_Anim),
-            // a reward's card fading in (GetReward_SingleFinalPanel), its texts and its piece bar.
-            new Rule(null, "trigger:StartJump", Event("FinishMoving")),
+            // GetRewardPanel's chest: its jump in (GetReward_MapAndChest; it shows the chest that GetReward_Chest.Finish hid),
+            // the shake that opens it (GetReward_Chest_Anim), a reward's card fading in (GetReward_SingleFinalPanel), its
+            // texts and its piece bar.
+            new Rule(null, "trigger:StartJump", Activate("GetReward_Chest"), Event("FinishMoving")),
             new Rule(null, "trigger:StartShake", Event("AnimCallBack_ShakeFinish")),
             new Rule(null, "trigger:FadeIn", Event("FadeInFinish")),
             new Rule("AmountText", "trigger:Start", Event("AnimFinishCallBack")),
@@ -68,7 +71,7 @@ namespace UnityEngine
 
         sealed class Step
         {
-            public int Kind; // 0 event, 1 enter, 2 exit
+            public int Kind; // 0 event, 1 enter, 2 exit, 3 activate
             public string Name;
             public object[] Args;
         }
@@ -76,6 +79,7 @@ namespace UnityEngine
         static Step Event(string method, params object[] args) { return new Step { Kind = 0, Name = method, Args = args }; }
         static Step Enter(string behaviour) { return new Step { Kind = 1, Name = behaviour }; }
         static Step Exit(string behaviour) { return new Step { Kind = 2, Name = behaviour }; }
+        static Step Activate(string on) { return new Step { Kind = 3, Name = on }; }
 
         static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
 
@@ -108,6 +112,7 @@ namespace UnityEngine
                     try
                     {
                         if (step.Kind == 0) SendEvent(animator.m_GameObject, step.Name, step.Args);
+                        else if (step.Kind == 3) Activate(animator.m_GameObject.m_Transform, step.Name);
                         else RaiseState(animator, step.Name, step.Kind == 1);
                     }
                     catch (Exception e)
@@ -116,6 +121,13 @@ namespace UnityEngine
                     }
                 }
             }
+        }
+
+        static void Activate(Transform at, string on)
+        {
+            while (at.m_Parent != null && at.m_Parent.m_GameObject.m_Placeholder) at = at.m_Parent;
+            foreach (var t in at.m_GameObject.GetComponentsInChildren<Transform>(true))
+                if (Carries(t.m_GameObject, on) || t.m_GameObject.name == on) t.m_GameObject.SetActive(true);
         }
 
         static void RaiseState(Animator animator, string typeName, bool enter)

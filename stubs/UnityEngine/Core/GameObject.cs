@@ -13,6 +13,8 @@ namespace UnityEngine
         internal bool m_IsAsset;
         // Made by the stand-in for a prefab or scene object it has not got: components asked for are added (see PlaceholderWiring).
         internal bool m_Placeholder;
+        // Shipped by a .prefab file (PrefabFile): the child a field of its name is wired to.
+        internal bool m_Shipped;
         int m_Layer;
 
         public string tag = "Untagged";

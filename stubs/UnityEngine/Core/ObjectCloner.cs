@@ -61,6 +61,7 @@ namespace UnityEngine
             var go = new GameObject(src.m_Name, false, src.m_Transform is RectTransform);
             go.m_ActiveSelf = src.m_ActiveSelf;
             go.m_Placeholder = src.m_Placeholder;
+            go.m_Shipped = src.m_Shipped;
             go.layer = src.layer;
             go.tag = src.tag;
             map[src] = go;

@@ -1,7 +1,8 @@
 // Placeholders stand for prefabs and scene objects the stand-in has not got (art and scenes are not written).
 // A placeholder object gets the components it is asked for (GetComponent / GetComponent(Type) / GetComponentInChildren),
 // and a behaviour added that way has its unset serialized references wired as its prefab would have had them:
-//  - a GameObject field gets a blank child object named after the field;
+//  - a GameObject field gets a blank child object named after the field (or the child of that name that the prefab's
+//    .prefab file ships, see PrefabFile);
 //  - a Transform/RectTransform field gets such a child's transform;
 //  - any other Component field gets such a child with that component added (and wired the same way), of the plain
 //    kind declared in s_PlainKinds where the field's type is abstract, or, where s_OnObjectOf declares it, that
@@ -222,20 +223,24 @@ namespace UnityEngine
 
         static object MakeFor(GameObject owner, string name, Type ft)
         {
-            if (ft == typeof(GameObject)) return NewChild(owner, name);
-            if (ft == typeof(Transform) || ft == typeof(RectTransform)) return NewChild(owner, name).m_Transform;
+            if (ft == typeof(GameObject)) return Child(owner, name);
+            if (ft == typeof(Transform) || ft == typeof(RectTransform)) return Child(owner, name).m_Transform;
             if (s_PlainKinds.ContainsKey(ft)) ft = s_PlainKinds[ft];
             if (typeof(Component).IsAssignableFrom(ft))
             {
                 for (int i = s_Chain.Count - 1; i >= 0; i--)
                     if (s_Chain[i].GetType() == ft) return s_Chain[i];
                 if (!CanAdd(ft)) return null;
-                var child = NewChild(owner, name);
-                var comp = child.AddComponentInternal(ft);
-                if (comp != null) Wire(comp);
-                return comp;
+                return AddTo(Child(owner, name), ft);
             }
             return Resources.BlankAsset(ft, name);
+        }
+
+        // The child of that name that the prefab's file ships (see PrefabFile), else a blank one.
+        static GameObject Child(GameObject owner, string name)
+        {
+            var shipped = owner.m_Transform.m_Children.Find(t => t.m_GameObject.m_Shipped && t.m_GameObject.m_Name == name);
+            return shipped != null ? shipped.m_GameObject : NewChild(owner, name);
         }
 
         static Component FieldPath(object o, string path)

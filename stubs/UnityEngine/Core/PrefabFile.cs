@@ -3,7 +3,7 @@
 // component's serialized field values: text, enum names, lists and objects of them) or else a child object (its value:
 // the same again). A field that holds an object of the prefab gives that object's path ("" the prefab itself, "A/B"
 // the child B of its child A). Whatever a component needs beyond that is wired as on any placeholder (see
-// PlaceholderWiring).
+// PlaceholderWiring), a field taking the child of its name that the file ships.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -33,7 +33,9 @@ namespace UnityEngine
                 var type = ComponentType(property.Name);
                 if (type == null)
                 {
-                    Build(root, PlaceholderWiring.NewChild(go, property.Name), property.Value, references);
+                    var child = PlaceholderWiring.NewChild(go, property.Name);
+                    child.m_Shipped = true;
+                    Build(root, child, property.Value, references);
                     continue;
                 }
                 var component = go.GetComponentNoAdd(type) ?? PlaceholderWiring.AddWired(go, type);
