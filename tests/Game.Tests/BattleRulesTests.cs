@@ -243,10 +243,10 @@ public class BattleRulesTests
 
     // Player 0 at the fork (1,4) facing down, player 1 beside it at (2,4): a card on a player, or on a space.
     [Theory]
-    [InlineData(15, 1, 2, 4, "player 1 at 2,4 life 92; no npc")]      // Laser: the enemy loses 8
-    [InlineData(17, 1, 2, 4, "player 1 at 1,4 life 100; no npc")]     // Magnet: the enemy is pulled to the caster
-    [InlineData(2, 1, 2, 4, "player 1 at 2,4 life 88; no npc")]       // Missile on the enemy's space: 12
-    [InlineData(1, 0, 1, 3, "player 1 at 2,4 life 100; Banana")]      // Banana on the empty space in front
+    [InlineData(15, 1, 2, 4, "player 1 at 2,4 life 9200; no npc")]    // Laser: the enemy loses 800
+    [InlineData(17, 1, 2, 4, "player 1 at 1,4 life 10000; no npc")]   // Magnet: the enemy is pulled to the caster
+    [InlineData(2, 1, 2, 4, "player 1 at 2,4 life 8800; no npc")]     // Missile on the enemy's space: 1200
+    [InlineData(1, 0, 1, 3, "player 1 at 2,4 life 10000; Banana")]    // Banana on the empty space in front
     public void ACardActsOnItsKindOfTarget(int cardId, int target, int x, int y, string result)
     {
         var b = Scripted(new[] { cardId, cardId, cardId, cardId, cardId });
@@ -294,10 +294,10 @@ public class BattleRulesTests
         Assert.Equal("MissileBase 1 of player 1", wonder().wonderType + " " + wonder().level + " of player " + wonder().ownerPlayer);
         Assert.Equal(mana - 4, b.P(1).currentMana);
 
-        // the enemy who stays on it takes the missile base's 8
+        // the enemy who stays on it takes the missile base's 800
         b.Play(new Dice(0, 3));
         Assert.Equal("4,4", At(b.P(0)));
-        Assert.Equal(92, b.P(0).currentLife);
+        Assert.Equal(9200, b.P(0).currentLife);
 
         // the owner standing on it raises it a level with a card
         UsingCardInput input = Card(b, 1, 23, 1);
@@ -348,16 +348,55 @@ public class BattleRulesTests
         Assert.Equal("2,4", At(b.P(1)));
     }
 
+    // The character's skill (cooldown 3) over the rounds: refused until the third, where it is used, refused the two
+    // after it, used again at the sixth.
+    [Fact]
+    public void TheSkillCoolsDownForItsTurnsAndIsUsableAgainAfterThem()
+    {
+        var b = Scripted(new[] { 1, 2, 3, 4, 6 });
+        var used = new List<int>();
+        for (int round = 1; round <= 6; round++)
+        {
+            var at = b.P(1).currentSlot;
+            GameOPResultCode result = b.In(0).UseActiveSkill(new UsingCardInput
+                { casterIndex = 0, targetPlayerIndex = 1, targetSlot = new MapSlotCoordinate { x = at.x, y = at.y } });
+            if (result == GameOPResultCode.Success) used.Add(b.dataModel.turnCount);
+            else Assert.Equal(GameOPResultCode.Battle_ActiveSkillIsInCD, result);
+            foreach (int p in new[] { 0, 1 })    // each rolls 1, takes the first way at a fork and builds nothing
+            {
+                b.Play(new Dice(p, 1));
+                if (b.In(p).controllerState == EBattleModelState.AcceptDirectionAction) b.In(p).ChooseDirection(b.In(p).storeDirections[0]);
+                if (b.In(p).controllerState == EBattleModelState.AcceptBuildingWonder) b.In(p).buildWonder(b.In(p).storeWonderBuild.targetWonderIndex, EWonderType.Empty, 0);
+            }
+        }
+        Assert.Equal(new[] { 3, 6 }, used);
+    }
+
+    // Player 1 builds a missile base on the wonder site (4,4); player 0 passes it to the good event at (6,4) and picks up
+    // money: a heal of no caster, 1000 and 500 more by the roll's random value, that reaches the model.
+    [Fact]
+    public void AGoodEventsHealWithNoCasterReachesTheModelWhileAWonderStands()
+    {
+        var b = Scripted(new[] { 1, 2, 3, 4, 6 });
+        ToTheFork(b, EDirection.Right);
+        b.Play(new Dice(1, 1));
+        Assert.Equal(GameOPResultCode.Success, b.In(1).buildWonder(b.In(1).storeWonderBuild.targetWonderIndex, EWonderType.MissileBase, 1));
+
+        b.Play(new Dice(0, 5, 0.35));
+        Assert.Equal("6,4", At(b.P(0)));
+        Assert.Equal(10000 + 1500, b.P(0).currentLife);
+    }
+
     [Fact]
     public void DamageTakesLifeAndADeathEndsTheBattleWonByTheOtherSide()
     {
-        var b = Scripted(new[] { 2, 2, 2, 2, 2 }, life1: 20);
+        var b = Scripted(new[] { 2, 2, 2, 2, 2 }, life1: 2000);
         ToTheFork(b, EDirection.Down);
         b.Play(new Dice(1, 3));
-        Assert.Equal(20, b.P(1).currentLife);
+        Assert.Equal(2000, b.P(1).currentLife);
 
         Assert.Equal(GameOPResultCode.Success, b.In(0).UseCard(Card(b, 0, 2, 1)));
-        Assert.Equal(8, b.P(1).currentLife);
+        Assert.Equal(800, b.P(1).currentLife);
         Assert.Null(b.over);
         Assert.Equal(GameOPResultCode.Success, b.In(0).UseCard(Card(b, 0, 2, 1)));
         Assert.Equal(EPlayerStatus.Death, b.P(1).status);

@@ -258,9 +258,9 @@ public class LobbyChestDeckCardTests
             game.UntilShown("NewCardDeckPanel");
             // The wonders' tab: Missile Base's effect at its first level, then at its second.
             game.Run("click NewCardDeckPanel.ShowWonderPage 0");
-            Assert.Contains("wonderInfo: Fires a missile for 8 damage", game.Show());
+            Assert.Contains("wonderInfo: Fires a missile for 800 damage", game.Show());
             game.Run("click WonderInAllPanel.OnClick_LevelBtn 2");
-            Assert.Contains("wonderInfo: Fires a missile for 12 damage", game.Show());
+            Assert.Contains("wonderInfo: Fires a missile for 1200 damage", game.Show());
 
             game.Run("click NewCardDeckPanel.ShowCharPage 0");
             Tap(CardSlot(1051));

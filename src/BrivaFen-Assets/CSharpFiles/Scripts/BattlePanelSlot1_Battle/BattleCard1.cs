@@ -73,6 +73,7 @@ public class BattleCard1 : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     private void Awake()
     {
         originParent = transform.parent;
+        SetHome(transform.position, transform.localEulerAngles);
         anim = GetComponent<Animator>();
     }
 

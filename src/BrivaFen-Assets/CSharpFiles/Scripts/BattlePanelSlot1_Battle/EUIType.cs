@@ -13,7 +13,7 @@ namespace FenleLin
     {
         Init = 1 << 0,
         GameStart = 1 << 1,
-        StartTurn = 1 << 2,
+        StartTurn = 1 << 2 | Skill | Info,      // with what a turn's start changes: the skill's cooldown, the mana, whose turn
         Dice = 1 << 3,
         Hands = 1 << 4,
         Skill = 1 << 5,

@@ -40,7 +40,7 @@ namespace Dorvimex.Game.Utilities
         public readonly bool IS_TEAMKILL = false;
         public readonly float PLAYER_ACTION_TIME_SERVER = 30f;      // turn time when the arena table has none
         public readonly float ServerForceMoveTime_SelectBuildWonderState = 10f;
-        public readonly bool ActiveSkill_COOL_DOWN_BY_TURN = true;
+        public readonly bool ActiveSkill_COOL_DOWN_BY_TURN = false;
         public readonly int PLAYER_ACTIVE_SKILL_COOL_DOWN_TURN = 3;
         public readonly int BATTLE_META_VERSION = 1;                // version of the battle records
         #endregion

@@ -58,7 +58,7 @@ namespace FenleLin
 
             foreach (var v in dataModel.mapData.runtimeWonderObjects.Values)
             {
-                modifyAttackRatio += v.GetAttackRatio(casterPlayer.playerIndex);
+                modifyAttackRatio += v.GetAttackRatio(damage.casterIndex);
                 modifyDefenceRatio += v.GetDefenceRatio(receiverPlayer.playerIndex);
             }
 
@@ -93,7 +93,7 @@ namespace FenleLin
             finalDamage.healPercentage = 100;
             finalDamage.defencePercentage = 0;
 
-            var tmpRatio = dataModel.getPlayer(casterPlayer.playerIndex).GetAllRatio();
+            var tmpRatio = casterPlayer == null ? finalDamage : dataModel.getPlayer(casterPlayer.playerIndex).GetAllRatio();
 
             finalDamage.attackPercentage = tmpRatio.attackPercentage;
             finalDamage.baseAttackPercentage = tmpRatio.baseAttackPercentage;
