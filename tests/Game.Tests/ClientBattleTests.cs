@@ -158,7 +158,8 @@ public class ClientBattleTests
         }
     }
 
-    // The character's skill dragged onto the enemy: refused while it cools down, cast on the enemy once it is ready.
+    // The character's skill dragged onto the enemy: refused while it cools down (its counter shown), cast on the enemy once
+    // it is ready.
     [Theory]
     [InlineData(false, "Battle active skill is in cd.")]
     [InlineData(true, null)]
@@ -172,6 +173,7 @@ public class ClientBattleTests
             Battle.dataModel.getPlayer(MyIndex).activeSkillCard.IsSkillUsable = ready;
             Battle.runtimeModel.getPlayer(MyIndex).activeSkillCard.IsSkillUsable = ready;
             Panel.RefreshUI(EUIType.Skill);
+            Assert.Equal(!ready, game.Show().Contains("skillTurnCountText"));
             game.Run("drag BattleInputPanel1.skillCard " + PlaceOf(game, 1 - MyIndex));
 
             if (refusal == null)

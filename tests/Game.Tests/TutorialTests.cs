@@ -29,12 +29,11 @@ public class TutorialTests
         UntilSaid(game, "Welcome! Roll the dice to move.", 3000);
     }
 
-    // Rolls once the dice are offered, and taps.
+    // Rolls once the dice are offered, with no tap after it.
     static void Roll(GameRun game)
     {
         game.Until(() => ((BattleInputPanel1)Host.Find("BattleInputPanel1")).diceButton.interactable, 3000);
         game.Run("click BattleInputPanel1.OnClick_RollDice");
-        game.Run("mouse 960 540");
     }
 
     [Fact]
@@ -48,7 +47,7 @@ public class TutorialTests
             Roll(game);
             UntilSaid(game, "Each turn, roll the dice and move.", 3000);
             Roll(game);
-            UntilSaid(game, "Drag a card onto a target to play it.", 3000);
+            UntilSaid(game, "Drag a card onto a target to play it.", 10);
 
             // at the next turn the battle step ends: its cheat gives the first chest and the diamonds, its flag is set
             game.PlayUntil(() => Server.playerFlag.ContainsKey("FirstBattle"));
@@ -74,7 +73,7 @@ public class TutorialTests
         }
     }
 
-    // Taps and a card do not lift the forced roll: its step ends with the roll.
+    // Taps and a card do not lift the forced roll: its step ends at the roll itself.
     [Fact]
     public void TheForcedRollHoldsAgainstTapsUntilTheRoll()
     {
@@ -91,7 +90,7 @@ public class TutorialTests
             game.Run("frames 5");
             Assert.Contains("txtContent: Welcome! Roll the dice to move.", game.Show());
             Roll(game);
-            UntilSaid(game, "Each turn, roll the dice and move.", 3000);
+            UntilSaid(game, "Each turn, roll the dice and move.", 10);
         }
     }
 

@@ -436,7 +436,7 @@ public class BattleHistoryPopup : UIBarBase
 
     public void OnClick_End()
     {
-        ShowContain(max_turn_index, now_player_index);
+        ShowContain(now_player_index > max_player_index ? max_turn_index - 1 : max_turn_index, now_player_index);
     }
 
     public void OnClick_Player(int index)

@@ -267,6 +267,7 @@ public class ClientTutorialFakeBattleController : ClientBattleControllerBase
         if (pia.playerIndex == selfID && pia.GetType() == typeof(RollDicePIAction))
         {
             ClientDataController.Instance.clientLocalData.tempFlagTable["RollDice"] = "1";
+            TutorialRuntimeManager.StaticRecheckTutorial();
         }
     }
 
