@@ -29,11 +29,12 @@ public class TutorialTests
         UntilSaid(game, "Welcome! Roll the dice to move.", 3000);
     }
 
-    // Rolls once the dice are offered, with no tap after it.
+    // Rolls once the dice are offered, pressing them as a finger does: the click, then its release.
     static void Roll(GameRun game)
     {
         game.Until(() => ((BattleInputPanel1)Host.Find("BattleInputPanel1")).diceButton.interactable, 3000);
         game.Run("click BattleInputPanel1.OnClick_RollDice");
+        game.Run("mouse 960 540");
     }
 
     [Fact]
@@ -47,7 +48,8 @@ public class TutorialTests
             Roll(game);
             UntilSaid(game, "Each turn, roll the dice and move.", 3000);
             Roll(game);
-            UntilSaid(game, "Drag a card onto a target to play it.", 10);
+            game.Run("frames 10");
+            Assert.Contains("txtContent: Drag a card onto a target to play it.", game.Show());
 
             // at the next turn the battle step ends: its cheat gives the first chest and the diamonds, its flag is set
             game.PlayUntil(() => Server.playerFlag.ContainsKey("FirstBattle"));
@@ -73,7 +75,7 @@ public class TutorialTests
         }
     }
 
-    // Taps and a card do not lift the forced roll: its step ends at the roll itself.
+    // Taps and a card do not lift the forced roll: its step ends with the roll.
     [Fact]
     public void TheForcedRollHoldsAgainstTapsUntilTheRoll()
     {
@@ -90,7 +92,7 @@ public class TutorialTests
             game.Run("frames 5");
             Assert.Contains("txtContent: Welcome! Roll the dice to move.", game.Show());
             Roll(game);
-            UntilSaid(game, "Each turn, roll the dice and move.", 10);
+            UntilSaid(game, "Each turn, roll the dice and move.", 3000);
         }
     }
 

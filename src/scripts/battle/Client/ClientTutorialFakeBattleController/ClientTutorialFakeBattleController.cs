@@ -267,7 +267,6 @@ public class ClientTutorialFakeBattleController : ClientBattleControllerBase
         if (pia.playerIndex == selfID && pia.GetType() == typeof(RollDicePIAction))
         {
             ClientDataController.Instance.clientLocalData.tempFlagTable["RollDice"] = "1";
-            TutorialRuntimeManager.StaticRecheckTutorial();
         }
     }
 
