@@ -34,7 +34,7 @@ namespace FenleLin
 			list2.Add(item);
 			foreach (PlayerBase current in controller.dataModel.players)
 			{
-				if (current.playerIndex != input.casterIndex && current.currentSlot != null && current.currentSlot.x == allowPosition[0].x && current.currentSlot.y == allowPosition[0].y)
+				if (current.playerIndex != input.casterIndex && current.currentSlot != null && (GameDefinitions.Instance.IS_TEAMKILL || current.info.belongRace != player.info.belongRace) && current.currentSlot.x == allowPosition[0].x && current.currentSlot.y == allowPosition[0].y)
 				{
 					PerformanceDA item2 = new PerformanceDA("Explosion", allowPosition.GetRange(0, 1));
 					list2.Add(item2);
@@ -78,7 +78,7 @@ namespace FenleLin
 			List<MapGridSlot> allowPosition = MapDistanceComputer.GetAllowPosition_Front(battleModel.mapData, usecardInput.targetSlot, currentPlayer.currentDirection, GetArea());
 			for (int i = 0; i < allowPosition.Count; i++)
 			{
-				if (allowPosition[i].GetCoordinate == currentSlot.GetCoordinate)
+				if (currentSlot != null && allowPosition[i].GetCoordinate == currentSlot.GetCoordinate)
 				{
 					return base.GetAllPossibleInput(battleModel, usecardInput);
 				}
@@ -102,7 +102,7 @@ namespace FenleLin
 			List<MapGridSlot> allowPosition = MapDistanceComputer.GetAllowPosition_Front(battleModel.mapData, mapGridSlot.GetCoordinate, player.currentDirection, area);
 			foreach (PlayerBase current in battleModel.players)
 			{
-				if (current.playerIndex != usecardInput.casterIndex && current.currentSlot != null && current.currentSlot.x == allowPosition[0].x && current.currentSlot.y == allowPosition[0].y)
+				if (current.playerIndex != usecardInput.casterIndex && current.currentSlot != null && (GameDefinitions.Instance.IS_TEAMKILL || current.info.belongRace != player.info.belongRace) && current.currentSlot.x == allowPosition[0].x && current.currentSlot.y == allowPosition[0].y)
 				{
 					ReceiveDamageDA item = new ReceiveDamageDA(current.playerIndex, damageData, string.Empty);
 					list.Add(item);
