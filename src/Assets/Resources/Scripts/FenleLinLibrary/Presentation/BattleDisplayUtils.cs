@@ -42,7 +42,7 @@ public static class BattleDisplayUtilities
     public static Color TAB_INACTIVE = new Color32(59, 199, 218, 255);
 
     public static Color LEGEND_COLOR = new Color32(255, 183, 53, 255);
-    public static Color EPIC_COLOR = new Color(221, 187, 241, 255);
+    public static Color EPIC_COLOR = new Color32(221, 187, 241, 255);
     public static Color RARE_COLOR = new Color32(79, 160, 228, 255);
     public static Color NORMAL_COLOR = new Color32(114, 227, 185, 255);
     public static Color LEGEND_LV_COLOR = new Color32(255, 231, 96, 255);
