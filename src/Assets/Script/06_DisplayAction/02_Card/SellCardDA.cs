@@ -24,7 +24,7 @@ namespace FenleLin
             {
                 throw new DAExecuteExcetion(this, "PlayerIndex Not exist");
             }
-            PlayerBase casterPlayer = dataModel.players[dataModel.currentPlayerIndex];
+            PlayerBase casterPlayer = dataModel.players[playerIndex];
             if (!isFromSlotDeck)
             {
                 if (!casterPlayer.cardControl.allCards.ContainsKey(sellCardIndex))
@@ -54,7 +54,7 @@ namespace FenleLin
             {
                 throw new DAExecuteExcetion(this, "PlayerIndex Not exist");
             }
-            PlayerBase casterPlayer = dataModel.players[dataModel.currentPlayerIndex];
+            PlayerBase casterPlayer = dataModel.players[playerIndex];
             AbstractRichCardBase sellCard = isFromSlotDeck ? casterPlayer.LoseOneCardFromSlotDeckTop() : casterPlayer.DiscardOneCard_HandsToDiscard(sellCardIndex);
             sellCard.cardEnterDiscardReason = ECardEnterDiscardReason.Sell;
         }
