@@ -108,7 +108,7 @@ public class DorvimexAssetBundleReader
             yield return CurrentWWW;
             DorvimexLogger.Log(CurrentWWW.url);
 
-            if (CurrentWWW.error != null)
+            if (CurrentWWW.error != null || CurrentWWW.assetBundle == null)
             {
                 DorvimexLogger.LogError("Load AssetBundle[" + bundleName + "] error = " + CurrentWWW.error);
                 if (errorCallback != null)
