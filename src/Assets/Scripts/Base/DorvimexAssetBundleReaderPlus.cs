@@ -85,7 +85,7 @@ public class DorvimexAssetBundleReaderPlus
     //Load Direct
     public static AssetBundle LoadAssetBundleFromLocal(string bundlePath, string bundleName)
     {
-        AssetBundle result = null;
+        AssetBundle result = AssetBundles.ContainsKey(bundleName) ? AssetBundles[bundleName] : null;
         if (!AssetBundles.ContainsKey(bundleName))
         {
             //由於AB的設計加載時需要加載依賴包
@@ -173,6 +173,7 @@ public class DorvimexAssetBundleReaderPlus
 
         if (!AssetBundles.ContainsKey(bundleName) || replace)
         {
+            UnloadAssetBundle(bundleName);
             AssetBundle result = AssetBundle.LoadFromFile(Path.Combine(Config.StreamAddressForABLoad, bundleName));
             if (result != null)
                 AssetBundles[bundleName] = result;
