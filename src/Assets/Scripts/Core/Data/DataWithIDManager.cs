@@ -187,7 +187,9 @@ namespace Dorvimex.Core.Data
             Type managerType = FindManagerType();
             if (managerType == null)
             {
-                return new DataWithIDManager<TEntity, TKey>();
+                DataWithIDManager<TEntity, TKey> plain = new DataWithIDManager<TEntity, TKey>();
+                plain.Init();
+                return plain;
             }
 
             BindingFlags staticFlags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.DeclaredOnly;
