@@ -70,7 +70,7 @@ namespace Dorvimex.Game.Entity
         PlayerLevelUpExcelEntity entity = PlayerLevelUpExcelManager.Instance.GetDataByLv(i);
         if (lastMissionCount < entity.maxNormalMissionCount)
         {
-          for (int j=lastMissionCount+1; j < entity.maxNormalMissionCount;++j)
+          for (int j=lastMissionCount+1; j <= entity.maxNormalMissionCount;++j)
           {
             this.gainMissionSlotLevel.Add(j, i);
           }
