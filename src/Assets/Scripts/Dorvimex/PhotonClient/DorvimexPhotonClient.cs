@@ -52,6 +52,7 @@ namespace Dorvimex.PhotonClient
         public Dictionary<Type, List<Delegate>> callbackTable = new Dictionary<Type, List<Delegate>>();
         public Dictionary<Type, List<Delegate>> cannotDestroyCallbackTable = new Dictionary<Type, List<Delegate>>();
         public object m_requestLock = new object();
+        private object m_callbackLock = new object();
         public MinHeap<OperationBase> m_requests = new MinHeap<OperationBase>(new OperationComparer());
         public Dictionary<int, OperationBase> m_storeOperations = new Dictionary<int, OperationBase>();
         // Photon extension end
@@ -314,6 +315,7 @@ namespace Dorvimex.PhotonClient
                 if (!OperationClient.RequestSerializerTable.ContainsKey(request.Code))
                 {
                     DorvimexLogger.LogError("FPC: Request Not exist " + request.Code);
+                    DropQueuedRequest(request);
                     return false;
                 }
                 string data = string.Empty;
@@ -324,6 +326,7 @@ namespace Dorvimex.PhotonClient
                 catch (System.Exception e)
                 {
                     DorvimexLogger.LogError("FPC: Serialize Request Exception => " + e.Message);
+                    DropQueuedRequest(request);
                     return false;
                 }
 
@@ -350,6 +353,16 @@ namespace Dorvimex.PhotonClient
             }
             DorvimexLogger.LogError("FPC: SendRequestToServer Failed. req: " + request.Code);
             return false;
+        }
+        private void DropQueuedRequest(RequestBase request)
+        {
+            lock (m_requestLock)
+            {
+                if (m_requests.Count > 0 && ReferenceEquals(m_requests.GetMin(), request))
+                {
+                    m_requests.ExtractDominating();
+                }
+            }
         }
         public void SendRequest(RequestBase request, bool passQueue = false)
         {
@@ -601,6 +614,8 @@ namespace Dorvimex.PhotonClient
         /// </summary>
         public void registerCallback<T>(Action<T> callback, bool cannotDestroy = false) where T : OperationBase
         {
+            lock (m_callbackLock)
+            {
             if (cannotDestroy)
             {
                 if (!cannotDestroyCallbackTable.ContainsKey(typeof(T)))
@@ -617,6 +632,7 @@ namespace Dorvimex.PhotonClient
                 if (!callbackTable[typeof(T)].Contains(callback))
                     callbackTable[typeof(T)].Add(callback);
             }
+            }
         }
 
         /// <summary>
@@ -624,8 +640,11 @@ namespace Dorvimex.PhotonClient
         /// </summary>
         public void unregisterCallback<T>()
         {
-            if (callbackTable.ContainsKey(typeof(T)))
-                callbackTable.Remove(typeof(T));
+            lock (m_callbackLock)
+            {
+                if (callbackTable.ContainsKey(typeof(T)))
+                    callbackTable.Remove(typeof(T));
+            }
         }
 
         /// <summary>
@@ -633,8 +652,11 @@ namespace Dorvimex.PhotonClient
         /// </summary>
         public void unregisterCallback<T>(Action<T> callback)
         {
-            if (callbackTable.ContainsKey(typeof(T)) && callbackTable[typeof(T)].Contains(callback))
-                callbackTable[typeof(T)].Remove(callback);
+            lock (m_callbackLock)
+            {
+                if (callbackTable.ContainsKey(typeof(T)) && callbackTable[typeof(T)].Contains(callback))
+                    callbackTable[typeof(T)].Remove(callback);
+            }
         }
 
 
@@ -724,9 +746,15 @@ namespace Dorvimex.PhotonClient
             }
 
             Type responseType = theResponse.GetType();
-            if (callbackTable.ContainsKey(responseType))
+            List<Delegate> responseCallbacks = null;
+            lock (m_callbackLock)
             {
-                foreach (Delegate d in callbackTable[responseType])
+                if (callbackTable.ContainsKey(responseType))
+                    responseCallbacks = callbackTable[responseType].ToList();
+            }
+            if (responseCallbacks != null)
+            {
+                foreach (Delegate d in responseCallbacks)
                 {
                     if (d != null)
                         d.DynamicInvoke(theResponse);
@@ -748,10 +776,15 @@ namespace Dorvimex.PhotonClient
             DorvimexLogger.Log("FPC: HandleEvent " + theEvent.GetType());
 
             Type eventType = theEvent.GetType();
-
-            if (callbackTable.ContainsKey(eventType))
+            List<Delegate> eventCallbacks = null;
+            lock (m_callbackLock)
             {
-                foreach (Delegate d in callbackTable[eventType])
+                if (callbackTable.ContainsKey(eventType))
+                    eventCallbacks = callbackTable[eventType].ToList();
+            }
+            if (eventCallbacks != null)
+            {
+                foreach (Delegate d in eventCallbacks)
                 {
                     if (d != null)
                         d.DynamicInvoke(theEvent);
