@@ -45,7 +45,7 @@ public class WonderBehavior : SundryBehaviorBase
             {
                 ownerRender.material.mainTexture = StaticDataGetter.LoadWonderTexture("W_OwnerX");
             }
-            else if(wonder?.ownerPlayer == -1 || wonder.wonderType == EWonderType.Empty)
+            else if(ownerIndex == -1 || wonder?.ownerPlayer == -1 || wonder.wonderType == EWonderType.Empty)
             {
                 ownerRender.material.mainTexture = StaticDataGetter.LoadWonderTexture("W_OwnerX");
             }
