@@ -137,7 +137,7 @@ public class BattleRulesTests
         };
     }
 
-    static string At(PlayerBase p) { return p.currentSlot.x + "," + p.currentSlot.y; }
+    static string At(PlayerBase p) { return p.currentSlot == null ? "none" : p.currentSlot.x + "," + p.currentSlot.y; }
 
     // Player 0 rolls 3: down the road, round the corner to the fork (1,4), where it is asked for a direction.
     static void ToTheFork(Battle b, EDirection way)
@@ -446,5 +446,18 @@ public class BattleRulesTests
         Assert.Equal(1, shot.playerIndex);
         Assert.Equal("0 at 2,4", shot.useCardInput.targetPlayerIndex + " at " + shot.useCardInput.targetSlot.x + "," + shot.useCardInput.targetSlot.y);
         Assert.Equal("5,4", At(b.P(1)));
+    }
+
+    // A player's deck is shuffled at the battle's start: any card may come to any place, the bottom card too.
+    [Fact]
+    public void ShuffledDeckMayMoveItsBottomCard()
+    {
+        var cards = new AbstractRichCardBase[] { new MonsterCard(), new HouseBuildCard(), new HouseBreakCard() };
+        var control = new CardControll<AbstractRichCardBase>();
+        Assert.Contains(Enumerable.Range(0, 10), seed =>
+        {
+            control.deck = new Queue<AbstractRichCardBase>(cards);
+            return control.Shuffle_Deck(seed).Last() != cards.Last();
+        });
     }
 }

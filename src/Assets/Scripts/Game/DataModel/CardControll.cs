@@ -283,7 +283,7 @@ namespace FenleLin
             List<TCard> temp = deck.ToList();
             while (temp.Count > 0)
             {
-                int idx = r.Next(0, temp.Count - 1);
+                int idx = r.Next(0, temp.Count);
                 newQueue.Enqueue(temp[idx]);
                 temp.RemoveAt(idx);
             }
