@@ -33,7 +33,7 @@ namespace FenleLin
         {
             var charcardExcel = CharCardLevelExcelManager.Instance.GetDataByIdLevel(charId, level);
             cardLevelExcel = CardLevelExcelManager.Instance.GetDataBy_CardID_Level(charcardExcel.ActiveSkillID, charcardExcel.ActiveSkillLv);
-            if (cardBaseExcel != null)
+            if (cardLevelExcel != null)
             {
                 CD = cardLevelExcel.coolDown;
                 turnLeft = CD;
@@ -47,9 +47,9 @@ namespace FenleLin
             if (cardBaseExcel != null)
             {
                 charCardExcel = DataWithIDManager< CharCardExtendExcelEntity,int >.Instance.GetDataByID(cardBaseExcel.id);
-                CD = cardLevelExcel.coolDown;
                 var charcardExcel = CharCardLevelExcelManager.Instance.GetDataByIdLevel(charCardExcel.charCardId, forceMinLevel);
                 cardLevelExcel = CardLevelExcelManager.Instance.GetDataBy_CardID_Level(charcardExcel.ActiveSkillID, charcardExcel.ActiveSkillLv);
+                CD = cardLevelExcel.coolDown;
             }
             turnLeft = CD;
             mIsSkillUsable = false;
@@ -111,7 +111,7 @@ namespace FenleLin
             }
             if (GameDefinitions.Instance.ActiveSkill_COOL_DOWN_BY_TURN)
             {
-                turnLeft = turnLeft - turn;
+                turnLeft = turnLeft - 1;
             }
             else
             {
