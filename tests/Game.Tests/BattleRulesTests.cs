@@ -299,11 +299,13 @@ public class BattleRulesTests
         Assert.Equal("4,4", At(b.P(0)));
         Assert.Equal(9200, b.P(0).currentLife);
 
-        // the owner standing on it raises it a level with a card
+        // the owner standing on it raises it a level with a card, aimed as the battle panel aims it: at the wonder, at no slot
         UsingCardInput input = Card(b, 1, 23, 1);
+        input.targetSlot = null;
         input.otherParam1 = offer.targetWonderIndex;
         Assert.Equal(GameOPResultCode.Success, b.In(1).UseCard(input));
         Assert.Equal("MissileBase 2 of player 1", wonder().wonderType + " " + wonder().level + " of player " + wonder().ownerPlayer);
+        Assert.Equal("FenleLin.UseCardPIAction", b.pastPIAQueue.Last().getRecord().className);
     }
 
     // Every few turns the NPC creator brings a god, by a random value; the player who stays on its slot is possessed and

@@ -42,8 +42,11 @@ namespace FenleLin
         {
             string tmpX = string.Empty;
             string tmpY = string.Empty;
-            tmpX = targetSlot.x.ToString();
-            tmpY = targetSlot.y.ToString();
+            if (targetSlot != null)
+            {
+                tmpX = targetSlot.x.ToString();
+                tmpY = targetSlot.y.ToString();
+            }
 
             string tmpStrs = string.Empty;
             if (!randomValues.IsDefaultOrEmpty())
@@ -63,12 +66,12 @@ namespace FenleLin
             string tmpStrs = string.Empty;
             if (!randomValues.IsDefaultOrEmpty())
             {
-                tmpStrs = randomValues.Select(item => item.ToString()).Aggregate((a, b) => a + "," + b);
+                tmpStrs = randomValues.Select(item => item.ToString(System.Globalization.CultureInfo.InvariantCulture)).Aggregate((a, b) => a + "," + b);
             }
 
             string str = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}",
                 casterIndex.ToString(), isFromDeck.ToString(), cardIndex.ToString(),
-                targetSlot.ToRecordString(),
+                (targetSlot ?? new MapSlotCoordinate()).ToRecordString(),
                 targetPlayerIndex.ToString(), otherParam1.ToString(), otherParam2.ToString(),
                 tmpStrs);
             return str;
@@ -93,7 +96,7 @@ namespace FenleLin
                 {
                     string[] strParts2 = strParts[index].Split(new char[] { ',' });
                     for (int i = 0; i < strParts2.Length; i++)
-                        randomValues.Add(double.Parse(strParts2[i]));
+                        randomValues.Add(double.Parse(strParts2[i], System.Globalization.CultureInfo.InvariantCulture));
                 }
             }
             catch (System.Exception)
