@@ -59,7 +59,9 @@ namespace Dorvimex.Game.GameOP {
 		}
 
 		public override GameOPResultCode ExecuteFromResponse(PlayerData playerData, TutorialCheatResponse res) {
-			playerData.playerChest.Add(res.chest.Key, res.chest);
+			if (res.result.IsGeneralSuccsess() && res.chest != null) {
+				playerData.playerChest.Add(res.chest.Key, res.chest);
+			}
 			return res.result;
 		}
 
