@@ -55,7 +55,12 @@ namespace Dorvimex.Game.GameOP {
 		}
 
 		public override GameOPResultCode ExecuteFromResponse(PlayerData playerData, TutorialCheatResponse res) {
-			playerData.playerChest.Add(res.chest.Key, res.chest);
+			if (!res.result.IsGeneralSuccsess()) {
+				return res.result;
+			}
+			if (res.chest != null) {
+				playerData.playerChest.Add(res.chest.Key, res.chest);
+			}
 			AddELO(playerData);
 			return res.result;
 		}
