@@ -66,7 +66,7 @@ namespace FenleLin
             storeRandomValue = copyModel.storeRandomValue;
             storedRandomValues = copyModel.storedRandomValues;
             turnCount = copyModel.turnCount;
-            LastDA = copyModel.LastDA.Copy();
+            LastDA = copyModel.LastDA?.Copy();
 
         }
 
@@ -97,7 +97,7 @@ namespace FenleLin
             for (int i = 0; i < players.Count; i++)
             {
                 PlayerBase player = players[i];
-                PlayerBase copiedPlayer = player.CopyForAI(GetOpponentPlayer);
+                PlayerBase copiedPlayer = player.CopyForAI(copiedModel.GetOpponentPlayer);
                 copiedPlayer.buffCarrier.GetOpponentPlayerBase = copiedPlayer.GetOpponentPlayerBase;
                 var coordinate = player.currentSlot.GetCoordinate;
                 copiedPlayer.currentSlot = copiedModel.mapData.getSlot(coordinate.x, coordinate.y);
