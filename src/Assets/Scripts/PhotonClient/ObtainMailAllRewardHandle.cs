@@ -66,7 +66,8 @@ public class ObtainMailAllRewardRequestResponseHandler : TemplateRequestAndRespo
                         player.playerChest.Add(Response.chestRewards[i].Key, Response.chestRewards[i]);
                     }
 
-                    chestKey = Response.chestRewards[0].Key;
+                    if (Response.chestRewards.Count > 0)
+                        chestKey = Response.chestRewards[0].Key;
                 }
 
                 OverlapUIManager.Instance.GetPanel<MailInfoPanel>(EUIPanelType.Panel).GetRewardsStepBytStep(chestKey);
