@@ -67,7 +67,7 @@ public class GetReward_SingleFinal_Progress : MonoBehaviour
         if(scrollImage.fillAmount == 1)
         {
             scrollImage.sprite = StaticDataGetter.LoadScrollBarImage("Green");
-            updagradeAvaiText.SetActive(true);
+            updagradeAvaiText.SetActive(denominator != -1);
             hasShowUpdate = true;
         }
         else
