@@ -24,6 +24,7 @@ namespace Dorvimex.Game.Entity
         protected override bool Init(bool forceInit = false)
         {
             var ret = base.Init(forceInit);
+            RarityTable.Clear();
             foreach (var data in m_list)
             {
                 if(!RarityTable.ContainsKey(data.rarityType))
