@@ -335,7 +335,7 @@ namespace FenleLin
                 MapSlotBehavior targetSlotBeh = ClientBattleControllerBase.Instance.GetDisplaySlot(slot.x, slot.y);
 
                 // 檢查格子是否存活
-                if (targetSlotsList.Contains(targetSlotBeh.SlotData))
+                if (targetSlotBeh != null && targetSlotsList.Contains(targetSlotBeh.SlotData))
                 {
                     inDistanceSlotsList.Add(slot);
                 }
