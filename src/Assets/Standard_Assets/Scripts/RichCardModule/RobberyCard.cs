@@ -98,7 +98,7 @@ namespace FenleLin
             List<int> robCardsIdx = new List<int>();
             // 抽牌堆數的卡
             List<int> targetCards = targetPlayer.GetDeckCardIdList();
-            int randomIndex = RandomGenerator.nextInt(0, targetCards.Count);
+            int randomIndex = (int)System.Math.Floor(targetCards.Count * usecardInput.randomValues[0]);
             if (targetCards.Count > 0)
             {
                 for (int i = 0; i < robCount; i++)
@@ -109,6 +109,12 @@ namespace FenleLin
             }
 
             PlayerBase casterPlayer = battleModel.getPlayer(usecardInput.casterIndex);
+            List<DisplayActionBase> checkAntiRobDA;
+            if (targetPlayer.CheckAntiRobbery(usecardInput.casterIndex, out checkAntiRobDA))
+            {
+                robCardsIdx.Clear();
+            }
+            displayActionList.AddRange(checkAntiRobDA);
 
             for (int i = 0; i < robCardsIdx.Count; i++)
             {
