@@ -327,7 +327,8 @@ namespace FenleLin
                 List<PlayerBase> enemyList = new List<PlayerBase>();
                 foreach (var p in model.players)
                 {
-                    if (p.playerIndex != player.playerIndex) enemyList.Add(p);
+                    if (p.playerIndex != player.playerIndex &&
+                        (Dorvimex.Game.Utilities.GameDefinitions.Instance.IS_TEAMKILL || p.info.belongRace != player.info.belongRace)) enemyList.Add(p);
                 }
                 target = enemyList[(int)(enemyList.Count * multiplier)];
             }
