@@ -9,6 +9,10 @@ namespace Dorvimex.Game.Data
         [ProtoMember(10)]
         public List<int> singleDeck;
 
+        private DeckData()
+        {
+        }
+
         public DeckData(List<int> singleDeck)
         {
             this.singleDeck = singleDeck;
