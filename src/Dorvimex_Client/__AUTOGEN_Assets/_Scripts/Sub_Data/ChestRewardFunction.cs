@@ -401,6 +401,10 @@ namespace Dorvimex.Game.Data
                     }
 
                     BaseCardExcelEntity cardExcel = compute.GetNextCard(singleCardRarityType);
+                    if (cardExcel == null)
+                    {
+                        continue;
+                    }
 
                     singleReward = new SingleIntermediateReward()
                     {
