@@ -38,6 +38,10 @@ namespace Dorvimex.Game.Utilities
 
             char[] split = new char[]{'.', ' ', '\''};
             str = str.Trim(split);
+            if (str == string.Empty)
+            {
+                return output;
+            }
             string[] slotStrings = str.Split('.');
             for (int i = 0; i < slotStrings.Length; i++)
             {
