@@ -65,6 +65,7 @@ public partial class ClientBattleControllerBase : BattleController
 		var arenaEntity = ArenaSettingExcelManager.Instance.GetMapFileNameByArenaLv(arenaLevel, connectionType);
 
 		// display island and BG
+		if (transBackground != null)
 		if (arenaEntity.bgName != null && arenaEntity.bgName != string.Empty)
 		{
 			transBackground.sprite.gameObject.SetActive(true);
@@ -75,6 +76,7 @@ public partial class ClientBattleControllerBase : BattleController
 			transBackground.sprite.gameObject.SetActive(false);
 		}
 
+		if (transBattlePlane != null)
 		if (arenaEntity.islandName != null && arenaEntity.islandName != string.Empty)
 		{
 			transBattlePlane.sprite.gameObject.SetActive(true);
