@@ -21,6 +21,12 @@ public partial class ClientBattleControllerBase : BattleController
 		ClearMap();
 		ClearCharacters();
 		ClearNPCs();
+		foreach (NPCBehaviourBase building in buildingBehaTable.Values)
+		{
+			if (building != null)
+				Destroy(building.gameObject);
+		}
+		buildingBehaTable.Clear();
 		ClearSundry();
 
 		DisplayerHandler.Instance.RemoveAll();
@@ -279,7 +285,7 @@ public partial class ClientBattleControllerBase : BattleController
 			wonderBehaTable.Add(sundryData.index, wonderBehavior);
 		}
 		
-		return null;
+		return behavior;
 	}
 
 	public SundryBehaviorBase getSundry(int sundryIndex)
