@@ -32,7 +32,8 @@ public class UpdateNewMissionEventHandler : TemplateEventHandler<UpdateNewMissio
         {
             if (mission.mission_type == EMissionType.DailyNormal)
             {
-                missionType = EMissionType.DailyNormal;
+                if (missionType != EMissionType.DailyFree)
+                    missionType = EMissionType.DailyNormal;
                 DorvimexLogger.Log($"Get new daily normal mission with missionKey :{mission.Key} !");
                 ClientDataController.Instance.fromServerData.playerData.missionController.AddNewMission(mission);
             }
