@@ -112,6 +112,7 @@ public class OverlapUIManager : UIManagerBase {
             if (ui != null)
                 ui.Hide();
         }
+        previousPanelStack.Clear();
 
         HideBlackPanel();
     }
