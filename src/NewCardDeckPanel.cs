@@ -294,6 +294,9 @@ public class NewCardDeckPanel : UIPanelBase
 
         playerDecks = mPlayerData.playerDeck;
 
+        if (mPlayerData.playerDBEntity == null)
+            return;
+
         deckMaxNum = PlayerLevelUpExcelManager.Instance.GetDataByLv(mPlayerData.playerDBEntity.AccountLevel)
             .maxNumberOfDeck;
 
@@ -699,11 +702,16 @@ public class NewCardDeckPanel : UIPanelBase
         for (int i = 0; i < ClientDataController.Instance.fromServerData.notVerifyDeck.Count; i++)
         {
             var deckDB = ClientDataController.Instance.fromServerData.notVerifyDeck.ElementAt(i);
-            DeckPanelPre panel = Instantiate(decksPrefab, populateAllDecksPlace).GetComponent<DeckPanelPre>();
+            int slot = keyList.Count + i;
+            bool isNew = slot >= listOfExistingPanel.Count;
+            DeckPanelPre panel = isNew
+                ? Instantiate(decksPrefab, populateAllDecksPlace).GetComponent<DeckPanelPre>()
+                : listOfExistingPanel[slot];
             panel.GetComponent<Button>().onClick.RemoveAllListeners();
             panel.GetComponent<Button>().onClick.AddListener(() => EditDeck(deckDB));
             panel.Set(deckDB);
-            listOfExistingPanel.Add(panel);
+            if (isNew)
+                listOfExistingPanel.Add(panel);
         }
 
         int tar2 = keyList.Count + ClientDataController.Instance.fromServerData.notVerifyDeck.Count;
