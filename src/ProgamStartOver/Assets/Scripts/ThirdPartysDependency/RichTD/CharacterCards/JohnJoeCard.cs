@@ -106,7 +106,7 @@ namespace FenleLin
                 }
             }
 
-            int randomTileCode = RandomGenerator.nextInt(0, allowSlots.Count);
+            int randomTileCode = (int)Math.Floor(allowSlots.Count * usecardInput.randomValues[0]);
 
 
             allowSlots.Sort(MapGridSlot.CompareSlot);
