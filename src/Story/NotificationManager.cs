@@ -65,6 +65,11 @@ public class NotificationManager : MonoBehaviour
 
     void OnApplicationPause(bool pause)
     {
+        if (!pause)
+        {
+            UnscheduleAllByType(NotificationType.ForgetToUnlockChest);
+            return;
+        }
         SortedDictionary<int, ChestDBEntity> chestDic = ClientDataController.Instance.fromServerData.playerData.playerChest;
         bool hasIdleChest = chestDic.Values.Any(chest => chest.ActiveStatus == EChestActiveStatus.Cycle_Idle);
         bool hasIncompleteCountdownChest = chestDic.Values.Any(chest => chest.ActiveStatus == EChestActiveStatus.Cycle_Countdown && (chest.mainExcel.requireTime - (TimeControl.GetNowTime() - chest.ChestStartTime)).TotalSeconds > 0);
@@ -167,10 +172,12 @@ public class NotificationManager : MonoBehaviour
     {
         AN_NotificationManager.CancelAll();
         this.requestCounter = 0;
+        List<Notification> notifications = notificationDic.Values.ToList();
+        this.notificationDic.Clear();
 
-        for (int i = 0; i < notificationDic.Count; i++)
+        for (int i = 0; i < notifications.Count; i++)
         {
-            Notification notification = notificationDic.Values.ToList()[i];
+            Notification notification = notifications[i];
             TimeSpan timeLeft = notification.timeSpan - (TimeControl.GetNowTime() - notification.registerTime);
             if (timeLeft.TotalSeconds > 0 && notification.type != NotificationType.ForgetToUnlockChest)
             {

@@ -566,8 +566,12 @@ public class LobbyMissionMailSocialTests
             LogIn(game, "alice");
             game.Run("click NewBottomBar.OnClick_Setting");
             game.Run("click OptionsPanel.OnClick_Notification btn_Notification");
-            // As a chest's countdown adds its notification (StartCountDownHandle).
-            NotificationManager.Instance.Add(GameDefinitions.Instance.NOTIFICATION_ID_CHESTUNLOCKED, TimeSpan.FromHours(1), "Wooden ", string.Empty);
+            // As a chest's countdown adds its notification (StartCountDownHandle), twice: the second takes the first's place.
+            foreach (string chest in new[] { "Silver ", "Wooden " })
+            {
+                NotificationManager.Instance.UnscheduleAllByType(NotificationType.ChestUnlocked);
+                NotificationManager.Instance.Add(GameDefinitions.Instance.NOTIFICATION_ID_CHESTUNLOCKED, TimeSpan.FromHours(1), chest, string.Empty);
+            }
             game.Run("click OptionsPanel.OnClick_Notification btn_Notification");
             Assert.Contains(SA.Android.App.AN_NotificationManager.Scheduled, r => r.Content.ContentText.StartsWith("Wooden "));
             Assert.Equal(5, SA.Android.App.AN_NotificationManager.Scheduled.Count);
