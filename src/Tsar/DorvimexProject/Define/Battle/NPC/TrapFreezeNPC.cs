@@ -24,7 +24,7 @@ namespace FenleLin
 
         public override List<DisplayActionBase> OnTurnStart(MapGridSlot currentPos, BattleModel model, int ownerPlayerId)
         {
-            if (ownerPlayer == null && ownerPlayerId < 0 || ownerPlayer.playerIndex == ownerPlayerId)
+            if (ownerPlayer == null && ownerPlayerId < 0 || ownerPlayer != null && ownerPlayer.playerIndex == ownerPlayerId)
             {
                 aliveTurns--;
                 if (aliveTurns <= 0)
