@@ -215,9 +215,11 @@ public class MapEditor : MonoBehaviour
 
     public void OnClick_SetButton()
     {
+        int xSize = int.Parse(mapSizeXInputField.text);
+        int ySize = int.Parse(mapSizeYInputField.text);
         mapData = new FullMapData();
-        mapData.xSize = int.Parse(mapSizeXInputField.text);
-        mapData.ySize = int.Parse(mapSizeYInputField.text);
+        mapData.xSize = xSize;
+        mapData.ySize = ySize;
 
         SetEditorCameraPosition();
 
