@@ -614,7 +614,8 @@ namespace FenleLin
 				winnerRace = aliveRace.First();
 			}
 
-			gameover= new GameOverPIAction(winnerRace,false);
+			if(aliveRace.Count<=1)
+				gameover= new GameOverPIAction(winnerRace,false);
 			var winnerQuery  = 
 				from info in battleSetting.playerInfoList 
 				where info.belongRace == winnerRace select info;
