@@ -109,7 +109,7 @@ namespace FenleLin
                 else
                 {
 
-                    newThreshHoldForCard.Add(deckInfo.CardID, deckInfo.Threshold);
+                    newThreshHoldForCard[deckInfo.CardID] = deckInfo.Threshold;
                 }
             }
         }
