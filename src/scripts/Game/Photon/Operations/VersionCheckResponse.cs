@@ -32,6 +32,7 @@ namespace Dorvimex.Game.Photon.Operations
         {
             Result = result;
             ServerVersion = serverVersion;
+            ServerVersionText = serverVersion != null ? serverVersion.ToString() : string.Empty;
             this.assetBundleVersion = assetBundleVersion;
             this.allExcelData = allExcelData;
         }
