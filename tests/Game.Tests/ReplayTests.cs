@@ -102,6 +102,11 @@ public class ReplayTests
             game.Run("click NewDeckPanelInMatchPre.OnClick_Select");
             game.UntilShown("DeckPreviewPopup");
             game.Run("click DeckPreviewPopup.Onclick_MatchPrentendPvAI");
+            // opened as soon as its bar shows, before anything is played: the first turn
+            game.PlayUntil(() => game.Show().Contains("[BattleHistoryPopup]"));
+            game.Run("click BattleHistoryPopup.OnClick_OnOff");
+            Assert.Contains("text_turn: Turn 1", Popup(game, "BattleHistoryPopup"));
+            game.Run("click BattleHistoryPopup.OnClick_OnOff");
             RollMyTurn(game);
             RollMyTurn(game);
             game.PlayUntil(() => MyTurn);

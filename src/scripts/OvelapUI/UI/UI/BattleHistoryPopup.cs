@@ -324,7 +324,13 @@ public class BattleHistoryPopup : UIBarBase
         show_history.Clear();
         int show_count = 0;
 
-        foreach (BattleHistory history in all_history[now_turn_index])
+        List<BattleHistory> turn_history;
+        if (!all_history.TryGetValue(now_turn_index, out turn_history))
+        {
+            turn_history = new List<BattleHistory>();
+        }
+
+        foreach (BattleHistory history in turn_history)
         {
             if (history.caster == null)
             {
