@@ -21,7 +21,7 @@ public class ThirdPartyLoginRequestAndResponseHandler : TemplateRequestAndRespon
     public ThirdPartyLoginRequestAndResponseHandler(AccessToken accessToken,
         System.Action<Dorvimex.Game.Photon.Operations.LogInResponse> callback = null) : base(callback)
     {
-        this.playerID = playerID;
+        this.playerID = accessToken.UserId;
         string hashedPwd = ConvertToHashedString.StringToSha256ToB64(playerID.ToLower() + pwd);
         this.pwd = hashedPwd;
     }
@@ -43,6 +43,7 @@ public class ThirdPartyLoginRequestAndResponseHandler : TemplateRequestAndRespon
         connectionController.RegisterEvent();
         LoginData loginData = new LoginData()
         {
+            LoginToken = playerID,
             Pwd = pwd,
         };
         #region Null data check
