@@ -73,7 +73,7 @@ namespace FenleLin
 			{
 				this.SetGodDic(battleModel, usecardInput);
 			}
-			int nextInt = RandomGenerator.nextInt(0, this.godDic.Count);
+			int nextInt = (int)System.Math.Floor((double)this.godDic.Count * usecardInput.randomValues[1]);
 			AbilityBuffBase abilityBuffBase;
 			if (this.godDic.TryGetValue(System.Linq.Enumerable.ToList<int>(this.godDic.Keys)[nextInt], out abilityBuffBase))
 			{

@@ -91,7 +91,8 @@ namespace FenleLin
                     }
                 }
             }
-            int randomIndex = RandomGenerator.nextInt(0, allowSlots.Count);
+            int randomIndex = (int)System.Math.Floor(allowSlots.Count * usecardInput.randomValues[0]);
+            allowSlots.Sort(MapGridSlot.CompareSlot);
             MapGridSlot targetSlot = allowSlots[randomIndex];
 
             MapGridSlot nextSlot = battleModel.mapData.GetNextSlot(targetSlot, player.currentClockDirection);

@@ -67,7 +67,7 @@ namespace FenleLin
             PlayerBase target = battleModel.getPlayer(usecardInput.targetPlayerIndex);
             int steallingCount = (int)cardLevelExcel.param1;
             List<int> deckCardIdList = target.GetDeckCardIdList();
-            int idx = RandomGenerator.nextInt(0, deckCardIdList.Count);
+            int idx = (int)Math.Floor(deckCardIdList.Count * usecardInput.randomValues[0]);
             List<DisplayActionBase> das = new List<DisplayActionBase>();
             if (deckCardIdList.Count > 0)
             {

@@ -245,7 +245,7 @@ namespace FenleLin
                 }
             }
 
-            int index = RandomGenerator.nextInt(0, finalGodNPCSlotList.Count);
+            int index = (int)Math.Floor(finalGodNPCSlotList.Count * usecardInput.randomValues[0]);
             MapGridSlot selectedGodSlot = finalGodNPCSlotList[index]; 
             GodNPCBase god = (GodNPCBase)selectedGodSlot.slotNPC;
 
