@@ -16,6 +16,7 @@ namespace Dorvimex.Game.Entity
             if (!m_inited || forceInit)
             {
                 bool isInitSucceseed = base.Init(forceInit);
+                DeckIdDictionary.Clear();
 
                 foreach(var item in m_list)
                 {

@@ -15,6 +15,8 @@ namespace Dorvimex.Game.Entity
         protected override bool Init(bool forceInit = false)
         {
             bool isInitSucceseed = base.Init(forceInit);
+            RarityLvTable.Clear();
+            RarityMinLvTable.Clear();
 
             foreach (var data in m_list)
             {

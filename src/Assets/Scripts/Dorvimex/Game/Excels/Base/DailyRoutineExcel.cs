@@ -36,6 +36,7 @@ namespace Dorvimex.Game.Entity
     protected override bool Init(bool forceInit = false)
     {
       bool result = base.Init(forceInit);
+      this.ClassSpanTable.Clear();
       foreach (DailyRoutineExcelEntity entity in this.m_list)
       {
         if (!this.ClassSpanTable.ContainsKey(entity.jobClassName))

@@ -43,6 +43,7 @@ namespace Dorvimex.Game.Entity
     protected override bool Init(bool forceInit = false)
     {
       bool result = base.Init(forceInit);
+      this.RarityDic.Clear();
       foreach (DonationRewardExcelEntity entity in this.m_list)
       {
         if (!this.RarityDic.ContainsKey(entity.donateCardRarityType))

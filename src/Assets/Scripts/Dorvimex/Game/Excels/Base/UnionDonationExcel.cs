@@ -49,6 +49,7 @@ namespace Dorvimex.Game.Entity
     protected override bool Init(bool forceInit = false)
     {
       bool result = base.Init(forceInit);
+      this.ArenaLvDic.Clear();
       foreach (UnionDonationExcelEntity entity in this.m_list)
       {
         if (!this.ArenaLvDic.ContainsKey(entity.arenaLv))
