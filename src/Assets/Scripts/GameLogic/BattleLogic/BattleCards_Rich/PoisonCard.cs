@@ -42,7 +42,7 @@ namespace FenleLin
 
             for (int i = 0; i < allowPosition.Count; i++)
             {
-                if (battleModel.GetOpponentPlayer(usecardInput.casterIndex).currentSlot.GetCoordinate == allowPosition[i].GetCoordinate)
+                if (battleModel.GetOpponentPlayer(usecardInput.casterIndex).currentSlot?.GetCoordinate == allowPosition[i].GetCoordinate)
                 {
                     return base.GetAllPossibleInput(battleModel, usecardInput);
                 }

@@ -92,7 +92,7 @@ namespace FenleLin
 
             for (int i = 0; i < allowSlots.Count; i++)
             {
-                if (allowSlots[i].GetCoordinate == opplay.currentSlot.GetCoordinate)
+                if (opplay.currentSlot != null && allowSlots[i].GetCoordinate == opplay.currentSlot.GetCoordinate)
                 {
                     flag1 = true;
                 }
