@@ -25,7 +25,7 @@ namespace FenleLin
             {
                 throw new DAExecuteExcetion(this, "PlayerIndex Not exist");
             }
-            PlayerBase casterPlayer = dataModel.players[dataModel.currentPlayerIndex];
+            PlayerBase casterPlayer = dataModel.players[playerIndex];
             // Buy one card
             AbstractRichCardBase tempCard = casterPlayer.DrawOneCard_DeckToHands();
             if (tempCard == null)

@@ -28,7 +28,7 @@ namespace FenleLin
                 throw new DAExecuteExcetion(this, "PlayerIndex Not exist");
             }
 
-            PlayerBase casterPlayer = dataModel.players[dataModel.currentPlayerIndex];
+            PlayerBase casterPlayer = dataModel.players[playerIndex];
 
 
             AbstractRichCardBase discardedCard = playCard.isFromDeck
