@@ -89,6 +89,11 @@ namespace FenleLin
             displayActions.Add(reduceMoneyDA);
             ReceiveDamageDA recoverMoneyDA = new ReceiveDamageDA(usecardInput.casterIndex, recoverMoneyDamageData, string.Empty);
             displayActions.Add(recoverMoneyDA);
+            List<DisplayActionBase> checkAntiRobDA;
+            if (targetPlayer.CheckAntiRobbery(usecardInput.casterIndex, out checkAntiRobDA))
+            {
+                displayActions = checkAntiRobDA;
+            }
 
             for (int i = 0; i < displayActions.Count; i++)
             {

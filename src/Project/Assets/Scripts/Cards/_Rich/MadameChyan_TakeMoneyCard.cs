@@ -82,6 +82,11 @@ namespace FenleLin
             list.Add(value);
             ReceiveDamageDA value2 = new ReceiveDamageDA(usecardInput.casterIndex, damageData2, string.Empty);
             list.Add(value2);
+            List<DisplayActionBase> checkAntiRobDA;
+            if (player2.CheckAntiRobbery(usecardInput.casterIndex, out checkAntiRobDA))
+            {
+                list = checkAntiRobDA;
+            }
             for (int i = 0; i < list.Count; i++)
             {
                 list[i].ExcuteOutside(battleModel);

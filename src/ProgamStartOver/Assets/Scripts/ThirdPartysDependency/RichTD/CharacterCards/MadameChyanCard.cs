@@ -92,6 +92,11 @@ namespace FenleLin
 
             ReceiveDamageDA item2 = new ReceiveDamageDA(usecardInput.casterIndex, damageData2, string.Empty);
             list.Add(item2);
+            List<DisplayActionBase> action;
+            if (player2.CheckAntiRobbery(usecardInput.casterIndex, out action))
+            {
+                list = action;
+            }
 
 
 
