@@ -83,7 +83,7 @@ public class DorvimexAssetBundleReader
 
     public static AssetBundle LoadAssetBundleFromLocal(string bundleName)
     {
-        AssetBundle result = null;
+        AssetBundle result = AssetBundles.ContainsKey(bundleName) ? AssetBundles[bundleName] : null;
 
         if (!AssetBundles.ContainsKey(bundleName))
         {
@@ -164,6 +164,7 @@ public class DorvimexAssetBundleReader
 
         if (!AssetBundles.ContainsKey(bundleName) || replace)
         {
+            UnloadAssetBundle(bundleName);
             AssetBundle result = AssetBundle.LoadFromFile(Path.Combine( Config.StreamAddressForABLoad, bundleName));
             if (result != null)
                 AssetBundles[bundleName] = result;
