@@ -137,7 +137,7 @@ public class BattleRulesTests
         };
     }
 
-    static string At(PlayerBase p) { return p.currentSlot.x + "," + p.currentSlot.y; }
+    static string At(PlayerBase p) { return p.currentSlot == null ? "none" : p.currentSlot.x + "," + p.currentSlot.y; }
 
     // Player 0 rolls 3: down the road, round the corner to the fork (1,4), where it is asked for a direction.
     static void ToTheFork(Battle b, EDirection way)
@@ -299,11 +299,13 @@ public class BattleRulesTests
         Assert.Equal("4,4", At(b.P(0)));
         Assert.Equal(9200, b.P(0).currentLife);
 
-        // the owner standing on it raises it a level with a card
+        // the owner standing on it raises it a level with a card, aimed as the battle panel aims it: at the wonder, at no slot
         UsingCardInput input = Card(b, 1, 23, 1);
+        input.targetSlot = null;
         input.otherParam1 = offer.targetWonderIndex;
         Assert.Equal(GameOPResultCode.Success, b.In(1).UseCard(input));
         Assert.Equal("MissileBase 2 of player 1", wonder().wonderType + " " + wonder().level + " of player " + wonder().ownerPlayer);
+        Assert.Equal("FenleLin.UseCardPIAction", b.pastPIAQueue.Last().getRecord().className);
     }
 
     // Every few turns the NPC creator brings a god, by a random value; the player who stays on its slot is possessed and
@@ -446,5 +448,18 @@ public class BattleRulesTests
         Assert.Equal(1, shot.playerIndex);
         Assert.Equal("0 at 2,4", shot.useCardInput.targetPlayerIndex + " at " + shot.useCardInput.targetSlot.x + "," + shot.useCardInput.targetSlot.y);
         Assert.Equal("5,4", At(b.P(1)));
+    }
+
+    // A player's deck is shuffled at the battle's start: any card may come to any place, the bottom card too.
+    [Fact]
+    public void ShuffledDeckMayMoveItsBottomCard()
+    {
+        var cards = new AbstractRichCardBase[] { new MonsterCard(), new HouseBuildCard(), new HouseBreakCard() };
+        var control = new CardControll<AbstractRichCardBase>();
+        Assert.Contains(Enumerable.Range(0, 10), seed =>
+        {
+            control.deck = new Queue<AbstractRichCardBase>(cards);
+            return control.Shuffle_Deck(seed).Last() != cards.Last();
+        });
     }
 }
