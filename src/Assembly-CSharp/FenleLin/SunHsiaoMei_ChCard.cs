@@ -33,11 +33,11 @@ namespace FenleLin
 				{
 					if (allowPosition[i].slotNPC != null)
 					{
-						NPCRemoveDA cadenceArg = new NPCRemoveDA(allowPosition[i].x, allowPosition[i].y, allowPosition[i].slotNPC.npcID, ENPCRemoveMethod.Clear);
-						list.Add(cadenceArg);
+						NPCRemoveDA removeNpcDA = new NPCRemoveDA(allowPosition[i].x, allowPosition[i].y, allowPosition[i].slotNPC.npcID, ENPCRemoveMethod.Clear);
+						list.Add(removeNpcDA);
 					}
-					CreateNPCAtPosDA cadenceArg2 = new CreateNPCAtPosDA(allowPosition[i].GetCoordinate, new TrapFireSunHsiaoMeiNPC(damageData, area, 3), input.casterIndex, 1);
-					list.Add(cadenceArg2);
+					CreateNPCAtPosDA createTrapDA = new CreateNPCAtPosDA(allowPosition[i].GetCoordinate, new TrapFireSunHsiaoMeiNPC(damageData, area, 3), input.casterIndex, 1);
+					list.Add(createTrapDA);
 				}
 			}
 			return list;
@@ -61,11 +61,11 @@ namespace FenleLin
 				{
 					if (allowPosition[i].slotNPC != null)
 					{
-						NPCRemoveDA cadenceArg = new NPCRemoveDA(allowPosition[i].x, allowPosition[i].y, allowPosition[i].slotNPC.npcID, ENPCRemoveMethod.Clear);
-						list.Add(cadenceArg);
+						NPCRemoveDA removeNpcDA = new NPCRemoveDA(allowPosition[i].x, allowPosition[i].y, allowPosition[i].slotNPC.npcID, ENPCRemoveMethod.Clear);
+						list.Add(removeNpcDA);
 					}
-					CreateNPCAtPosDA cadenceArg2 = new CreateNPCAtPosDA(allowPosition[i].GetCoordinate, new TrapFireSunHsiaoMeiNPC(damageData, area, 3), usecardInput.casterIndex, 1);
-					list.Add(cadenceArg2);
+					CreateNPCAtPosDA createTrapDA = new CreateNPCAtPosDA(allowPosition[i].GetCoordinate, new TrapFireSunHsiaoMeiNPC(damageData, area, 3), usecardInput.casterIndex, 1);
+					list.Add(createTrapDA);
 				}
 			}
 			for (int j = 0; j < list.Count; j++)

@@ -53,15 +53,14 @@ namespace FenleLin
 
 		private void SetGodDic(BattleModel dataModel, UsingCardInput input)
 		{
-			AbstractRichCardBase playerCardByID = dataModel.getPlayer(input.casterIndex).GetPlayerCardByID(GameDefinitions.Instance.CARD_ID_GodAngel);
-			AbstractRichCardBase playerCardByID2 = dataModel.getPlayer(input.casterIndex).GetPlayerCardByID(GameDefinitions.Instance.CARD_ID_GodWealth);
-			AbstractRichCardBase playerCardByID3 = dataModel.getPlayer(input.casterIndex).GetPlayerCardByID(GameDefinitions.Instance.CARD_ID_GodFortune);
-			UncleTuu_ChCard uncleTuu_ChCard = this;
+			AbstractRichCardBase angelCard = dataModel.getPlayer(input.casterIndex).GetPlayerCardByID(GameDefinitions.Instance.CARD_ID_GodAngel);
+			AbstractRichCardBase wealthCard = dataModel.getPlayer(input.casterIndex).GetPlayerCardByID(GameDefinitions.Instance.CARD_ID_GodWealth);
+			AbstractRichCardBase fortuneCard = dataModel.getPlayer(input.casterIndex).GetPlayerCardByID(GameDefinitions.Instance.CARD_ID_GodFortune);
 			Dictionary<int, AbilityBuffBase> dictionary = new Dictionary<int, AbilityBuffBase>();
-			dictionary.Add(0, new GodAngelBuff(input.casterIndex, this.roundCount, playerCardByID.GetArea(), playerCardByID.cardLevelExcel.param2, true));
-			dictionary.Add(2, new GodWealthBuff(input.casterIndex, this.roundCount, (int)playerCardByID2.cardLevelExcel.param2, (int)playerCardByID2.cardLevelExcel.param3, true));
-			dictionary.Add(3, new GodFortuneBuff(input.casterIndex, this.roundCount, (int)playerCardByID3.cardLevelExcel.param2, true));
-			uncleTuu_ChCard.godDic = dictionary;
+			dictionary.Add(0, new GodAngelBuff(input.casterIndex, this.roundCount, angelCard.GetArea(), angelCard.cardLevelExcel.param2, true));
+			dictionary.Add(2, new GodWealthBuff(input.casterIndex, this.roundCount, (int)wealthCard.cardLevelExcel.param2, (int)wealthCard.cardLevelExcel.param3, true));
+			dictionary.Add(3, new GodFortuneBuff(input.casterIndex, this.roundCount, (int)fortuneCard.cardLevelExcel.param2, true));
+			this.godDic = dictionary;
 		}
 
 		public override void PreExecuteAtModel(BattleModel battleModel, UsingCardInput usecardInput)

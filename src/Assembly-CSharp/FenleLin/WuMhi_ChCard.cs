@@ -29,44 +29,44 @@ namespace FenleLin
 			MapGridSlot mapGridSlot = controller.dataModel.mapData.getSlot(input.targetSlot.x, input.targetSlot.y);
 			PlayerBase player = controller.dataModel.getPlayer(input.casterIndex);
 			List<MapGridSlot> allowPosition = MapDistanceComputer.GetAllowPosition_Front(controller.dataModel.mapData, mapGridSlot.GetCoordinate, player.currentDirection, area);
-			List<DisplayActionBase> list2 = new List<DisplayActionBase>();
-			PerformanceDA item = new PerformanceDA("KingOfAnimel", allowPosition.GetRange(0, 1));
-			list2.Add(item);
+			List<DisplayActionBase> lionActions = new List<DisplayActionBase>();
+			PerformanceDA lionDA = new PerformanceDA("KingOfAnimel", allowPosition.GetRange(0, 1));
+			lionActions.Add(lionDA);
 			foreach (PlayerBase current in controller.dataModel.players)
 			{
 				if (current.playerIndex != input.casterIndex && current.currentSlot != null && (GameDefinitions.Instance.IS_TEAMKILL || current.info.belongRace != player.info.belongRace) && current.currentSlot.x == allowPosition[0].x && current.currentSlot.y == allowPosition[0].y)
 				{
-					PerformanceDA item2 = new PerformanceDA("Explosion", allowPosition.GetRange(0, 1));
-					list2.Add(item2);
-					ReceiveDamageDA item3 = new ReceiveDamageDA(current.playerIndex, damageData, string.Empty);
-					list2.Add(item3);
+					PerformanceDA explosionDA = new PerformanceDA("Explosion", allowPosition.GetRange(0, 1));
+					lionActions.Add(explosionDA);
+					ReceiveDamageDA damageDA = new ReceiveDamageDA(current.playerIndex, damageData, string.Empty);
+					lionActions.Add(damageDA);
 				}
 			}
 			for (int i = 0; i < allowPosition.Count - 1; i++)
 			{
-				list2.Add(new AnimationMoveOneStepDA(GameDefinitions.Instance.WuMhiLion, allowPosition[i].x, allowPosition[i].y, allowPosition[i + 1].x, allowPosition[i + 1].y));
-				foreach (PlayerBase current2 in controller.dataModel.players)
+				lionActions.Add(new AnimationMoveOneStepDA(GameDefinitions.Instance.WuMhiLion, allowPosition[i].x, allowPosition[i].y, allowPosition[i + 1].x, allowPosition[i + 1].y));
+				foreach (PlayerBase other in controller.dataModel.players)
 				{
-					if (current2.playerIndex != input.casterIndex && current2.currentSlot != null)
+					if (other.playerIndex != input.casterIndex && other.currentSlot != null)
 					{
-						if (!GameDefinitions.Instance.IS_TEAMKILL && current2.info.belongRace == controller.dataModel.getPlayer(input.casterIndex).info.belongRace)
+						if (!GameDefinitions.Instance.IS_TEAMKILL && other.info.belongRace == controller.dataModel.getPlayer(input.casterIndex).info.belongRace)
 						{
 							continue;
 						}
-						if (current2.currentSlot.x == allowPosition[i + 1].x && current2.currentSlot.y == allowPosition[i + 1].y)
+						if (other.currentSlot.x == allowPosition[i + 1].x && other.currentSlot.y == allowPosition[i + 1].y)
 						{
-							PerformanceDA item4 = new PerformanceDA("Explosion", allowPosition.GetRange(i + 1, 1));
-							list2.Add(item4);
-							ReceiveDamageDA item5 = new ReceiveDamageDA(current2.playerIndex, damageData, string.Empty);
-							list2.Add(item5);
+							PerformanceDA explosionDA = new PerformanceDA("Explosion", allowPosition.GetRange(i + 1, 1));
+							lionActions.Add(explosionDA);
+							ReceiveDamageDA damageDA = new ReceiveDamageDA(other.playerIndex, damageData, string.Empty);
+							lionActions.Add(damageDA);
 						}
 					}
 				}
 			}
-			WuMhiActiveSkillDA item6 = new WuMhiActiveSkillDA(input.casterIndex, GameDefinitions.Instance.WuMhiLion, list2);
-			list.Add(item6);
-			PerformanceDA item7 = new PerformanceDA("Teleport", allowPosition.GetRange(allowPosition.Count - 1, 1));
-			list2.Add(item7);
+			WuMhiActiveSkillDA skillDA = new WuMhiActiveSkillDA(input.casterIndex, GameDefinitions.Instance.WuMhiLion, lionActions);
+			list.Add(skillDA);
+			PerformanceDA teleportDA = new PerformanceDA("Teleport", allowPosition.GetRange(allowPosition.Count - 1, 1));
+			lionActions.Add(teleportDA);
 			return list;
 		}
 
@@ -104,24 +104,24 @@ namespace FenleLin
 			{
 				if (current.playerIndex != usecardInput.casterIndex && current.currentSlot != null && (GameDefinitions.Instance.IS_TEAMKILL || current.info.belongRace != player.info.belongRace) && current.currentSlot.x == allowPosition[0].x && current.currentSlot.y == allowPosition[0].y)
 				{
-					ReceiveDamageDA item = new ReceiveDamageDA(current.playerIndex, damageData, string.Empty);
-					list.Add(item);
+					ReceiveDamageDA damageDA = new ReceiveDamageDA(current.playerIndex, damageData, string.Empty);
+					list.Add(damageDA);
 				}
 			}
 			for (int i = 0; i < allowPosition.Count - 1; i++)
 			{
-				foreach (PlayerBase current2 in battleModel.players)
+				foreach (PlayerBase other in battleModel.players)
 				{
-					if (current2.playerIndex != usecardInput.casterIndex && current2.currentSlot != null)
+					if (other.playerIndex != usecardInput.casterIndex && other.currentSlot != null)
 					{
-						if (!GameDefinitions.Instance.IS_TEAMKILL && current2.info.belongRace == battleModel.getPlayer(usecardInput.casterIndex).info.belongRace)
+						if (!GameDefinitions.Instance.IS_TEAMKILL && other.info.belongRace == battleModel.getPlayer(usecardInput.casterIndex).info.belongRace)
 						{
 							continue;
 						}
-						if (current2.currentSlot.x == allowPosition[i + 1].x && current2.currentSlot.y == allowPosition[i + 1].y)
+						if (other.currentSlot.x == allowPosition[i + 1].x && other.currentSlot.y == allowPosition[i + 1].y)
 						{
-							ReceiveDamageDA item2 = new ReceiveDamageDA(current2.playerIndex, damageData, string.Empty);
-							list.Add(item2);
+							ReceiveDamageDA damageDA = new ReceiveDamageDA(other.playerIndex, damageData, string.Empty);
+							list.Add(damageDA);
 						}
 					}
 				}

@@ -393,11 +393,11 @@ namespace FenleLin
 
 					List<DisplayActionBase> nextPassDAList =player.currentSlot.OnPlayerMoveThrough(player, dataModel);
 					nextPassDAList.AddRange(player.OnPlayerMoveThrough(dataModel));
-					foreach (PlayerBase deputy in dataModel.players) {
-						if (deputy.currentSlot != null &&
-							deputy != player &&
-							player.currentSlot == deputy.currentSlot) {
-							nextPassDAList.AddRange (deputy.OnOtherPlayerPassBy (dataModel));
+					foreach (PlayerBase otherPlayer in dataModel.players) {
+						if (otherPlayer.currentSlot != null &&
+							otherPlayer != player &&
+							player.currentSlot == otherPlayer.currentSlot) {
+							nextPassDAList.AddRange (otherPlayer.OnOtherPlayerPassBy (dataModel));
 						}
 					}
 					daList.AddRange(nextPassDAList);

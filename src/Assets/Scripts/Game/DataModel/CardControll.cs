@@ -198,13 +198,13 @@ namespace FenleLin
             card.controlIndex = nextCardControllIndex;
             card.controllStatus = ECardControllStatus.Deck;
             nextCardControllIndex++;
-            Queue<TCard> howPartDecks = new Queue<TCard>();
-            howPartDecks.Enqueue(card);
+            Queue<TCard> newDeck = new Queue<TCard>();
+            newDeck.Enqueue(card);
             while (deck.Count > 0)
             {
-                howPartDecks.Enqueue(deck.Dequeue());
+                newDeck.Enqueue(deck.Dequeue());
             }
-            deck = howPartDecks;
+            deck = newDeck;
             allCards.Add(card.controlIndex, card);
             return card;
         }

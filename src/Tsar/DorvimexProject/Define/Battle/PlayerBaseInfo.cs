@@ -205,8 +205,8 @@ namespace FenleLin
             mDeckWithCardClass = null;
 
             int charCardID = mPlayerDeck.CharacterCardId;
-            var tEntityVO = BaseCardExcelManager.Instance.GetDataByID(charCardID);
-            if (tEntityVO == null)
+            var charCardEntity = BaseCardExcelManager.Instance.GetDataByID(charCardID);
+            if (charCardEntity == null)
             {
                 DorvimexLogger.LogError("ERROR: cannot find excel id=" + charCardID);
                 return;
@@ -217,19 +217,19 @@ namespace FenleLin
                 cardLevel = playerCardsLevelTable[charCardID];
             }
             mCharacterCard = new CharacterCard(charCardID, cardLevel);
-            mCharacterCard.cardBaseExcel = tEntityVO;
+            mCharacterCard.cardBaseExcel = charCardEntity;
             if (mCharacterCard != null)
             {
                 try
                 {
-                    int ttSkillID = mCharacterCard.charCardLevel.ActiveSkillID;
-                    var ttEntityVO = BaseCardExcelManager.Instance.GetDataByID(ttSkillID);
-                    var ttLevelVO = CardLevelExcelManager.Instance.GetDataBy_CardID_Level(ttSkillID, mCharacterCard.charCardLevel.cardLevel);
-                    mActiveSkillCardWithClass = (CharacterActiveSkillCardBase)CardDataParser.Instance.GetCardClassByName(ttEntityVO.cardFunctionID);
+                    int activeSkillId = mCharacterCard.charCardLevel.ActiveSkillID;
+                    var skillCardEntity = BaseCardExcelManager.Instance.GetDataByID(activeSkillId);
+                    var skillLevelEntity = CardLevelExcelManager.Instance.GetDataBy_CardID_Level(activeSkillId, mCharacterCard.charCardLevel.cardLevel);
+                    mActiveSkillCardWithClass = (CharacterActiveSkillCardBase)CardDataParser.Instance.GetCardClassByName(skillCardEntity.cardFunctionID);
                     if (mActiveSkillCardWithClass != null)
                     {
-                        mActiveSkillCardWithClass.cardBaseExcel = ttEntityVO;
-                        mActiveSkillCardWithClass.cardLevelExcel = ttLevelVO;
+                        mActiveSkillCardWithClass.cardBaseExcel = skillCardEntity;
+                        mActiveSkillCardWithClass.cardLevelExcel = skillLevelEntity;
                     }
                     else
                     {

@@ -47,11 +47,11 @@ namespace FenleLin
                 controller.EnqueueDisplayAction(cutInTurnCountDown);
             }
 
-            List<DisplayActionBase> turnStartRelicEffects;
-            turnStartRelicEffects = controller.dataModel.OnTurnStart(-1);
-            if (turnStartRelicEffects != null)
+            List<DisplayActionBase> turnStartEffects;
+            turnStartEffects = controller.dataModel.OnTurnStart(-1);
+            if (turnStartEffects != null)
             {
-                controller.EnqueueDisplayActionList(turnStartRelicEffects);
+                controller.EnqueueDisplayActionList(turnStartEffects);
             }
 
 

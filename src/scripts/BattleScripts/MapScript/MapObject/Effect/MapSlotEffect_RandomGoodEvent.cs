@@ -46,9 +46,9 @@ namespace FenleLin
             { 3, player.buffCarrier.AddBuff(new AwakeBuff(), model) },
         };
 
-            int winePriceIndex = (int)(ProtectiveBuffs.Count * roundVaule);
+            int buffIndex = (int)(ProtectiveBuffs.Count * roundVaule);
             List<DisplayActionBase> buffList;
-            if (ProtectiveBuffs.TryGetValue(winePriceIndex, out buffList))
+            if (ProtectiveBuffs.TryGetValue(buffIndex, out buffList))
             {
                 return buffList;
             }

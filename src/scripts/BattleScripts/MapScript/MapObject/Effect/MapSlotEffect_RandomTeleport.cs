@@ -25,13 +25,13 @@ namespace FenleLin
         public override List<DisplayActionBase> OnPlayerStayTriggerGrid(PlayerBase player, BattleModel model)
         {
             List<MapGridSlot> allSlot = new List<MapGridSlot>();
-            foreach (var maptodo in model.mapData)
+            foreach (var mapSlot in model.mapData)
             {
-                if (maptodo.x != player.currentSlot.x || maptodo.y != player.currentSlot.y)
+                if (mapSlot.x != player.currentSlot.x || mapSlot.y != player.currentSlot.y)
                 {
-                    if (maptodo.slotNPC == null)
+                    if (mapSlot.slotNPC == null)
                     {
-                        allSlot.Add(maptodo);
+                        allSlot.Add(mapSlot);
                     }
                 }
             }

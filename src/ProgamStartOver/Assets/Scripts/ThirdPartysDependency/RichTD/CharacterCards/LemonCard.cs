@@ -85,20 +85,20 @@ namespace FenleLin
         public override List<UsingCardInput> GetAllPossibleInput(BattleModel battleModel, UsingCardInput usecardInput)
         {
             PlayerBase playerBase = battleModel.getCurrentPlayer();
-            PlayerBase opplay = battleModel.GetOpponentPlayer(playerBase.playerIndex);
+            PlayerBase opponent = battleModel.GetOpponentPlayer(playerBase.playerIndex);
 
-            bool flag1 = false;
+            bool opponentInRange = false;
             List<MapGridSlot> allowSlots = MapDistanceComputer.GetAllowPosition(battleModel.mapData, playerBase.currentSlot.GetCoordinate, EDirection.Middle, GetArea());
 
             for (int i = 0; i < allowSlots.Count; i++)
             {
-                if (opplay.currentSlot != null && allowSlots[i].GetCoordinate == opplay.currentSlot.GetCoordinate)
+                if (opponent.currentSlot != null && allowSlots[i].GetCoordinate == opponent.currentSlot.GetCoordinate)
                 {
-                    flag1 = true;
+                    opponentInRange = true;
                 }
             }
 
-            if (flag1)
+            if (opponentInRange)
             {
                 return base.GetAllPossibleInput(battleModel, usecardInput);
             }

@@ -76,8 +76,8 @@ namespace FenleLin
                 {
                     subActions.AddRange(buffDaList);
 
-                    CutInDA critInDA = new CutInDA(ECutInType.Reaction, GameDefinitions.Instance.CARD_ID_Helmet.ToString(), playerIndex, finalDamage.casterIndex, 1);  //反彈CutIN
-                    subActions.Add(critInDA);
+                    CutInDA reflectCutInDA = new CutInDA(ECutInType.Reaction, GameDefinitions.Instance.CARD_ID_Helmet.ToString(), playerIndex, finalDamage.casterIndex, 1);  //反彈CutIN
+                    subActions.Add(reflectCutInDA);
 
                     ReflectDamageDA pReflectDamageDA = new ReflectDamageDA(playerIndex, damage.casterIndex, GameDefinitions.Instance.CARD_ID_Helmet);
                     subActions.Add(pReflectDamageDA);
