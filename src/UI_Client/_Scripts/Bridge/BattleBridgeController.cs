@@ -144,7 +144,7 @@ public class BattleBridgeController : MonoBehaviour
             Destroy(battleController.gameObject);
             battleController = null;
         }
-        BattleSetting bk = ev.battleSetting;
+        BattleSetting battleSetting = ev.battleSetting;
         BattleControllerPrefabSetting p = StaticDataGetter.GetBattleControllerPrefab(Dorvimex.Game.Utilities.EBattleConnectionType.Online);
         p.transform.localPosition = Vector3.zero;
         p.transform.localScale = Vector3.one;
@@ -152,8 +152,8 @@ public class BattleBridgeController : MonoBehaviour
         battleController = p.gameObject.AddComponent<ClientConnectBattleController>();
         p.CopyToBattleController(battleController);
 
-        bk.initAsClient();
-        battleController.SetData(bk);
+        battleSetting.initAsClient();
+        battleController.SetData(battleSetting);
         battleController.SetInputs(ClientDataController.Instance.fromServerData.playerData.playerDBEntity.PlayerKey);
         battleController.Init(Battle1v1Finish, (string playerKey, EMissionRuleType type, int amount, string target) => { ClientDataController.Instance.OnMissionProgress(playerKey, type, amount, target); });
         battleController.StartGame();
@@ -346,9 +346,9 @@ public class BattleBridgeController : MonoBehaviour
     public void StartTutorialFakeBattle(int deckKey)
     {
         int tutorialType = ClientDataController.Instance.fromServerData.playerData.playerDBEntity.tutorialType;
-        BattleControllerPrefabSetting bcps1 = StaticDataGetter.GetBattleControllerPrefab(EBattleConnectionType.Online);
-        bcps1.transform.localPosition = Vector3.zero;
-        bcps1.transform.localScale = Vector3.one;
+        BattleControllerPrefabSetting bcps = StaticDataGetter.GetBattleControllerPrefab(EBattleConnectionType.Online);
+        bcps.transform.localPosition = Vector3.zero;
+        bcps.transform.localScale = Vector3.one;
         EndDemoBattle(new FenleLin.GameOverDA(-1, false));
         if (battleController != null)
         {
@@ -357,22 +357,22 @@ public class BattleBridgeController : MonoBehaviour
         }
         if (tutorialType == 0)
         {
-            battleController = bcps1.gameObject.AddComponent<ClientTutorialFakeBattleController_Hora>();
+            battleController = bcps.gameObject.AddComponent<ClientTutorialFakeBattleController_Hora>();
         }
         else if (tutorialType == 1)
         {
-            battleController = bcps1.gameObject.AddComponent<ClientTutorialFakeBattleController_Mei>();
+            battleController = bcps.gameObject.AddComponent<ClientTutorialFakeBattleController_Mei>();
         }
         else if (tutorialType == 2)
         {
             if (!ClientDataController.Instance.fromServerData.playerData.playerFlag.ContainsKey("FirstBattle"))
             {
-                battleController = bcps1.gameObject.AddComponent<ClientTutorialFakeBattleController_NewMei_Battle_1>();
+                battleController = bcps.gameObject.AddComponent<ClientTutorialFakeBattleController_NewMei_Battle_1>();
             }
             else if (ClientDataController.Instance.fromServerData.playerData.playerFlag.ContainsKey("FirstBattle") && !ClientDataController.Instance.fromServerData.playerData.playerFlag.ContainsKey("SecondBattle"))
             {
                 
-                battleController = bcps1.gameObject.AddComponent<ClientTutorialFakeBattleController_NewMei_Battle_2>();
+                battleController = bcps.gameObject.AddComponent<ClientTutorialFakeBattleController_NewMei_Battle_2>();
             }
             else
             {
@@ -384,7 +384,7 @@ public class BattleBridgeController : MonoBehaviour
 
         OverlapUIManager.Instance.SaveComebackUIPanel(true);
 
-        bcps1.CopyToBattleController(battleController);
+        bcps.CopyToBattleController(battleController);
 
         BattleSetting battleSetting = new BattleSetting();
         if (battleController is ClientTutorialFakeBattleController)

@@ -18,7 +18,7 @@ namespace FenleLin.DisplayActionHandler
             {
                 var godBuff = cmd.buff as GodBuffBase;
                 string pathName = string.Format("PossessGod{0}", godBuff.godKey.ToString());
-                var mygameAction = new System.Action(() =>
+                var onPossessShown = new System.Action(() =>
                 {
                     if (character.PossessBuffs.ContainsKey(cmd.buffId))
                     {
@@ -33,7 +33,7 @@ namespace FenleLin.DisplayActionHandler
                     }
                     FinishHandler(currentAction);
                 });
-                DisplayerHandler.Instance.ShowPossessGod(pathName, character, cmd.buffId, null, mygameAction);
+                DisplayerHandler.Instance.ShowPossessGod(pathName, character, cmd.buffId, null, onPossessShown);
             }
             else if ((cmd.buff.BuffType == EBuffType.TimeBomb || cmd.buff.BuffType == EBuffType.FatigueBomb) && GameDefinitions.Instance.SHOW_POSSESS_BUFF)
             {
@@ -49,7 +49,7 @@ namespace FenleLin.DisplayActionHandler
                     stepCount = (cmd.buff as TimeBombBuff).stepCount;
                 }
                 string pathName = cmd.buff.BuffType.ToString();
-                var mygameAction = new System.Action(() =>
+                var onPossessShown = new System.Action(() =>
                 {
                     if (character.PossessBuffs.ContainsKey(cmd.buffId))
                     {
@@ -63,7 +63,7 @@ namespace FenleLin.DisplayActionHandler
                     }
                     FinishHandler(currentAction);
                 });
-                DisplayerHandler.Instance.ShowPossessNoAnimObj(pathName, character, cmd.buffId, null, mygameAction);
+                DisplayerHandler.Instance.ShowPossessNoAnimObj(pathName, character, cmd.buffId, null, onPossessShown);
             }
             else if (cmd.buff.BuffType == EBuffType.JohnJoe)
             {
@@ -74,11 +74,11 @@ namespace FenleLin.DisplayActionHandler
                     character.PossessBuffs.Remove(cmd.buffId);
                 }
                 string pathName = cmd.buff.BuffType.ToString();
-                var mygameAction = new System.Action(() =>
+                var onPossessShown = new System.Action(() =>
                 {
                     FinishHandler(currentAction);
                 });
-                DisplayerHandler.Instance.ShowPossessNoAnimObj(pathName, character, cmd.buffId, null, mygameAction);
+                DisplayerHandler.Instance.ShowPossessNoAnimObj(pathName, character, cmd.buffId, null, onPossessShown);
             }
             else if (cmd.buff.BuffType == EBuffType.Freeze)
             {

@@ -191,21 +191,21 @@ public class ClientReConnectBattleController : ClientConnectBattleController
         for (int i = 0; i < controller.dataModel.mapData.GetAllSlots().Count; i++)
         {
             SundryBehaviorBase sb = controller.getSundry(i);
-            WonderBehavior wonder1 = (WonderBehavior) sb;
-            if (wonder1 == null) return;
-            wonder1.SetData(controller.runtimeModel.mapData.GetSundryObject(i));
+            WonderBehavior wonderBehavior = (WonderBehavior) sb;
+            if (wonderBehavior == null) return;
+            wonderBehavior.SetData(controller.runtimeModel.mapData.GetSundryObject(i));
 
-            foreach (Dictionary<int, MapSlotBehavior> Dslot in controller.slotBehaTable.Values)
+            foreach (Dictionary<int, MapSlotBehavior> slotRow in controller.slotBehaTable.Values)
             {
-                foreach (MapSlotBehavior slota in Dslot.Values)
+                foreach (MapSlotBehavior slotBehavior in slotRow.Values)
                 {
-                    if (slota.SlotData != null && slota.SlotData.slotEffect != null &&
-                        slota.SlotData.slotEffect.GetType() == typeof(MapSlotEffect_Wonder))
+                    if (slotBehavior.SlotData != null && slotBehavior.SlotData.slotEffect != null &&
+                        slotBehavior.SlotData.slotEffect.GetType() == typeof(MapSlotEffect_Wonder))
                     {
-                        MapSlotEffect_Wonder wonderEffect = (MapSlotEffect_Wonder) slota.SlotData.slotEffect;
-                        if (wonderEffect.linkWonderId == wonder1.wonder.index)
+                        MapSlotEffect_Wonder wonderEffect = (MapSlotEffect_Wonder) slotBehavior.SlotData.slotEffect;
+                        if (wonderEffect.linkWonderId == wonderBehavior.wonder.index)
                         {
-                            slota.SetData(slota.SlotData, wonder1.wonder);
+                            slotBehavior.SetData(slotBehavior.SlotData, wonderBehavior.wonder);
                         }
                     }
                 }

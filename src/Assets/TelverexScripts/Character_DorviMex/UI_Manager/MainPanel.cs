@@ -178,8 +178,8 @@ public class MainPanel : UIPanelBase
 
     public void UpdateFinishQuestsCount()
     {
-        int num = 0;
-        int num2 = 0;
+        int finishableQuestCount = 0;
+        int finishedDailyFreeCount = 0;
         bool noNewButFinishAll = true;
         PlayerData data = ClientDataController.Instance.fromServerData.playerData;
 
@@ -192,30 +192,30 @@ public class MainPanel : UIPanelBase
                 if (t == EMissionType.MissionChest)
                 {
                     if (pair.Value.CheckMissionIsFinishable(data))
-                        num++;
+                        finishableQuestCount++;
 
                 }
                 else if (t == EMissionType.DailyNormal)
                 {
                     if (pair.Value.progress >= pair.Value.excelEntity.requireProgress)
-                        num++;
+                        finishableQuestCount++;
                     if (!pair.Value.isCheck)
                         noNewButFinishAll = false;
                 }
                 else if (t == EMissionType.DailyFree && TimeControl.GetNowTime() - data.playerDBEntity.LatestObtainDailyFreeTime >= GameDefinitions.Instance.DAILY_REWARD_OBTAIN_TIME)
                 {
                     if (pair.Value.isFinish)
-                        num2++;
+                        finishedDailyFreeCount++;
                 }
             }
         }
-        if (num2 < GameDefinitions.Instance.MAX_DAILY_REWARD && TimeControl.GetNowTime() - data.playerDBEntity.LatestObtainDailyFreeTime >= GameDefinitions.Instance.DAILY_REWARD_OBTAIN_TIME)
+        if (finishedDailyFreeCount < GameDefinitions.Instance.MAX_DAILY_REWARD && TimeControl.GetNowTime() - data.playerDBEntity.LatestObtainDailyFreeTime >= GameDefinitions.Instance.DAILY_REWARD_OBTAIN_TIME)
         {
-            num++;
+            finishableQuestCount++;
         }
-        SetQuestButton(num > 0, !noNewButFinishAll);
-        numberOfQuestText.text = num.ToString();
-        Debug.Log("cooount : " + num);
+        SetQuestButton(finishableQuestCount > 0, !noNewButFinishAll);
+        numberOfQuestText.text = finishableQuestCount.ToString();
+        Debug.Log("cooount : " + finishableQuestCount);
     }
 
     public void UpdateCardLevelUpCount()

@@ -148,13 +148,13 @@ public class CharCardInfoPanel : UIPopupBase
     {
         listOfLevelUpAttrs.Clear();
         rectFroChar.normalizedPosition = new Vector2(0f, 1f);
-        foreach (Transform sin in populateCharActiveParamPlace)
+        foreach (Transform child in populateCharActiveParamPlace)
         {
-            sin.gameObject.SetActive(false);
+            child.gameObject.SetActive(false);
         }
-        foreach(Transform sin in populateCharPassiveParamPlace)
+        foreach(Transform child in populateCharPassiveParamPlace)
         {
-            sin.gameObject.SetActive(false);
+            child.gameObject.SetActive(false);
         }
 
         MiddlePartChar.SetActive(true);

@@ -272,29 +272,29 @@ public class ClientTutorialFakeBattleController : ClientBattleControllerBase
 
     public virtual BattleSetting SetFakePlayerBaseInfo(int deckKey)
     {
-        PlayerData selfSBI = ClientDataController.Instance.fromServerData.playerData;
-        BattleSetting newBattleSetting = BattleSetting.GetFakeData(selfSBI.playerDBEntity.ELO);
+        PlayerData selfPlayerData = ClientDataController.Instance.fromServerData.playerData;
+        BattleSetting newBattleSetting = BattleSetting.GetFakeData(selfPlayerData.playerDBEntity.ELO);
         int ForceNPC = 0;
         int PLAYER = 1;
-        newBattleSetting.playerInfoList[PLAYER].playerAccountId = selfSBI.playerDBEntity.PlayerKey;
-        newBattleSetting.playerInfoList[PLAYER].playerAccountName = selfSBI.playerDBEntity.AccountName;
-        newBattleSetting.playerInfoList[PLAYER].playerDeck = selfSBI.playerDeck[deckKey];
+        newBattleSetting.playerInfoList[PLAYER].playerAccountId = selfPlayerData.playerDBEntity.PlayerKey;
+        newBattleSetting.playerInfoList[PLAYER].playerAccountName = selfPlayerData.playerDBEntity.AccountName;
+        newBattleSetting.playerInfoList[PLAYER].playerDeck = selfPlayerData.playerDeck[deckKey];
         newBattleSetting.gameMode = EGameMode.Local;
         Dictionary<int, int> playerCardsLevel = new Dictionary<int, int>();
-        foreach (KeyValuePair<int, CardDBEntity> pair in selfSBI.playerCard)
+        foreach (KeyValuePair<int, CardDBEntity> pair in selfPlayerData.playerCard)
         {
             playerCardsLevel.Add(pair.Key, pair.Value.CardLevel);
         }
 
         newBattleSetting.playerInfoList[PLAYER].playerCardsLevelTable = playerCardsLevel;
-        newBattleSetting.playerInfoList[PLAYER].elo = selfSBI.playerDBEntity.ELO;
-        newBattleSetting.playerInfoList[PLAYER].playerAccountLevel = selfSBI.playerDBEntity.AccountLevel;
+        newBattleSetting.playerInfoList[PLAYER].elo = selfPlayerData.playerDBEntity.ELO;
+        newBattleSetting.playerInfoList[PLAYER].playerAccountLevel = selfPlayerData.playerDBEntity.AccountLevel;
         newBattleSetting.playerInfoList[ForceNPC].playerDeck.CharacterCardId = GameDefinitions.Instance
             .TUTORIAL_OPPONENT_CHAR_ID;
         newBattleSetting.playerInfoList[ForceNPC].playerAccountName = Localizer.GetLocalization("CardNameCategory",
             GameDefinitions.Instance.TUTORIAL_OPPONENT_CHAR_ID.ToString());
-        newBattleSetting.playerInfoList[ForceNPC].elo = selfSBI.playerDBEntity.ELO;
-        newBattleSetting.playerInfoList[ForceNPC].playerAccountLevel = selfSBI.playerDBEntity.AccountLevel;
+        newBattleSetting.playerInfoList[ForceNPC].elo = selfPlayerData.playerDBEntity.ELO;
+        newBattleSetting.playerInfoList[ForceNPC].playerAccountLevel = selfPlayerData.playerDBEntity.AccountLevel;
         newBattleSetting.playerInfoList[ForceNPC].playerCardsLevelTable = playerCardsLevel;
         return newBattleSetting;
     }

@@ -245,8 +245,8 @@ public class BattleCharacter : FenleLinObject
         {
             if (keyValue.Value.GetType().IsSubclassOf(typeof(PossessGodBase)))
             {
-                PossessGodBase man = (PossessGodBase)keyValue.Value;
-                man.SetOrder(i);
+                PossessGodBase possessGod = (PossessGodBase)keyValue.Value;
+                possessGod.SetOrder(i);
                 i++;
             }
         }
@@ -254,8 +254,8 @@ public class BattleCharacter : FenleLinObject
         {
             if (keyValue.Value.GetType().IsSubclassOf(typeof(PossessGodBase)))
             {
-                PossessGodBase man = (PossessGodBase)keyValue.Value;
-                man.SetGodNum(i);
+                PossessGodBase possessGod = (PossessGodBase)keyValue.Value;
+                possessGod.SetGodNum(i);
             }
         }
     }

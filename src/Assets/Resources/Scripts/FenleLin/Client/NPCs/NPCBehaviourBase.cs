@@ -19,9 +19,9 @@ public class NPCBehaviourBase : FenleLinObject
 
     public void NotifyNPC(NPCNotifyDA da)
     {
-        var notype = da.notifyType;
+        var notifyType = da.notifyType;
 
-        switch (notype)
+        switch (notifyType)
         {
             case ENPCNotifyType.TurnStart: NotifyNPC_TurnStart(da); break;
         }
