@@ -44,8 +44,8 @@ public class TutorialCheatRequestAndResponseHandler : TemplateRequestAndResponse
             }
             else if (Response.cheatCode == Tutorial_LevelupCard_Before_CheatGOP.FLAG_NAME)
             {
-				var temppp = new Tutorial_LevelupCard_Before_CheatGOP();
-				temppp.ExecuteFromResponse(playerData, Response);
+				var cheatGOP = new Tutorial_LevelupCard_Before_CheatGOP();
+				cheatGOP.ExecuteFromResponse(playerData, Response);
             }
 			else if (Response.cheatCode == Tutorial_FinishEconomic_New_CheatGOP.FLAG_NAME)
 			{

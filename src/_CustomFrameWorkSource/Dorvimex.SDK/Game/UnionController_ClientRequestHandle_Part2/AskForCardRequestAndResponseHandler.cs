@@ -36,15 +36,15 @@ public class AskForCardRequestAndResponseHandler : TemplateRequestAndResponseHan
                 break;
         }
         nowGOP = new AskForCardGOP(cardID, numberToAsk);
-        var resultCode_1 = nowGOP.check(ClientDataController.Instance.fromServerData.playerData);
-        if (resultCode_1.IsGeneralSuccsess())
+        var resultCode = nowGOP.check(ClientDataController.Instance.fromServerData.playerData);
+        if (resultCode.IsGeneralSuccsess())
         {
             var request = new AskForCardRequest(cardID, numberToAsk);
             DorvimexPhotonClient.Instance.SendRequest(request);
         }
         else
         {
-            this.ErrorHandle(resultCode_1);
+            this.ErrorHandle(resultCode);
         }
     }
 

@@ -23,15 +23,15 @@ public class DeterminePendingUnionMemberRequestAndResponseHandler : TemplateRequ
     public override void Send()
     {
         nowGOP = new DeterminePendingMemberGOP(playerName, acceptOrRefuse);
-        var resultCode_1 = nowGOP.check(ClientDataController.Instance.fromServerData.playerData);
-        if (resultCode_1.IsGeneralSuccsess())
+        var resultCode = nowGOP.check(ClientDataController.Instance.fromServerData.playerData);
+        if (resultCode.IsGeneralSuccsess())
         {
             var request = new DeterminePendingUnionMemberRequest(playerName, acceptOrRefuse);
             DorvimexPhotonClient.Instance.SendRequest(request);
         }
         else
         {
-            this.ErrorHandle(resultCode_1);
+            this.ErrorHandle(resultCode);
         }
 
     }

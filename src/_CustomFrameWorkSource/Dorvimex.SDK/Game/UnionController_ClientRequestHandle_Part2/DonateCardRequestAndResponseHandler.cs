@@ -20,15 +20,15 @@ public class DonateCardRequestAndResponseHandler : TemplateRequestAndResponseHan
     public override void Send()
     {
         nowGOP = new DonateCardGOP(askingRecordKey);
-        var resultCode_1 = nowGOP.check(ClientDataController.Instance.fromServerData.playerData);
-        if (resultCode_1.IsGeneralSuccsess())
+        var resultCode = nowGOP.check(ClientDataController.Instance.fromServerData.playerData);
+        if (resultCode.IsGeneralSuccsess())
         {
             var request = new DonateCardRequest(askingRecordKey);
             DorvimexPhotonClient.Instance.SendRequest(request);
         }
         else
         {
-            this.ErrorHandle(resultCode_1);
+            this.ErrorHandle(resultCode);
         }
     }
 

@@ -25,15 +25,15 @@ public class RenewNormalMissionRequestAndResponseHandler : TemplateRequestAndRes
     public override void Send()
     {
         nowGOP = new RenewNormalMissionGOP(missionKey, isUsingDiamond);
-        var resultCode_1 = nowGOP.check(ClientDataController.Instance.fromServerData.playerData);
-        if (resultCode_1.IsGeneralSuccsess())
+        var resultCode = nowGOP.check(ClientDataController.Instance.fromServerData.playerData);
+        if (resultCode.IsGeneralSuccsess())
         {
             var request = new RenewNormalMissionRequest(missionKey, isUsingDiamond);
             DorvimexPhotonClient.Instance.SendRequest(request);
         }
         else
         {
-            this.ErrorHandle(resultCode_1);
+            this.ErrorHandle(resultCode);
         }
     }
 

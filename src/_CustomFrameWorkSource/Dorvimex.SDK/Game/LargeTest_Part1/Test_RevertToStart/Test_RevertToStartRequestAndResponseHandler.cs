@@ -34,13 +34,13 @@ public class Test_RevertToStartRequestAndResponseHandler : TemplateRequestAndRes
             if (Response.revertType == 0)
             {
                 playerData.playerDeck.Clear();
-                NewPlayerDataGOP_Starting temp_16 = new NewPlayerDataGOP_Starting();
-                temp_16.execute(playerData);
+                NewPlayerDataGOP_Starting startingGOP = new NewPlayerDataGOP_Starting();
+                startingGOP.execute(playerData);
             }
             else if (Response.revertType == 1)
             {
-                NewPlayerDataGOP_Standard temp_16 = new NewPlayerDataGOP_Standard();
-                temp_16.execute(playerData);
+                NewPlayerDataGOP_Standard standardGOP = new NewPlayerDataGOP_Standard();
+                standardGOP.execute(playerData);
             }
             OverlapUIManager.Instance.GetPanel<NewPlayerDataBarPanel>(EUIPanelType.Bar).UpdatePlayerInfo();
             OverlapUIManager.Instance.GetPanel<MainPanel>(EUIPanelType.Panel).UpdatePlayerData();
