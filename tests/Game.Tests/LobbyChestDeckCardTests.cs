@@ -1,4 +1,4 @@
-// The lobby's chest, deck, card and arena screens, run through the host as a user does (issue 6).
+// The lobby's chest, deck, card and arena screens, run through the host as a user does.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -15,7 +15,6 @@ namespace FenleLin
 
             BattleModel model = controller.dataModel;
             PlayerBase targetPlayer = model.getPlayer(input.targetPlayerIndex);
-            PlayerBase casterPlayer = model.getPlayer(input.targetPlayerIndex);
             List<DisplayActionBase> checkAntiRobDA;
             bool notAntiRobedYet = CheckAbleToRob(controller, input.casterIndex, input.targetPlayerIndex, input, out checkAntiRobDA);
             if (checkAntiRobDA.Count > 0)

@@ -35,7 +35,6 @@ namespace FenleLin
             base.PreExecuteAtModel(battleModel, usecardInput);
 
             MapGridSlot targetSlot = battleModel.mapData.getSlot(usecardInput.targetSlot.x, usecardInput.targetSlot.y);
-            PlayerBase casterPlayer = battleModel.getPlayer(usecardInput.targetPlayerIndex);
             DamageData damageData = new DamageData{ damageType = EDamageType.NormalDamage, damageSource = EDamageSourceType.Missile, originValue = (int)this.cardLevelExcel.param1, casterIndex = usecardInput.casterIndex };
 
             List<DisplayActionBase> dabToAdd = ExplosionComputer.getExplosionDAList(battleModel, targetSlot, EDirection.Middle, this.GetArea(), damageData, TriggerEvent.SmallBoom, usecardInput.casterIndex, true);
