@@ -120,8 +120,8 @@ public partial class ClientBattleControllerBase : BattleController
 	// 调整镜头的视野来使海岛适配设备屏幕的比例
 	private void SetCameraFOV(Camera mainCamera)
 	{
-		float targetScreenWidth = 1920f;//目标的屏幕的宽高
-		float targetScreenHeight = 1080f;
+		float targetScreenWidth = GameDefinitions.Instance.TARGET_SCREEN_WIDTH;//目标的屏幕的宽高
+		float targetScreenHeight = GameDefinitions.Instance.TARGET_SCREEN_HEIGHT;
 
 		float realScreenWidth = Screen.width;//设备屏幕的宽高
 		float realScreenHeight = Screen.height;

@@ -252,13 +252,11 @@ namespace Dorvimex.Core.Libraries
         }
         public static double nextDouble(double a, double b)
         {
-            double tmp = a + Instance.NextDouble() * (b - a);
-            return (double)tmp;
+            return a + Instance.NextDouble() * (b - a);
         }
         public static int nextInt(int a, int b)
         {
-            int tmp = Instance.Next(a, b);
-            return tmp;
+            return Instance.Next(a, b);
         }
 
     }

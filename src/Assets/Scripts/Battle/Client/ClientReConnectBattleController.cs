@@ -187,15 +187,14 @@ public class ClientReConnectBattleController : ClientConnectBattleController
 
     void ShowSlot()
     {
-        ClientBattleControllerBase controller = this;
-        for (int i = 0; i < controller.dataModel.mapData.GetAllSlots().Count; i++)
+        for (int i = 0; i < dataModel.mapData.GetAllSlots().Count; i++)
         {
-            SundryBehaviorBase sb = controller.getSundry(i);
+            SundryBehaviorBase sb = getSundry(i);
             WonderBehavior wonderBehavior = (WonderBehavior) sb;
             if (wonderBehavior == null) return;
-            wonderBehavior.SetData(controller.runtimeModel.mapData.GetSundryObject(i));
+            wonderBehavior.SetData(runtimeModel.mapData.GetSundryObject(i));
 
-            foreach (Dictionary<int, MapSlotBehavior> slotRow in controller.slotBehaTable.Values)
+            foreach (Dictionary<int, MapSlotBehavior> slotRow in slotBehaTable.Values)
             {
                 foreach (MapSlotBehavior slotBehavior in slotRow.Values)
                 {

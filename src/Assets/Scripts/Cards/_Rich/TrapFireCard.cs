@@ -11,7 +11,7 @@ namespace FenleLin
         public override List<DisplayActionBase> useThisCard(BattleController controller, UsingCardInput input)
         {
             List<DisplayActionBase> list = base.useThisCard(controller, input);
-            MapGridSlot slot = controller.dataModel.mapData.getSlot((int)input.targetSlot.x, (int)input.targetSlot.y);
+            MapGridSlot slot = controller.dataModel.mapData.getSlot(input.targetSlot.x, input.targetSlot.y);
             DistanceStruct area = this.GetArea();
             List<MapGridSlot> allowPosition = MapDistanceComputer.GetAllowPosition(controller.dataModel.mapData, slot.GetCoordinate, EDirection.Middle, area);
             DamageData damageData = new DamageData
@@ -41,7 +41,7 @@ namespace FenleLin
         {
             base.PreExecuteAtModel(battleModel, usecardInput);
             List<DisplayActionBase> list = new List<DisplayActionBase>();
-            MapGridSlot slot = battleModel.mapData.getSlot((int)usecardInput.targetSlot.x, (int)usecardInput.targetSlot.y);
+            MapGridSlot slot = battleModel.mapData.getSlot(usecardInput.targetSlot.x, usecardInput.targetSlot.y);
             DistanceStruct area = this.GetArea();
             List<MapGridSlot> allowPosition = MapDistanceComputer.GetAllowPosition(battleModel.mapData, slot.GetCoordinate, EDirection.Middle, area);
             DamageData damageData = new DamageData

@@ -11,7 +11,7 @@ namespace FenleLin
         {
             System.Collections.Generic.List<DisplayActionBase> list = base.useThisCard(controller, input);
 
-            MapGridSlot mapGridSlot = controller.dataModel.mapData.getSlot((int)input.targetSlot.x, (int)input.targetSlot.y);
+            MapGridSlot mapGridSlot = controller.dataModel.mapData.getSlot(input.targetSlot.x, input.targetSlot.y);
 
             DistanceStruct distance = GetArea();
 
@@ -31,7 +31,7 @@ namespace FenleLin
 
             explosionDAList.Add(item);
 
-            Missile_GroupDA item2 = new Missile_GroupDA((int)input.targetSlot.x, (int)input.targetSlot.y, "Nuke", explosionDAList);
+            Missile_GroupDA item2 = new Missile_GroupDA(input.targetSlot.x, input.targetSlot.y, "Nuke", explosionDAList);
 
             list.Add(item2);
 
@@ -41,7 +41,7 @@ namespace FenleLin
         public override void PreExecuteAtModel(BattleModel battleModel, UsingCardInput usecardInput)
         {
             base.PreExecuteAtModel(battleModel, usecardInput);
-            MapGridSlot mapGridSlot = battleModel.mapData.getSlot((int)usecardInput.targetSlot.x, (int)usecardInput.targetSlot.y);
+            MapGridSlot mapGridSlot = battleModel.mapData.getSlot(usecardInput.targetSlot.x, usecardInput.targetSlot.y);
 
             DistanceStruct distance = GetArea();
 

@@ -13,7 +13,7 @@ namespace FenleLin
         {
             List<DisplayActionBase> list = base.useThisCard(controller, input);
 
-            MapGridSlot mapGridSlot = controller.dataModel.mapData.getSlot((int)input.targetSlot.x, (int)input.targetSlot.y);
+            MapGridSlot mapGridSlot = controller.dataModel.mapData.getSlot(input.targetSlot.x, input.targetSlot.y);
 
             DistanceStruct distance = GetArea();
 
@@ -27,7 +27,7 @@ namespace FenleLin
 
             List<DisplayActionBase> explosionDAList = ExplosionComputer.getExplosionDAList(controller.dataModel, mapGridSlot, EDirection.Middle, distance, damageData, Dorvimex.Game.Utilities.TriggerEvent.Posion, input.casterIndex, true, false);
 
-            Poison_GroupDA item2 = new Poison_GroupDA((int)mapGridSlot.x, (int)mapGridSlot.y, explosionDAList);
+            Poison_GroupDA item2 = new Poison_GroupDA(mapGridSlot.x, mapGridSlot.y, explosionDAList);
 
             list.Add(item2);
 
@@ -55,7 +55,7 @@ namespace FenleLin
         {
             base.PreExecuteAtModel(battleModel, usecardInput);
 
-            MapGridSlot mapGridSlot = battleModel.mapData.getSlot((int)usecardInput.targetSlot.x, (int)usecardInput.targetSlot.y);
+            MapGridSlot mapGridSlot = battleModel.mapData.getSlot(usecardInput.targetSlot.x, usecardInput.targetSlot.y);
 
             DistanceStruct distance = GetArea();
 

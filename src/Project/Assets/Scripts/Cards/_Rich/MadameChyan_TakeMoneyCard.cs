@@ -58,9 +58,8 @@ namespace FenleLin
         {
             base.PreExecuteAtModel(battleModel, usecardInput);
             List<DisplayActionBase> list = new List<DisplayActionBase>();
-            BattleModel battleModel2 = battleModel;
-            PlayerBase player = battleModel2.getPlayer(usecardInput.casterIndex);
-            PlayerBase player2 = battleModel2.getPlayer(usecardInput.targetPlayerIndex);
+            PlayerBase player = battleModel.getPlayer(usecardInput.casterIndex);
+            PlayerBase player2 = battleModel.getPlayer(usecardInput.targetPlayerIndex);
             int num = (int)this.cardLevelExcel.param1;
             DamageData damageData = new DamageData
             {

@@ -13,7 +13,7 @@ namespace FenleLin
         public override List<DisplayActionBase> useThisCard(BattleController controller, UsingCardInput input)
         {
             List<DisplayActionBase> list = base.useThisCard(controller, input);
-            MapGridSlot slot = controller.dataModel.mapData.getSlot((int)input.targetSlot.x, (int)input.targetSlot.y);
+            MapGridSlot slot = controller.dataModel.mapData.getSlot(input.targetSlot.x, input.targetSlot.y);
             DistanceStruct area = this.GetArea();
             DamageData damageData = new DamageData
             {
@@ -32,7 +32,7 @@ namespace FenleLin
         public override void PreExecuteAtModel(BattleModel battleModel, UsingCardInput usecardInput)
         {
             base.PreExecuteAtModel(battleModel, usecardInput);
-            MapGridSlot slot = battleModel.mapData.getSlot((int)usecardInput.targetSlot.x, (int)usecardInput.targetSlot.y);
+            MapGridSlot slot = battleModel.mapData.getSlot(usecardInput.targetSlot.x, usecardInput.targetSlot.y);
             DistanceStruct area = this.GetArea();
             DamageData damageData = new DamageData
             {

@@ -38,7 +38,7 @@ namespace FenleLin
             {
                 var neighborCount = curslot.neighborSlot.Keys.ToList();
                 neighborCount.Sort();
-                var directCount = (int)Math.Floor((double)(curslot.neighborSlot.Count * model.storeRandomValue));
+                var directCount = (int)Math.Floor(curslot.neighborSlot.Count * model.storeRandomValue);
                 initEDirection = neighborCount[directCount];
             }
             else

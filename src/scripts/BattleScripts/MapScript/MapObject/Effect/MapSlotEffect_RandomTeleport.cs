@@ -36,7 +36,7 @@ namespace FenleLin
                 }
             }
             //随机地图格子
-            int randomSlotCount = (int)Math.Floor((double)(allSlot.Count * model.storeRandomValue));
+            int randomSlotCount = (int)Math.Floor(allSlot.Count * model.storeRandomValue);
             allSlot.Sort(MapGridSlot.CompareSlot);
             var slot = allSlot[randomSlotCount];
             //随机方向
@@ -45,7 +45,7 @@ namespace FenleLin
             {
                 var neighborCount = slot.neighborSlot.Keys.ToList();
                 neighborCount.Sort();
-                var directCount = (int)Math.Floor((double)(allSlot[randomSlotCount].neighborSlot.Count * model.storeRandomValue));
+                var directCount = (int)Math.Floor(allSlot[randomSlotCount].neighborSlot.Count * model.storeRandomValue);
                 initEDirection = neighborCount[directCount];
             }
             else
