@@ -616,22 +616,22 @@ namespace Dorvimex.PhotonClient
         {
             lock (m_callbackLock)
             {
-            if (cannotDestroy)
-            {
-                if (!cannotDestroyCallbackTable.ContainsKey(typeof(T)))
-                    cannotDestroyCallbackTable.Add(typeof(T), new List<Delegate>());
+                if (cannotDestroy)
+                {
+                    if (!cannotDestroyCallbackTable.ContainsKey(typeof(T)))
+                        cannotDestroyCallbackTable.Add(typeof(T), new List<Delegate>());
 
-                if (!cannotDestroyCallbackTable[typeof(T)].Contains(callback))
-                    cannotDestroyCallbackTable[typeof(T)].Add(callback);
-            }
-            else
-            {
-                if (!callbackTable.ContainsKey(typeof(T)))
-                    callbackTable.Add(typeof(T), new List<Delegate>());
+                    if (!cannotDestroyCallbackTable[typeof(T)].Contains(callback))
+                        cannotDestroyCallbackTable[typeof(T)].Add(callback);
+                }
+                else
+                {
+                    if (!callbackTable.ContainsKey(typeof(T)))
+                        callbackTable.Add(typeof(T), new List<Delegate>());
 
-                if (!callbackTable[typeof(T)].Contains(callback))
-                    callbackTable[typeof(T)].Add(callback);
-            }
+                    if (!callbackTable[typeof(T)].Contains(callback))
+                        callbackTable[typeof(T)].Add(callback);
+                }
             }
         }
 
