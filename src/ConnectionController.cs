@@ -159,12 +159,12 @@ public class ConnectionController : MonoBehaviour
 	/// </summary>
 	/// <param name="inpName">Inp name.</param>
 	/// <param name="inpPassword">Inp password.</param>
-	public void SendLoginRequest(string inpName, string inpPassword, LoginType loginType)
+	public void SendLoginRequest(string inpName, string inpPassword, LoginType loginType, bool isPasswordHashed = false)
 	{
-		StartCoroutine(WaitAndConnect(inpName, inpPassword, loginType));
+		StartCoroutine(WaitAndConnect(inpName, inpPassword, loginType, isPasswordHashed));
 	}
 
-	IEnumerator WaitAndConnect(string inpName, string inpPassword, LoginType loginType)
+	IEnumerator WaitAndConnect(string inpName, string inpPassword, LoginType loginType, bool isPasswordHashed)
 	{
          OverlapUIManager.Instance.Init(true);
 
@@ -182,7 +182,7 @@ public class ConnectionController : MonoBehaviour
 
 		yield return ClientWebDataLoader.Instance.CheckVersion();
 
-        LoginRequestAndResponseHandler handler = new LoginRequestAndResponseHandler(inpName, inpPassword, loginType, null);
+        LoginRequestAndResponseHandler handler = new LoginRequestAndResponseHandler(inpName, inpPassword, loginType, null, isPasswordHashed);
 		handler.Send();
     }
 

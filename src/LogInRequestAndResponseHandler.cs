@@ -20,12 +20,12 @@ public class LoginRequestAndResponseHandler : TemplateRequestAndResponseHandler<
 
     // Send data
     public LoginRequestAndResponseHandler(string playerID, string pwd, LoginType loginType, 
-        System.Action<Dorvimex.Game.Photon.Operations.LogInResponse> callback = null) : base(callback)
+        System.Action<Dorvimex.Game.Photon.Operations.LogInResponse> callback = null, bool isPasswordHashed = false) : base(callback)
     {
         this.playerID = playerID;
         this.loginType = loginType;
         string hashedPwd = ConvertToHashedString.StringToSha256ToB64(playerID.ToLower() + pwd);
-        this.pwd = hashedPwd;
+        this.pwd = isPasswordHashed ? pwd : hashedPwd;
     }
     public override PhotonOperationCode Code
     {
@@ -81,8 +81,10 @@ public class LoginRequestAndResponseHandler : TemplateRequestAndResponseHandler<
     {
         base.ErrorHandle(errorCode);
         OneButtonPopUpPanel panel = OverlapUIManager.Instance.PopupDirectly<OneButtonPopUpPanel>();
-        panel.SetText(Localizer.GetLocalization("UITextCategory","WrongPassword"));
+        panel.SetText(Localizer.GetLocalization("UITextCategory", errorCode == GameOPResultCode.NoAccountOrPasswordError ? "WrongPassword" : "ClientFailToConnect"));
         panel.ButtonDel = ()=>{connectionController.BackToLogin();};
+        if (errorCode != GameOPResultCode.NoAccountOrPasswordError)
+            return;
 
         ClientDataController.Instance.clientLocalData.storeLoginType = LoginType.None;
         ClientDataController.Instance.clientLocalData.storePlayerID = string.Empty;

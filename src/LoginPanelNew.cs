@@ -1,12 +1,14 @@
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
+using Dorvimex.Core.Libraries;
 using Dorvimex.Game.Utilities;
 
 /// <summary>
 /// The login page: the player types an account name and a password and logs in
 /// (ConnectionController.SendLoginRequest). The last account is filled in; if its login is still
 /// stored (it is cleared by logout and by a refused login), the first showing logs in with it.
+/// The device keeps the password only as the hash the login sends.
 /// </summary>
 public class LoginPanelNew : UIPanelBase
 {
@@ -21,7 +23,6 @@ public class LoginPanelNew : UIPanelBase
 
         var localData = ClientDataController.Instance.clientLocalData;
         inpAccountName.text = localData.storePlayerID ?? string.Empty;
-        inpPassword.text = localData.storePlayerPassword ?? string.Empty;
     }
 
     public override void OnShowOver()
@@ -46,7 +47,8 @@ public class LoginPanelNew : UIPanelBase
     private IEnumerator AutoLogin()
     {
         yield return null;
-        OnClick_Login();
+        var localData = ClientDataController.Instance.clientLocalData;
+        ConnectionController.Instance.SendLoginRequest(localData.storePlayerID, localData.storePlayerPassword, LoginType.Normal, true);
     }
 
     public void OnClick_Login()
@@ -57,7 +59,7 @@ public class LoginPanelNew : UIPanelBase
         var localData = ClientDataController.Instance.clientLocalData;
         localData.storeLoginType = LoginType.Normal;
         localData.storePlayerID = account;
-        localData.storePlayerPassword = password;
+        localData.storePlayerPassword = ConvertToHashedString.StringToSha256ToB64(account.ToLower() + password);
         localData.SetToPlayerPref();
 
         ConnectionController.Instance.SendLoginRequest(account, password, LoginType.Normal);

@@ -82,9 +82,6 @@ public class ObtainMailAllRewardRequestResponseHandler : TemplateRequestAndRespo
     public override void ErrorHandle(Dorvimex.Game.Utilities.GameOPResultCode errorCode)
     {
         base.ErrorHandle(errorCode);
-        var player = ClientDataController.Instance.fromServerData.playerData;
-
-        nowGOP.execute(player);
         nowGOP = null;
         OverlapUIManager.Instance.GetPanel<MailInfoPanel>(EUIPanelType.Panel).Refresh();
     }

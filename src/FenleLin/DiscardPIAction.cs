@@ -123,6 +123,7 @@ namespace FenleLin
 			entity.intParam2 = cardIndex;
 			entity.intParam3 = targetDiscardCard.cardBaseExcel.id;
 			entity.intParam3 = targetDiscardCard.GetSellValue();
+			entity.otherParam1 = isFromSlotDeck.ToString();
 
 			return entity;
 		}
@@ -133,6 +134,7 @@ namespace FenleLin
 
 			this.playerIndex = record.intParam1;
 			this.cardIndex = record.intParam2;
+			bool.TryParse(record.otherParam1, out this.isFromSlotDeck);
 		}
 
 		#endregion

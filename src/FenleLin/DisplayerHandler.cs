@@ -209,6 +209,7 @@ namespace FenleLin
         {
             if (!ClientDataController.Instance.clientLocalData.SFX_on)
             {
+                OnfinishCallback?.Invoke();
                 return;
             }
             SetEffect(AudioResource.GetEffectName(trigger), realPosition, OnTriggerCallback, OnfinishCallback);

@@ -51,6 +51,11 @@ namespace FenleLin
             AbilityBuffBase freezeBuff = new FreezeBuff((int)cardLevelExcel.param1);
             AddBuffDA addBuffDA = new AddBuffDA(opponent.playerIndex, counterID, freezeBuff);
             dabsToReturn.Add(addBuffDA);
+            List<DisplayActionBase> checkAwakeDA;
+            if (opponent.CheckAwakeCardTakePlace(usecardInput.casterIndex, out checkAwakeDA))
+            {
+                dabsToReturn = checkAwakeDA;
+            }
 
 
             for (int i = 0; i < dabsToReturn.Count; i++)

@@ -116,6 +116,7 @@ namespace FenleLin
 			entity.intParam2 = cardIndex;
 			entity.intParam3 = targetSoldCard.cardBaseExcel.id;
 			entity.intParam3 = targetSoldCard.GetSellValue();
+			entity.otherParam1 = isFromSlotDeck.ToString();
 
 			return entity;
 		}
@@ -126,6 +127,7 @@ namespace FenleLin
 
 			this.playerIndex = record.intParam1;
 			this.cardIndex = record.intParam2;
+			bool.TryParse(record.otherParam1, out this.isFromSlotDeck);
 		}
 
 		#endregion

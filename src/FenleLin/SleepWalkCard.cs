@@ -49,6 +49,11 @@ namespace FenleLin
 
             // networkdata 的 performance 已作過，此處不需再作
             List<DisplayActionBase> buffDAChain = targetPlayer.buffCarrier.AddBuffAIUse(new SleepWalkBuff((int)cardLevelExcel.param1), battleModel, true);
+            List<DisplayActionBase> checkAwakeDA;
+            if (targetPlayer.CheckAwakeCardTakePlace(usecardInput.casterIndex, out checkAwakeDA))
+            {
+                buffDAChain = checkAwakeDA;
+            }
 
             for (int i = 0; i < buffDAChain.Count; i++)
             {

@@ -450,6 +450,41 @@ public class BattleRulesTests
         Assert.Equal("5,4", At(b.P(1)));
     }
 
+    // The AI's look-ahead of a freeze or a sleepwalk on an enemy who holds an awake buff: the awake is used up and the
+    // enemy gets no buff, as when the card is played.
+    [Theory]
+    [InlineData(8, EBuffType.Freeze)]
+    [InlineData(10, EBuffType.SleepWalk)]
+    public void TheAisLookAheadOfACardOnAnAwakeEnemyUsesUpTheAwake(int cardId, EBuffType buff)
+    {
+        var b = Scripted(new[] { cardId, cardId, cardId, cardId, cardId });
+        new AddBuffDA(1, b.P(1).buffCarrier.GetNextCounter(), new AwakeBuff()).ExcuteOutside(b.dataModel);
+        var card = b.P(0).cardControl.hands.Values.First(c => c.cardBaseExcel.ID == cardId);
+        card.PreExecuteAtModel(b.dataModel, Card(b, 0, cardId, 1));
+        Assert.False(b.P(1).buffCarrier.CheckHasThisBuff(EBuffType.Awake));
+        Assert.False(b.P(1).buffCarrier.CheckHasThisBuff(buff));
+    }
+
+    // A sale or a discard of the slot deck's top card, recorded for a replay and read back, is checked against the slot
+    // deck again.
+    [Theory]
+    [InlineData(typeof(SellCardPIAction))]
+    [InlineData(typeof(DiscardPIAction))]
+    public void ASlotDeckCardsSaleOrDiscardReadBackFromItsRecordIsTheSlotDecksAgain(Type type)
+    {
+        var b = Scripted(new[] { 1, 3, 4, 6 });
+        b.Play(new Dice(0, 4, 0.3));
+        b.In(0).ChooseDirection(EDirection.Down);
+        b.Play(new Dice(1, 1));
+        b.In(1).buildWonder(b.In(1).storeWonderBuild.targetWonderIndex, EWonderType.Empty, 0);
+        var played = (PlayerInputActionBase)Activator.CreateInstance(type, 0, b.P(0).GetSlotDeckFirstCard().controlIndex, true);
+        Assert.Equal(GameOPResultCode.Success, played.CheckAction(b));
+
+        PlayerInputActionBase read = PIAObjectCreator.getObjectInstance(played.getRecord().className);
+        read.AbsorbRecord(played.getRecord());
+        Assert.Equal(GameOPResultCode.Success, read.CheckAction(b));
+    }
+
     // A player's deck is shuffled at the battle's start: any card may come to any place, the bottom card too.
     [Fact]
     public void ShuffledDeckMayMoveItsBottomCard()

@@ -235,6 +235,13 @@ public class LobbyMissionMailSocialTests
             game.UntilShown("MailInfoPanel");
             int pieces = Server("tom").playerCard.Values.Sum(c => c.CardPiece);
 
+            // taken on another device first: the server refuses, and the mail here stays untaken
+            Host.Server.EditDocument("tom", d => d.playerMail.Values.Single().isRewardReceived = true);
+            game.Run("click MailInfoPanel.getRewardButton");
+            game.Run("wait 1");
+            Assert.False(Mine.playerMail.Values.Single().isRewardReceived);
+            Host.Server.EditDocument("tom", d => d.playerMail.Values.Single().isRewardReceived = false);
+
             game.Run("click MailInfoPanel.getRewardButton");
             game.Until(() => Server("tom").playerMail.Values.Single().isRewardReceived);
             game.Run("wait 1");

@@ -23,6 +23,7 @@ public class StartTests
             Assert.Contains("playerName: alice", lobby);
             Assert.Contains("levelText: 1", lobby);
             Assert.Contains("ELOText: 0/400", lobby);
+            Assert.NotEqual("secret", UnityEngine.PlayerPrefs.GetString("storePlayerPassword", ""));    // the device keeps no password
 
             game.Run("click NewBottomBar.OnClick_LogOut");
             game.UntilShown("LoginPanelNew");

@@ -410,8 +410,18 @@ namespace Dorvimex.Game.Data
                     {
                         rewardType = rewardType,
                         param1 = cardExcel.id,
-                        quantity = quantity
+                        quantity = quantity,
+                        additionalCardId = new List<int>()
                     };
+
+                    for (int i = 1; i < group.chestInfo.numberOfSelectableCard; i++)
+                    {
+                        BaseCardExcelEntity additionalCardExcel = compute.GetNextCard(singleCardRarityType);
+                        if (additionalCardExcel != null)
+                        {
+                            singleReward.additionalCardId.Add(additionalCardExcel.id);
+                        }
+                    }
 
                     intermediateRewardTable.Add(slotIndex, singleReward);
                 }
